@@ -1,0 +1,94 @@
+using UnityEngine;
+using SimpleJSON;
+using Walkthrough2D;
+using Walkthrough2D.Sketches;
+using Walkthrough2D.Preview;
+using Walkthrough2D.AreaModule;
+
+public static class JSONExporter
+{
+    public static string exportFilePath = string.Empty;
+
+    public static void ExportJSON()
+    {
+        var path = string.Format(CameraController.GetScenesFolder() + "/");
+        var filename = CameraController.self.sceneName;
+        var savePath = path + ScreenshotHandler.EXPORT_PATH + filename + "/";
+        ScreenshotHandler.CreateExportDirectory(filename);
+
+        var w2dStructure = MainSystem.shared.w2dStructure;
+
+        var if3DPreview = MainSystem.shared.preview.isOnPreviewMode;
+        var previewStructure = w2dStructure as PreviewStructure;
+
+        if (if3DPreview == false && previewStructure == null)
+            return;
+
+        var areaStoreys = AreasInStoreys.FindFrom(previewStructure.storeyStructures);
+        
+        JSONObject root = new JSONObject();
+        JSONArray Data = new JSONArray();
+        JSONArray dataValue = new JSONArray();
+        int layerCount = areaStoreys.showableLayers.Length;
+        float totalArea = 0f;
+        for (int i = 0; i < layerCount; i++)
+        {
+            string shownName = areaStoreys.showableLayers[i].shownName;
+            totalArea += areaStoreys.showableAreas[i].totalArea;
+           
+            foreach (var filteredArea in areaStoreys.GetAreasToShow(shownName))
+            {
+                JSONObject dataIsDelimit = new JSONObject();
+                dataIsDelimit.Add("AreaName", filteredArea.sourceArea.areaName);
+
+                string roundedString = string.Format("{0:N2}", filteredArea.convertibleTotal.metricValue);
+                dataIsDelimit.Add("AreaValue", roundedString);
+
+                Data.Add(dataIsDelimit);
+            }
+        }
+
+        for (int i = 0; i < layerCount; i++)
+        {
+            string shownName = areaStoreys.showableLayers[i].shownName;
+            float areaTotal = areaStoreys.showableLayers[i].totalArea;
+            var filteredAreas = areaStoreys.GetAreasToShow(shownName);
+            
+            JSONObject dataIsDelimit = new JSONObject();
+            dataIsDelimit.Add("LayerName", shownName);
+
+            string roundedString = string.Format("{0:N2}", areaTotal);
+            dataIsDelimit.Add("LayerValue", roundedString);
+
+            JSONArray filteredNames = new JSONArray();
+            foreach(var filteredArea in filteredAreas)
+            {
+                filteredNames.Add("", filteredArea.sourceArea.areaName);
+            }
+            dataIsDelimit.Add("AreaNames", filteredNames);
+
+            dataValue.Add(dataIsDelimit);
+        }
+
+        root.Add("LayerNameCalculation", dataValue);
+        root.Add("AreaNameCalculation", Data);
+
+        string JSONFileWithExtension = string.Format("{0}.json", filename);
+        string settingsFilePath = savePath + JSONFileWithExtension;
+
+        bool isValid = totalArea > 0f;
+
+        try
+        {
+            if (isValid)
+            {
+                System.IO.File.WriteAllText(settingsFilePath, root.ToString());
+                exportFilePath = settingsFilePath;
+            }
+        }
+        catch (System.Exception)
+        {
+            Debug.LogError("Something went wrong on writing the SketchPreference.json");
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+
+namespace Walkthrough2D.AreaModule
+{
+    /// <summary>
+    /// Splits a room's perimeter into sides shared with other rooms of the area (included) and all
+    /// other sides (perimeter), each with its openings.
+    /// </summary>
+    public sealed class FindRelevantRoomSides
+    {
+        private ArchRoom targetRoom;
+        private AreaGroup targetArea;
+
+        public RoomSide<WallSide>[] perimeterSides { get; private set; }
+        public RoomSide<OpeningSide>[] perimeterOpenings { get; private set; }
+
+        public RoomSide<WallSide>[] includedSides { get; private set; }
+        public RoomSide<OpeningSide>[] includedOpenings { get; private set; }
+
+        /// <summary>
+        /// Static scratch sets shared by all instances. Not re-entrant or thread-safe; they are
+        /// emptied by ToCleanArray and Clear.
+        /// </summary>
+        static HashSet<RoomSide<WallSide>> perimeterWallSet = new HashSet<RoomSide<WallSide>>();
+        static HashSet<RoomSide<OpeningSide>> perimeterOpeningSet = new HashSet<RoomSide<OpeningSide>>();
+
+        static HashSet<RoomSide<WallSide>> includedWallSet = new HashSet<RoomSide<WallSide>>();
+        static HashSet<RoomSide<OpeningSide>> includedOpeningSet = new HashSet<RoomSide<OpeningSide>>();
+
+        static HashSet<Wall> tmpOtherWallSet = new HashSet<Wall>();
+
+        private FindRelevantRoomSides()
+        {
+        }
+
+        public FindRelevantRoomSides(ArchRoom room, AreaGroup area)
+        {
+            targetRoom = room;
+            targetArea = area;
+
+            HashSet<Wall> includedWalls = FindIncludedWalls();
+            foreach (RoomSide<WallSide> roomSide in new FindPerimeterSides(targetRoom).Search())
+            {
+                if (includedWalls.Contains(roomSide.wall)){
+                    AddSides(roomSide, ref includedWallSet, ref includedOpeningSet);
+                }
+                else
+                {
+                    AddSides(roomSide, ref perimeterWallSet, ref perimeterOpeningSet);
+                }
+            }
+
+            perimeterSides = ToCleanArray(perimeterWallSet);
+            perimeterOpenings = ToCleanArray(perimeterOpeningSet);
+            includedSides = ToCleanArray(includedWallSet);
+            includedOpenings = ToCleanArray(includedOpeningSet);
+        }
+
+        private static void AddSides(RoomSide<WallSide> side,
+            ref HashSet<RoomSide<WallSide>> wallSides, ref HashSet<RoomSide<OpeningSide>> openingSides)
+        {
+            List<Opening> openings = side.wall.openings;
+            wallSides.Add(side);
+            foreach (Opening opening in openings)
+            {
+                RoomSide<OpeningSide> roomOpening = new RoomSide<OpeningSide>(opening.GetOpeningSide(side.inside), opening.GetOpeningSide(side.outside), side.wall);
+                openingSides.Add(roomOpening);
+            }
+        }
+
+        /// <summary>
+        /// Copies the set and clears it so the next instance starts empty.
+        /// </summary>
+        private static RoomSide<T>[] ToCleanArray<T>(HashSet<RoomSide<T>> set)
+        {
+            RoomSide<T>[] result = set.ToArray();
+            set.Clear();
+            return result;
+        }
+
+        /// <summary>
+        /// A perimeter wall is included only when it also bounds another room found on the area.
+        /// </summary>
+        private HashSet<Wall> FindIncludedWalls()
+        {
+            ArchRoom[] totals = new FindRoomsOnArea(targetArea).Search();
+            Wall[] perimeterWalls = new FindPerimeterSides(targetRoom).SearchWalls();
+            
+            HashSet<Wall> result = new HashSet<Wall>();
+            foreach (ArchRoom room in totals)
+            {
+                if (room == targetRoom)
+                {
+                    continue;
+                }
+                FindPerimeterSides find = new FindPerimeterSides(room);
+                tmpOtherWallSet.AddRange(find.SearchWalls());
+            }
+
+            foreach (Wall perimeterWall in perimeterWalls)
+            {
+                if (tmpOtherWallSet.Contains(perimeterWall))
+                {
+                    result.Add(perimeterWall);
+                }
+            }
+
+            tmpOtherWallSet.Clear();
+
+            return result;
+        }
+
+    }
+}
