@@ -45,7 +45,7 @@ public sealed class CircularArcXZLine : LineBase
 		Vector3 cPt = GetCircleCenter();
 		Vector3 v0 = startPt - cPt;
 		Vector3 v1 = endPt - cPt;
-		float aDeg0 = Utils.Angle(v0, v1, true), aDeg1 = Utils.Angle(v1, v0, true);
+		float aDeg0 = Utils.Angle(Vector3.right, v0, true), aDeg1 = Utils.Angle(Vector3.right, v1, true);
 		// Interpolates between the two angles, in degrees, that Utils.Angle returns, then converts
 		// to radians for the point on the circle.
 		float aRad = Mathf.Lerp(aDeg0, aDeg1, ratio) * Mathf.Deg2Rad;

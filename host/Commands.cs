@@ -1,0 +1,104 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The host's typed commands, one a line. The tests drive the program through the same code.
+/// </summary>
+public static class Commands
+{
+	public const float FrameTime = 1f / 30f;
+
+	/// <summary>
+	/// Loads the layout Main as the scene and wakes it.
+	/// </summary>
+	public static void Start()
+	{
+		EngineLoop.LoadScene("Main");
+	}
+
+	/// <summary>
+	/// Runs one command and writes what it shows; false once the command is quit.
+	/// </summary>
+	public static bool Run(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		string argument = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "frame":
+				int count = argument == "" ? 1 : int.Parse(argument, CultureInfo.InvariantCulture);
+				for (int i = 0; i < count; i++)
+				{
+					EngineLoop.Frame(FrameTime);
+				}
+				break;
+			case "dump":
+				Dump(argument, output);
+				break;
+			case "quit":
+				return false;
+			default:
+				output.WriteLine("unknown command: " + words[0]);
+				break;
+		}
+		return true;
+	}
+
+	static void Dump(string path, TextWriter output)
+	{
+		if (path == "")
+		{
+			foreach (GameObject root in EngineLoop.Roots())
+			{
+				Dump(root.transform, 0, output);
+			}
+			return;
+		}
+		GameObject found = GameObject.Find(path);
+		if (found == null)
+		{
+			output.WriteLine("no active object at " + path);
+			return;
+		}
+		Dump(found.transform, 0, output);
+	}
+
+	/// <summary>
+	/// One line an active object: its name, world position and components, with the text of
+	/// those that hold one; then its children, indented.
+	/// </summary>
+	static void Dump(Transform t, int depth, TextWriter output)
+	{
+		if (!t.gameObject.activeSelf)
+		{
+			return;
+		}
+		string line = new string(' ', depth * 2) + t.name + " " + t.position.ToString("f2");
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			if (!(c is Transform))
+			{
+				line += " [" + c.GetType().Name + Text(c) + "]";
+			}
+		}
+		output.WriteLine(line);
+		foreach (Transform child in t)
+		{
+			Dump(child, depth + 1, output);
+		}
+	}
+
+	static string Text(Component c)
+	{
+		MemberInfo[] members = c.GetType().GetMember("text", BindingFlags.Instance | BindingFlags.Public);
+		object value = members.Length == 0 ? null : members[0] is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)members[0]).GetValue(c);
+		return value is string s ? " \"" + s + "\"" : "";
+	}
+}

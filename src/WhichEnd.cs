@@ -1,0 +1,5 @@
+public enum WhichEnd
+{
+	Start,
+	End
+}

@@ -1,0 +1,28 @@
+// Stand-in for the engine's Application. persistentDataPath comes from the setting
+// APP_PERSISTENT_DATA_PATH, by default the folder AppData in the user's local application data.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		public static event LogCallback logMessageReceived;
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("APP_PERSISTENT_DATA_PATH");
+				return string.IsNullOrEmpty(path) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AppData") : path;
+			}
+		}
+
+		internal static void Report(object message, LogType type)
+		{
+			logMessageReceived?.Invoke(message == null ? "Null" : message.ToString(), "", type);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the engine's UI Text: it holds its text.
+namespace UnityEngine.UI
+{
+	public class Text : MonoBehaviour
+	{
+		public string text = "";
+	}
+}
