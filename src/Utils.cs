@@ -95,7 +95,7 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// Cleans a closed polygon: points within eps of the one before (the last counting as before
+	/// Cleans a closed polygon: a point within eps of the one before it (or the last within eps of
 	/// the first) and spikes, where the outline runs back on itself, are removed, and pts3D, when
 	/// given, is cleaned in step. Returns the index in the input of each point kept.
 	/// </summary>
@@ -107,21 +107,20 @@ public static class Utils
 			map.Add(i);
 		}
 		bool changed = true;
-		while (changed && map.Count > 0)
+		while (changed)
 		{
 			changed = false;
-			for (int i = 0; i < map.Count && map.Count > 1; i++)
+			for (int i = map.Count - 1; i >= 0 && map.Count > 1; i--)
 			{
 				Vector2 prev = pts[map[DecMod(i, map.Count)]];
 				Vector2 pt = pts[map[i]];
 				Vector2 next = pts[map[IncMod(i, map.Count)]];
-				bool duplicate = (pt - prev).sqrMagnitude <= eps * eps;
+				bool duplicate = i > 0 && (pt - prev).sqrMagnitude <= eps * eps || i == map.Count - 1 && (pt - next).sqrMagnitude <= eps * eps;
 				bool spike = map.Count > 2 && AlmostColinear(prev, pt, next, eps) && Vector2.Dot(pt - prev, next - pt) < 0f;
 				if (duplicate || spike)
 				{
 					map.RemoveAt(i);
 					changed = true;
-					i--;
 				}
 			}
 		}
