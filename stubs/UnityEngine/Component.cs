@@ -87,11 +87,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled
-		{
-			get { return enableCalled; }
-		}
-
 		internal void SetEnabledSilently(bool value)
 		{
 			enabledValue = value;
@@ -116,11 +111,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine)
 		{
 			EngineLoop.StopCoroutines(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this, null);
 		}
 	}
 

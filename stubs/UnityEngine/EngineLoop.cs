@@ -69,7 +69,6 @@ namespace UnityEngine
 			}
 			StepCoroutines(true);
 			FlushDestroy();
-			Input.EndFrame();
 		}
 
 		public static IEnumerable<GameObject> Roots()
@@ -93,11 +92,6 @@ namespace UnityEngine
 				go.isSceneRoot = false;
 				roots.Remove(go);
 			}
-		}
-
-		internal static int RootIndex(GameObject go)
-		{
-			return roots.IndexOf(go);
 		}
 
 		/// <summary>

@@ -82,14 +82,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			Vector3 n = axis.normalized;
-			float half = angle * Mathf.Deg2Rad * 0.5f;
-			float s = MathF.Sin(half);
-			return new Quaternion(n.x * s, n.y * s, n.z * s, MathF.Cos(half));
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			float mag = MathF.Sqrt(Dot(rotation, rotation));

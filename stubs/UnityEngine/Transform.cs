@@ -40,11 +40,6 @@ namespace UnityEngine
 			return children.ToArray().GetEnumerator();
 		}
 
-		public int GetSiblingIndex()
-		{
-			return parentValue == null ? EngineLoop.RootIndex(gameObject) : parentValue.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentValue != null)
@@ -57,11 +52,6 @@ namespace UnityEngine
 		public void SetAsFirstSibling()
 		{
 			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		public bool IsChildOf(Transform parent)
@@ -207,16 +197,6 @@ namespace UnityEngine
 			Vector3 p = parentValue == null ? point : parentValue.InverseTransformPoint(point);
 			p = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Divide(p.x, localScale.x), Divide(p.y, localScale.y), Divide(p.z, localScale.z));
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		static float Divide(float a, float b)
