@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -13,8 +14,92 @@ public class CameraController : MonoBehaviour
 	public ApexDebugLevel logTriangulation;
 	public int minPolygonSizeToLogTriangulation;
 
+	public const string SCENE_EXTENSION = ".plan";
+
+	/// <summary>
+	/// Scale of the 2D plan views.
+	/// </summary>
+	public float w2dScaleFactor = 1f;
+	public bool showJointPts;
+	public bool showJointHeights;
+
+	/// <summary>
+	/// The building of the open scene, its name and the storey being shown.
+	/// </summary>
+	public Transform building;
+	public string sceneName = "Untitled";
+	public Storey currentStorey;
+	public Wall selectedWall;
+
+	public LoadSceneController loadSceneController = new LoadSceneController();
+	public SaveSceneController saveSceneController = new SaveSceneController();
+
 	void Awake()
 	{
 		self = this;
+	}
+
+	/// <summary>
+	/// The folder of the scene files, made when missing.
+	/// </summary>
+	public static string GetScenesFolder()
+	{
+		string folder = Path.Combine(Application.persistentDataPath, "Scenes");
+		Directory.CreateDirectory(folder);
+		return folder;
+	}
+
+	/// <summary>
+	/// The storey that an object of the building belongs to.
+	/// </summary>
+	public Storey GetStorey(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			Storey storey = t.GetComponent<Storey>();
+			if (storey != null)
+			{
+				return storey;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The wall after prev, storey by storey from the lowest: null gives the first wall, the last
+	/// gives null.
+	/// </summary>
+	public Wall ForEachWall(Wall prev)
+	{
+		if (prev != null && prev.nextWall != null)
+		{
+			return prev.nextWall;
+		}
+		for (Storey s = prev == null ? Storey.lowest : prev.storey.nextAbove; s != null; s = s.nextAbove)
+		{
+			if (s.firstWall != null)
+			{
+				return s.firstWall;
+			}
+		}
+		return null;
+	}
+
+	public Wall GetSelectedWall()
+	{
+		return selectedWall;
+	}
+
+	/// <summary>
+	/// Orders a span along a wall so that its start comes first.
+	/// </summary>
+	public void WallStartEndSwap(ref float s, ref float e)
+	{
+		if (s > e)
+		{
+			float t = s;
+			s = e;
+			e = t;
+		}
 	}
 }

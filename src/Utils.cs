@@ -184,4 +184,91 @@ public static class Utils
 			Log(" " + i + ": " + pts[i].ToString(fmt));
 		}
 	}
+
+	public static bool HasBit(int flags, int bit)
+	{
+		return (flags & bit) != 0;
+	}
+
+	/// <summary>
+	/// World bounds of the meshes shown by an object and its children; a point at the object when
+	/// it shows none.
+	/// </summary>
+	public static Bounds GetMeshBounds(this GameObject go)
+	{
+		Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
+		if (renderers.Length == 0)
+		{
+			return new Bounds(go.transform.position, Vector3.zero);
+		}
+		Bounds bounds = renderers[0].bounds;
+		foreach (Renderer r in renderers)
+		{
+			bounds.Encapsulate(r.bounds);
+		}
+		return bounds;
+	}
+
+	static Vector3 ToWorld(Transform transform, Vector3 pt)
+	{
+		return transform == null ? pt : transform.TransformPoint(pt);
+	}
+
+	public static void DebugDrawPoly(Vector3[] pts, Color color, float duration, Transform transform, bool closed)
+	{
+		for (int i = 0; i + 1 < pts.Length; i++)
+		{
+			Debug.DrawLine(ToWorld(transform, pts[i]), ToWorld(transform, pts[i + 1]), color, duration);
+		}
+		if (closed && pts.Length > 2)
+		{
+			Debug.DrawLine(ToWorld(transform, pts[pts.Length - 1]), ToWorld(transform, pts[0]), color, duration);
+		}
+	}
+
+	/// <summary>
+	/// An arrow from a to b raised by off, its head headLength long; bowed sideways by arcHeight.
+	/// </summary>
+	public static void DebugDrawArrow(Vector3 a, Vector3 b, float off, float headLength, Color color, float duration, Transform transform, float arcHeight = 0f)
+	{
+		Vector3 up = new Vector3(0f, off, 0f);
+		Vector3 dir = (b - a).normalized;
+		Vector3 side = new Vector3(-dir.z, 0f, dir.x);
+		Vector3 mid = (a + b) / 2f + side * arcHeight;
+		DebugDrawPoly(new[] { a + up, mid + up, b + up }, color, duration, transform, false);
+		float head = Mathf.Min(headLength, (b - a).magnitude / 2f);
+		DebugDrawPoly(new[] { b + up - dir * head + side * head / 2f, b + up, b + up - dir * head - side * head / 2f }, color, duration, transform, false);
+	}
+
+	public static void DebugDrawCube(Vector3 centre, Color color, float duration, Transform transform, float size)
+	{
+		float h = size / 2f;
+		Vector3[] bottom = { centre + new Vector3(-h, -h, -h), centre + new Vector3(h, -h, -h), centre + new Vector3(h, -h, h), centre + new Vector3(-h, -h, h) };
+		Vector3 top = new Vector3(0f, size, 0f);
+		DebugDrawPoly(bottom, color, duration, transform, true);
+		DebugDrawPoly(System.Array.ConvertAll(bottom, p => p + top), color, duration, transform, true);
+		foreach (Vector3 p in bottom)
+		{
+			DebugDrawPoly(new[] { p, p + top }, color, duration, transform, false);
+		}
+	}
+
+	public static void DebugDrawCircle(Vector3 centre, float radius, Color color, float duration)
+	{
+		const int SEGMENTS = 32;
+		Vector3[] pts = new Vector3[SEGMENTS];
+		for (int i = 0; i < SEGMENTS; i++)
+		{
+			float a = 2f * Mathf.PI * i / SEGMENTS;
+			pts[i] = centre + new Vector3(Mathf.Cos(a), 0f, Mathf.Sin(a)) * radius;
+		}
+		DebugDrawPoly(pts, color, duration, null, true);
+	}
+
+	/// <summary>
+	/// A label in the scene view; the engine shows none outside the editor.
+	/// </summary>
+	public static void DebugDrawText(Vector3 pt, string text, float duration = 0f, Transform transform = null)
+	{
+	}
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Walkthrough2D.Sketch;
-
 public partial class Wall : BaseObject, Directable
 {
     public enum MaterialIndex { WallTop, Count, Default = -1 }; //Default-----use material settings in wall config

@@ -140,4 +140,235 @@ public class GeometryTests
 		CircularArcXZLine clockwise = new CircularArcXZLine(1f, true) { startPt = Vector3.zero, endPt = new Vector3(2, 0, 0) };
 		Near(new Vector3(0, 0, -1), clockwise.GetNormal(0.5f));
 	}
+
+	static List<Wall> Walls(Storey storey)
+	{
+		List<Wall> walls = new List<Wall>();
+		for (Wall w = storey.firstWall; w != null; w = w.nextWall)
+			walls.Add(w);
+		return walls;
+	}
+
+	/// <summary>
+	/// The building as text: storeys, walls with their fields and line, openings, rooms.
+	/// </summary>
+	static string Describe()
+	{
+		string text = "";
+		for (Storey s = Storey.lowest; s != null; s = s.nextAbove)
+		{
+			text += s.name + " " + s.elevation + "\n";
+			foreach (Wall w in Walls(s))
+			{
+				text += string.Join(" ", w.name, w.startHeight, w.endHeight, w.thickness, w.isThicknessLocked, w.isHeightLocked, w.autoReachCeiling,
+					w.reachesCeiling, w.GetArcHeight().ToString("f3"), string.Join(",", w.materialRefs), w.offsetStartPt, w.offsetEndPt) + "\n";
+				foreach (Opening o in w.openings)
+					text += string.Join(" ", o.name, o.isDoor, o.startDist, o.endDist, o.bottom, o.top, o.GetComponent<Door>()?.type) + "\n";
+			}
+			foreach (ArchRoom r in s.GetComponentsInChildren<ArchRoom>())
+				text += r.name + " " + string.Join(",", r.outline) + "\n";
+		}
+		return text;
+	}
+
+	[Fact]
+	public void OpensAProjectFileWithItsStoreysWallsOpeningsAndRooms()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+
+		Storey ground = CameraController.self.currentStorey;
+		Assert.Equal("Ground floor", ground.name);
+		Assert.Equal("First floor", ground.nextAbove.name);
+		Assert.Equal(2.7f, ground.nextAbove.transform.position.y, 4);
+		Assert.Equal(2.7f, ground.ceilingHeight, 4);
+		List<Wall> walls = Walls(ground);
+		Assert.Equal(new[] { "South", "Corridor" }, walls.Select(w => w.name));
+		Wall south = walls[0];
+		Assert.Equal(0.1f, south.thickness, 4);
+		Assert.True(south.isHeightLocked);
+		Assert.Equal(DefineCurveUsing.ArcHeight, south.wallVecs[0].curveMethod);
+		Assert.Equal(new[] { "Plaster" }, south.materialRefs);
+		Assert.Equal(4f, south.length, 4);
+
+		Opening door = south.openings[0], window = south.openings[1];
+		Assert.Equal(Door.Type.Single, door.GetComponent<Door>().type);
+		Assert.Single(door.GetComponentsInChildren<Panel>());
+		Assert.Equal("Window", window.tag);
+		Near(new Vector3(2.5f, 0.9f, 0f), window.transform.position);
+		Assert.Equal(6, ground.GetComponentInChildren<ArchRoom>().floorObj.GetComponent<MeshFilter>().mesh.triangles.Length);
+
+		Wall bay = ground.nextAbove.firstWall;
+		Assert.True(bay.IsCurved());
+		Near(new Vector3(2f, 0f, -1.5f), bay.arcCentre);
+		Near(new Vector3(2f, 0f, 1f), bay.PointAt(bay.length / 2f));
+	}
+
+	[Fact]
+	public void OldFilesGiveTheCurveByItsCentreAndAWallsFlagsCanSkipItsOpenings()
+	{
+		Assert.True(Scene.Open("old", Files.Old));
+
+		Wall round = CameraController.self.currentStorey.firstWall;
+		Assert.Equal(DefineCurveUsing.Radius, round.wallVecs[0].curveMethod);
+		Near(new Vector3(2f, 0f, -1.5f), round.arcCentre);
+		Assert.Equal(1f, round.GetArcHeight(), 4);
+		Assert.Equal(2.5f * 2f * Mathf.Asin(0.8f), round.length, 3);
+		Assert.False(round.isHeightLocked);
+		Assert.Empty(round.openings);
+	}
+
+	[Fact]
+	public void AFileWithABadRecordIsLoggedAndLeavesTheSceneAsItWas()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		Transform building = CameraController.self.building;
+
+		Assert.False(Scene.Open("bad", Files.House.Replace("thickness 0.2", "thickness thick")));
+		Assert.Contains(Scene.logs, l => l.StartsWith("Error: Unable to open") && l.Contains("thickness is not a number: thick"));
+		Assert.False(Scene.Open("outside", Files.House.Replace("group CurrentStorey\nwall", "wall")));
+		Assert.Contains("Error: Wall.Read(): not called within a Token.CurrentStorey group", Scene.logs);
+
+		Assert.Equal(building, CameraController.self.building);
+		Assert.Equal("Ground floor", CameraController.self.currentStorey.name);
+		Assert.Single(EngineLoop.Roots(), r => r.name == "Building");
+	}
+
+	[Fact]
+	public void ASavedBuildingOpensAgainTheSame()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		string before = Describe();
+
+		string path = CameraController.self.saveSceneController.SaveScene("copy");
+		Assert.True(CameraController.self.loadSceneController.LoadScene(path));
+
+		Assert.Equal("copy", CameraController.self.sceneName);
+		Assert.Equal(before, Describe());
+	}
+
+	[Fact]
+	public void ANewOpeningIsFittedBetweenItsNeighboursAndTheWallEnds()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		List<Wall> walls = Walls(CameraController.self.currentStorey);
+		Wall south = walls[0], corridor = walls[1];
+
+		Opening Fit(Wall wall, float x, bool fits)
+		{
+			Opening opening = Opening.Create(wall, "New", 99, true);
+			opening.startDist = 0f;
+			opening.endDist = 0.9f;
+			opening.top = 2.1f;
+			Assert.Equal(fits, wall.ShrinkOpeningToBestFit(ref opening, new Vector2(x, 1.05f), wall.firstSide));
+			wall.openings.Remove(opening);
+			return opening;
+		}
+
+		Opening free = Fit(corridor, 2f, true);
+		Assert.Equal(1.35f, free.startDist, 4);
+		Assert.Equal(2.65f, free.endDist, 4);
+		Opening atEnd = Fit(corridor, 0.3f, true);
+		Assert.Equal(0.2f, atEnd.startDist, 4);
+		Assert.Equal(0.95f, atEnd.endDist, 4);
+		Opening besideDoor = Fit(south, 1.7f, true);
+		Assert.Equal(1.3f, besideDoor.startDist, 4);
+		Assert.Equal(2.1f, besideDoor.endDist, 4);
+		Opening squeezed = Fit(south, 2.2f, false);
+		Assert.Equal(0.2f, squeezed.ArcWidth(), 4);
+	}
+
+	[Fact]
+	public void AWallIsHiddenAndShownAgain()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		List<Wall> walls = Walls(CameraController.self.currentStorey);
+		Wall south = walls[0], corridor = walls[1];
+
+		Assert.Equal(new[] { 0f, 0f }, south.HideShowWall());
+		Assert.False(south.isWallShown);
+		south.SetInternalHeight(0f, true, false);
+		south.SetThickness(0f);
+		Assert.Equal(new[] { 2.4f, 0.1f }, south.HideShowWall());
+		Assert.True(south.isWallShown);
+
+		south.SetInternalHeight(0f, true, false);
+		corridor.isWallShown = false;
+		Wall.ShowAllWalls();
+		Assert.Equal(2.4f, south.internalHeight, 4);
+		Assert.Equal(2.4f, corridor.internalHeight, 4);
+		Assert.Equal(0.1f, corridor.thickness, 4);
+		Assert.True(corridor.isWallShown);
+	}
+
+	[Fact]
+	public void WallsShowTheirHeightsEachFrameAndDrawThemselvesForDebugging()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		Wall south = CameraController.self.currentStorey.firstWall;
+		Wall bay = CameraController.self.currentStorey.nextAbove.firstWall;
+
+		south.SetInternalHeight(3f, true, false);
+		Assert.Equal(2.4f, south.GetComponent<MeshFilter>().mesh.bounds.max.y, 4);
+		Scene.Run("frame");
+		Assert.Equal(3f, south.GetComponent<MeshFilter>().mesh.bounds.max.y, 4);
+		Assert.Equal(3f, south.firstSide.GetComponent<BoxCollider>().size.y, 4);
+
+		CameraController.self.selectedWall = bay;
+		CameraController.self.showJointPts = CameraController.self.showJointHeights = true;
+		foreach (Wall w in new[] { south, bay })
+		{
+			w.DrawArrow(1f);
+			w.DrawHalfWall(0);
+			w.DrawHalfWall(1);
+		}
+		List<Vector3> half = south.CreateWallTopPolygons(0, false, false, true, false, 0)[0];
+		Assert.Equal(new[] { new Vector3(0, 3, 0.05f), new Vector3(4, 3, 0.05f), new Vector3(4, 3, 0), new Vector3(0, 3, 0) }, half);
+		Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void DoorTypesComeFromTheCatalogue()
+	{
+		ArchDoorTypes types = ArchDoorTypes.basicDoors;
+		Assert.Same(types, ArchDoorTypes.basicDoors);
+		Assert.Equal(Door.Type.Slide, types.GetType("slide").type);
+		Assert.Equal(new[] { 2, 2 }, new[] { types.bifoldCentral.panel1Count, types.bifoldCentral.panel2Count });
+		Assert.Null(types.GetType("revolving"));
+		Assert.Contains("Unable to Get Door Type: revolving", Scene.logs);
+	}
+
+	[Fact]
+	public void ADownlightIsOnOnlyOnTheCurrentStorey()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		Storey ground = CameraController.self.currentStorey;
+
+		Downlight Fixture(Storey storey, bool withLight)
+		{
+			GameObject fixture = new GameObject("Downlight");
+			fixture.transform.SetParent(storey.transform);
+			if (withLight)
+			{
+				GameObject light = new GameObject("Light");
+				light.AddComponent<Light>().color = Color.red;
+				light.transform.SetParent(fixture.transform);
+			}
+			GameObject geom = new GameObject("LightGeom");
+			geom.AddComponent<MeshRenderer>();
+			geom.transform.SetParent(fixture.transform);
+			return fixture.AddComponent<Downlight>();
+		}
+
+		Downlight on = Fixture(ground, true), off = Fixture(ground.nextAbove, true), plain = Fixture(ground, false);
+		Scene.Run("frame");
+
+		Assert.True(on.transform.Find("Light").gameObject.activeSelf);
+		Assert.Equal(Color.red, on.transform.Find("LightGeom").GetComponent<MeshRenderer>().material.color);
+		Assert.False(off.transform.Find("Light").gameObject.activeSelf);
+		Assert.Equal(Color.black, off.transform.Find("LightGeom").GetComponent<MeshRenderer>().material.color);
+		Assert.Equal(Color.white, plain.transform.Find("LightGeom").GetComponent<MeshRenderer>().material.color);
+
+		on.ToggleMeshRenderer(false);
+		Assert.False(on.transform.Find("LightGeom").GetComponent<MeshRenderer>().enabled);
+	}
 }

@@ -14,6 +14,8 @@ public static class Scene
 
 	static Scene()
 	{
+		string data = Path.Combine(Path.GetTempPath(), "app-tests-" + System.Guid.NewGuid().ToString("N"));
+		System.Environment.SetEnvironmentVariable("APP_PERSISTENT_DATA_PATH", data);
 		Application.logMessageReceived += (message, stackTrace, type) => logs.Add(type == LogType.Log ? message : type + ": " + message);
 	}
 
@@ -22,6 +24,16 @@ public static class Scene
 		EngineLoop.Reset();
 		logs.Clear();
 		Commands.Start();
+	}
+
+	/// <summary>
+	/// Writes a project file into the scenes folder and opens it as the program does.
+	/// </summary>
+	public static bool Open(string name, string text)
+	{
+		string path = Path.Combine(CameraController.GetScenesFolder(), name + CameraController.SCENE_EXTENSION);
+		File.WriteAllText(path, text);
+		return CameraController.self.loadSceneController.LoadScene(path);
 	}
 
 	public static string Run(params string[] lines)

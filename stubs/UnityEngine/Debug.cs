@@ -34,6 +34,10 @@ namespace UnityEngine
 			Application.Report(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace, LogType.Exception);
 		}
 
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+		{
+		}
+
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
 		{
 		}

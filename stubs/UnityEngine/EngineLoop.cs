@@ -40,6 +40,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			coroutines.Clear();
 			pendingDestroy.Clear();
+			Physics.Reset();
 			Time.Reset();
 			Input.Reset();
 		}
@@ -67,6 +68,7 @@ namespace UnityEngine
 					Send(b, "LateUpdate");
 				}
 			}
+			Physics.StepTriggers();
 			StepCoroutines(true);
 			FlushDestroy();
 		}
@@ -232,10 +234,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Calls a lifecycle message by reflection, as the engine does. A message that returns an
-		/// IEnumerator runs as a coroutine; an exception is logged and the loop goes on.
+		/// Calls a message by reflection, as the engine does, with the argument when the method
+		/// takes one. A message that returns an IEnumerator runs as a coroutine; an exception is
+		/// logged and the loop goes on.
 		/// </summary>
-		public static void Send(Component target, string message)
+		public static void Send(Component target, string message, object argument = null)
 		{
 			Type type = target.GetType();
 			Tuple<Type, string> key = Tuple.Create(type, message);
@@ -243,7 +246,13 @@ namespace UnityEngine
 			{
 				for (Type t = type; method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
-					method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.Name == message && m.GetParameters().Length <= 1)
+						{
+							method = m;
+						}
+					}
 				}
 				messages[key] = method;
 			}
@@ -253,7 +262,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object result = method.Invoke(target, null);
+				object result = method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
 				if (result is IEnumerator routine && target is MonoBehaviour mb)
 				{
 					StartCoroutine(mb, routine);

@@ -1,8 +1,9 @@
 // Stand-in for the engine's Resources: Load reads the JSON layouts in the Resources folder beside
 // the program (src/Resources/, copied to the build output). A layout is a GameObject with its name,
-// active state, local position, components (a "type" and field values) and children; a
+// active state, tag, local position, components (a "type" and field values) and children; a
 // field that holds an Object takes the path of an object inside the same layout ("" for its root).
-// A scene layout is an array of such root objects.
+// A scene layout is an array of such root objects. A layout with a "type" at its top is an asset
+// of that type (a ScriptableObject) with its field values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +43,8 @@ namespace UnityEngine
 				}
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 				{
-					asset = Build(doc.RootElement, path.Substring(path.LastIndexOf('/') + 1));
+					string name = path.Substring(path.LastIndexOf('/') + 1);
+					asset = doc.RootElement.TryGetProperty("type", out JsonElement type) ? BuildAsset(doc.RootElement, FindType(type.GetString()), name) : Build(doc.RootElement, name);
 				}
 				loaded[path] = asset;
 			}
@@ -64,6 +66,20 @@ namespace UnityEngine
 				}
 			}
 			return roots;
+		}
+
+		static Object BuildAsset(JsonElement layout, Type type, string name)
+		{
+			Object asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = name;
+			foreach (JsonProperty p in layout.EnumerateObject())
+			{
+				if (p.Name != "type")
+				{
+					SetMember(asset, p.Name, p.Value, null);
+				}
+			}
+			return asset;
 		}
 
 		static GameObject Build(JsonElement layout, string defaultName)
@@ -90,6 +106,10 @@ namespace UnityEngine
 			if (layout.TryGetProperty("active", out JsonElement active))
 			{
 				go.SetActiveSilently(active.GetBoolean());
+			}
+			if (layout.TryGetProperty("tag", out JsonElement tag))
+			{
+				go.tag = tag.GetString();
 			}
 			if (layout.TryGetProperty("position", out JsonElement position))
 			{

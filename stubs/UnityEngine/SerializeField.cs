@@ -1,4 +1,4 @@
-// Stand-in for the engine's SerializeField attribute.
+// Stand-in for the engine's SerializeField and CreateAssetMenu attributes.
 using System;
 
 namespace UnityEngine
@@ -6,5 +6,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class CreateAssetMenuAttribute : Attribute
+	{
+		public string fileName;
+		public string menuName;
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which side of a curved wall keeps its shape while the wall is moved or scaled.
+/// </summary>
+public enum LockStableSide
+{
+	Off
+}

@@ -1,0 +1,168 @@
+using UnityEngine;
+
+/// <summary>
+/// A door, window or other opening in a wall. Its span is given as distances along the wall's
+/// centre line, the same on either side, and its bottom and top as heights above the storey floor.
+/// </summary>
+public class Opening : BaseObject
+{
+	public const float MINIMUM_WIDTH = 0.3f;
+	public const float MINIMUM_HEIGHT = 0.3f;
+
+	public Wall wall;
+	public bool isDoor;
+	public float startDist;
+	public float endDist;
+	public float bottom;
+	public float top;
+
+	/// <summary>
+	/// Makes the opening's object in a wall; a window gets the collider that a swinging door meets.
+	/// </summary>
+	public static Opening Create(Wall wall, string name, int id, bool isDoor)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(wall.transform, false);
+		Opening opening = go.AddComponent<Opening>();
+		opening.uniqueId = id;
+		opening.wall = wall;
+		opening.storey = wall.storey;
+		opening.isDoor = isDoor;
+		if (!isDoor)
+		{
+			go.tag = "Window";
+			go.AddComponent<BoxCollider>();
+		}
+		wall.openings.Add(opening);
+		return opening;
+	}
+
+	public float ArcWidth()
+	{
+		return endDist - startDist;
+	}
+
+	public float Height()
+	{
+		return top - bottom;
+	}
+
+	/// <summary>
+	/// Height of the opening as seen from a side of its wall.
+	/// </summary>
+	public float GetArchHeight(int side)
+	{
+		return Height();
+	}
+
+	public void SetStart(float dist)
+	{
+		startDist = dist;
+		Place();
+	}
+
+	public void SetEnd(float dist)
+	{
+		endDist = dist;
+		Place();
+	}
+
+	/// <summary>
+	/// The span (x) and heights (y) of the opening, with the span kept within the wall when
+	/// clampToWall is set.
+	/// </summary>
+	public Rect GetOpeningParametricRect(int side, bool clampToWall)
+	{
+		float start = startDist, end = endDist;
+		if (clampToWall)
+		{
+			start = Mathf.Clamp(start, 0f, wall.length);
+			end = Mathf.Clamp(end, 0f, wall.length);
+		}
+		return new Rect(start, bottom, end - start, Height());
+	}
+
+	public bool IsDistanceInOpening(float dist, int side)
+	{
+		return dist >= startDist && dist <= endDist;
+	}
+
+	public bool isHeightInOpening(float height, int side)
+	{
+		return height >= bottom && height <= top;
+	}
+
+	/// <summary>
+	/// Puts the opening's object at its start on the wall, its x axis along the wall.
+	/// </summary>
+	public void Place()
+	{
+		Vector3 dir = wall.DirectionAt(startDist);
+		transform.position = wall.storey.transform.TransformPoint(wall.PointAt(startDist) + new Vector3(0f, bottom, 0f));
+		transform.rotation = wall.storey.transform.rotation * Quaternion.Euler(0f, Mathf.Atan2(-dir.z, dir.x) * Mathf.Rad2Deg, 0f);
+		BoxCollider box = GetComponent<BoxCollider>();
+		if (box != null)
+		{
+			box.center = new Vector3(ArcWidth() / 2f, Height() / 2f, 0f);
+			box.size = new Vector3(ArcWidth(), Height(), wall.thickness);
+		}
+		wall.RequestHeightUpdate();
+	}
+
+	#region file IO
+	/// <summary>
+	/// Reads one door or window record within the Openings group of its wall, as Wall.Read does.
+	/// Returns null if no Opening results.
+	/// </summary>
+	public static GameObject Read(ApexFormat io, short ioFlags, bool isDoor)
+	{
+		if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.wall == null)
+			Utils.LogError("Opening.Read(): not called within a Token.Openings group");
+		string name;
+		int uniqueId;
+		GameObject ret = io.ReadObjectHeader(ioFlags, out name, out uniqueId);
+		Opening opening = null;
+		if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.wall != null)
+			opening = Create(io.wall, name, uniqueId, isDoor);
+		else if (ret != null)
+			opening = ret.GetComponent<Opening>();
+		if (opening == null)
+			return null;
+
+		opening.startDist = io.ReadFloat("startDist");
+		opening.endDist = io.ReadFloat("endDist");
+		opening.bottom = io.ReadFloat("bottom");
+		opening.top = io.ReadFloat("top");
+		opening.Place();
+		if (isDoor)
+		{
+			Door door = opening.GetComponent<Door>();
+			if (door == null)
+			{
+				opening.gameObject.AddComponent<Rigidbody>();
+				door = opening.gameObject.AddComponent<Door>();
+				door.opening = opening;
+			}
+			door.type = io.ReadEnum<Door.Type>("doorType");
+			door.swingLeft = io.ReadBool("swingLeft");
+			door.CreatePanels();
+		}
+		return opening.gameObject;
+	}
+
+	public void Write(ApexFormat io)
+	{
+		Door door = GetComponent<Door>();
+		io.WriteObjectHeader(isDoor ? "door" : "window", ApexFormat.CREATE_NEW, uniqueId, name);
+		io.Write("startDist", startDist);
+		io.Write("endDist", endDist);
+		io.Write("bottom", bottom);
+		io.Write("top", top);
+		if (isDoor)
+		{
+			io.Write("doorType", door.type.ToString());
+			io.Write("swingLeft", door.swingLeft);
+		}
+	}
+	#endregion file IO
+}

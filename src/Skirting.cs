@@ -1,0 +1,7 @@
+/// <summary>
+/// A skirting board or architrave along a wall side.
+/// </summary>
+public class Skirting
+{
+	public WallSide wallSide;
+}

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A level of the building. Storeys form a list from the lowest up through nextAbove; the walls of
+/// a storey form a list from firstWall through Wall.nextWall.
+/// </summary>
+public class Storey : MonoBehaviour
+{
+	public static Storey lowest;
+
+	public Storey nextAbove;
+	public Wall firstWall;
+	public float elevation;
+	public float ceilingHeight = 2.4f;
+
+	public static Storey Create(string name, Transform building, float elevation)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(building, false);
+		go.transform.localPosition = new Vector3(0f, elevation, 0f);
+		Storey storey = go.AddComponent<Storey>();
+		storey.elevation = elevation;
+		return storey;
+	}
+
+	/// <summary>
+	/// Links the storeys from the lowest up, in order of elevation.
+	/// </summary>
+	public static void Link(List<Storey> storeys)
+	{
+		storeys.Sort((a, b) => a.elevation.CompareTo(b.elevation));
+		lowest = storeys.Count > 0 ? storeys[0] : null;
+		for (int i = 0; i < storeys.Count; i++)
+		{
+			storeys[i].nextAbove = i + 1 < storeys.Count ? storeys[i + 1] : null;
+		}
+	}
+
+	public float GetElevation()
+	{
+		return elevation;
+	}
+
+	public void AddWall(Wall wall)
+	{
+		if (firstWall == null)
+		{
+			firstWall = wall;
+			return;
+		}
+		Wall last = firstWall;
+		while (last.nextWall != null)
+		{
+			last = last.nextWall;
+		}
+		last.nextWall = wall;
+	}
+
+	/// <summary>
+	/// The ceiling is as high as the highest wall that reaches it; with none, it stays where it
+	/// is. When update is set, the result becomes the storey's ceilingHeight.
+	/// </summary>
+	public float CalcCeilingHeight(bool update)
+	{
+		float height = 0f;
+		for (Wall w = firstWall; w != null; w = w.nextWall)
+		{
+			if (w.reachesCeiling && w.internalHeight > height)
+			{
+				height = w.internalHeight;
+			}
+		}
+		if (height <= 0f)
+		{
+			height = ceilingHeight;
+		}
+		if (update)
+		{
+			ceilingHeight = height;
+		}
+		return height;
+	}
+
+	/// <summary>
+	/// Takes the new ceiling height; walls that reach the ceiling by themselves follow it.
+	/// </summary>
+	public void OnCeilingHeightChanged()
+	{
+		CalcCeilingHeight(true);
+		for (Wall w = firstWall; w != null; w = w.nextWall)
+		{
+			if (w.autoReachCeiling && !w.isHeightLocked)
+			{
+				w.SetInternalHeight(ceilingHeight, true, false);
+				w.reachesCeiling = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The walls rebuild what shows their heights at the end of the frame.
+	/// </summary>
+	public void RequestUpdateObjectHeights()
+	{
+		for (Wall w = firstWall; w != null; w = w.nextWall)
+		{
+			w.RequestHeightUpdate();
+		}
+	}
+
+	#region file IO
+	/// <summary>
+	/// Reads one storey record, as Wall.Read does; the group of its walls and rooms follows it.
+	/// Returns null if no storey results.
+	/// </summary>
+	public static GameObject Read(ApexFormat io, short ioFlags, Transform building)
+	{
+		string name;
+		int uniqueId;
+		GameObject ret = io.ReadObjectHeader(ioFlags, out name, out uniqueId);
+		Storey storey = Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) ? Create(name, building, 0f) : ret == null ? null : ret.GetComponent<Storey>();
+		if (storey == null)
+			return null;
+		storey.elevation = io.ReadFloat("elevation");
+		storey.transform.localPosition = new Vector3(0f, storey.elevation, 0f);
+		return storey.gameObject;
+	}
+
+	public void Write(ApexFormat io)
+	{
+		io.WriteObjectHeader("storey", ApexFormat.CREATE_NEW, 0, name);
+		io.Write("elevation", elevation);
+		io.BeginGroup(ApexFormat.Token.CurrentStorey);
+		for (Wall w = firstWall; w != null; w = w.nextWall)
+		{
+			w.Write(io);
+		}
+		foreach (ArchRoom room in GetComponentsInChildren<ArchRoom>(true))
+		{
+			room.Write(io);
+		}
+		io.EndGroup();
+	}
+	#endregion file IO
+}

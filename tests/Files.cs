@@ -1,0 +1,131 @@
+/// <summary>
+/// Project files for the tests.
+/// </summary>
+public static class Files
+{
+	public const string House = @"version 27
+storey 2048 1 Ground floor
+elevation 0
+group CurrentStorey
+wall 2048 2 South
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked True
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 0
+endPt 4 0 0
+group Openings
+door 2048 3 Front door
+startDist 0.2
+endDist 1.1
+bottom 0
+top 2.1
+doorType Single
+swingLeft False
+window 2048 4 Kitchen window
+startDist 2.5
+endDist 3.5
+bottom 0.9
+top 2.1
+end
+wall 2048 5 Corridor
+startHeight 2.7
+endHeight 2.7
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 0.5
+endPt 4 0 0.5
+room 2048 6 Kitchen
+outline 0 0 0 4 0 0 4 0 3 0 0 3
+end
+storey 2048 7 First floor
+elevation 2.7
+group CurrentStorey
+wall 2048 8 Bay
+startHeight 2.4
+endHeight 2.4
+thickness 0.2
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling True
+reachesCeiling True
+arcHeight 1
+refs Brick
+startPt 0 0 0
+endPt 4 0 0
+end
+";
+
+	/// <summary>
+	/// A file of version 11: the curve is given by its centre, there is no isHeightLocked, and
+	/// the wall's flags skip the group of its openings.
+	/// </summary>
+	public const string Old = @"version 11
+storey 2048 1 Old
+elevation 0
+group CurrentStorey
+wall 3072 2 Round
+startHeight 2.4
+endHeight 2.4
+thickness 0.2
+isThicknessLocked False
+autoReachCeiling False
+reachesCeiling True
+arcCentre 2 0 -1.5
+refs Brick
+startPt 0 0 0
+endPt 4 0 0
+group Openings
+window 2048 3 Skipped
+startDist 1
+endDist 2
+bottom 1
+top 2
+end
+end
+";
+
+	/// <summary>
+	/// One wall with one door of the given type, nothing else near it.
+	/// </summary>
+	public static string Hall(string doorType, bool swingLeft)
+	{
+		return @"version 27
+storey 2048 1 Hall
+elevation 0
+group CurrentStorey
+wall 2048 2 South
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 0
+endPt 4 0 0
+group Openings
+door 2048 3 Door
+startDist 1
+endDist 2.6
+bottom 0
+top 2.1
+doorType " + doorType + @"
+swingLeft " + swingLeft + @"
+end
+end
+";
+	}
+}
