@@ -14,6 +14,11 @@ public class ArchRoom : BaseObject
 		get { return gameObject; }
 	}
 
+	public string roomName
+	{
+		get { return name; }
+	}
+
 	public static ArchRoom Create(Storey storey, string name, int id)
 	{
 		GameObject go = new GameObject(name);

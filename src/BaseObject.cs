@@ -1,7 +1,9 @@
 using UnityEngine;
+using Walkthrough2D;
 
 /// <summary>
-/// An object of the building: it has an id in the project file and belongs to a storey.
+/// An object of the building: it has an id in the project file, belongs to a storey, and is an
+/// element of the scene for the scene trackers.
 /// </summary>
 public abstract class BaseObject : MonoBehaviour
 {
@@ -9,6 +11,17 @@ public abstract class BaseObject : MonoBehaviour
 
 	public int uniqueId;
 	public Storey storey;
+	public SceneElement element;
+
+	protected void Awake()
+	{
+		element = new SceneElement(this);
+	}
+
+	protected void OnDestroy()
+	{
+		SceneTrackers.OnDestroyed(element);
+	}
 
 	public string description
 	{

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using Walkthrough2D;
 
 /// <summary>
 /// The application's central controller, a component of Main.
@@ -29,7 +30,12 @@ public class CameraController : MonoBehaviour
 	public Transform building;
 	public string sceneName = "Untitled";
 	public Storey currentStorey;
-	public Wall selectedWall;
+
+	/// <summary>
+	/// The code of the mode the program is in (CModes).
+	/// </summary>
+	public int modeStatus;
+	public SettingsController settings = new SettingsController();
 
 	public LoadSceneController loadSceneController = new LoadSceneController();
 	public SaveSceneController saveSceneController = new SaveSceneController();
@@ -87,7 +93,14 @@ public class CameraController : MonoBehaviour
 
 	public Wall GetSelectedWall()
 	{
-		return selectedWall;
+		foreach (SceneElement element in SceneTrackers.selected)
+		{
+			if (element.IsWall)
+			{
+				return element.wall;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

@@ -93,6 +93,15 @@ public class Opening : BaseObject
 	}
 
 	/// <summary>
+	/// Takes the opening out of its wall, whose sides close where it was.
+	/// </summary>
+	public void DestroySides()
+	{
+		wall.openings.Remove(this);
+		wall.RequestHeightUpdate();
+	}
+
+	/// <summary>
 	/// Puts the opening's object at its start on the wall, its x axis along the wall.
 	/// </summary>
 	public void Place()

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using DES.CoreFramework;
 using SimpleJSON;
 using Walkthrough2D.AreaModule;
 

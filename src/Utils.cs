@@ -185,6 +185,14 @@ public static class Utils
 		}
 	}
 
+	/// <summary>
+	/// Whether two names are the same, whatever their case and surrounding spaces.
+	/// </summary>
+	public static bool StrSame(string a, string b)
+	{
+		return a != null && b != null && string.Equals(a.Trim(), b.Trim(), System.StringComparison.OrdinalIgnoreCase);
+	}
+
 	public static bool HasBit(int flags, int bit)
 	{
 		return (flags & bit) != 0;

@@ -72,6 +72,8 @@ public class GeometryTests
 	[Fact]
 	public void WallGraphBuildsItsJunctionsOnStartAndItsCutterFollowsTheCubes()
 	{
+		Scene.Run("frame");
+		Scene.logs.Clear();
 		WallGraph graph = new GameObject("Graph").AddComponent<WallGraph>();
 		Scene.Run("frame");
 
@@ -313,7 +315,7 @@ public class GeometryTests
 		Assert.Equal(3f, south.GetComponent<MeshFilter>().mesh.bounds.max.y, 4);
 		Assert.Equal(3f, south.firstSide.GetComponent<BoxCollider>().size.y, 4);
 
-		CameraController.self.selectedWall = bay;
+		Walkthrough2D.SceneTrackers.Select(bay.element);
 		CameraController.self.showJointPts = CameraController.self.showJointHeights = true;
 		foreach (Wall w in new[] { south, bay })
 		{

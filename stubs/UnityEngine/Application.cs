@@ -5,11 +5,22 @@ using System.IO;
 
 namespace UnityEngine
 {
+	public enum RuntimePlatform
+	{
+		LinuxPlayer = 13,
+		WebGLPlayer = 17
+	}
+
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		public static event LogCallback logMessageReceived;
+
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.LinuxPlayer; }
+		}
 
 		public static string persistentDataPath
 		{

@@ -355,6 +355,10 @@ namespace UnityEngine
 			{
 				return other.done;
 			}
+			if (c.waitingOn is AsyncOperation operation)
+			{
+				return operation.isDone;
+			}
 			return true;
 		}
 	}

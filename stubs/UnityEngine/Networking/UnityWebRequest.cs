@@ -1,7 +1,55 @@
-// Stand-in for the engine's web request; its members come with the files that call them.
+// Stand-in for the engine's UnityWebRequest: real HTTP, as WWW in WebRequests.cs does.
 namespace UnityEngine.Networking
 {
+	public class DownloadHandler
+	{
+		internal byte[] data = new byte[0];
+
+		public string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(data); }
+		}
+	}
+
+	public class UnityWebRequestAsyncOperation : AsyncOperation
+	{
+	}
+
 	public class UnityWebRequest
 	{
+		readonly string url;
+
+		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+
+		public bool isNetworkError { get; private set; }
+
+		public string error { get; private set; }
+
+		UnityWebRequest(string url)
+		{
+			this.url = url;
+		}
+
+		public static UnityWebRequest Get(string uri)
+		{
+			return new UnityWebRequest(uri);
+		}
+
+		/// <summary>
+		/// An answer from the server, whatever its status, is no network error; a status of 400 or
+		/// more still sets the error text.
+		/// </summary>
+		public UnityWebRequestAsyncOperation SendWebRequest()
+		{
+			UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
+			WebRequests.Get(url, p => { }).ContinueWith(t =>
+			{
+				isNetworkError = t.Result.body == null;
+				error = t.Result.error ?? (t.Result.status >= 400 ? "HTTP/1.1 " + t.Result.status : null);
+				downloadHandler.data = t.Result.body ?? new byte[0];
+				operation.isDone = true;
+			});
+			return operation;
+		}
 	}
 }
