@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -10,6 +11,8 @@ using UnityEngine;
 public static class Commands
 {
 	public const float FrameTime = 1f / 30f;
+
+	static readonly Stopwatch clock = Stopwatch.StartNew();
 
 	/// <summary>
 	/// Loads the layout Main as the scene and wakes it.
@@ -36,7 +39,7 @@ public static class Commands
 				int count = argument == "" ? 1 : int.Parse(argument, CultureInfo.InvariantCulture);
 				for (int i = 0; i < count; i++)
 				{
-					EngineLoop.Frame(FrameTime);
+					Frame();
 				}
 				break;
 			case "dump":
@@ -49,6 +52,21 @@ public static class Commands
 				break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// One frame, taking its 1/30 s of real time as the engine would, so that what runs in the
+	/// background (downloads) moves on between frames.
+	/// </summary>
+	static void Frame()
+	{
+		double wait = FrameTime * 1000.0 - clock.Elapsed.TotalMilliseconds;
+		if (wait > 0)
+		{
+			System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(wait));
+		}
+		clock.Restart();
+		EngineLoop.Frame(FrameTime);
 	}
 
 	static void Dump(string path, TextWriter output)

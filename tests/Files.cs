@@ -128,4 +128,22 @@ end
 end
 ";
 	}
+
+	/// <summary>
+	/// A preferences file; the logo is the image given as a data URI.
+	/// </summary>
+	public static string Prefs(float lowHeadHeight, string logo)
+	{
+		return @"{""GlobalSetting"":[{""LowHeadHeightDistance"":" + lowHeadHeight.ToString(System.Globalization.CultureInfo.InvariantCulture) + @",""UnusableAreaThreshold"":0,""DistanceAdopted"":0.3,
+""FloorMaterial"":""Carpet 3"",""FloorMaterialColour"":""#FF0000"",""CeilingMaterial"":""Plain"",""InteriorWallMaterial"":""Brick"",""ExteriorWallMaterial"":""My Mat"",
+""WallLineColour"":""#0000FF"",""NorthpointCompass"":""No"",""NetInternalArea"":""No"",""SyncSettings"":""No""}],
+""MeasurementTypes"":[{""TypeName"":""NIA"",""PerimeterWalls"":""Inside"",""IncludedWalls"":""Exclude unusable"",""Columns"":""Include""}],
+""AreaNames"":[{""AreaName"":""Net Internal"",""MeasurementType"":""nia"",""FillColour"":""#00FF00"",""FillShading"":""50"",""ConflictIndexforWalls"":2}],
+""RoomTypes"":[{""RoomTypeName"":""Bedroom"",""RoomNames"":[""Bed"",""Master Bedroom""],""AreaName"":""Net Internal"",""WallHeight"":""2.7""},
+{""RoomTypeName"":""Hall"",""AreaName"":[""Net Internal"",""Gross""],""IsOutdoor"":""Yes"",""FloorMaterial"":""Marble 1"",""RoomColour"":""#00FF00""}],
+""LayerNames"":[{""LayerName"":""GIA"",""AreaName"":[""Net Internal"",""Walls""]},{""AreaName"":[""X""]}],
+""FloorNames"":[{""FloorName"":""First"",""OrderOfCreation"":2},{""FloorName"":""Ground"",""OrderOfCreation"":1}],
+""ImagesAndWatermarks"":[{""Type"":""Logo"",""Filename"":""l.png"",""ImageData"":""" + logo + @"""},{""Type"":""Watermark"",""ImageData"":""data:image/png;base64,@@""}],
+""Notes"":[{""NoteType"":""Warning"",""BackgroundColour"":""#FFFF00"",""TextColour"":""#000000"",""Notes"":[""Damp"",""Crack""]}]}";
+	}
 }

@@ -14,12 +14,31 @@ public static class Scene
 
 	static Scene()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "app-tests-" + System.Guid.NewGuid().ToString("N"));
-		System.Environment.SetEnvironmentVariable("APP_PERSISTENT_DATA_PATH", data);
 		Application.logMessageReceived += (message, stackTrace, type) => logs.Add(type == LogType.Log ? message : type + ": " + message);
 	}
 
+	/// <summary>
+	/// Starts the program afresh, with an empty data folder and nobody signed in.
+	/// </summary>
 	public static void Start()
+	{
+		NewDataFolder();
+		Services.SignInService.SignIn(-1);
+		StartWithData();
+	}
+
+	public static string NewDataFolder()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "app-tests-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(data);
+		System.Environment.SetEnvironmentVariable("APP_PERSISTENT_DATA_PATH", data);
+		return data;
+	}
+
+	/// <summary>
+	/// Starts the program with the data folder as it is.
+	/// </summary>
+	public static void StartWithData()
 	{
 		EngineLoop.Reset();
 		logs.Clear();
@@ -34,6 +53,18 @@ public static class Scene
 		string path = Path.Combine(CameraController.GetScenesFolder(), name + CameraController.SCENE_EXTENSION);
 		File.WriteAllText(path, text);
 		return CameraController.self.loadSceneController.LoadScene(path);
+	}
+
+	/// <summary>
+	/// Runs frames until the condition holds, for at most 10 s of frames.
+	/// </summary>
+	public static bool RunUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Run("frame");
+		}
+		return done();
 	}
 
 	public static string Run(params string[] lines)
