@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -12,60 +14,68 @@ using System.Threading.Tasks;
 /// </summary>
 public sealed class LoopbackServer : IDisposable
 {
-	readonly HttpListener listener = new HttpListener();
+	readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 	public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 	public readonly List<string> requested = new List<string>();
 	public bool slow;
 
 	public LoopbackServer()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string baseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		listener.Prefixes.Add(baseUrl);
 		listener.Start();
-		Environment.SetEnvironmentVariable("APP_WEB_BASE_URL", baseUrl);
+		Environment.SetEnvironmentVariable("APP_WEB_BASE_URL", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
 		Task.Run(Serve);
 	}
 
 	async Task Serve()
 	{
-		while (listener.IsListening)
+		while (true)
 		{
-			HttpListenerContext context;
+			TcpClient client;
 			try
 			{
-				context = await listener.GetContextAsync();
+				client = await listener.AcceptTcpClientAsync();
 			}
 			catch (Exception)
 			{
 				return;
 			}
-			string path = context.Request.Url.AbsolutePath;
+			new Thread(() => Answer(client)) { IsBackground = true }.Start();
+		}
+	}
+
+	void Answer(TcpClient client)
+	{
+		using (client)
+		using (NetworkStream stream = client.GetStream())
+		{
+			StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+			string path = reader.ReadLine().Split(' ')[1].Split('?')[0];
+			while (reader.ReadLine() != "")
+			{
+			}
 			byte[] body;
 			lock (files)
 			{
 				requested.Add(path);
 				files.TryGetValue(path, out body);
 			}
-			context.Response.StatusCode = body == null ? 404 : 200;
-			body = body ?? System.Text.Encoding.UTF8.GetBytes("Not Found");
-			context.Response.ContentLength64 = body.Length;
-			int piece = slow ? 64 : body.Length;
+			string status = body == null ? "404 Not Found" : "200 OK";
+			body = body ?? Encoding.ASCII.GetBytes("Not Found");
+			byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+			stream.Write(head, 0, head.Length);
+			int piece = slow ? 256 : body.Length;
 			for (int i = 0; i < body.Length; i += piece)
 			{
-				context.Response.OutputStream.Write(body, i, Math.Min(piece, body.Length - i));
-				context.Response.OutputStream.Flush();
+				stream.Write(body, i, Math.Min(piece, body.Length - i));
+				stream.Flush();
 				if (slow)
 					Thread.Sleep(20);
 			}
-			context.Response.Close();
 		}
 	}
 
 	public void Dispose()
 	{
-		listener.Close();
+		listener.Stop();
 	}
 }

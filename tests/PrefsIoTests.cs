@@ -200,4 +200,149 @@ public class PrefsIoTests
 		VariableMetaData variable = VariableMetaData.CreateInstance("height", VAR_TYPE.FLOAT, 2.4f);
 		Assert.Equal(("height", VAR_TYPE.FLOAT, (object)2.4f), (variable.key, variable.type, variable.value));
 	}
+
+	class PhotoViewer : MonoBehaviour
+	{
+	}
+
+	const string PHOTOS = "/configs/ScenePhotos/Architraves/";
+
+	/// <summary>
+	/// Serves the scene's photo data (a living room with a plain and a 360 photo, a hall with a
+	/// 360 photo) and the photos, and starts a photo reader on the program's controller.
+	/// </summary>
+	static ScenePhotoReader StartPhotos(LoopbackServer server)
+	{
+		DataNode root = new DataNode { key = "Architraves" }, living = new DataNode { key = "LivingRoom" }, hall = new DataNode { key = "Hall" };
+		living.AddChild(PhotoNode.CreatePhotoNode("p1", PhotoNode.TYPE.JPG));
+		living.AddChild(PhotoNode.CreatePhotoNode("p2", PhotoNode.TYPE.JPG_360));
+		hall.AddChild(PhotoNode.CreatePhotoNode("p3", PhotoNode.TYPE.JPG_360));
+		root.AddChild(living);
+		root.AddChild(hall);
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, root);
+		server.files["/configs/ScenePhotos/Architraves_scene"] = Encoding.ASCII.GetBytes(Convert.ToBase64String(stream.ToArray()));
+		server.files[PHOTOS + "LivingRoom/p1.jpg"] = new Texture2D(4, 2).EncodeToJPG();
+		server.files[PHOTOS + "LivingRoom/p2.JPG"] = new Texture2D(8, 4).EncodeToJPG();
+		server.files[PHOTOS + "Hall/p3_icon360.jpg"] = new Texture2D(2, 2).EncodeToJPG();
+		Texture2D noise = new Texture2D(64, 32);
+		System.Random random = new System.Random(3);
+		for (int i = 0; i < 64 * 32; i++)
+			noise.SetPixel(i % 64, i / 64, new Color((float)random.NextDouble(), (float)random.NextDouble(), (float)random.NextDouble()));
+		server.files[PHOTOS + "Hall/p3.JPG"] = noise.EncodeToPNG();
+
+		Scene.Start();
+		ScenePhotoReader reader = new ScenePhotoReader();
+		bool? ready = null;
+		reader.Initialize(MainSystem.shared, ok => ready = ok);
+		Assert.True(Scene.RunUntil(() => ready != null) && ready.Value);
+		return reader;
+	}
+
+	static ScenePhotoReader.SceneRoomPhotoResult Request(Action<Action<ScenePhotoReader.SceneRoomPhotoResult>> request)
+	{
+		ScenePhotoReader.SceneRoomPhotoResult? result = null;
+		request(r => result = r);
+		Assert.True(Scene.RunUntil(() => result != null));
+		return result.Value;
+	}
+
+	[Fact]
+	public void ScenePhotosAreFoundForARoomAndDownloaded()
+	{
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			ScenePhotoReader reader = StartPhotos(server);
+			Assert.True(reader.HasRoom("Living Room"));
+			Assert.False(reader.HasRoom("Attic"));
+			bool again = false;
+			reader.Initialize(MainSystem.shared, ok => again = ok);
+			Assert.True(again);
+
+			reader.SetRoom("Living Room");
+			ScenePhotoReader.SceneRoomPhotoResult room = Request(reader.RequestCurrentRoom);
+			Assert.Equal((200, "success"), (room.resultCode, room.resultString));
+			Assert.Equal(new[] { 4, 8 }, room.photoNode.Select(p => p.FindChild<SpriteNode>("sprite").sprite.texture.width));
+			Assert.Contains(PHOTOS + "LivingRoom/p2.JPG", server.requested);
+			Assert.Equal("Unable to find item: p1 not PhotoNode", Request(reader.RequestIconPhotoNode).resultString);
+
+			reader.SetRoom("Hall");
+			ScenePhotoReader.SceneRoomPhotoResult icons = Request(reader.RequestIconPhotoNode);
+			Assert.Equal(200, icons.resultCode);
+			Assert.Equal(2, icons.photoNode[0].FindChild<SpriteNode>("sprite").sprite.texture.height);
+
+			reader.SetRoom("Nowhere");
+			Assert.Equal((404, "Unable to find item: Nowhere"), (Request(reader.RequestCurrentRoom).resultCode, Request(reader.RequestCurrentRoom).resultString));
+			server.files.Remove(PHOTOS + "LivingRoom/p1.jpg");
+			reader.SetRoom("LivingRoom");
+			Assert.Equal("Unable to find item: https://scribe.example" + PHOTOS + "LivingRoom/p1.jpg", Request(reader.RequestCurrentRoom).resultString);
+		}
+	}
+
+	[Fact]
+	public void A360PhotoDownloadsWithProgressAndRequestsStopWithTheirHandler()
+	{
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			ScenePhotoReader reader = StartPhotos(server);
+			reader.SetRoom("Hall");
+			server.slow = true;
+			List<float> progress = new List<float>();
+			Texture2D photo = null;
+			reader.Request360Texture(PhotoNode.CreatePhotoNode("p3", PhotoNode.TYPE.JPG_360), (ok, texture) => photo = texture, progress.Add);
+			Assert.True(Scene.RunUntil(() => photo != null));
+			Assert.Equal(64, photo.width);
+			Assert.Contains(progress, p => p > 0f && p < 1f);
+			Assert.Equal(progress.OrderBy(p => p), progress);
+			bool? plain = null;
+			reader.Request360Texture(PhotoNode.CreatePhotoNode("p3", PhotoNode.TYPE.JPG), (ok, texture) => plain = ok);
+			Assert.False(plain);
+
+			ScenePhotoReader.SceneRoomPhotoResult? result = null;
+			reader.RequestIconPhotoNode(r => result = r);
+			reader.CancelAllRequest();
+			PhotoViewer viewer = new GameObject("Viewer").AddComponent<PhotoViewer>();
+			reader.ChangeMonohandler(viewer);
+			reader.RequestIconPhotoNode(r => result = r);
+			UnityEngine.Object.Destroy(viewer.gameObject);
+			Scene.Run("frame 30");
+			Assert.Null(result);
+
+			reader.RevertToDefaultMonoHandler();
+			server.slow = false;
+			Assert.Equal(200, Request(reader.RequestIconPhotoNode).resultCode);
+		}
+	}
+
+	[Fact]
+	public void CancellingBeforeAnyRequestIsLogged()
+	{
+		new ScenePhotoReader().CancelAllRequest();
+		Assert.Contains("Error: Cannot Cancel Request with no Monobehavior attached", Scene.logs);
+	}
+
+	[Fact]
+	public void ADestroyedOpeningLosesItsSidesAndFloatBayAndIsDeselected()
+	{
+		Scene.Start();
+		Assert.True(Scene.Open("house", Files.House));
+		Wall south = CameraController.self.currentStorey.firstWall;
+		Opening window = south.openings[1];
+		GameObject bay = new GameObject("Bay floor");
+		MainSystem.areaGroups.AddFloatBay(window, bay);
+		SceneTrackers.Select(window.element);
+		SceneTrackers.Select(south.element);
+		Scene.Run("frame");
+		Assert.Equal(3, south.firstSide.GetComponents<BoxCollider>().Length);
+
+		UnityEngine.Object.Destroy(window.gameObject);
+		Scene.Run("frame 2");
+
+		Assert.DoesNotContain(south.openings, o => ReferenceEquals(o, window));
+		Assert.Equal(2, south.firstSide.GetComponents<BoxCollider>().Length);
+		Assert.True(bay == null);
+		Assert.False(MainSystem.areaGroups.HasFloatBay(window));
+		Assert.False(SceneTrackers.IsSelected(window.element));
+		Assert.Same(south, CameraController.self.GetSelectedWall());
+	}
 }
