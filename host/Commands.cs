@@ -45,6 +45,19 @@ public static class Commands
 			case "dump":
 				Dump(argument, output);
 				break;
+			case "mouse":
+				string[] xy = argument.Split(' ');
+				Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+				break;
+			case "press":
+				Input.Press();
+				break;
+			case "release":
+				Input.Release();
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument));
+				break;
 			case "quit":
 				return false;
 			default:

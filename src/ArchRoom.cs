@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Walkthrough2D;
 
 /// <summary>
 /// A room of a storey. It sits on its floor object, whose mesh is the room's outline (points in
@@ -14,9 +15,22 @@ public class ArchRoom : BaseObject
 		get { return gameObject; }
 	}
 
+	/// <summary>
+	/// The room's name, which its object carries; a new name is tracked for the views.
+	/// </summary>
 	public string roomName
 	{
 		get { return name; }
+		set
+		{
+			name = value;
+			SceneTrackers.OnRoomRenamed(element);
+		}
+	}
+
+	public bool IsOnSameStorey(Transform target)
+	{
+		return storey.transform == target;
 	}
 
 	public static ArchRoom Create(Storey storey, string name, int id)

@@ -1,6 +1,9 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Walkthrough2D;
+using Walkthrough2D.Preview;
 
 /// <summary>
 /// The application's central controller, a component of Main.
@@ -39,6 +42,29 @@ public class CameraController : MonoBehaviour
 
 	public LoadSceneController loadSceneController = new LoadSceneController();
 	public SaveSceneController saveSceneController = new SaveSceneController();
+	public OpeningHandler openingHandler = new OpeningHandler();
+
+	/// <summary>
+	/// Whether the sketch is shown.
+	/// </summary>
+	public bool sketchMode;
+	public PreviewController preview;
+
+	/// <summary>
+	/// The 3D view's camera, the camera of its dimension lines, and their scale.
+	/// </summary>
+	public Camera mCamera;
+	public Camera camDimension;
+	public float w3dScaleFactor = 1f;
+
+	/// <summary>
+	/// The interface: its canvas's raycaster, the panel of the dimension labels, the label's
+	/// layout and the view that edits a dimension.
+	/// </summary>
+	public GraphicRaycaster newCanvasGr;
+	public GameObject dimensionsPanel;
+	public GameObject prefabDimensionLabel;
+	public DimensionEditHandler dimensionEditHandler;
 
 	void Awake()
 	{
@@ -114,5 +140,23 @@ public class CameraController : MonoBehaviour
 			s = e;
 			e = t;
 		}
+	}
+
+	/// <summary>
+	/// Shows the sketch of the current storey, or leaves it.
+	/// </summary>
+	public void SetSketchActive(bool active)
+	{
+		sketchMode = active;
+		modeStatus = (int)(active ? CModes.twodeeit : CModes.aerial);
+		MainSystem.sketch.Show(currentStorey.transform, active);
+	}
+
+	/// <summary>
+	/// Whether the pointer is over the interface.
+	/// </summary>
+	public bool IsOverUI()
+	{
+		return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Walkthrough2D;
 using Walkthrough2D.AreaModule;
+using Walkthrough2D.Sketch;
 
 /// <summary>
 /// The program's start, a component of Main: it makes the parts that the program reaches through
@@ -11,6 +12,7 @@ public class MainSystem : MonoBehaviour
 	public static UserPreference userPrefs;
 	public static Login login;
 	public static AreaGroupController areaGroups;
+	public static SketchController sketch;
 
 	SceneTrackerController sceneTracker;
 
@@ -29,6 +31,7 @@ public class MainSystem : MonoBehaviour
 		userPrefs = new UserPreference();
 		areaGroups = new AreaGroupController();
 		sceneTracker = new SceneTrackerController();
+		sketch = GetComponent<SketchController>();
 	}
 
 	/// <summary>
@@ -42,6 +45,14 @@ public class MainSystem : MonoBehaviour
 		{
 			userPrefs.GetDataOffline();
 		}
+	}
+
+	/// <summary>
+	/// Runs before the other behaviours' Update: where the pointer is this frame.
+	/// </summary>
+	void Update()
+	{
+		ApexTouch.Update();
 	}
 
 	/// <summary>

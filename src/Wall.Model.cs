@@ -315,6 +315,16 @@ public partial class Wall
 	}
 	#endregion curve
 
+	/// <summary>
+	/// Takes the opening into the wall, whose sides open where it is.
+	/// </summary>
+	public void AddOpening(Opening opening)
+	{
+		if (!openings.Contains(opening))
+			openings.Add(opening);
+		RequestHeightUpdate();
+	}
+
 	public bool AreJointsSetUp()
 	{
 		return wallVecs[0].wallSide != null && wallVecs[1].wallSide != null;

@@ -31,5 +31,20 @@ namespace Walkthrough2D
         {
             get { return source as Wall; }
         }
+
+        public ArchRoom floor
+        {
+            get { return source as ArchRoom; }
+        }
+
+        /// <summary>
+        /// Whether the sketch shows the element as a ghost of another storey.
+        /// </summary>
+        public bool IsGhosted { get; private set; }
+
+        public void SetIsGhosted(bool ghosted)
+        {
+            IsGhosted = ghosted;
+        }
     }
 }

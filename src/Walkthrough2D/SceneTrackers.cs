@@ -3,13 +3,14 @@ using System.Collections.Generic;
 namespace Walkthrough2D
 {
     /// <summary>
-    /// Keeps track of the scene's elements: those selected, and those destroyed since the end of
-    /// the last frame's trackers.
+    /// Keeps track of the scene's elements: those selected, and those destroyed or rooms renamed
+    /// since the end of the last frame's trackers.
     /// </summary>
     public static class SceneTrackers
     {
         static readonly List<SceneElement> destroyedElements = new List<SceneElement>();
         static readonly List<SceneElement> selectedElements = new List<SceneElement>();
+        static readonly List<SceneElement> renamedRooms = new List<SceneElement>();
 
         public static ICollection<SceneElement> destroyed
         {
@@ -21,9 +22,19 @@ namespace Walkthrough2D
             get { return selectedElements; }
         }
 
+        public static IEnumerable<SceneElement> changedRoomName
+        {
+            get { return renamedRooms; }
+        }
+
         public static void OnDestroyed(SceneElement element)
         {
             destroyedElements.Add(element);
+        }
+
+        public static void OnRoomRenamed(SceneElement element)
+        {
+            renamedRooms.Add(element);
         }
 
         public static void Select(SceneElement element)
@@ -45,11 +56,12 @@ namespace Walkthrough2D
         public static void EndFrame()
         {
             destroyedElements.Clear();
+            renamedRooms.Clear();
         }
 
         public static void Clear()
         {
-            destroyedElements.Clear();
+            EndFrame();
             selectedElements.Clear();
         }
     }

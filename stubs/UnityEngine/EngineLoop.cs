@@ -71,6 +71,7 @@ namespace UnityEngine
 			Physics.StepTriggers();
 			StepCoroutines(true);
 			FlushDestroy();
+			Input.EndFrame();
 		}
 
 		public static IEnumerable<GameObject> Roots()

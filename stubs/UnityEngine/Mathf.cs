@@ -16,6 +16,7 @@ namespace UnityEngine
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
+		public static float Tan(float f) { return MathF.Tan(f); }
 		public static float Asin(float f) { return MathF.Asin(f); }
 		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		public static float Min(float a, float b) { return a < b ? a : b; }

@@ -1,7 +1,9 @@
 // Stand-in for the engine's Resources: Load reads the JSON layouts in the Resources folder beside
 // the program (src/Resources/, copied to the build output). A layout is a GameObject with its name,
 // active state, tag, local position, components (a "type" and field values) and children; a
-// field that holds an Object takes the path of an object inside the same layout ("" for its root).
+// field that holds an Object takes the path of an object inside the same layout ("" for its root),
+// or "@" and a Resources path. A layout with a "size" (and maybe a "pivot") is a UI object with a
+// RectTransform.
 // A scene layout is an array of such root objects. A layout with a "type" at its top is an asset
 // of that type (a ScriptableObject) with its field values.
 using System;
@@ -102,7 +104,17 @@ namespace UnityEngine
 		static GameObject BuildObject(JsonElement layout, string defaultName, List<KeyValuePair<Component, JsonElement>> fields)
 		{
 			string name = layout.TryGetProperty("name", out JsonElement n) ? n.GetString() : defaultName;
-			GameObject go = new GameObject(name, typeof(Transform), false);
+			bool isRect = layout.TryGetProperty("size", out JsonElement size);
+			GameObject go = new GameObject(name, isRect ? typeof(RectTransform) : typeof(Transform), false);
+			if (isRect)
+			{
+				RectTransform rect = (RectTransform)go.transform;
+				rect.sizeDelta = (Vector2)Convert(size, typeof(Vector2), go);
+				if (layout.TryGetProperty("pivot", out JsonElement pivot))
+				{
+					rect.pivot = (Vector2)Convert(pivot, typeof(Vector2), go);
+				}
+			}
 			if (layout.TryGetProperty("active", out JsonElement active))
 			{
 				go.SetActiveSilently(active.GetBoolean());
@@ -210,6 +222,10 @@ namespace UnityEngine
 			{
 				float[] v = Floats(value);
 				return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1f);
+			}
+			if (typeof(Object).IsAssignableFrom(type) && value.GetString().StartsWith("@"))
+			{
+				return Load(value.GetString().Substring(1), type);
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{

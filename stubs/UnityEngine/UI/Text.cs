@@ -1,7 +1,7 @@
 // Stand-in for the engine's UI Text: it holds its text.
 namespace UnityEngine.UI
 {
-	public class Text : MonoBehaviour
+	public class Text : Graphic
 	{
 		public string text = "";
 	}

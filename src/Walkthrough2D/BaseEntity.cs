@@ -1,0 +1,67 @@
+using UnityEngine;
+
+namespace Walkthrough2D
+{
+    /// <summary>
+    /// An object of a 2D view made of components. Its core is the object that shows it, its own
+    /// object unless set to another; cached keeps the components most often looked for.
+    /// </summary>
+    public class BaseEntity : MonoBehaviour
+    {
+        public EntityCore core;
+        public CachedComponents cached = new CachedComponents();
+
+        public static BaseEntity Create()
+        {
+            BaseEntity entity = new GameObject("Entity").AddComponent<BaseEntity>();
+            entity.core = new EntityCore(entity.gameObject);
+            return entity;
+        }
+
+        public new T AddComponent<T>() where T : BaseComponent
+        {
+            T component = gameObject.AddComponent<T>();
+            component.entity = this;
+            return component;
+        }
+
+        /// <summary>
+        /// The component, or null when the entity has none.
+        /// </summary>
+        public new T GetComponent<T>() where T : class
+        {
+            return gameObject.GetComponent<T>();
+        }
+    }
+
+    /// <summary>
+    /// The object that shows an entity.
+    /// </summary>
+    public class EntityCore
+    {
+        public GameObject gameObject { get; private set; }
+
+        public EntityCore(GameObject gameObject)
+        {
+            this.gameObject = gameObject;
+        }
+
+        public Transform transform
+        {
+            get { return gameObject.transform; }
+        }
+
+        public void SetCore(GameObject core)
+        {
+            gameObject = core;
+        }
+    }
+
+    /// <summary>
+    /// The components of an entity that are looked for most.
+    /// </summary>
+    public class CachedComponents
+    {
+        public VisibleComponent visible;
+    }
+}

@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Walkthrough2D
+{
+    /// <summary>
+    /// A room in a 2D view: the room, its walls, its flat 2D view from the floor's mesh, and what
+    /// selects it.
+    /// </summary>
+    public class RoomReference : BaseComponent
+    {
+        public ArchRoom archRoom;
+        public CachedComponents view2D;
+        public List<WallReference> relatedWalls = new List<WallReference>();
+        Selectable selectable;
+
+        /// <summary>
+        /// The holder of the rooms; with createRooms, a reference for each room of the current
+        /// storey that has a floor.
+        /// </summary>
+        public static GameObject CreateHolderAndRooms(List<RoomReference> rooms, bool createRooms)
+        {
+            GameObject holder = new GameObject("Rooms");
+            if (createRooms)
+            {
+                foreach (ArchRoom room in CameraController.self.currentStorey.GetComponentsInChildren<ArchRoom>())
+                {
+                    if (IsValidFloor(room.gameObject))
+                        rooms.Add(Create(room.floorObj.GetComponent<MeshRenderer>()));
+                }
+            }
+            return holder;
+        }
+
+        public static void Create2DRooms(Transform parent, List<RoomReference> rooms)
+        {
+            foreach (RoomReference room in rooms)
+            {
+                Create2DRoom(parent, room);
+            }
+        }
+
+        /// <summary>
+        /// A room's floor is valid when it has triangles.
+        /// </summary>
+        public static bool IsValidFloor(GameObject floor)
+        {
+            MeshFilter filter = floor.GetComponent<MeshFilter>();
+            return floor.GetComponent<ArchRoom>() != null && filter != null && filter.mesh != null && filter.mesh.triangles.Length >= 3;
+        }
+
+        public static RoomReference Create(MeshRenderer floor)
+        {
+            BaseEntity entity = BaseEntity.Create();
+            RoomReference room = entity.AddComponent<RoomReference>();
+            room.archRoom = floor.GetComponent<ArchRoom>();
+            entity.name = "RoomRef_" + room.archRoom.roomName;
+            return room;
+        }
+
+        /// <summary>
+        /// Puts the reference under the parent with a 2D view of its room's floor.
+        /// </summary>
+        public static void Create2DRoom(Transform parent, RoomReference room)
+        {
+            room.entity.transform.SetParent(parent, false);
+            BaseEntity view = BaseEntity.Create();
+            view.name = "Room2D_" + room.archRoom.roomName;
+            view.transform.SetParent(room.entity.transform, false);
+            view.gameObject.AddComponent<MeshFilter>();
+            VisibleComponent visible = view.AddComponent<VisibleComponent>();
+            visible.SetVisible(view.gameObject.AddComponent<MeshRenderer>());
+            view.cached.visible = visible;
+            room.view2D = view.cached;
+            room.Refresh();
+        }
+
+        /// <summary>
+        /// The walls whose centre line runs along the room's outline.
+        /// </summary>
+        public void SetRelatedWalls(List<WallReference> walls)
+        {
+            relatedWalls.Clear();
+            List<Vector3> outline = archRoom.outline;
+            foreach (WallReference wall in walls)
+            {
+                Vector3 mid = wall.wall.PointAt(wall.wall.length / 2f);
+                for (int i = 0; i < outline.Count; i++)
+                {
+                    Vector3 a = outline[i], b = outline[Utils.IncMod(i, outline.Count)];
+                    float t = Mathf.Clamp01(Utils.Ratio(mid, a, b));
+                    if ((Vector3.Lerp(a, b, t) - mid).magnitude <= wall.wall.thickness)
+                    {
+                        relatedWalls.Add(wall);
+                        break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes the room selectable in the view, once.
+        /// </summary>
+        public void AddSelectable(List<Selectable> selectables, Camera camera, Material highlight)
+        {
+            if (selectable == null)
+                selectable = new Selectable(entity);
+            if (!selectables.Contains(selectable))
+                selectables.Add(selectable);
+        }
+
+        /// <summary>
+        /// Makes the 2D view again from the room's floor.
+        /// </summary>
+        public void Refresh()
+        {
+            Mesh floor = archRoom.floorObj.GetComponent<MeshFilter>().mesh;
+            Vector3[] vertices = floor.vertices;
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                vertices[i] = archRoom.transform.TransformPoint(vertices[i]);
+            }
+            view2D.visible.GetComponent<MeshFilter>().mesh = new Mesh { vertices = vertices, triangles = floor.triangles };
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+
+namespace Walkthrough2D.Sketch
+{
+    /// <summary>
+    /// The sketch: the plan of the current storey to draw on, seen from above.
+    /// </summary>
+    public class SketchController : W2DController<SketchStructure>
+    {
+        readonly HandleGhostStoreys ghostStoreys = new HandleGhostStoreys();
+        readonly UpdateHelpLines helpLines = new UpdateHelpLines();
+
+        protected override void InitializeStructure()
+        {
+            base.InitializeStructure();
+            structure.controller = this;
+        }
+
+        protected override IGenerateWalkthrough2D[] OnAdditionalGenerators()
+        {
+            return new IGenerateWalkthrough2D[]{
+                new GenerateReference(),
+                new CreateHolders("Sketch-Holder"),
+                new CreateCamera("Sketch-Camera", new string[]{"Sketch"}),
+                new SetupSketchCamera(),
+                new CreateRoomLabels(),
+                new SetGhostStoreys(),
+                ghostStoreys,
+                helpLines,
+            };
+        }
+
+        protected override IUpdateWalkthrough2D[] OnAdditionalRunners()
+        {
+            return new IUpdateWalkthrough2D[]{
+                new SetInputState(),
+                new UpdateDeselectObjectsFlags(),
+                ghostStoreys,
+                new UpdateForRoomChanges(),
+                helpLines,
+            };
+        }
+
+        public Vector3 GetWorldPositionFromScreenPosition(Vector3 screenPosition)
+        {
+            return structure.GetWorldClickPosition(screenPosition);
+        }
+
+        /// <summary>
+        /// The wall of the view whose centre line passes nearest the point, seen from above; null
+        /// when the view has no walls.
+        /// </summary>
+        public Wall GetNearestWallFromWallReferenceList(Vector3 position)
+        {
+            Wall nearest = null;
+            float best = float.MaxValue;
+            foreach (WallReference reference in structure.walls)
+            {
+                Wall wall = reference.wall;
+                Vector3 local = wall.storey.transform.InverseTransformPoint(position);
+                Vector3 closest = wall.PointAt(Mathf.Clamp(Utils.Ratio(local, wall.offsetStartPt, wall.offsetEndPt), 0f, 1f) * wall.length);
+                float distance = (Utils.To2D(closest) - Utils.To2D(local)).magnitude;
+                if (distance < best)
+                {
+                    best = distance;
+                    nearest = wall;
+                }
+            }
+            return nearest;
+        }
+    }
+}

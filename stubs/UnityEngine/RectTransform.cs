@@ -1,0 +1,37 @@
+// Stand-in for the engine's RectTransform: a Transform with a size and a pivot. Its anchors are a
+// point at the parent's pivot, so the anchored position is the local position's x and y.
+namespace UnityEngine
+{
+	public sealed class RectTransform : Transform
+	{
+		public Vector2 sizeDelta = new Vector2(100f, 100f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		/// <summary>
+		/// The rectangle in screen pixels, for an object of a screen-space canvas.
+		/// </summary>
+		internal Rect screenRect
+		{
+			get
+			{
+				Vector3 scale = lossyScale;
+				float w = sizeDelta.x * scale.x, h = sizeDelta.y * scale.y;
+				return new Rect(position.x - pivot.x * w, position.y - pivot.y * h, w, h);
+			}
+		}
+
+		internal override void CopyTo(Transform other)
+		{
+			base.CopyTo(other);
+			RectTransform rect = (RectTransform)other;
+			rect.sizeDelta = sizeDelta;
+			rect.pivot = pivot;
+		}
+	}
+}

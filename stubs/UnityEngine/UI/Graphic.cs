@@ -1,0 +1,46 @@
+// Stand-in for the engine's UI graphics and canvas: data, and the raycast that finds the graphics
+// under a screen point.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+	}
+
+	public class Image : Graphic
+	{
+	}
+
+	public sealed class Canvas : Behaviour
+	{
+		public Camera worldCamera;
+	}
+
+	public class GraphicRaycaster : MonoBehaviour
+	{
+		/// <summary>
+		/// Adds the active raycast targets of this canvas whose rectangle holds the point, the
+		/// last drawn (the last in the hierarchy) first.
+		/// </summary>
+		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+		{
+			Graphic[] graphics = GetComponentsInChildren<Graphic>();
+			for (int i = graphics.Length - 1; i >= 0; i--)
+			{
+				Graphic g = graphics[i];
+				if (g.raycastTarget && g.enabled && g.transform is RectTransform rect)
+				{
+					Rect r = rect.screenRect;
+					if (eventData.position.x >= r.xMin && eventData.position.x <= r.xMax && eventData.position.y >= r.yMin && eventData.position.y <= r.yMax)
+					{
+						resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
+					}
+				}
+			}
+		}
+	}
+}
