@@ -32,12 +32,12 @@ namespace Walkthrough2D.Sketch
         }
 
         /// <summary>
-        /// Moves the view up the screen by the toolbar's share, so that the storey is not under
-        /// the toolbar, and puts the camera there.
+        /// Centres the storey in the part of the view below the toolbar, and puts the camera
+        /// there.
         /// </summary>
         public static void SetAerialViewPosOffsetZ(W2DCamera camera, ref Vector3 aerialViewPos)
         {
-            aerialViewPos.z += camera.orthographicSize * 2f * TOOLBAR_SHARE;
+            aerialViewPos.z += camera.orthographicSize * TOOLBAR_SHARE;
             camera.position = aerialViewPos;
         }
 
