@@ -373,4 +373,40 @@ public class GeometryTests
 		on.ToggleMeshRenderer(false);
 		Assert.False(on.transform.Find("LightGeom").GetComponent<MeshRenderer>().enabled);
 	}
+
+	[Fact]
+	public void DimensionLinesAreDrawnUpdatedLabelledInTheCurrentUnitAndDestroyed()
+	{
+		CameraController cc = CameraController.self;
+		Dimension3D dimensions = new Dimension3D(cc.camDimension);
+		dimensions.DrawDimensionLine(Dimension3D.LinePosition.Horizontal, Vector3.zero, new Vector3(2, 0, 0), null, null);
+		Dimension3D.LineData line = dimensions.lineMeasurements[0];
+		Assert.Equal(2f, line.length);
+		Near(new Vector3(1, 0, 0), line.centerPt);
+		Assert.Equal(0.05f, line.line.rectTransform.anchoredPosition.y);
+		Assert.Equal(20f, line.line.lineWidth);
+		Assert.Same(cc.camDimension, Vectrosity.VectorLine.Camera3D);
+
+		dimensions.updateOnly = true;
+		dimensions.DrawDimensionLine(Dimension3D.LinePosition.Horizontal, Vector3.zero, new Vector3(3, 0, 0), null, null);
+		Assert.Single(dimensions.lineMeasurements);
+		Near(new Vector3(3, 0, 0), line.line.points3[1]);
+		dimensions.DrawDimensionLine(Dimension3D.LinePosition.Vertical, Vector3.zero, new Vector3(0, 0, 1.5f), null, null);
+		Assert.Equal(2, dimensions.lineMeasurements.Count);
+
+		dimensions.ShowDimensionLabels();
+		Assert.True(cc.dimensionsPanel.activeSelf);
+		Assert.Same(cc.dimensionsPanel.transform, line.go.transform.parent);
+		Assert.Equal(new[] { "3.00m", "1.50m" }, dimensions.lineMeasurements.Select(l => l.text.text));
+		Near(cc.camDimension.WorldToScreenPoint(new Vector3(1.5f, 0, 0)), line.go.transform.position);
+		UnitConversionController.Instance.unit = UnitConversionController.Unit.Foot;
+		dimensions.UpdateDimensionLabels();
+		Assert.Equal("9.84ft", line.text.text);
+
+		dimensions.DestroyDimensions();
+		Scene.Run("frame");
+		Assert.All(dimensions.lineMeasurements, l => Assert.Null(l.line));
+		Assert.False(cc.dimensionsPanel.activeSelf);
+		Assert.Equal(new[] { "DimensionEditView" }, cc.dimensionsPanel.transform.Cast<Transform>().Select(t => t.name));
+	}
 }
