@@ -8,8 +8,8 @@ using UnityEngine;
 /// The project file: a text file of one named value a line ("thickness 0.1"), in the order that
 /// each record reads them. A record starts with its header line "kind flags id name"; a group of
 /// records stands between "group Token" and "end". The file starts with its version. A storey's
-/// record is followed by the group of its walls and rooms, and a wall's by the group of its doors
-/// and windows.
+/// record is followed by the group of its walls and rooms, and a wall's by the group of its doors,
+/// windows and (empty) openings.
 /// </summary>
 public class ApexFormat
 {
@@ -133,7 +133,8 @@ public class ApexFormat
 					break;
 				case "door":
 				case "window":
-					read = Opening.Read(this, flags, words[0] == "door");
+				case "opening":
+					read = Opening.Read(this, flags, words[0]);
 					break;
 				case "room":
 					read = ArchRoom.Read(this, flags);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Walkthrough2D;
+using Walkthrough2D.AreaModule;
 
 /// <summary>
 /// A room of a storey. It sits on its floor object, whose mesh is the room's outline (points in
@@ -9,6 +10,11 @@ using Walkthrough2D;
 public class ArchRoom : BaseObject
 {
 	public List<Vector3> outline = new List<Vector3>();
+	public bool isInterior = true;
+	/// <summary>
+	/// The area under the room's ceiling, which depends on its low head height.
+	/// </summary>
+	public AreaMesh ceilingAreamesh;
 
 	public GameObject floorObj
 	{
@@ -63,7 +69,124 @@ public class ArchRoom : BaseObject
 			gameObject.AddComponent<MeshRenderer>();
 		}
 		filter.mesh = new Mesh { vertices = pts3D, triangles = triangles };
+		if (ceilingAreamesh == null)
+			ceilingAreamesh = new AreaMesh { areaDependency = new LowHeadHeightAreaMesh(this) };
 	}
+
+	public bool IsFloorHidden()
+	{
+		MeshRenderer floor = GetComponent<MeshRenderer>();
+		return floor == null || !floor.enabled;
+	}
+
+	#region dimensions
+	/// <summary>
+	/// Where the room's dimension lines last lay well, and where they were last saved.
+	/// </summary>
+	public bool hasLastKnownGoodPoints;
+	public bool hasLastSavedPoints;
+	public Vector3 hLineLastKnownGoodPos;
+	public Vector3 vLineLastKnownGoodPos;
+	public Vector3 hLineLastSavedPos;
+	public Vector3 vLineLastSavedPos;
+
+	/// <summary>
+	/// A point inside the floor, in world space: the middle of its first triangle.
+	/// </summary>
+	public Vector3 GetValidStartPtOfDimensions()
+	{
+		Mesh floor = floorObj.GetComponent<MeshFilter>().mesh;
+		Vector3[] v = floor.vertices;
+		int[] t = floor.triangles;
+		return transform.TransformPoint((v[t[0]] + v[t[1]] + v[t[2]]) / 3f);
+	}
+
+	/// <summary>
+	/// The points where the line through from along dir meets the nearest wall face on each
+	/// side (the outline where no wall stands), the one behind first, and the wall vectors of
+	/// those faces (null for the outline).
+	/// </summary>
+	public void GetDimensionLineEndPoints(out List<Vector3> pts, out List<WallVec> walls, Vector3 from, Vector3 dir)
+	{
+		pts = new List<Vector3>();
+		walls = new List<WallVec>();
+		foreach (float sign in new[] { -1f, 1f })
+		{
+			float best = float.MaxValue;
+			WallVec bestWall = null;
+			for (Wall w = storey.firstWall; w != null; w = w.nextWall)
+			{
+				foreach (WallVec side in w.wallVecs)
+				{
+					float d = RayDistance(from, dir * sign, storey.transform.TransformPoint(side.offsetStartPt), storey.transform.TransformPoint(side.offsetEndPt));
+					if (d < best)
+					{
+						best = d;
+						bestWall = side;
+					}
+				}
+			}
+			for (int i = 0; i < outline.Count && bestWall == null; i++)
+			{
+				best = Mathf.Min(best, RayDistance(from, dir * sign, transform.TransformPoint(outline[i]), transform.TransformPoint(outline[Utils.IncMod(i, outline.Count)])));
+			}
+			pts.Add(from + dir * sign * (best == float.MaxValue ? 0f : best));
+			walls.Add(bestWall);
+		}
+	}
+
+	/// <summary>
+	/// How far along the ray, seen from above, it meets the segment; MaxValue when it does not.
+	/// </summary>
+	static float RayDistance(Vector3 from, Vector3 dir, Vector3 a, Vector3 b)
+	{
+		Vector2 hit;
+		if (!Utils.IsectRays(out hit, Utils.To2D(from), Utils.To2D(dir), Utils.To2D(a), Utils.To2D(b - a), 1e-6f))
+			return float.MaxValue;
+		Vector3 hit3D = Utils.To3D(hit, from.y);
+		float along = Vector3.Dot(hit3D - from, dir);
+		float ratio = Utils.Ratio(Utils.To3D(hit, a.y), a, b);
+		return along > 1e-4f && ratio >= 0f && ratio <= 1f ? along : float.MaxValue;
+	}
+
+	/// <summary>
+	/// The point of the line (sampled along it) through which the room is longest across it.
+	/// </summary>
+	public Vector3 GetLongestPerpendicularIsectPt(List<Vector3> linePts, Vector3 from, Vector3 perpDir)
+	{
+		const int SAMPLES = 16;
+		Vector3 bestPt = from;
+		float bestLength = -1f;
+		for (int i = 1; i < SAMPLES; i++)
+		{
+			Vector3 pt = Vector3.Lerp(linePts[0], linePts[1], (float)i / SAMPLES);
+			List<Vector3> pts;
+			List<WallVec> walls;
+			GetDimensionLineEndPoints(out pts, out walls, pt, perpDir);
+			float length = (pts[1] - pts[0]).magnitude;
+			if (length > bestLength)
+			{
+				bestLength = length;
+				bestPt = pt;
+			}
+		}
+		return bestPt;
+	}
+
+	/// <summary>
+	/// After the delay, once the room's dimension lines are gone, they fall back to where they
+	/// were last saved.
+	/// </summary>
+	public System.Collections.IEnumerator Remove(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		if (hasLastSavedPoints)
+		{
+			hLineLastKnownGoodPos = hLineLastSavedPos;
+			vLineLastKnownGoodPos = vLineLastSavedPos;
+		}
+	}
+	#endregion dimensions
 
 	#region file IO
 	/// <summary>

@@ -43,12 +43,26 @@ public class CameraController : MonoBehaviour
 	public LoadSceneController loadSceneController = new LoadSceneController();
 	public SaveSceneController saveSceneController = new SaveSceneController();
 	public OpeningHandler openingHandler = new OpeningHandler();
+	public PostRenderController postRenderController;
+
+	/// <summary>
+	/// The garage door that the plan last drew.
+	/// </summary>
+	public static Door door;
 
 	/// <summary>
 	/// Whether the sketch is shown.
 	/// </summary>
 	public bool sketchMode;
 	public PreviewController preview;
+
+	/// <summary>
+	/// The 2D view that draws dimensions: the sketch.
+	/// </summary>
+	public Walkthrough2D.Sketch.SketchController w2dController
+	{
+		get { return MainSystem.sketch; }
+	}
 
 	/// <summary>
 	/// The 3D view's camera, the camera of its dimension lines, and their scale.

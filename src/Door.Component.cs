@@ -30,6 +30,14 @@ public class Door : MonoBehaviour
 	public float panelSize;
 	public bool swingLeft;
 	/// <summary>
+	/// Whether the leaves hang on the opening's start; the leaves made here hang on its end.
+	/// </summary>
+	public bool hingeAtStart;
+	/// <summary>
+	/// How far open a sliding or garage door is shown in the plan.
+	/// </summary>
+	public float openSlideRatio = 0.5f;
+	/// <summary>
 	/// Degrees a swinging leaf is turned from closed; for sliding and garage doors, how far open
 	/// from 0 to 1.
 	/// </summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -15,9 +16,56 @@ public class Opening : BaseObject
 	public float endDist;
 	public float bottom;
 	public float top;
+	/// <summary>
+	/// A bay window, which stands out of the wall with a floor of its own.
+	/// </summary>
+	public bool isBay;
+	/// <summary>
+	/// The architraves on the two sides of the opening.
+	/// </summary>
+	public Skirting[] arch = { new Skirting(), new Skirting() };
+
+	public Door door
+	{
+		get { return GetComponent<Door>(); }
+	}
+
+	public Window window
+	{
+		get { return GetComponent<Window>(); }
+	}
+
+	public bool HasBayFloor
+	{
+		get { return isBay; }
+	}
+
+	public List<Skirting> GetAllArchitraves()
+	{
+		return new List<Skirting>(System.Array.FindAll(arch, a => a.isEnabled));
+	}
 
 	/// <summary>
-	/// Makes the opening's object in a wall; a window gets the collider that a swinging door meets.
+	/// The ends of the opening on its wall's centre line, at the storey's floor, in world space.
+	/// </summary>
+	public void GetWorldEndPoints(out Vector3 start, out Vector3 end)
+	{
+		start = GetWorldStartPt();
+		end = GetWorldEndPt();
+	}
+
+	public Vector3 GetWorldStartPt()
+	{
+		return wall.storey.transform.TransformPoint(wall.PointAt(startDist));
+	}
+
+	public Vector3 GetWorldEndPt()
+	{
+		return wall.storey.transform.TransformPoint(wall.PointAt(endDist));
+	}
+
+	/// <summary>
+	/// Makes the opening's object in a wall.
 	/// </summary>
 	public static Opening Create(Wall wall, string name, int id, bool isDoor)
 	{
@@ -28,11 +76,6 @@ public class Opening : BaseObject
 		opening.wall = wall;
 		opening.storey = wall.storey;
 		opening.isDoor = isDoor;
-		if (!isDoor)
-		{
-			go.tag = "Window";
-			go.AddComponent<BoxCollider>();
-		}
 		wall.openings.Add(opening);
 		return opening;
 	}
@@ -120,11 +163,13 @@ public class Opening : BaseObject
 
 	#region file IO
 	/// <summary>
-	/// Reads one door or window record within the Openings group of its wall, as Wall.Read does.
-	/// Returns null if no Opening results.
+	/// Reads one door, window or (empty) opening record within the Openings group of its wall,
+	/// as Wall.Read does. A window gets the collider that a swinging door meets. Returns null if
+	/// no Opening results.
 	/// </summary>
-	public static GameObject Read(ApexFormat io, short ioFlags, bool isDoor)
+	public static GameObject Read(ApexFormat io, short ioFlags, string kind)
 	{
+		bool isDoor = kind == "door";
 		if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.wall == null)
 			Utils.LogError("Opening.Read(): not called within a Token.Openings group");
 		string name;
@@ -156,13 +201,20 @@ public class Opening : BaseObject
 			door.swingLeft = io.ReadBool("swingLeft");
 			door.CreatePanels();
 		}
+		else if (kind == "window" && opening.window == null)
+		{
+			opening.tag = "Window";
+			opening.gameObject.AddComponent<BoxCollider>();
+			opening.gameObject.AddComponent<Window>().opening = opening;
+			opening.Place();
+		}
 		return opening.gameObject;
 	}
 
 	public void Write(ApexFormat io)
 	{
 		Door door = GetComponent<Door>();
-		io.WriteObjectHeader(isDoor ? "door" : "window", ApexFormat.CREATE_NEW, uniqueId, name);
+		io.WriteObjectHeader(isDoor ? "door" : window != null ? "window" : "opening", ApexFormat.CREATE_NEW, uniqueId, name);
 		io.Write("startDist", startDist);
 		io.Write("endDist", endDist);
 		io.Write("bottom", bottom);

@@ -193,6 +193,23 @@ public static class Utils
 		return a != null && b != null && string.Equals(a.Trim(), b.Trim(), System.StringComparison.OrdinalIgnoreCase);
 	}
 
+	public static float RadToDeg(float radians)
+	{
+		return radians * Mathf.Rad2Deg;
+	}
+
+	/// <summary>
+	/// Destroys the object's children, but those in keep.
+	/// </summary>
+	public static void DestroyChildren(GameObject go, ICollection<GameObject> keep = null)
+	{
+		foreach (Transform child in go.transform)
+		{
+			if (keep == null || !keep.Contains(child.gameObject))
+				Object.Destroy(child.gameObject);
+		}
+	}
+
 	public static bool HasBit(int flags, int bit)
 	{
 		return (flags & bit) != 0;

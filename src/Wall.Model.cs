@@ -251,6 +251,14 @@ public partial class Wall
 		return Mathf.Abs(GetArcHeight()) > eps;
 	}
 
+	/// <summary>
+	/// Whether the wall turns clockwise, seen from above, going from its start to its end.
+	/// </summary>
+	public bool IsCurvedClockwise()
+	{
+		return GetArcHeight() > eps;
+	}
+
 	Vector3 ChordNormal()
 	{
 		return LineXZ.Create(offsetStartPt, offsetEndPt).GetNormal(0f);
@@ -323,6 +331,18 @@ public partial class Wall
 		if (!openings.Contains(opening))
 			openings.Add(opening);
 		RequestHeightUpdate();
+	}
+
+	/// <summary>
+	/// Makes the leaves of the wall's doors again; the doors themselves stay.
+	/// </summary>
+	public void CreateDoors()
+	{
+		foreach (Opening opening in openings)
+		{
+			if (opening.door != null)
+				opening.door.CreatePanels();
+		}
 	}
 
 	public bool AreJointsSetUp()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Walkthrough2D.Sketch;
 
 namespace Walkthrough2D
 {
@@ -23,6 +24,26 @@ namespace Walkthrough2D
             T component = gameObject.AddComponent<T>();
             component.entity = this;
             return component;
+        }
+
+        /// <summary>
+        /// The entity's selectable, made on first use.
+        /// </summary>
+        public Selectable GetSelectable()
+        {
+            if (cached.selectable == null)
+                cached.selectable = new Selectable(this);
+            return cached.selectable;
+        }
+
+        public void AddSelectable(ISelect select)
+        {
+            GetSelectable().select = select;
+        }
+
+        public void AddSelectable(IMovable move)
+        {
+            GetSelectable().move = move;
         }
 
         /// <summary>
@@ -63,5 +84,6 @@ namespace Walkthrough2D
     public class CachedComponents
     {
         public VisibleComponent visible;
+        public Selectable selectable;
     }
 }

@@ -1,16 +1,48 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Vectrosity;
 
 namespace Walkthrough2D
 {
     /// <summary>
-    /// An opening with no door or window in a 2D view.
+    /// An opening with no door or window in a 2D view: the gap in the wall and the architraves.
     /// </summary>
     public class EmptyOpeningReference : BaseComponent
     {
+        public Opening opening;
+        public VectorLine line;
+        public VectorLine architraveLine;
+
+        public float thickness
+        {
+            get { return opening.wall.thickness; }
+        }
+
+        public static EmptyOpeningReference Create(Opening opening, W2DStructure structure)
+        {
+            BaseEntity entity = BaseEntity.Create();
+            entity.name = "OpeningRef_" + opening.name;
+            EmptyOpeningReference reference = entity.AddComponent<EmptyOpeningReference>();
+            reference.opening = opening;
+            if (structure.openingHolder != null)
+                entity.transform.SetParent(structure.openingHolder.transform, false);
+            return reference;
+        }
+
         public static GameObject CreateEmptyOpenings(List<EmptyOpeningReference> openings)
         {
-            return new GameObject("Openings");
+            GameObject holder = new GameObject("Openings");
+            foreach (EmptyOpeningReference opening in openings)
+            {
+                opening.entity.transform.SetParent(holder.transform, false);
+            }
+            return holder;
+        }
+
+        public void DestroyLines()
+        {
+            VectorLine.Destroy(ref line);
+            VectorLine.Destroy(ref architraveLine);
         }
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Walkthrough2D
 {
     /// <summary>
-    /// Refers the view to its storey: the storey's walls, and the bounds of its 3D objects.
+    /// Refers the view to its storey: the storey's walls and their doors, windows and openings,
+    /// and the bounds of its 3D objects.
     /// </summary>
     public class GenerateReference : IGenerateWalkthrough2D
     {
@@ -15,6 +16,15 @@ namespace Walkthrough2D
             for (Wall wall = storey.firstWall; wall != null; wall = wall.nextWall)
             {
                 structure.walls.Add(WallReference.Create(wall));
+                foreach (Opening opening in wall.openings)
+                {
+                    if (opening.door != null)
+                        structure.doors.Add(DoorReference.Create(opening.door, structure));
+                    else if (opening.window != null)
+                        structure.windows.Add(WindowReference.Create(opening.window, null, null));
+                    else
+                        structure.openings.Add(EmptyOpeningReference.Create(opening, structure));
+                }
             }
         }
     }

@@ -12,7 +12,6 @@ namespace Walkthrough2D
         public ArchRoom archRoom;
         public CachedComponents view2D;
         public List<WallReference> relatedWalls = new List<WallReference>();
-        Selectable selectable;
 
         /// <summary>
         /// The holder of the rooms; with createRooms, a reference for each room of the current
@@ -99,14 +98,21 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Makes the room selectable in the view, once.
+        /// Makes the room selectable in the view, once; selected, its 2D view takes the highlight
+        /// material.
         /// </summary>
         public void AddSelectable(List<Selectable> selectables, Camera camera, Material highlight)
         {
-            if (selectable == null)
-                selectable = new Selectable(entity);
+            Selectable selectable = GetSelectable();
+            if (selectable.highlight == null)
+                selectable.highlight = new Selectable.Highlight(view2D.visible.meshRenderer, highlight);
             if (!selectables.Contains(selectable))
                 selectables.Add(selectable);
+        }
+
+        public Selectable GetSelectable()
+        {
+            return entity.GetSelectable();
         }
 
         /// <summary>

@@ -1,18 +1,60 @@
+using UnityEngine;
 using Walkthrough2D.Sketch;
 
 namespace Walkthrough2D
 {
     /// <summary>
-    /// What the user can pick in a 2D view: an entity, and what selecting it does.
+    /// What the user can pick in a 2D view: an entity, what selecting and dragging it do, what
+    /// the selection menu offers for it, and how it is highlighted.
     /// </summary>
     public class Selectable
     {
+        public static AccordionInfo defaultAccordionInfo = new AccordionInfo();
+
         public BaseEntity entity;
         public ISelect select;
+        public IMovable move;
+        public AccordionInfo accordionInfo;
+        public Highlight highlight;
 
         public Selectable(BaseEntity entity)
         {
             this.entity = entity;
+        }
+
+        /// <summary>
+        /// A renderer shown in a highlight material while its object is selected.
+        /// </summary>
+        public class Highlight
+        {
+            readonly MeshRenderer renderer;
+            readonly Material material;
+            Material normal;
+
+            public Highlight(MeshRenderer renderer, Material material)
+            {
+                this.renderer = renderer;
+                this.material = material;
+            }
+
+            public bool isShown { get; private set; }
+
+            public void Show()
+            {
+                if (isShown)
+                    return;
+                normal = renderer.sharedMaterial;
+                renderer.sharedMaterial = material;
+                isShown = true;
+            }
+
+            public void Hide()
+            {
+                if (!isShown)
+                    return;
+                renderer.sharedMaterial = normal;
+                isShown = false;
+            }
         }
     }
 }

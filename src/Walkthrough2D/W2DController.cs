@@ -69,8 +69,13 @@ namespace Walkthrough2D
             structure.Clear();
         }
 
+        public void StartCoroutineFromMono(System.Collections.IEnumerator routine)
+        {
+            StartCoroutine(routine);
+        }
+
         /// <summary>
-        /// The runners, then the frame's changes are forgotten.
+        /// The runners and the procedural views, then the frame's changes are forgotten.
         /// </summary>
         protected void Update()
         {
@@ -80,6 +85,7 @@ namespace Walkthrough2D
             {
                 runner.Update(structure);
             }
+            structure.proceduralViews.RemoveAll(view => !view.Evaluate());
             structure.addedRooms.Clear();
             structure.modified3Ds.Clear();
         }

@@ -51,8 +51,10 @@ namespace Walkthrough2D
         public List<ArchRoom> addedRooms = new List<ArchRoom>();
         public HashSet<GameObject> modified3Ds = new HashSet<GameObject>();
 
+        public List<ProceduralView> proceduralViews = new List<ProceduralView>();
         public List<Selectable> selectables = new List<Selectable>();
         public List<Selectable> selectedObjects = new List<Selectable>();
+        public List<Sketch.Widget> widgets = new List<Sketch.Widget>();
         public Material roomhighlightMaterial;
 
         public bool TryCast<T>(W2DStructure structure, out T result) where T : W2DStructure
@@ -82,6 +84,10 @@ namespace Walkthrough2D
                 Object.Destroy(holder);
             }
             Object.Destroy(globalHolder);
+            foreach (ProceduralView view in proceduralViews)
+            {
+                Object.Destroy(view.entity.gameObject);
+            }
             if (camera != null)
             {
                 Object.Destroy(camera.unityCamera.gameObject);
@@ -95,8 +101,10 @@ namespace Walkthrough2D
             openings.Clear();
             roomLabels.Clear();
             metricLabels.Clear();
+            proceduralViews.Clear();
             selectables.Clear();
             selectedObjects.Clear();
+            widgets.Clear();
             camera = initialCam = null;
             isActive = false;
         }

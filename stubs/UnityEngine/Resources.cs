@@ -5,7 +5,7 @@
 // or "@" and a Resources path. A layout with a "size" (and maybe a "pivot") is a UI object with a
 // RectTransform.
 // A scene layout is an array of such root objects. A layout with a "type" at its top is an asset
-// of that type (a ScriptableObject) with its field values.
+// of that type (a ScriptableObject, a Material) with its field values. A PNG is a Texture2D.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,6 +39,14 @@ namespace UnityEngine
 			if (!loaded.TryGetValue(path, out Object asset) || asset == null)
 			{
 				string file = Path.Combine(folder, path + ".json");
+				if (File.Exists(Path.Combine(folder, path + ".png")))
+				{
+					Texture2D texture = new Texture2D(1, 1);
+					texture.LoadImage(File.ReadAllBytes(Path.Combine(folder, path + ".png")));
+					texture.name = path.Substring(path.LastIndexOf('/') + 1);
+					loaded[path] = texture;
+					return systemTypeInstance.IsInstanceOfType(texture) ? texture : null;
+				}
 				if (!File.Exists(file))
 				{
 					return null;

@@ -7,6 +7,8 @@ namespace Walkthrough2D.Sketch
     /// </summary>
     public class HandleWidget
     {
+        public GameObject go;
+
         public static GameObject CreateWidgetHolder()
         {
             return new GameObject("Widgets");

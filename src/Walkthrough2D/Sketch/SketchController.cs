@@ -9,6 +9,7 @@ namespace Walkthrough2D.Sketch
     {
         readonly HandleGhostStoreys ghostStoreys = new HandleGhostStoreys();
         readonly UpdateHelpLines helpLines = new UpdateHelpLines();
+        readonly DrawLowHeadHeight lowHeadHeight = new DrawLowHeadHeight();
 
         protected override void InitializeStructure()
         {
@@ -24,6 +25,10 @@ namespace Walkthrough2D.Sketch
                 new CreateCamera("Sketch-Camera", new string[]{"Sketch"}),
                 new SetupSketchCamera(),
                 new CreateRoomLabels(),
+                new CreateDoorRepresentations(),
+                new CreateWindowRepresentations(),
+                new CreateEmptyOpeningRepresentation(),
+                lowHeadHeight,
                 new SetGhostStoreys(),
                 ghostStoreys,
                 helpLines,
@@ -37,6 +42,9 @@ namespace Walkthrough2D.Sketch
                 new UpdateDeselectObjectsFlags(),
                 ghostStoreys,
                 new UpdateForRoomChanges(),
+                new RefreshOpeningReferences(),
+                lowHeadHeight,
+                new GenerateRoomDimensions(),
                 helpLines,
             };
         }

@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Walkthrough2D.Sketch
 {
     /// <summary>
     /// What the sketch view holds beyond any 2D view: the ghosts of the storey below, the help
-    /// lines, and the controller that runs it.
+    /// lines, the rooms' dimensions, and the controller that runs it.
     /// </summary>
     public class SketchStructure : W2DStructure
     {
@@ -13,6 +14,14 @@ namespace Walkthrough2D.Sketch
         public Vector3 aerialViewPos;
         public HelpLinesPool helpLinesPool;
         public bool isHelpLinesDirty;
+        /// <summary>
+        /// The dimension lines of the selected rooms, to be made again when the selection
+        /// changes, and their labels.
+        /// </summary>
+        public bool isLineWidgetDirty;
+        public bool isDimensionsDirty;
+        public List<RoomDimensions> roomDimensions = new List<RoomDimensions>();
+        public DimensionGroup dimensionGroup = new DimensionGroup();
 
         /// <summary>
         /// Deselects every selected object.
@@ -26,6 +35,18 @@ namespace Walkthrough2D.Sketch
                 if (selectable.select != null)
                     selectable.select.Hide();
             }
+        }
+
+        public override void Clear()
+        {
+            foreach (RoomDimensions dimensions in roomDimensions)
+            {
+                Object.Destroy(dimensions.entity.gameObject);
+            }
+            roomDimensions.Clear();
+            Object.Destroy(dimensionGroup.holder);
+            dimensionGroup = new DimensionGroup();
+            base.Clear();
         }
     }
 }

@@ -1,0 +1,7 @@
+namespace Walkthrough2D
+{
+    public enum DimensionState
+    {
+        NORMAL
+    }
+}

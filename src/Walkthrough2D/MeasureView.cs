@@ -1,0 +1,35 @@
+namespace Walkthrough2D
+{
+    /// <summary>
+    /// Shows what is measured on its entity: the labels are made when it is given, kept up each
+    /// frame, and taken away when it is replaced or the entity goes.
+    /// </summary>
+    public class MeasureView : BaseComponent
+    {
+        WalkthroughMeasurable current;
+
+        public WalkthroughMeasurable measurable
+        {
+            set
+            {
+                if (current != null)
+                    current.Destroy();
+                current = value;
+                if (current != null)
+                    current.Create();
+            }
+        }
+
+        void LateUpdate()
+        {
+            if (current != null)
+                current.Refresh();
+        }
+
+        void OnDestroy()
+        {
+            if (current != null)
+                current.Destroy();
+        }
+    }
+}
