@@ -146,4 +146,53 @@ end
 ""ImagesAndWatermarks"":[{""Type"":""Logo"",""Filename"":""l.png"",""ImageData"":""" + logo + @"""},{""Type"":""Watermark"",""ImageData"":""data:image/png;base64,@@""}],
 ""Notes"":[{""NoteType"":""Warning"",""BackgroundColour"":""#FFFF00"",""TextColour"":""#000000"",""Notes"":[""Damp"",""Crack""]}]}";
 	}
+
+	/// <summary>
+	/// An empty opening in a straight wall and one in a curved wall (a quarter circle round the
+	/// origin, from (0,0,2) to (2,0,0)).
+	/// </summary>
+	public const string Openings = @"version 27
+storey 2048 1 Ground
+elevation 0
+group CurrentStorey
+wall 2048 2 Straight
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 -1
+endPt 4 0 -1
+group Openings
+opening 2048 3 Arch
+startDist 1
+endDist 2
+bottom 0
+top 2.1
+end
+wall 2048 4 Round
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0.5857864
+refs Plaster
+startPt 0 0 2
+endPt 2 0 0
+group Openings
+opening 2048 5 Curved
+startDist 0
+endDist 3.1415927
+bottom 0
+top 2.1
+end
+end
+";
 }

@@ -10,10 +10,10 @@ public class Walkthrough2DTests
 	/// <summary>
 	/// Opens the house and shows the sketch of the storey, the ground floor unless told.
 	/// </summary>
-	static SketchStructure Sketch(bool firstFloor = false)
+	static SketchStructure Sketch(bool firstFloor = false, string file = null)
 	{
 		Scene.Start();
-		Assert.True(Scene.Open("house", Files.House));
+		Assert.True(Scene.Open("house", file ?? Files.House));
 		if (firstFloor)
 			CameraController.self.currentStorey = CameraController.self.currentStorey.nextAbove;
 		CameraController.self.SetSketchActive(true);
@@ -154,5 +154,182 @@ public class Walkthrough2DTests
 		sketch.modified3Ds.Add(CameraController.self.currentStorey.GetComponentInChildren<ArchRoom>().floorObj);
 		Scene.Run("frame");
 		Assert.Contains(Scene.logs, l => l.StartsWith("Exception: Exception: Invalid Use Case"));
+	}
+
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected.ToString("f3") + ", got " + actual.ToString("f3"));
+	}
+
+	static void Near(System.Collections.Generic.IList<Vector3> expected, System.Collections.Generic.IList<Vector3> actual)
+	{
+		Assert.Equal(expected.Count, actual.Count);
+		for (int i = 0; i < expected.Count; i++)
+			Near(expected[i], actual[i]);
+	}
+
+	static Vectrosity.VectorLine Drawn(PanelDraw draw, string line)
+	{
+		return (Vectrosity.VectorLine)typeof(PanelDraw).GetField(line, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(draw);
+	}
+
+	[Fact]
+	public void DoorsAreDrawnInThePlanOpenAndFollowTheirDoor()
+	{
+		SketchStructure sketch = Sketch();
+		DoorReference door = sketch.doors[0];
+		Assert.Equal("DoorRef_0", door.name);
+		Assert.NotNull(door.transform.Find("DoorOpening"));
+		Assert.Equal(0.14f, door.architraveView2D.lineWidth, 4);
+		Near(new Vector3(0.2f, 0, 0), door.architraveView2D.points3[0]);
+		Near(new Vector3(0.13f, 0, 0), door.architraveView2D.points3[1]);
+		Assert.Equal(4, door.doorJams2D.points3.Count);
+		Assert.Equal(0f, door.door.openAngle);
+		PanelDraw panel = door.panels.Single();
+		float sin = Mathf.Sin(40f * Mathf.Deg2Rad), cos = Mathf.Cos(40f * Mathf.Deg2Rad);
+		Near(new Vector3(1.1f + 0.02f * sin - 0.9f * cos, 0, 0.02f * cos + 0.9f * sin), Drawn(panel, "leaf").points3[1]);
+		Near(new Vector3(0.2f, 0, 0), Drawn(panel, "swing").points3.Last());
+
+		door.door.swingLeft = true;
+		sketch.modified3Ds.Add(door.door.gameObject);
+		Scene.Run("frame");
+		Assert.True(Drawn(door.panels.Single(), "leaf").points3[1].z < 0f);
+
+		foreach (string type in new[] { "Garage", "SlideCavity", "BifoldCentral", "Double" })
+		{
+			door = Sketch(false, Files.Hall(type, false)).doors[0];
+			if (type == "Garage")
+			{
+				Near(new[] { new Vector3(1, 0, 0), new Vector3(2.6f, 0, 0), new Vector3(2.6f, 0, 1.6f), new Vector3(1, 0, 1.6f), new Vector3(1, 0, 0) }, door.line.points3);
+				Assert.All(door.panels, p => Assert.False(p.gameObject.activeSelf));
+				Assert.Same(door.door, CameraController.door);
+				Assert.Equal("dash", CreateDoorRepresentations.GenerateGarageDoorRepresentation(door.door).texture.name);
+			}
+			else if (type == "SlideCavity")
+				Near(new[] { new Vector3(1, 0.35f, 0), new Vector3(-0.6f, 0.35f, 0) }, door.line.points3);
+			else if (type == "BifoldCentral")
+				Assert.Equal("Opening", door.openingView2D.texture.name);
+			else
+				Assert.Equal(new[] { -1f, 1f }, door.panels.Select(p => Mathf.Sign(Drawn(p, "swing").points3.Last().x - 1.8f)));
+		}
+	}
+
+	[Fact]
+	public void OpeningsAndWindowsAreDrawnAndFollowTheirOpening()
+	{
+		SketchStructure sketch = Sketch(false, Files.Openings);
+		EmptyOpeningReference straight = sketch.openings[0], curved = sketch.openings[1];
+		Assert.Equal("Opening_0", straight.line.name);
+		Near(new[] { new Vector3(1, 0, -1), new Vector3(2, 0, -1) }, straight.line.points3);
+		Assert.Equal(new[] { 0.1f, 0.13f, 1f }, new[] { straight.line.lineWidth, straight.architraveLine.lineWidth, straight.line.textureScale });
+		Assert.Equal(36, curved.line.points3.Count);
+		Near(new Vector3(0, 0.05f, 2), curved.line.points3[0]);
+		Near(new Vector3(2, 0.05f, 0), curved.line.points3.Last());
+		Assert.All(curved.line.points3, p => Assert.Equal(2f, new Vector2(p.x, p.z).magnitude, 3));
+
+		straight.opening.SetStart(2.5f);
+		straight.opening.SetEnd(3.5f);
+		sketch.modified3Ds.Add(straight.opening.gameObject);
+		Scene.Run("frame");
+		Near(new[] { new Vector3(2.5f, 0, -1), new Vector3(3.5f, 0, -1) }, straight.line.points3);
+
+		sketch = Sketch();
+		WindowReference window = sketch.windows.Single();
+		Assert.Equal(new[] { "Opening", "Glass", "Sashes" }, window.transform.Find("WindowView").Cast<Transform>().Select(t => t.name));
+		window.window.opening.SetEnd(3.9f);
+		sketch.modified3Ds.Add(window.window.gameObject);
+		Scene.Run("frame 2");
+		Assert.Equal(2, window.window.sashCount);
+		Assert.Single(window.transform.Cast<Transform>(), t => t.name == "WindowView");
+	}
+
+	[Fact]
+	public void ALowCeilingIsShadedUntilTheRoomGoes()
+	{
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Scene.NewDataFolder(), "SketchPreference.json"), Files.Prefs(3f, ""));
+		Scene.StartWithData();
+		Scene.Run("frame");
+		Assert.True(Scene.Open("house", Files.House));
+		CameraController.self.SetSketchActive(true);
+		Scene.Run("frame");
+		SketchStructure sketch = MainSystem.sketch.structure;
+		ArchRoom kitchen = CameraController.self.currentStorey.GetComponentInChildren<ArchRoom>();
+		MeshFilter shade = sketch.globalHolder.transform.Find("LowHeadHeight/LowHeadHeight-Kitchen").GetComponent<MeshFilter>();
+		Assert.Equal(6, shade.sharedMesh.triangles.Length);
+		Assert.Same(HighlightFinalize.lowCeilingMaterial, shade.GetComponent<MeshRenderer>().sharedMaterial);
+
+		kitchen.outline[2] = new Vector3(5, 0, 3);
+		kitchen.CreateFloor();
+		sketch.modified3Ds.Add(kitchen.floorObj);
+		Scene.Run("frame");
+		Assert.Contains(new Vector3(5, 0, 3), shade.sharedMesh.vertices);
+
+		Object.Destroy(kitchen.gameObject);
+		Scene.Run("frame 2");
+		Assert.True(shade == null);
+		Assert.Empty(sketch.proceduralViews);
+	}
+
+	[Fact]
+	public void ASelectedRoomShowsItsDimensionsWhichCanBeKeptDraggedAndLetGo()
+	{
+		SketchStructure sketch = Sketch();
+		RoomReference kitchen = sketch.rooms[0];
+		Vector3 start = kitchen.archRoom.GetValidStartPtOfDimensions();
+		sketch.selectedObjects.Add(kitchen.GetSelectable());
+		sketch.isLineWidgetDirty = true;
+		Scene.Run("frame");
+
+		RoomDimensions dimensions = sketch.roomDimensions.Single();
+		LineWidget h = dimensions.horizontalLineWidget, v = dimensions.verticalLineWidget;
+		Near(new[] { new Vector3(0, 0, start.z), new Vector3(4, 0, start.z) }, new[] { h.start, h.end });
+		Near(new[] { new Vector3(0.25f, 0, 0.55f), new Vector3(0.25f, 0, 3) }, new[] { v.start, v.end });
+		Near(new Vector3(4, 0.05f, 0.3f), h.collider.size);
+		Assert.Equal(new[] { "4.00m", "2.45m" }, sketch.dimensionGroup.dimensions.Select(d => d.text.text));
+		Assert.Contains(h, sketch.widgets);
+
+		h.GetSelectable().select.Show();
+		Assert.True(kitchen.GetSelectable().highlight.isShown);
+		sketch.selectedObjects.Clear();
+		sketch.selectedObjects.Add(h.GetSelectable());
+		sketch.isLineWidgetDirty = true;
+		Scene.Run("frame");
+		Assert.Same(dimensions, sketch.roomDimensions.Single());
+
+		Walkthrough2D.Sketch.IMovable drag = h.GetSelectable().move;
+		drag.initialWorldClickPosition = new Vector3(2, 0, start.z);
+		drag.OnInitialMove(Vector3.zero, sketch);
+		drag.Move(new Vector3(2, 0, start.z + 1), sketch);
+		drag.OnStop(new Vector3(2, 0, start.z + 1), sketch);
+		Near(new Vector3(0, 0, start.z + 1), h.start);
+		Assert.Equal(start.z + 1, kitchen.archRoom.hLineLastSavedPos.z, 4);
+
+		h.GetSelectable().select.Hide();
+		sketch.selectedObjects.Clear();
+		sketch.isLineWidgetDirty = true;
+		Scene.Run("frame 3");
+		Assert.Empty(sketch.roomDimensions);
+		Assert.Empty(sketch.dimensionGroup.dimensions);
+		Assert.True(h == null);
+	}
+
+	[Fact]
+	public void AnOpeningShowsItsLengthWhileMeasured()
+	{
+		SketchStructure sketch = Sketch();
+		Opening window = sketch.windows[0].window.opening;
+		BaseEntity entity = BaseEntity.Create();
+		entity.AddComponent<MeasureView>().measurable = new OpeningMeasureable(sketch, new RawOpening(window));
+		Dimension2D label = sketch.dimensionGroup.dimensions.Single();
+		Assert.Equal("1.00m", label.text.text);
+		Vector3 centre = sketch.camera.unityCamera.WorldToScreenPoint(new Vector3(3, 0, 0));
+		Near(new Vector3(centre.x, centre.y, 0), label.transform.position);
+
+		window.SetEnd(3.7f);
+		Scene.Run("frame");
+		Assert.Equal("1.20m", label.text.text);
+		Object.Destroy(entity.gameObject);
+		Scene.Run("frame");
+		Assert.Empty(sketch.dimensionGroup.dimensions);
 	}
 }

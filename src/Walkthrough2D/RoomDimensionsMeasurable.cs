@@ -32,8 +32,16 @@ namespace Walkthrough2D
             vertical = Dimension2D.Create(Data(dimensions.verticalLineWidget), sketcher.dimensionGroup);
         }
 
+        /// <summary>
+        /// Once both lines are gone, the room's dimensions go, and with them the labels.
+        /// </summary>
         public void Refresh()
         {
+            if (dimensions.horizontalLineWidget == null && dimensions.verticalLineWidget == null)
+            {
+                Object.Destroy(dimensions.entity.gameObject);
+                return;
+            }
             if (dimensions.horizontalLineWidget != null)
                 horizontal.Refresh(Data(dimensions.horizontalLineWidget));
             if (dimensions.verticalLineWidget != null)
@@ -42,8 +50,11 @@ namespace Walkthrough2D
 
         public void Destroy()
         {
+            if (horizontal == null)
+                return;
             sketcher.dimensionGroup.DestroyObject(horizontal);
             sketcher.dimensionGroup.DestroyObject(vertical);
+            horizontal = vertical = null;
         }
     }
 }

@@ -13,6 +13,8 @@ namespace Walkthrough2D
         public CachedComponents view2D;
         public List<WallReference> relatedWalls = new List<WallReference>();
 
+        const string HIGHLIGHT_MATERIAL = "Materials/RoomHighlight";
+
         /// <summary>
         /// The holder of the rooms; with createRooms, a reference for each room of the current
         /// storey that has a floor.
@@ -58,7 +60,8 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Puts the reference under the parent with a 2D view of its room's floor.
+        /// Puts the reference under the parent with a 2D view of its room's floor, which is
+        /// highlighted while the room is selected.
         /// </summary>
         public static void Create2DRoom(Transform parent, RoomReference room)
         {
@@ -71,6 +74,7 @@ namespace Walkthrough2D
             visible.SetVisible(view.gameObject.AddComponent<MeshRenderer>());
             view.cached.visible = visible;
             room.view2D = view.cached;
+            room.GetSelectable().highlight = new Selectable.Highlight(visible.meshRenderer, Resources.Load<Material>(HIGHLIGHT_MATERIAL));
             room.Refresh();
         }
 
@@ -98,13 +102,12 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Makes the room selectable in the view, once; selected, its 2D view takes the highlight
-        /// material.
+        /// Makes the room selectable in the view, once, highlighted in the view's material.
         /// </summary>
         public void AddSelectable(List<Selectable> selectables, Camera camera, Material highlight)
         {
             Selectable selectable = GetSelectable();
-            if (selectable.highlight == null)
+            if (!selectable.highlight.isShown)
                 selectable.highlight = new Selectable.Highlight(view2D.visible.meshRenderer, highlight);
             if (!selectables.Contains(selectable))
                 selectables.Add(selectable);

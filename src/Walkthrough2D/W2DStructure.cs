@@ -55,7 +55,7 @@ namespace Walkthrough2D
         public List<Selectable> selectables = new List<Selectable>();
         public List<Selectable> selectedObjects = new List<Selectable>();
         public List<Sketch.Widget> widgets = new List<Sketch.Widget>();
-        public Material roomhighlightMaterial;
+        public Material roomhighlightMaterial = Resources.Load<Material>("Materials/RoomHighlight");
 
         public bool TryCast<T>(W2DStructure structure, out T result) where T : W2DStructure
         {
