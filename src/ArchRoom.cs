@@ -12,9 +12,12 @@ public class ArchRoom : BaseObject
 	public List<Vector3> outline = new List<Vector3>();
 	public bool isInterior = true;
 	/// <summary>
-	/// The area under the room's ceiling, which depends on its low head height.
+	/// The room's areas: its floor; the part of it under a ceiling lower than the low head
+	/// height; and the part under a ceiling lower than the unusable threshold.
 	/// </summary>
+	public AreaMesh floorAreaMesh;
 	public AreaMesh ceilingAreamesh;
+	public AreaMesh unusableAreaMesh;
 
 	public GameObject floorObj
 	{
@@ -69,8 +72,70 @@ public class ArchRoom : BaseObject
 			gameObject.AddComponent<MeshRenderer>();
 		}
 		filter.mesh = new Mesh { vertices = pts3D, triangles = triangles };
-		if (ceilingAreamesh == null)
-			ceilingAreamesh = new AreaMesh { areaDependency = new LowHeadHeightAreaMesh(this) };
+		if (floorAreaMesh == null)
+		{
+			floorAreaMesh = new AreaMesh { ownerRoom = this, sceneElement = element };
+			ceilingAreamesh = new AreaMesh { ownerRoom = this, sceneElement = element, areaDependency = new LowHeadHeightAreaMesh(this) };
+			unusableAreaMesh = new AreaMesh { ownerRoom = this, sceneElement = element };
+		}
+		floorAreaMesh.SetOutline(outline.ConvertAll(p => transform.TransformPoint(p)).ToArray());
+		ceilingAreamesh.mesh = ((LowHeadHeightAreaMesh)ceilingAreamesh.areaDependency).CreateMesh();
+		unusableAreaMesh.mesh = storey.ceilingHeight < MainSystem.userPrefs.unusableAreaThreshold ? floorAreaMesh.mesh : new Mesh();
+	}
+
+	/// <summary>
+	/// Whether a world point lies inside the room's outline, seen from above.
+	/// </summary>
+	public bool Contains(Vector3 worldPt)
+	{
+		Vector3 p = transform.InverseTransformPoint(worldPt);
+		bool inside = false;
+		for (int i = 0, j = outline.Count - 1; i < outline.Count; j = i++)
+		{
+			Vector3 a = outline[i], b = outline[j];
+			if ((a.z > p.z) != (b.z > p.z) && p.x < (b.x - a.x) * (p.z - a.z) / (b.z - a.z) + a.x)
+				inside = !inside;
+		}
+		return inside;
+	}
+
+	/// <summary>
+	/// Selects the room in an area group, or, when toggling a room the group holds, deselects
+	/// it: its floor and the meshes that its measurement type relates to it, less those of other
+	/// groups that rank first. The meshes taken from other groups leave them, unless kept. Meshes
+	/// picked for the group on their own stay when the room is deselected.
+	/// </summary>
+	public void SelectRelatedAreas(AreaGroup group, bool forceSelect, bool toggle, bool keepOverridden)
+	{
+		RelatedObjectsSelection(group, forceSelect || !(toggle && group.IsContain(floorAreaMesh)), keepOverridden);
+	}
+
+	void RelatedObjectsSelection(AreaGroup group, bool select, bool keepOverridden)
+	{
+		RoomGroupSelection selection = RoomGroupSelection.GetResult(group, this);
+		RoomRelatedObjects candidates = new RoomRelatedObjects(this);
+		candidates.Populate(true);
+		foreach (AreaMesh mesh in candidates.all)
+		{
+			bool related = mesh == floorAreaMesh || selection.IsRelated(mesh);
+			if (!related)
+				continue;
+			if (!select)
+			{
+				if (!mesh.IsExplicitInGroup(group))
+					group.Remove(mesh);
+				continue;
+			}
+			group.Add(mesh, false);
+		}
+		if (select && !keepOverridden)
+		{
+			foreach (KeyValuePair<AreaGroup, HashSet<AreaMesh>> overridden in selection.overriden)
+			{
+				foreach (AreaMesh mesh in overridden.Value)
+					overridden.Key.Remove(mesh);
+			}
+		}
 	}
 
 	public bool IsFloorHidden()

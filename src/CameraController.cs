@@ -55,6 +55,7 @@ public class CameraController : MonoBehaviour
 	/// </summary>
 	public bool sketchMode;
 	public PreviewController preview;
+	public Walkthrough2D.AreaModule.AreaController areaController;
 
 	/// <summary>
 	/// The 2D view that draws dimensions: the sketch.
@@ -172,5 +173,38 @@ public class CameraController : MonoBehaviour
 	public bool IsOverUI()
 	{
 		return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
+	}
+
+	/// <summary>
+	/// Shows the area mode's plan of the current storey, or leaves it.
+	/// </summary>
+	public void SetAreaActive(bool active)
+	{
+		modeStatus = (int)(active ? CModes.area : CModes.aerial);
+		areaController.Show(currentStorey.transform, active);
+	}
+
+	/// <summary>
+	/// The layers of the area mode's views that the pointer picks.
+	/// </summary>
+	public int AreaLayerMask
+	{
+		get { return LayerMask.GetMask("Sketch"); }
+	}
+
+	/// <summary>
+	/// The placed object that the object is part of, or null.
+	/// </summary>
+	public static ObjectInfo GetObjectInfo(GameObject go)
+	{
+		return go.GetComponentInParent<ObjectInfo>();
+	}
+
+	/// <summary>
+	/// The opening that the object is part of, or null.
+	/// </summary>
+	public static Opening GetOpening(GameObject go)
+	{
+		return go.GetComponentInParent<Opening>();
 	}
 }

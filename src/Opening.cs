@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Walkthrough2D;
+using Walkthrough2D.AreaModule;
 
 /// <summary>
 /// A door, window or other opening in a wall. Its span is given as distances along the wall's
@@ -24,6 +26,26 @@ public class Opening : BaseObject
 	/// The architraves on the two sides of the opening.
 	/// </summary>
 	public Skirting[] arch = { new Skirting(), new Skirting() };
+
+	/// <summary>
+	/// How thick the plaster at a wall's face is, the strip of an opening's floor there.
+	/// </summary>
+	const float PLASTER_DEPTH = 0.015f;
+
+	/// <summary>
+	/// The opening as seen from each side of its wall.
+	/// </summary>
+	public OpeningSide[] oSides;
+
+	public bool isWindow
+	{
+		get { return window != null; }
+	}
+
+	public OpeningSide GetOpeningSide(WallSide side)
+	{
+		return oSides[side.side];
+	}
 
 	public Door door
 	{
@@ -152,6 +174,7 @@ public class Opening : BaseObject
 		Vector3 dir = wall.DirectionAt(startDist);
 		transform.position = wall.storey.transform.TransformPoint(wall.PointAt(startDist) + new Vector3(0f, bottom, 0f));
 		transform.rotation = wall.storey.transform.rotation * Quaternion.Euler(0f, Mathf.Atan2(-dir.z, dir.x) * Mathf.Rad2Deg, 0f);
+		UpdateSides();
 		BoxCollider box = GetComponent<BoxCollider>();
 		if (box != null)
 		{
@@ -159,6 +182,35 @@ public class Opening : BaseObject
 			box.size = new Vector3(ArcWidth(), Height(), wall.thickness);
 		}
 		wall.RequestHeightUpdate();
+	}
+
+	/// <summary>
+	/// Each side's floor in the opening, from the wall's middle to its face, and the plaster
+	/// strip of it at the face.
+	/// </summary>
+	void UpdateSides()
+	{
+		if (oSides == null)
+		{
+			oSides = new OpeningSide[2];
+			for (int side = 0; side < 2; side++)
+			{
+				OpeningSide o = new OpeningSide { opening = this, side = wall.wallVecs[side].wallSide, areaMesh = new AreaMesh(), plasterMesh = new AreaMesh() };
+				o.areaMesh.sceneElement = o.plasterMesh.sceneElement = new SceneElement(o);
+				oSides[side] = o;
+			}
+		}
+		float plasterShare = 1f - PLASTER_DEPTH / (wall.thickness / 2f);
+		for (int side = 0; side < 2; side++)
+		{
+			List<Vector3> vertices = new List<Vector3>(), plaster = new List<Vector3>();
+			List<int> triangles = new List<int>(), plasterTriangles = new List<int>();
+			wall.AddStrip(vertices, triangles, side, 0f, startDist, endDist);
+			wall.AddStrip(plaster, plasterTriangles, side, plasterShare, startDist, endDist);
+			oSides[side].side = wall.wallVecs[side].wallSide;
+			oSides[side].areaMesh.mesh = new Mesh { vertices = vertices.ToArray(), triangles = triangles.ToArray() };
+			oSides[side].plasterMesh.mesh = new Mesh { vertices = plaster.ToArray(), triangles = plasterTriangles.ToArray() };
+		}
 	}
 
 	#region file IO

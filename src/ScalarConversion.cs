@@ -1,5 +1,16 @@
+using UnityEngine;
+using Walkthrough2D;
+
 public static class ScalarConversion
 {
+    /// <summary>
+    /// How far in the scene a length on the screen, in centimetres, spans under the camera.
+    /// </summary>
+    public static float CentimeterToUnityDistance(W2DCamera camera, float centimetres)
+    {
+        return centimetres / 2.54f * Screen.dpi * 2f * camera.orthographicSize / Screen.height;
+    }
+
     /// <summary>
     /// A value with two decimals.
     /// </summary>

@@ -37,6 +37,20 @@ public class Storey : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The initials of the storey's name, such as "GF" for "Ground floor".
+	/// </summary>
+	public string ShortName()
+	{
+		string initials = "";
+		foreach (string word in name.Split(' '))
+		{
+			if (word.Length > 0)
+				initials += char.ToUpperInvariant(word[0]);
+		}
+		return initials;
+	}
+
 	public float GetElevation()
 	{
 		return elevation;

@@ -27,6 +27,10 @@ public partial class Wall
 	public float beforeHideInternalHeight;
 	public float beforeHideThickness;
 	public bool isWallShown = true;
+	/// <summary>
+	/// A wall that only divides spaces and has no body.
+	/// </summary>
+	public bool isVoid;
 
 	Vector3 radiusCentre;
 	bool heightsChanged;
@@ -345,6 +349,67 @@ public partial class Wall
 		}
 	}
 
+	/// <summary>
+	/// Distance from a world point to the wall's centre line, seen from above.
+	/// </summary>
+	public float GetDistanceFromWall(Vector3 worldPt)
+	{
+		Vector3 p = StoreySpaceToParametric(worldPt);
+		Vector3 closest = PointAt(Mathf.Clamp(p.x, 0f, length));
+		return (Utils.To2D(closest) - Utils.To2D(storey.transform.InverseTransformPoint(worldPt))).magnitude;
+	}
+
+	/// <summary>
+	/// Distance along the centre line from the start to where a world point lies beside it.
+	/// </summary>
+	public float GetDistanceFromWorldPt(Vector3 worldPt)
+	{
+		return StoreySpaceToParametric(worldPt).x;
+	}
+
+	/// <summary>
+	/// A point given as (distance along the centre line, height, offset to the left) in storey
+	/// space.
+	/// </summary>
+	public Vector3 ParametricToStoreySpace(Vector3 parametric)
+	{
+		Vector3 dir = DirectionAt(parametric.x);
+		return PointAt(parametric.x) + new Vector3(-dir.z, 0f, dir.x) * parametric.z + new Vector3(0f, parametric.y, 0f);
+	}
+
+	/// <summary>
+	/// The inverse: a world point as (distance along the centre line, height, offset to the
+	/// left).
+	/// </summary>
+	public Vector3 StoreySpaceToParametric(Vector3 worldPt)
+	{
+		Vector3 p = storey.transform.InverseTransformPoint(worldPt);
+		float dist;
+		if (IsCurved())
+		{
+			Vector3 centre = arcCentre, from = offsetStartPt - centre, to = p - centre;
+			float angle = Utils.Angle(from, to, true);
+			dist = (IsCurvedClockwise() ? 360f - angle : angle) % 360f * Mathf.Deg2Rad * wallVecs[0].radius;
+		}
+		else
+		{
+			dist = Vector3.Dot(p - offsetStartPt, (offsetEndPt - offsetStartPt).normalized);
+		}
+		Vector3 dir = DirectionAt(dist);
+		return new Vector3(dist, p.y - offsetStartPt.y, Vector3.Dot(p - PointAt(dist), new Vector3(-dir.z, 0f, dir.x)));
+	}
+
+	/// <summary>
+	/// The side of the wall that a world point is on, seen from the wall point beside it.
+	/// </summary>
+	public WallSide GetSide(Vector3 worldPt, Vector3 wallPt)
+	{
+		float dist = StoreySpaceToParametric(storey.transform.TransformPoint(wallPt)).x;
+		Vector3 dir = DirectionAt(dist);
+		Vector3 offset = storey.transform.InverseTransformPoint(worldPt) - wallPt;
+		return wallVecs[offset.x * -dir.z + offset.z * dir.x >= 0f ? 0 : 1].wallSide;
+	}
+
 	public bool AreJointsSetUp()
 	{
 		return wallVecs[0].wallSide != null && wallVecs[1].wallSide != null;
@@ -445,6 +510,7 @@ public partial class Wall
 			ws = go.AddComponent<WallSide>();
 			ws.wall = this;
 			ws.side = side;
+			ws.areaMesh.sceneElement = element;
 			wallVecs[side].wallSide = ws;
 		}
 		List<Vector3> vertices = new List<Vector3>();
@@ -468,13 +534,43 @@ public partial class Wall
 		}
 		List<Opening> sorted = new List<Opening>(openings);
 		sorted.Sort((a, b) => a.startDist.CompareTo(b.startDist));
+		List<Vector3> strip = new List<Vector3>();
+		List<int> stripTriangles = new List<int>();
 		float from = 0f;
 		foreach (Opening o in sorted)
 		{
 			AddSideCollider(ws, from, o.startDist);
+			AddStrip(strip, stripTriangles, side, 0f, from, o.startDist);
 			from = Mathf.Max(from, o.endDist);
 		}
 		AddSideCollider(ws, from, length);
+		AddStrip(strip, stripTriangles, side, 0f, from, length);
+		ws.areaMesh.mesh = new Mesh { vertices = strip.ToArray(), triangles = stripTriangles.ToArray() };
+	}
+
+	/// <summary>
+	/// Adds to a mesh the floor strip under the wall between two distances along it, from the
+	/// given share of half the thickness off the centre line out to the side's face, in world
+	/// space.
+	/// </summary>
+	internal void AddStrip(List<Vector3> vertices, List<int> triangles, int side, float fromShare, float from, float to)
+	{
+		if (to - from <= eps)
+			return;
+		int n = Segments();
+		int first = vertices.Count;
+		for (int i = 0; i <= n; i++)
+		{
+			float dist = Mathf.Lerp(from, to, (float)i / n);
+			Vector3 centre = PointAt(dist), face = SidePoint(side, dist);
+			vertices.Add(storey.transform.TransformPoint(Vector3.Lerp(centre, face, fromShare)));
+			vertices.Add(storey.transform.TransformPoint(face));
+			if (i > 0)
+			{
+				int a = first + (i - 1) * 2, b = first + i * 2;
+				triangles.AddRange(new[] { a, a + 1, b + 1, a, b + 1, b });
+			}
+		}
 	}
 
 	void AddSideCollider(WallSide ws, float from, float to)

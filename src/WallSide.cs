@@ -1,4 +1,5 @@
 using UnityEngine;
+using Walkthrough2D.AreaModule;
 
 /// <summary>
 /// The object of one face of a wall, with its mesh and the colliders of the face between the
@@ -8,6 +9,29 @@ public class WallSide : MonoBehaviour
 {
 	public Wall wall;
 	public int side;
+	/// <summary>
+	/// The floor under the wall from its centre line to this face, where there is no opening.
+	/// </summary>
+	public AreaMesh areaMesh = new AreaMesh();
+
+	/// <summary>
+	/// The room that this face looks into, or null.
+	/// </summary>
+	public ArchRoom room
+	{
+		get
+		{
+			foreach (ArchRoom candidate in wall.storey.GetComponentsInChildren<ArchRoom>())
+			{
+				foreach (RoomSide<WallSide> roomSide in new FindPerimeterSides(candidate).Search())
+				{
+					if (roomSide.inside == this)
+						return candidate;
+				}
+			}
+			return null;
+		}
+	}
 
 	/// <summary>
 	/// Which side of its wall this is: 0 to the left of the wall's direction, 1 to the right.

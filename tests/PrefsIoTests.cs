@@ -86,7 +86,8 @@ public class PrefsIoTests
 		Assert.Equal(new[] { "GIA", null }, prefs.layerTypes.Select(l => l.layerName));
 		Assert.Equal(new[] { "Net Internal", "Walls" }, prefs.layerTypes[0].areaNames);
 		Assert.Equal(new[] { "Damp", "Crack" }, prefs.sketchNotes[0].notes);
-		Assert.Equal(new[] { "Net Internal" }, MainSystem.areaGroups.areaTypes.Select(a => a.areaName));
+		Assert.Equal(new[] { "Net Internal" }, MainSystem.areaGroups.groups.Select(g => g.areaName));
+		Assert.Equal(new[] { "GIA" }, MainSystem.areaGroups.groups[0].layers.Select(l => l.layerName));
 		Assert.Same(prefs.layerTypes, MainSystem.areaGroups.layers);
 
 		Assert.False(prefs.GetDataFromJSONString(Files.Prefs(9f, Logo()), Time.frameCount - 1));

@@ -45,6 +45,14 @@ namespace Walkthrough2D
             get { return clickStart || clickDown; }
         }
 
+        /// <summary>
+        /// Whether the click cycle started or ended over the interface.
+        /// </summary>
+        public bool clickCycleOverUI
+        {
+            get { return wasClickStartOverUI || wasClickUpOverUI; }
+        }
+
         public bool isDragging
         {
             get { return deltaScreenPosition.magnitude > DRAG_THRESHOLD; }

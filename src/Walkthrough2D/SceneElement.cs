@@ -5,11 +5,26 @@ namespace Walkthrough2D
     /// </summary>
     public class SceneElement
     {
-        readonly BaseObject source;
+        readonly object source;
 
         public SceneElement(BaseObject source)
         {
             this.source = source;
+        }
+
+        public SceneElement(AreaModule.OpeningSide source)
+        {
+            this.source = source;
+        }
+
+        public bool IsOpeningSide
+        {
+            get { return source is AreaModule.OpeningSide; }
+        }
+
+        public AreaModule.OpeningSide openingSide
+        {
+            get { return source as AreaModule.OpeningSide; }
         }
 
         public bool IsOpening

@@ -1,6 +1,7 @@
-// Stand-in for the engine's colliders, Rigidbody and trigger messages: after LateUpdate, each pair
-// of enabled box colliders in the scene, one of them a trigger, that has begun to overlap sends
-// OnTriggerEnter to both objects.
+// Stand-in for the engine's colliders, Rigidbody, raycasts and trigger messages. A raycast meets
+// box colliders and the triangles of mesh colliders. After LateUpdate, each pair of enabled box
+// colliders in the scene, one of them a trigger, that has begun to overlap sends OnTriggerEnter
+// to both objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,6 +31,18 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 	}
 
+	public sealed class MeshCollider : Collider
+	{
+		public Mesh sharedMesh;
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+	}
+
 	public static class Physics
 	{
 		static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
@@ -43,6 +56,85 @@ namespace UnityEngine
 				world.Encapsulate(t.TransformPoint(corner));
 			}
 			return world;
+		}
+
+		/// <summary>
+		/// The nearest enabled collider on a layer of the mask that the ray meets within the
+		/// distance.
+		/// </summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit { distance = maxDistance };
+			bool found = false;
+			foreach (GameObject root in EngineLoop.Roots())
+			{
+				foreach (Collider c in root.GetComponentsInChildren<Collider>())
+				{
+					if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+						continue;
+					float d = c is BoxCollider box ? RayBox(ray, box) : RayMesh(ray, (MeshCollider)c);
+					if (d >= 0f && d <= hitInfo.distance)
+					{
+						hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+						found = true;
+					}
+				}
+			}
+			return found;
+		}
+
+		static float RayBox(Ray ray, BoxCollider box)
+		{
+			Transform t = box.transform;
+			Vector3 o = t.InverseTransformPoint(ray.origin) - box.center;
+			Vector3 d = t.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
+			Vector3 half = box.size * 0.5f;
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z, hi = i == 0 ? half.x : i == 1 ? half.y : half.z;
+				if (Mathf.Abs(di) < 1e-9f)
+				{
+					if (Mathf.Abs(oi) > hi)
+						return -1f;
+					continue;
+				}
+				float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			return near <= far && far >= 0f ? (t.TransformPoint(o + box.center + d * Mathf.Max(near, 0f)) - ray.origin).magnitude : -1f;
+		}
+
+		static float RayMesh(Ray ray, MeshCollider collider)
+		{
+			if (collider.sharedMesh == null)
+				return -1f;
+			Vector3[] v = collider.sharedMesh.vertices;
+			int[] tri = collider.sharedMesh.triangles;
+			float best = -1f;
+			for (int i = 0; i + 2 < tri.Length; i += 3)
+			{
+				Vector3 a = collider.transform.TransformPoint(v[tri[i]]), b = collider.transform.TransformPoint(v[tri[i + 1]]), c = collider.transform.TransformPoint(v[tri[i + 2]]);
+				Vector3 e1 = b - a, e2 = c - a;
+				Vector3 p = Cross(ray.direction, e2);
+				float det = Vector3.Dot(e1, p);
+				if (Mathf.Abs(det) < 1e-9f)
+					continue;
+				Vector3 s = ray.origin - a;
+				float u = Vector3.Dot(s, p) / det;
+				Vector3 q = Cross(s, e1);
+				float w = Vector3.Dot(ray.direction, q) / det;
+				float d = Vector3.Dot(e2, q) / det;
+				if (u >= 0f && w >= 0f && u + w <= 1f && d >= 0f && (best < 0f || d < best))
+					best = d;
+			}
+			return best;
+		}
+
+		static Vector3 Cross(Vector3 x, Vector3 y)
+		{
+			return new Vector3(x.y * y.z - x.z * y.y, x.z * y.x - x.x * y.z, x.x * y.y - x.y * y.x);
 		}
 
 		internal static void Reset()
@@ -112,7 +204,7 @@ namespace UnityEngine
 			{
 				foreach (Vector3 y in ub)
 				{
-					Vector3 cross = new Vector3(x.y * y.z - x.z * y.y, x.z * y.x - x.x * y.z, x.x * y.y - x.y * y.x);
+					Vector3 cross = Cross(x, y);
 					if (cross.sqrMagnitude > 1e-8f)
 					{
 						axes.Add(cross.normalized);

@@ -6,5 +6,6 @@ namespace UnityEngine
 		public static int width = 1920;
 		public static int height = 1080;
 		public static bool fullScreen;
+		public static float dpi = 96f;
 	}
 }

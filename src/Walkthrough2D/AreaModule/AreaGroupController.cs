@@ -4,22 +4,33 @@ using UnityEngine;
 namespace Walkthrough2D.AreaModule
 {
     /// <summary>
-    /// The areas of the building: the kinds of area and the layers from the preferences, and the
-    /// floating floor areas of bay windows, each kept with its opening.
+    /// The areas of the building: a group for each kind of area in the preferences, in the
+    /// layers that name it; the group being edited; and the floating floor areas of bay windows,
+    /// each kept with its opening.
     /// </summary>
     public class AreaGroupController
     {
         readonly Dictionary<Opening, GameObject> floatBays = new Dictionary<Opening, GameObject>();
 
-        public List<AreaType> areaTypes = new List<AreaType>();
+        public List<AreaGroup> groups = new List<AreaGroup>();
         public LayerPref[] layers = new LayerPref[0];
+        public AreaGroup selected;
 
         public void SetPreferences(AreaTypePrefs[] areaTypePrefs, LayerPref[] layerPrefs)
         {
-            areaTypes.Clear();
-            foreach (AreaTypePrefs prefs in areaTypePrefs)
-                areaTypes.Add(prefs.model);
+            groups.Clear();
+            selected = null;
             layers = layerPrefs;
+            foreach (AreaTypePrefs prefs in areaTypePrefs)
+            {
+                AreaGroup group = new AreaGroup(prefs.model);
+                foreach (LayerPref layer in layerPrefs)
+                {
+                    if (layer.areaNames.Contains(group.areaName))
+                        group.layers.Add(layer);
+                }
+                groups.Add(group);
+            }
         }
 
         public void AddFloatBay(Opening opening, GameObject bay)

@@ -17,7 +17,7 @@ namespace Walkthrough2D.Sketch
         /// </summary>
         const float TOOLBAR_SHARE = 0.05f;
 
-        public static void SetOrthographicSizeAndOrientation(SketchStructure sketcher, Bounds bounds)
+        public static void SetOrthographicSizeAndOrientation(W2DStructure sketcher, Bounds bounds)
         {
             Camera camera = sketcher.camera.unityCamera;
             camera.orthographic = true;
@@ -26,7 +26,7 @@ namespace Walkthrough2D.Sketch
             sketcher.camera.orthographicSize = size > 0f ? size : 5f;
         }
 
-        public static void SetAerialViewPos(SketchStructure sketcher, Bounds bounds, ref Vector3 aerialViewPos)
+        public static void SetAerialViewPos(W2DStructure sketcher, Bounds bounds, ref Vector3 aerialViewPos)
         {
             aerialViewPos = new Vector3(bounds.center.x, bounds.max.y + HEIGHT_ABOVE, bounds.center.z);
         }

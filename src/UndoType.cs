@@ -1,0 +1,14 @@
+/// <summary>
+/// The kinds of user action that can be undone.
+/// </summary>
+public enum UndoType
+{
+	Unknown,
+	CreateObject,
+	MoveObject,
+	Paste,
+	DeleteWall,
+	MergeWalls,
+	MoveRoom,
+	ChangeRoom
+}

@@ -1,0 +1,28 @@
+namespace Walkthrough2D.AreaModule
+{
+    /// <summary>
+    /// The area mode: the plan of the current storey where clicks put rooms, wall sides and
+    /// opening sides into the area group being edited.
+    /// </summary>
+    public class AreaController : W2DController<AreaModuleStructure>
+    {
+        protected override IGenerateWalkthrough2D[] OnAdditionalGenerators()
+        {
+            return new IGenerateWalkthrough2D[]{
+                new GenerateReference(),
+                new CreateHolders("Area-Holder"),
+                new CreateCamera("Area-Camera", new string[]{"Sketch"}),
+                new SetupAreaCamera(),
+                new CreateAreaElements(),
+            };
+        }
+
+        protected override IUpdateWalkthrough2D[] OnAdditionalRunners()
+        {
+            return new IUpdateWalkthrough2D[]{
+                new SetInputState(),
+                new FindNearestSelection(),
+            };
+        }
+    }
+}

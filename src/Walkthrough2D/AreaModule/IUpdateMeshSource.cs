@@ -1,0 +1,61 @@
+namespace Walkthrough2D.AreaModule
+{
+    /// <summary>
+    /// Where an area mesh to refresh comes from.
+    /// </summary>
+    public interface IUpdateMeshSource
+    {
+        bool IsValid();
+
+        AreaMesh Get();
+    }
+
+    /// <summary>
+    /// The area mesh of a wall vector's side, read when it is needed, since the sides are made
+    /// again after edits.
+    /// </summary>
+    public sealed class WallVecSource : IUpdateMeshSource
+    {
+        readonly WallVec wallVec;
+
+        public WallVecSource(WallVec wallVec)
+        {
+            this.wallVec = wallVec;
+        }
+
+        public bool IsValid()
+        {
+            return wallVec != null && wallVec.wallSide != null && wallVec.wallSide.areaMesh != null;
+        }
+
+        public AreaMesh Get()
+        {
+            return wallVec.wallSide.areaMesh;
+        }
+    }
+
+    /// <summary>
+    /// An area mesh given as it is, with the check of whether its object changed rooms.
+    /// </summary>
+    public sealed class DefaultSource : IUpdateMeshSource
+    {
+        readonly AreaMesh mesh;
+        public readonly HasChangedInternalRooms roomChange;
+
+        public DefaultSource(AreaMesh mesh, HasChangedInternalRooms roomChange)
+        {
+            this.mesh = mesh;
+            this.roomChange = roomChange;
+        }
+
+        public bool IsValid()
+        {
+            return mesh != null;
+        }
+
+        public AreaMesh Get()
+        {
+            return mesh;
+        }
+    }
+}
