@@ -108,6 +108,9 @@ public class ArchRoom : BaseObject
 	public void SelectRelatedAreas(AreaGroup group, bool forceSelect, bool toggle, bool keepOverridden)
 	{
 		RelatedObjectsSelection(group, forceSelect || !(toggle && group.IsContain(floorAreaMesh)), keepOverridden);
+		Area2DElements elements = CameraController.self.areaController.structure.elements;
+		if (elements != null)
+			elements.Refresh();
 	}
 
 	void RelatedObjectsSelection(AreaGroup group, bool select, bool keepOverridden)

@@ -195,4 +195,135 @@ top 2.1
 end
 end
 ";
+
+	/// <summary>
+	/// Two rooms A and B of 3.9 by 3.9 inside their walls, sharing the Middle wall with a door;
+	/// a window in B's south wall; and a room C on the floor above.
+	/// </summary>
+	public const string Flat = @"version 27
+storey 2048 1 Ground floor
+elevation 0
+group CurrentStorey
+wall 2048 2 South-A
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 0
+endPt 4 0 0
+wall 2048 3 South-B
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 4 0 0
+endPt 8 0 0
+group Openings
+window 2048 10 Window
+startDist 1
+endDist 2
+bottom 0.9
+top 2.1
+end
+wall 2048 4 East
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 8 0 0
+endPt 8 0 4
+wall 2048 5 North-B
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 8 0 4
+endPt 4 0 4
+wall 2048 6 North-A
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 4 0 4
+endPt 0 0 4
+wall 2048 7 West
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 0 0 4
+endPt 0 0 0
+wall 2048 8 Middle
+startHeight 2.4
+endHeight 2.4
+thickness 0.1
+isThicknessLocked False
+isHeightLocked False
+autoReachCeiling False
+reachesCeiling True
+arcHeight 0
+refs Plaster
+startPt 4 0 0
+endPt 4 0 4
+group Openings
+door 2048 11 Door
+startDist 1
+endDist 1.9
+bottom 0
+top 2.1
+doorType Single
+swingLeft False
+end
+room 2048 20 A
+outline 0.05 0 0.05 3.95 0 0.05 3.95 0 3.95 0.05 0 3.95
+room 2048 21 B
+outline 4.05 0 0.05 7.95 0 0.05 7.95 0 3.95 4.05 0 3.95
+end
+storey 2048 30 First floor
+elevation 2.7
+group CurrentStorey
+room 2048 31 C
+outline 0 0 0 4 0 0 4 0 4 0 0 4
+end
+";
+
+	/// <summary>
+	/// Preferences with two areas in one layer: Net Internal (to the inside faces) ranks before
+	/// Gross External (to the outside faces, with the walls between rooms).
+	/// </summary>
+	public const string AreaPrefs = @"{""MeasurementTypes"":[
+{""TypeName"":""NIA"",""PerimeterWalls"":""Inside"",""IncludedWalls"":""Exclude"",""PerimeterDoors"":""Inside"",""PerimeterWindows"":""Inside"",""IncludedDoors"":""Exclude"",""IncludedWindows"":""Exclude""},
+{""TypeName"":""GEA"",""PerimeterWalls"":""Outside"",""IncludedWalls"":""Include"",""PerimeterDoors"":""Outside"",""PerimeterWindows"":""Middle"",""IncludedDoors"":""Include"",""IncludedWindows"":""Include""}],
+""AreaNames"":[{""AreaName"":""Net Internal"",""MeasurementType"":""NIA"",""ConflictIndexforWalls"":1},{""AreaName"":""Gross External"",""MeasurementType"":""GEA"",""ConflictIndexforWalls"":2}],
+""LayerNames"":[{""LayerName"":""Areas"",""AreaName"":[""Net Internal"",""Gross External""]}]}";
 }

@@ -6,6 +6,16 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class AreaController : W2DController<AreaModuleStructure>
     {
+        /// <summary>
+        /// The area meshes to refresh after edits; its per-frame requests end with each frame.
+        /// </summary>
+        public readonly RecentUpdatedArea recentUpdated = new RecentUpdatedArea();
+
+        void LateUpdate()
+        {
+            recentUpdated.OnLateUpdate();
+        }
+
         protected override IGenerateWalkthrough2D[] OnAdditionalGenerators()
         {
             return new IGenerateWalkthrough2D[]{
