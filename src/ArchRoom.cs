@@ -15,6 +15,11 @@ public class ArchRoom : BaseObject
 	/// The room's areas: its floor; the part of it under a ceiling lower than the low head
 	/// height; and the part under a ceiling lower than the unusable threshold.
 	/// </summary>
+	/// <summary>
+	/// Whether the room's name and its dimensions are shown in the preview.
+	/// </summary>
+	public bool isToggleRoomName = true;
+	public bool isToggleDimension = true;
 	public AreaMesh floorAreaMesh;
 	public AreaMesh ceilingAreamesh;
 	public AreaMesh unusableAreaMesh;

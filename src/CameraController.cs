@@ -44,6 +44,7 @@ public class CameraController : MonoBehaviour
 	public SaveSceneController saveSceneController = new SaveSceneController();
 	public OpeningHandler openingHandler = new OpeningHandler();
 	public PostRenderController postRenderController;
+	public PortalHandler portalHandler;
 
 	/// <summary>
 	/// The garage door that the plan last drew.
@@ -54,6 +55,15 @@ public class CameraController : MonoBehaviour
 	/// Whether the sketch is shown.
 	/// </summary>
 	public bool sketchMode;
+	/// <summary>
+	/// The units that rooms' areas are shown in, and whether the preview is the 2D one.
+	/// </summary>
+	public bool showMetricMeasurement = true;
+	public bool showImperialMeasurement;
+	public bool is2DPreview = true;
+	public bool antiAliasing2D;
+	public AspectRatioHandler aspectRationHandler;
+	public DisclaimerController disclaimerController = new DisclaimerController();
 	public PreviewController preview;
 	public Walkthrough2D.AreaModule.AreaController areaController;
 
@@ -160,11 +170,62 @@ public class CameraController : MonoBehaviour
 	/// <summary>
 	/// Shows the sketch of the current storey, or leaves it.
 	/// </summary>
-	public void SetSketchActive(bool active)
+	public void SetSketchActive(bool active, bool animated = true, bool capture = false)
 	{
 		sketchMode = active;
 		modeStatus = (int)(active ? CModes.twodeeit : CModes.aerial);
 		MainSystem.sketch.Show(currentStorey.transform, active);
+	}
+
+	/// <summary>
+	/// Shows the preview of every storey, or leaves it.
+	/// </summary>
+	public void SetPreviewActive(bool active, bool animated = true, bool capture = false)
+	{
+		modeStatus = (int)(active ? CModes.preview : CModes.aerial);
+		preview.Show(currentStorey.transform, active, animated, capture);
+	}
+
+	public void AerialMode()
+	{
+		modeStatus = (int)CModes.aerial;
+	}
+
+	public void OnWalkthroughMode()
+	{
+		modeStatus = (int)CModes.walkthrough;
+	}
+
+	/// <summary>
+	/// The 2D view being shown: the preview's, the area mode's or the sketch's.
+	/// </summary>
+	public Walkthrough2D.W2DStructure w2dStructure
+	{
+		get
+		{
+			if (modeStatus == (int)CModes.preview)
+				return preview.structure;
+			return modeStatus == (int)CModes.area ? areaController.structure : w2dController.structure;
+		}
+	}
+
+	/// <summary>
+	/// Smooths the edges of the 2D views while one is shown.
+	/// </summary>
+	public void Apply2DAA(bool on)
+	{
+		antiAliasing2D = on;
+	}
+
+	/// <summary>
+	/// Puts the preview's images back at their places on screen after the camera has moved.
+	/// </summary>
+	public void UpdateImageReferences()
+	{
+		foreach (ImageReference image in preview.structure.imgReference.Values)
+		{
+			image.UpdatePosition();
+		}
 	}
 
 	/// <summary>
@@ -178,7 +239,7 @@ public class CameraController : MonoBehaviour
 	/// <summary>
 	/// Shows the area mode's plan of the current storey, or leaves it.
 	/// </summary>
-	public void SetAreaActive(bool active)
+	public void SetAreaActive(bool active, bool animated = true, bool capture = false)
 	{
 		modeStatus = (int)(active ? CModes.area : CModes.aerial);
 		areaController.Show(currentStorey.transform, active);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SimpleJSON;
 using Walkthrough2D;
-using Walkthrough2D.Sketches;
 using Walkthrough2D.Preview;
 using Walkthrough2D.AreaModule;
 

@@ -26,6 +26,14 @@ public class PortalHandler : MonoBehaviour
 		instance = this;
 	}
 
+	/// <summary>
+	/// Sends an exported image to the portal page that hosts the program.
+	/// </summary>
+	public void SendExportImageToServer(string imagePath)
+	{
+		PortalPage.SendFile("ExportImage", System.IO.File.ReadAllBytes(imagePath));
+	}
+
 	public string GetSketchPrefAPIURL(string userId)
 	{
 		return SKETCH_PREF_API_URL + userId;

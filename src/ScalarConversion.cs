@@ -12,6 +12,15 @@ public static class ScalarConversion
     }
 
     /// <summary>
+    /// An area in square metres, in the square of the current unit.
+    /// </summary>
+    public static string ShowAsUnitSq(this float area)
+    {
+        UnitConversionController units = UnitConversionController.Instance;
+        return ShowAsDecimal(units.GetConvertedValue(units.GetConvertedValue(area))) + " " + units.GetCurrentUnit() + "²";
+    }
+
+    /// <summary>
     /// A value with two decimals.
     /// </summary>
     public static string ShowAsDecimal(float value)

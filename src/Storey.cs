@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Walkthrough2D.AreaModule;
 
 /// <summary>
 /// A level of the building. Storeys form a list from the lowest up through nextAbove; the walls of
@@ -13,6 +14,18 @@ public class Storey : MonoBehaviour
 	public Wall firstWall;
 	public float elevation;
 	public float ceilingHeight = 2.4f;
+	/// <summary>
+	/// Where the preview places the storey's plan; zero lets the preview place it.
+	/// </summary>
+	public Vector3 storey2Dposition;
+
+	/// <summary>
+	/// How the storey's net internal, gross internal and gross external areas are measured: the
+	/// floors of the rooms; with the internal walls and openings; and with the external walls too.
+	/// </summary>
+	static readonly Walkthrough2D.AreaModule.MeasurementType NIA = new Walkthrough2D.AreaModule.MeasurementType { name = "NIA", lowHeadHeight = Inclusion.EXCLUDE, includedWalls = Inclusion.EXCLUDE, includedDoors = Inclusion.EXCLUDE, includedWindow = Inclusion.EXCLUDE };
+	static readonly Walkthrough2D.AreaModule.MeasurementType GIA = new Walkthrough2D.AreaModule.MeasurementType { name = "GIA", lowHeadHeight = Inclusion.EXCLUDE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
+	static readonly Walkthrough2D.AreaModule.MeasurementType GEA = new Walkthrough2D.AreaModule.MeasurementType { name = "GEA", lowHeadHeight = Inclusion.EXCLUDE, perimeterWalls = SideType.OUTSIDE, perimeterDoors = SideType.OUTSIDE, perimeterWindows = SideType.OUTSIDE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
 
 	public static Storey Create(string name, Transform building, float elevation)
 	{
@@ -49,6 +62,44 @@ public class Storey : MonoBehaviour
 				initials += char.ToUpperInvariant(word[0]);
 		}
 		return initials;
+	}
+
+	public float GetNIA()
+	{
+		return GetArea(NIA);
+	}
+
+	public float GetGIA()
+	{
+		return GetArea(GIA);
+	}
+
+	public float GetGEA()
+	{
+		return GetArea(GEA);
+	}
+
+	/// <summary>
+	/// The area, in square metres, of the storey's rooms taken together under the measurement.
+	/// </summary>
+	float GetArea(Walkthrough2D.AreaModule.MeasurementType measure)
+	{
+		AreaGroup group = new AreaGroup(new AreaType { areaName = measure.name, measurementType = measure });
+		ArchRoom[] rooms = GetComponentsInChildren<ArchRoom>();
+		foreach (ArchRoom room in rooms)
+		{
+			group.Add(room.floorAreaMesh, false);
+		}
+		foreach (ArchRoom room in rooms)
+		{
+			room.SelectRelatedAreas(group, true, false, true);
+		}
+		float area = group.totalArea;
+		foreach (AreaMesh mesh in group.allMeshes)
+		{
+			group.Remove(mesh);
+		}
+		return area;
 	}
 
 	public float GetElevation()

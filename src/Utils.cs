@@ -52,7 +52,21 @@ public static class Utils
 		return true;
 	}
 
-	public static Vector2 To2D(Vector3 v)
+	/// <summary>
+	/// Calls the method once the next frame has begun.
+	/// </summary>
+	public static void CallMethodNextFrame(System.Action method)
+	{
+		CameraController.self.StartCoroutine(NextFrame(method));
+	}
+
+	static System.Collections.IEnumerator NextFrame(System.Action method)
+	{
+		yield return null;
+		method();
+	}
+
+	public static Vector2 To2D(this Vector3 v)
 	{
 		return new Vector2(v.x, v.z);
 	}

@@ -305,7 +305,7 @@ public class PrefsIoTests
 			PhotoViewer viewer = new GameObject("Viewer").AddComponent<PhotoViewer>();
 			reader.ChangeMonohandler(viewer);
 			reader.RequestIconPhotoNode(r => result = r);
-			UnityEngine.Object.Destroy(viewer.gameObject);
+			UnityEngine.Object.DestroyImmediate(viewer.gameObject);
 			Scene.Run("frame 30");
 			Assert.Null(result);
 

@@ -289,7 +289,7 @@ public class Walkthrough2DTests
 		Assert.Contains(h, sketch.widgets);
 
 		h.GetSelectable().select.Show();
-		Assert.True(kitchen.GetSelectable().highlight.isShown);
+		Assert.True(kitchen.GetSelectable().highlight.isHighlighted);
 		sketch.selectedObjects.Clear();
 		sketch.selectedObjects.Add(h.GetSelectable());
 		sketch.isLineWidgetDirty = true;

@@ -15,8 +15,12 @@ namespace Walkthrough2D
 
         public static void CreateRoomName(ArchRoom room, W2DStructure structure)
         {
-            structure.roomLabels.Add(RoomLabel.Create(room, structure));
-            structure.metricLabels.Add(MetricLabel.Create(room, structure));
+            RoomLabel label = RoomLabel.Create(room, structure);
+            label.metricLabel = MetricLabel.Create(room, structure, false);
+            label.imperialLabel = MetricLabel.Create(room, structure, true);
+            structure.roomLabels.Add(label);
+            structure.metricLabels.Add(label.metricLabel);
+            structure.metricLabels.Add(label.imperialLabel);
         }
     }
 }

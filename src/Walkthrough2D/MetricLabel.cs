@@ -9,17 +9,33 @@ namespace Walkthrough2D
     /// </summary>
     public class MetricLabel : BaseComponent
     {
+        /// <summary>
+        /// Square feet in a square metre.
+        /// </summary>
+        const float SQUARE_FEET_PER_SQUARE_METRE = 10.7639f;
+
         public ArchRoom room;
+        public bool imperial;
         TextMeshPro text;
 
-        public static MetricLabel Create(ArchRoom room, W2DStructure structure)
+        public GameObject labelGO
+        {
+            get { return gameObject; }
+        }
+
+        /// <summary>
+        /// The label is shown while its unit is one that measurements are shown in.
+        /// </summary>
+        public static MetricLabel Create(ArchRoom room, W2DStructure structure, bool imperial)
         {
             BaseEntity entity = BaseEntity.Create();
-            entity.name = "MetricLabel_" + room.roomName;
+            entity.name = (imperial ? "ImperialLabel_" : "MetricLabel_") + room.roomName;
             entity.transform.SetParent(structure.roomLabelHolder.transform, false);
             MetricLabel label = entity.AddComponent<MetricLabel>();
             label.room = room;
+            label.imperial = imperial;
             label.Recreate();
+            entity.gameObject.SetActive(imperial ? CameraController.self.showImperialMeasurement : CameraController.self.showMetricMeasurement);
             return label;
         }
 
@@ -47,7 +63,7 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// The area inside the room's outline in square metres.
+        /// The area inside the room's outline in square metres or square feet.
         /// </summary>
         string AreaText()
         {
@@ -58,7 +74,8 @@ namespace Walkthrough2D
                 Vector3 a = outline[i], b = outline[Utils.IncMod(i, outline.Count)];
                 area += a.x * b.z - b.x * a.z;
             }
-            return ScalarConversion.ShowAsDecimal(Mathf.Abs(area) / 2f) + " m²";
+            area = Mathf.Abs(area) / 2f;
+            return imperial ? ScalarConversion.ShowAsDecimal(area * SQUARE_FEET_PER_SQUARE_METRE) + " ft²" : ScalarConversion.ShowAsDecimal(area) + " m²";
         }
     }
 }

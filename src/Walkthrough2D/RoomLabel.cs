@@ -16,6 +16,16 @@ namespace Walkthrough2D
 
         public ArchRoom room;
         public ProceduralView view;
+        /// <summary>
+        /// The room's area in metric and in imperial units, written under its name.
+        /// </summary>
+        public MetricLabel metricLabel;
+        public MetricLabel imperialLabel;
+
+        public GameObject labelGO
+        {
+            get { return gameObject; }
+        }
         W2DStructure structure;
         TextMeshPro text;
 

@@ -107,7 +107,7 @@ namespace Walkthrough2D
         public void AddSelectable(List<Selectable> selectables, Camera camera, Material highlight)
         {
             Selectable selectable = GetSelectable();
-            if (!selectable.highlight.isShown)
+            if (!selectable.highlight.isHighlighted)
                 selectable.highlight = new Selectable.Highlight(view2D.visible.meshRenderer, highlight);
             if (!selectables.Contains(selectable))
                 selectables.Add(selectable);

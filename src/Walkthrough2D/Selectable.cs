@@ -37,23 +37,23 @@ namespace Walkthrough2D
                 this.material = material;
             }
 
-            public bool isShown { get; private set; }
+            public bool isHighlighted { get; private set; }
 
             public void Show()
             {
-                if (isShown)
+                if (isHighlighted)
                     return;
                 normal = renderer.sharedMaterial;
                 renderer.sharedMaterial = material;
-                isShown = true;
+                isHighlighted = true;
             }
 
             public void Hide()
             {
-                if (!isShown)
+                if (!isHighlighted)
                     return;
                 renderer.sharedMaterial = normal;
-                isShown = false;
+                isHighlighted = false;
             }
         }
     }

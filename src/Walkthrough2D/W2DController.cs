@@ -21,6 +21,7 @@ namespace Walkthrough2D
         protected virtual void InitializeStructure()
         {
             structure = new T();
+            structure.controller = this;
         }
 
         protected void Awake()

@@ -10,6 +10,11 @@ namespace Walkthrough2D
     public class W2DStructure
     {
         public bool isActive;
+        public MonoBehaviour controller;
+        /// <summary>
+        /// The layer that the view's objects are drawn in.
+        /// </summary>
+        public int assignedLayer;
         public Transform target;
         public StoreyReference storey;
         public Bounds storey3DBounds;
@@ -43,6 +48,12 @@ namespace Walkthrough2D
         public List<WindowReference> windows = new List<WindowReference>();
         public List<EmptyOpeningReference> openings = new List<EmptyOpeningReference>();
         public List<RoomLabel> roomLabels = new List<RoomLabel>();
+        public List<RoomLabel> roomLabels3D = new List<RoomLabel>();
+        /// <summary>
+        /// The plan views of the storey's stairs and placed objects.
+        /// </summary>
+        public List<ObjectReference> stairs = new List<ObjectReference>();
+        public List<ObjectReference> object2D = new List<ObjectReference>();
         public List<MetricLabel> metricLabels = new List<MetricLabel>();
 
         /// <summary>

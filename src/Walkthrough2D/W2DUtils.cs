@@ -22,6 +22,14 @@ namespace Walkthrough2D
         /// <summary>
         /// Parents the child where the parent is, at its scale.
         /// </summary>
+        /// <summary>
+        /// Puts the object at its parent's place across the floor, keeping its height.
+        /// </summary>
+        public static void AlignWithParentXZ(this Transform transform)
+        {
+            transform.localPosition = new Vector3(0f, transform.localPosition.y, 0f);
+        }
+
         public static void SetParentAndFollow(Transform child, Transform parent)
         {
             child.SetParent(parent, false);

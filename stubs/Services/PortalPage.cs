@@ -13,5 +13,13 @@ namespace Services
 		{
 			get { return false; }
 		}
+
+		/// <summary>
+		/// Hands a file to the hosting page; with no page, it goes nowhere.
+		/// </summary>
+		public static bool SendFile(string kind, byte[] data)
+		{
+			return isHosting;
+		}
 	}
 }

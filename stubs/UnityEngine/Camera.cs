@@ -28,6 +28,17 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public RenderTexture targetTexture;
+
+		/// <summary>
+		/// Nothing is drawn: the target is cleared to the background colour.
+		/// </summary>
+		public void Render()
+		{
+			if (targetTexture != null)
+				targetTexture.Fill(backgroundColor);
+		}
 
 		public int pixelWidth
 		{

@@ -43,6 +43,21 @@ namespace UnityEngine
 			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
 		}
 
+		public static Color operator *(Color c, float f)
+		{
+			return new Color(c.r * f, c.g * f, c.b * f, c.a * f);
+		}
+
+		public static Color operator /(Color c, float f)
+		{
+			return new Color(c.r / f, c.g / f, c.b / f, c.a / f);
+		}
+
+		public static Color operator +(Color a, Color b)
+		{
+			return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+		}
+
 		public static bool operator !=(Color lhs, Color rhs)
 		{
 			return !(lhs == rhs);

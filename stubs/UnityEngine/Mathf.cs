@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
+		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }

@@ -19,21 +19,41 @@ namespace UnityEngine
 		public CollisionDetectionMode collisionDetectionMode;
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+
+		/// <summary>
+		/// The collider's box in world space.
+		/// </summary>
+		public Bounds bounds
+		{
+			get { return Physics.ToWorld(transform, localBounds); }
+		}
+
+		internal abstract Bounds localBounds { get; }
 	}
 
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
+
+		internal override Bounds localBounds
+		{
+			get { return new Bounds(center, size); }
+		}
 	}
 
 	public sealed class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
+
+		internal override Bounds localBounds
+		{
+			get { return sharedMesh == null ? new Bounds() : sharedMesh.bounds; }
+		}
 	}
 
 	public struct RaycastHit

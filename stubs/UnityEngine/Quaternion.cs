@@ -36,6 +36,30 @@ namespace UnityEngine
 				cx * cy * cz + sx * sy * sz);
 		}
 
+		/// <summary>
+		/// The rotation a fraction t of the way from a to b along the shortest arc.
+		/// </summary>
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+			if (dot < 0f)
+			{
+				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+				dot = -dot;
+			}
+			float wa = 1f - t, wb = t;
+			if (dot < 0.9995f)
+			{
+				float angle = (float)System.Math.Acos(dot), sin = (float)System.Math.Sin(angle);
+				wa = (float)System.Math.Sin((1f - t) * angle) / sin;
+				wb = (float)System.Math.Sin(t * angle) / sin;
+			}
+			Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+			float length = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
+		}
+
 		public static Quaternion Euler(Vector3 euler)
 		{
 			return Euler(euler.x, euler.y, euler.z);

@@ -16,6 +16,11 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		public Vector2 size
+		{
+			get { return new Vector2(width, height); }
+		}
+
 		public float xMin
 		{
 			get { return x; }

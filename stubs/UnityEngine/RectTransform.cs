@@ -26,6 +26,21 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// The rectangle in the object's own space, around its pivot.
+		/// </summary>
+		public Rect rect
+		{
+			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+		}
+
+		/// <summary>
+		/// Layout is not computed by the stand-in, so there is nothing to bring up to date.
+		/// </summary>
+		public void ForceUpdateRectTransforms()
+		{
+		}
+
 		internal override void CopyTo(Transform other)
 		{
 			base.CopyTo(other);

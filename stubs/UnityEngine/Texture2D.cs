@@ -14,6 +14,29 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>
+	/// A texture that a camera renders into; the stand-in keeps only its colours.
+	/// </summary>
+	public sealed class RenderTexture : Texture
+	{
+		public static RenderTexture active;
+
+		internal readonly int width, height;
+		internal readonly Color[] pixels;
+
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
+			pixels = new Color[width * height];
+		}
+
+		internal void Fill(Color color)
+		{
+			System.Array.Fill(pixels, color);
+		}
+	}
+
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
@@ -36,6 +59,23 @@ namespace UnityEngine
 			width = w;
 			height = h;
 			pixels = new Color[w * h];
+		}
+
+		/// <summary>
+		/// Copies a block of the active render texture into the texture at the given place.
+		/// </summary>
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			RenderTexture from = RenderTexture.active;
+			if (from == null)
+				return;
+			for (int y = 0; y < (int)source.height; y++)
+				for (int x = 0; x < (int)source.width; x++)
+				{
+					int sx = (int)source.x + x, sy = (int)source.y + y, dx = destX + x, dy = destY + y;
+					if (sx < from.width && sy < from.height && dx < width && dy < height)
+						pixels[dy * width + dx] = from.pixels[sy * from.width + sx];
+				}
 		}
 
 		public Color[] GetPixels()

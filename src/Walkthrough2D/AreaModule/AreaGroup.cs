@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Walkthrough2D.AreaModule
 {
@@ -20,6 +21,18 @@ namespace Walkthrough2D.AreaModule
             this.areaType = areaType;
             areaName = areaType.areaName;
             order = areaType.conflictIndex;
+        }
+
+        Material material;
+
+        /// <summary>
+        /// The highlight material in the area's fill colour.
+        /// </summary>
+        public Material GetMaterial()
+        {
+            if (material == null)
+                material = new Material(Resources.Load<Material>("Materials/RoomHighlight")) { color = areaType.fillColor };
+            return material;
         }
 
         public bool IsContain(AreaMesh mesh)

@@ -15,12 +15,17 @@ namespace Walkthrough2D.AreaModule
         public List<AreaGroup> groups = new List<AreaGroup>();
         public LayerPref[] layers = new LayerPref[0];
         public AreaGroup selected;
+        /// <summary>
+        /// The layer whose areas the preview shows; the first layer unless another is chosen.
+        /// </summary>
+        public string previewLayerName;
 
         public void SetPreferences(AreaTypePrefs[] areaTypePrefs, LayerPref[] layerPrefs)
         {
             groups.Clear();
             selected = null;
             layers = layerPrefs;
+            previewLayerName = layerPrefs.Length > 0 ? layerPrefs[0].layerName : null;
             foreach (AreaTypePrefs prefs in areaTypePrefs)
             {
                 AreaGroup group = new AreaGroup(prefs.model);

@@ -10,10 +10,29 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class AreaMesh
     {
-        public object areaDependency;
+        public AreaDependency areaDependency;
         public SceneElement sceneElement;
         public ArchRoom ownerRoom;
         public Mesh mesh = new Mesh();
+        Material material;
+
+        public AreaMesh()
+        {
+            areaDependency = new AreaDependency(this);
+        }
+
+        /// <summary>
+        /// The material that the mesh's highlights are drawn in.
+        /// </summary>
+        public void SetMaterial(Material material)
+        {
+            this.material = material;
+        }
+
+        public Material GetMaterial()
+        {
+            return material;
+        }
 
         internal readonly List<AreaGroup> memberOf = new List<AreaGroup>();
         internal readonly HashSet<AreaGroup> explicitIn = new HashSet<AreaGroup>();

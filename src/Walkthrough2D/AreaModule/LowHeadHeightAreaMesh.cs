@@ -7,13 +7,18 @@ namespace Walkthrough2D.AreaModule
     /// the room has a flat ceiling at its storey's ceiling height, so this is its whole floor or
     /// nothing.
     /// </summary>
-    public class LowHeadHeightAreaMesh
+    public class LowHeadHeightAreaMesh : AreaDependency
     {
         public ArchRoom room;
 
         public LowHeadHeightAreaMesh(ArchRoom room)
         {
             this.room = room;
+        }
+
+        public override Storey GetStorey()
+        {
+            return room.storey;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WalkthroughCore;
 using System;
 using System.Xml.Serialization;
 using Walkthrough2D.AreaModule;

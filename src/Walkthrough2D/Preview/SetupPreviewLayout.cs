@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using SollaRix.Utility;
 
 namespace Walkthrough2D.Preview
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UIAnchor = Zios.ANCHORS;
 
-using SollaRix.Utility;
 
 namespace Walkthrough2D.Preview
 {

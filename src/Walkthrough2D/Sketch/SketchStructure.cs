@@ -9,7 +9,11 @@ namespace Walkthrough2D.Sketch
     /// </summary>
     public class SketchStructure : W2DStructure
     {
-        public SketchController controller;
+        public new SketchController controller
+        {
+            get { return (SketchController)base.controller; }
+            set { base.controller = value; }
+        }
         public GhostStorey ghostStorey = new GhostStorey();
         public Vector3 aerialViewPos;
         public HelpLinesPool helpLinesPool;

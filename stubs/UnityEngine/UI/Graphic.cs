@@ -18,6 +18,20 @@ namespace UnityEngine.UI
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera;
+		public RenderMode renderMode;
+	}
+
+	public sealed class CanvasScaler : Behaviour
+	{
+		public Vector2 referenceResolution = new Vector2(800f, 600f);
+	}
+
+	/// <summary>
+	/// Lays nothing out: it keeps its settings.
+	/// </summary>
+	public sealed class VerticalLayoutGroup : Behaviour
+	{
+		public bool childForceExpandHeight = true;
 	}
 
 	public class GraphicRaycaster : MonoBehaviour

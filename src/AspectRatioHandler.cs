@@ -1,0 +1,84 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The part of the screen that the preview and its captures take: the largest rectangle of the
+/// chosen aspect ratio that fits the screen, the whole screen until a ratio is chosen. A change
+/// of screen size or ratio fits it again and tells the listeners.
+/// </summary>
+public class AspectRatioHandler : MonoBehaviour
+{
+	public static int width;
+	public static int height;
+	public static float modifiedWidth;
+	public static float modifiedHeight;
+	/// <summary>
+	/// The camera's height for each unit of orthographic size in the 3D preview.
+	/// </summary>
+	public static Vector3 orthoPespectiveRatio = new Vector3(1f, 2f, 1f);
+	public static float preview3DOrthographicSize;
+	/// <summary>
+	/// Where the area summary sits in a capture.
+	/// </summary>
+	public static Vector2 screenShotUIAreaPosition;
+	public static event Action OnChangeAspectRatioUpdate;
+	public static event Action OnChangeAspectRatio;
+
+	public RectTransform aspectRationRect;
+	/// <summary>
+	/// The scale of the interface to the screen; newScale holds it for the frame it changed in.
+	/// </summary>
+	public float scale = 1f;
+	public float? newScale;
+
+	Vector2 ratio;
+	int screenWidth;
+	int screenHeight;
+
+	void Awake()
+	{
+		OnChangeAspectRatioUpdate = null;
+		OnChangeAspectRatio = null;
+		aspectRationRect = transform as RectTransform;
+		Fit();
+	}
+
+	/// <summary>
+	/// Chooses the ratio of width to height; zero chooses the screen's own.
+	/// </summary>
+	public void SetAspectRatio(Vector2 widthToHeight)
+	{
+		ratio = widthToHeight;
+		Fit();
+	}
+
+	void Update()
+	{
+		if (Screen.width != screenWidth || Screen.height != screenHeight)
+			Fit();
+	}
+
+	void LateUpdate()
+	{
+		newScale = null;
+	}
+
+	void Fit()
+	{
+		screenWidth = Screen.width;
+		screenHeight = Screen.height;
+		float screenRatio = (float)screenWidth / screenHeight;
+		float wanted = ratio == Vector2.zero ? screenRatio : ratio.x / ratio.y;
+		width = wanted >= screenRatio ? screenWidth : Mathf.RoundToInt(screenHeight * wanted);
+		height = wanted >= screenRatio ? Mathf.RoundToInt(screenWidth / wanted) : screenHeight;
+		modifiedWidth = width;
+		modifiedHeight = height;
+		scale = (float)height / screenHeight;
+		newScale = scale;
+		aspectRationRect.sizeDelta = new Vector2(width, height);
+		if (OnChangeAspectRatioUpdate != null)
+			OnChangeAspectRatioUpdate();
+		if (OnChangeAspectRatio != null)
+			OnChangeAspectRatio();
+	}
+}

@@ -1,0 +1,34 @@
+namespace Walkthrough2D.AreaModule
+{
+    /// <summary>
+    /// What an area mesh's shape comes from, and the storey that it lies on.
+    /// </summary>
+    public class AreaDependency
+    {
+        readonly AreaMesh mesh;
+
+        protected AreaDependency()
+        {
+        }
+
+        public AreaDependency(AreaMesh mesh)
+        {
+            this.mesh = mesh;
+        }
+
+        /// <summary>
+        /// The storey of the mesh's room, wall or opening; null for a mesh of none.
+        /// </summary>
+        public virtual Storey GetStorey()
+        {
+            if (mesh.ownerRoom != null)
+                return mesh.ownerRoom.storey;
+            SceneElement element = mesh.sceneElement;
+            if (element == null)
+                return null;
+            if (element.IsOpeningSide)
+                return element.openingSide.opening.wall.storey;
+            return element.IsWall ? element.wall.storey : null;
+        }
+    }
+}

@@ -1,0 +1,262 @@
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Walkthrough2D;
+using Walkthrough2D.AreaModule;
+using Walkthrough2D.Preview;
+using Xunit;
+
+public class PreviewTests
+{
+	/// <summary>
+	/// The area preferences with a second layer, "Gross", and the gross external area left out
+	/// of the summary.
+	/// </summary>
+	static readonly string Prefs = Files.AreaPrefs
+		.Replace(@"""LayerNames"":[", @"""GlobalSetting"":[{""GrossExternalArea"":""No""}],""LayerNames"":[")
+		.Replace(@"]}]}", @"]},{""LayerName"":""Gross"",""AreaName"":[""Gross External""]}]}");
+
+	/// <summary>
+	/// Opens the flat, two storeys, with its three rooms in Net Internal, on a small screen so
+	/// that captures stay small.
+	/// </summary>
+	static AreaGroup[] OpenFlat()
+	{
+		File.WriteAllText(Path.Combine(Scene.NewDataFolder(), "SketchPreference.json"), Prefs);
+		Services.SignInService.SignIn(-1);
+		Screen.width = 320;
+		Screen.height = 180;
+		Scene.StartWithData();
+		Assert.True(Scene.Open("flat", Files.Flat));
+		Scene.Run("frame");
+		AreaGroup[] groups = MainSystem.areaGroups.groups.ToArray();
+		foreach (ArchRoom room in Rooms())
+			room.SelectRelatedAreas(groups[0], false, true, false);
+		return groups;
+	}
+
+	static ArchRoom[] Rooms()
+	{
+		return EngineLoop.Roots().SelectMany(r => r.GetComponentsInChildren<ArchRoom>()).ToArray();
+	}
+
+	static PreviewStructure ShowPreview(bool animated = false)
+	{
+		CameraController.self.SetPreviewActive(true, animated);
+		Scene.Run("frame");
+		return CameraController.self.preview.structure;
+	}
+
+	static string[] Texts(Component root)
+	{
+		return root.GetComponentsInChildren<TextMeshProUGUI>(true).Select(t => t.text).ToArray();
+	}
+
+	[Fact]
+	public void ThePreviewLaysOutEveryStoreyAndShowsItsPanelOnceTheTransitionEnds()
+	{
+		OpenFlat();
+		PreviewStructure preview = ShowPreview(true);
+
+		Assert.True(preview.isTransitioning);
+		Assert.Null(preview.roomlabelSetting);
+		Assert.True(Scene.RunUntil(() => preview.roomlabelSetting != null));
+		Assert.False(preview.isTransitioning);
+		Assert.Equal(new[] { "First floor", "Ground floor" }, preview.storeyStructures.Select(s => s.target.name));
+		Vector3[] slots = preview.storeyStructures.Select(s => s.storey.storeyPosition).ToArray();
+		Assert.Equal(slots[0].z, slots[1].z, 3);
+		Assert.True(slots[1].x - slots[0].x > 8f);
+		Walkthrough2D.FloorName[] names = preview.storeyStructures.SelectMany(s => s.floorNameHolder.GetComponentsInChildren<Walkthrough2D.FloorName>()).ToArray();
+		Assert.Equal(names[0].transform.localPosition.y, names[1].transform.localPosition.y);
+		Camera camera = preview.camera.unityCamera;
+		foreach (Collider collider in preview.globalHolder.GetComponentsInChildren<Collider>())
+		{
+			foreach (Vector3 corner in new[] { collider.bounds.min, collider.bounds.max })
+			{
+				Vector3 screen = camera.WorldToScreenPoint(corner);
+				Assert.InRange(screen.x, 0f, Screen.width);
+				Assert.InRange(screen.y, 0f, Screen.height);
+			}
+		}
+
+		RoomLabelSetting panel = preview.roomlabelSetting;
+		CameraController.self.SetPreviewActive(false);
+		Scene.Run("frame");
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Empty(preview.storeyStructures);
+		Assert.DoesNotContain(EngineLoop.Roots(), r => r.name == "Preview-Holder");
+
+		ShowPreview();
+		Assert.Same(panel, preview.roomlabelSetting);
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.Equal(new[] { "First floor", "Ground floor" }, preview.storeyStructures.Select(s => s.target.name));
+	}
+
+	[Fact]
+	public void AChangeOfAspectRatioRefitsTheCameraOverItsTransition()
+	{
+		OpenFlat();
+		PreviewStructure preview = ShowPreview();
+		float wide = preview.camera.orthographicSize;
+
+		SetupPreviewLayout.wantTransition = true;
+		CameraController.self.aspectRationHandler.SetAspectRatio(new Vector2(1, 1));
+		Assert.Equal(wide, preview.camera.orthographicSize);
+		Scene.Run("frame");
+		float between = preview.camera.orthographicSize;
+		Assert.True(between > wide);
+		Scene.Run("frame 30");
+		float square = preview.camera.orthographicSize;
+		Assert.True(square > between);
+
+		CameraController.self.aspectRationHandler.SetAspectRatio(Vector2.zero);
+		Assert.Equal(wide, preview.camera.orthographicSize, 3);
+	}
+
+	[Fact]
+	public void ThePropertyAreaSummaryAddsUpTheStoreysAndHidesTheRowsLeftOut()
+	{
+		OpenFlat();
+		ShowPreview();
+		SetupPropertyAreaValues summary = new SetupPropertyAreaValues();
+
+		float net = Rooms().Sum(r => r.floorAreaMesh.area);
+		Assert.Equal(net, summary.GetNetInternalArea(), 2);
+		Assert.Equal(net + 3.9f * 0.1f, summary.GetGrossInternalArea(), 1);
+		Assert.True(summary.GetGrossExternalArea() > summary.GetGrossInternalArea());
+
+		SetupPropertyAreaValues.MonoPropertyAreaUIHandler handler = SetupPropertyAreaValues.MonoPropertyAreaUIHandler.instance;
+		Assert.False(handler.gameObject.activeSelf);
+		Assert.Contains(net.ShowAsUnitSq(), Texts(handler.previewLayOutGroup));
+		Transform aspect = CameraController.self.aspectRationHandler.transform;
+		Assert.Equal(summary.GetGrossInternalArea().ShowAsUnitSq(), aspect.FindObject<Transform>("GrossInternalArea").Find("ValueText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.All(aspect.FindObject<Transform>("GrossExternalArea").Cast<Transform>(), row => Assert.Equal(Vector3.zero, row.localScale));
+		Assert.All(aspect.FindObject<Transform>("NetInternalArea").Cast<Transform>(), row => Assert.Equal(Vector3.one, row.localScale));
+	}
+
+	[Fact]
+	public void ACaptureWritesTheImageBehindTheLoaderAndGoesBackToTheSketch()
+	{
+		OpenFlat();
+		CameraController.self.SetSketchActive(true);
+		Scene.Run("frame");
+		PreviewController preview = CameraController.self.preview;
+
+		preview.Capture(CameraController.self.currentStorey.transform, true, false);
+		Scene.Run("frame");
+		Assert.True(PopupUtility.isLoaderShown && !QueuedPopupViews.isClickEnabled);
+		Assert.True(Scene.RunUntil(() => !PopupUtility.isLoaderShown));
+
+		Texture2D image = new Texture2D(1, 1);
+		Assert.True(image.LoadImage(File.ReadAllBytes(Path.Combine(CameraController.GetScenesFolder(), "ScreenShot", "flat2D.jpg"))));
+		Assert.Equal(3 * 320, image.width);
+		Assert.Equal((int)CModes.twodeeit, CameraController.self.modeStatus);
+		Assert.True(CameraController.self.sketchMode && QueuedPopupViews.isClickEnabled);
+		Assert.False(preview.isCapturePreview);
+	}
+
+	[Fact]
+	public void AnExportWritesAnImageForEachLayerAndTheSummaryOfTheAreas()
+	{
+		OpenFlat();
+		ShowPreview();
+		PreviewController preview = CameraController.self.preview;
+		int finished = 0;
+		preview.OnExportPreviewFinished = () => finished++;
+
+		preview.Export(CameraController.self.currentStorey.transform, true, false);
+		Assert.True(preview.IsExporting);
+		Assert.True(Scene.RunUntil(() => !preview.IsExporting));
+
+		string folder = Path.Combine(CameraController.GetScenesFolder(), "Export", "flat");
+		Assert.Equal(new[] { "flat.json", "flatLayer0.jpg", "flatLayer1.jpg" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+		string net = Rooms().Sum(r => r.floorAreaMesh.area).ToString("N2");
+		Assert.Equal(@"{""LayerNameCalculation"":[{""LayerName"":""Areas"",""LayerValue"":""" + net + @""",""AreaNames"":[""Net Internal""]},{""LayerName"":""Gross"",""LayerValue"":""0.00"",""AreaNames"":[]}],""AreaNameCalculation"":[{""AreaName"":""Net Internal"",""AreaValue"":""" + net + @"""}]}",
+			File.ReadAllText(Path.Combine(folder, "flat.json")));
+		Assert.Equal(1, finished);
+		Assert.Equal((int)CModes.preview, CameraController.self.modeStatus);
+
+		File.Delete(Path.Combine(folder, "flat.json"));
+		foreach (ArchRoom room in Rooms())
+			room.SelectRelatedAreas(MainSystem.areaGroups.groups[0], false, true, false);
+		preview.Export(CameraController.self.currentStorey.transform, true, false);
+		Assert.True(Scene.RunUntil(() => !preview.IsExporting));
+		Assert.False(File.Exists(Path.Combine(folder, "flat.json")));
+	}
+
+	[Fact]
+	public void ChoosingALayerShowsItsAreasOnEveryStoreyAndALayerWithoutAreasClearsThem()
+	{
+		OpenFlat();
+		PreviewStructure preview = ShowPreview();
+		Scene.Run("frame");
+
+		string net = Rooms().Sum(r => r.floorAreaMesh.area).ShowAsUnitSq();
+		Assert.True(preview.areaTable.gameObject.activeSelf);
+		Assert.Equal(new[] { "Areas", net, "Net Internal", net }, Texts(preview.areaTable));
+		Assert.All(preview.storeyStructures, s => Assert.NotEqual(0, s.layers.highlightedAreas.Count));
+		MeshRenderer highlight = preview.storeyStructures[0].layers.highlightedAreas.holder.GetComponentInChildren<MeshRenderer>();
+		Assert.Equal(MainSystem.areaGroups.groups[0].areaType.fillColor, highlight.sharedMaterial.color);
+		Assert.Equal(preview.assignedLayer, highlight.gameObject.layer);
+		MeshRenderer[] floors = preview.storeyStructures.SelectMany(s => s.layers.roomLayer.GetComponentsInChildren<MeshRenderer>()).ToArray();
+		Assert.Equal(3, floors.Length);
+		Assert.All(floors, r => Assert.False(r.enabled));
+		Assert.True(preview.roomlabelSetting.isShowAreaColour);
+
+		preview.roomlabelSetting.SelectLayer("Gross");
+		Scene.Run("frame");
+		Assert.False(preview.areaTable.gameObject.activeSelf);
+		Assert.All(preview.storeyStructures, s => Assert.Equal(0, s.layers.highlightedAreas.Count));
+		Assert.All(floors, r => Assert.True(r.enabled));
+		Assert.False(preview.roomlabelSetting.isShowAreaColour);
+		Assert.Equal("Gross", MainSystem.areaGroups.previewLayerName);
+	}
+
+	[Fact]
+	public void ThePanelsTogglesShowOrHideTheRoomNamesAndAreasOnEveryStorey()
+	{
+		OpenFlat();
+		PreviewStructure preview = ShowPreview();
+		RoomLabel[] labels = preview.storeyStructures.SelectMany(s => s.roomLabels).ToArray();
+		Assert.Equal(3, labels.Length);
+
+		preview.roomlabelSetting.ToggleRoomName(false);
+		Assert.All(labels, l => Assert.False(l.labelGO.activeSelf));
+		Assert.All(labels, l => Assert.True(l.metricLabel.labelGO.activeSelf && !l.imperialLabel.labelGO.activeSelf));
+
+		CameraController.self.showImperialMeasurement = true;
+		preview.roomlabelSetting.ToggleRoomName(true);
+		Assert.All(labels, l => Assert.True(l.labelGO.activeSelf && l.imperialLabel.labelGO.activeSelf));
+		Assert.EndsWith(" ft²", labels[0].imperialLabel.GetComponentInChildren<TextMeshPro>().text);
+
+		preview.roomlabelSetting.ToggleDimension(false);
+		Assert.All(labels, l => Assert.False(l.metricLabel.labelGO.activeSelf || l.imperialLabel.labelGO.activeSelf));
+	}
+
+	[Fact]
+	public void TheScreenshotHelpersCaptureAfterTheFrameAndBlendAnOverlay()
+	{
+		OpenFlat();
+		Camera camera = CameraController.self.mCamera;
+		camera.backgroundColor = Color.blue;
+		int done = 0;
+		ScreenshotHandler.MultipleCapture(new System.Collections.Generic.List<Camera> { camera }, camera, CameraController.GetScenesFolder() + "/", "many", ScreenshotHandler.ImageFormat.PNG, 10, 10, () => done++);
+		Assert.Equal(0, done);
+		Scene.Run("frame");
+		Assert.Equal(1, done);
+		Texture2D shot = new Texture2D(1, 1);
+		Assert.True(shot.LoadImage(File.ReadAllBytes(Path.Combine(CameraController.GetScenesFolder(), "ScreenShot", "many2D.png"))));
+		Assert.Equal(Color.blue, shot.GetPixel(5, 5));
+
+		Texture2D bottom = new Texture2D(2, 1);
+		bottom.SetPixel(0, 0, Color.red);
+		bottom.SetPixel(1, 0, Color.red);
+		Texture2D top = new Texture2D(Screen.width, 1);
+		top.SetPixel(0, 0, Color.black);
+		top.SetPixel(1, 0, new Color(1f, 1f, 1f, 0.5f));
+		Texture2D blended = bottom.AlphaBlend(top);
+		Assert.Equal(Color.red, blended.GetPixel(0, 0));
+		Assert.Equal(new Color(1f, 0.5f, 0.5f, 1f), blended.GetPixel(1, 0));
+	}
+}
