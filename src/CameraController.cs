@@ -63,6 +63,17 @@ public class CameraController : MonoBehaviour
 	public bool is2DPreview = true;
 	public bool antiAliasing2D;
 	public AspectRatioHandler aspectRationHandler;
+	/// <summary>
+	/// The ring that turns placed objects, the object selected in the sketch, and the last thing
+	/// that a moved object could stand in.
+	/// </summary>
+	public RotationWidget rotationWidget;
+	public GameObject selected2DObj;
+	public GameObject touchingLastGoodParent;
+	/// <summary>
+	/// Where each preference image sits on the preview, by name.
+	/// </summary>
+	public System.Collections.Generic.Dictionary<string, TransformMeta> imageReference = new System.Collections.Generic.Dictionary<string, TransformMeta>();
 	public DisclaimerController disclaimerController = new DisclaimerController();
 	public PreviewController preview;
 	public Walkthrough2D.AreaModule.AreaController areaController;
@@ -251,6 +262,23 @@ public class CameraController : MonoBehaviour
 	public int AreaLayerMask
 	{
 		get { return LayerMask.GetMask("Sketch"); }
+	}
+
+	/// <summary>
+	/// The placed object that the object is part of, or the object itself.
+	/// </summary>
+	public static GameObject GetMainObject(GameObject go)
+	{
+		ObjectInfo info = go.GetComponentInParent<ObjectInfo>();
+		return info != null ? info.gameObject : go;
+	}
+
+	/// <summary>
+	/// The sketch draws the changed object again.
+	/// </summary>
+	public void InformFor2DRefresh(GameObject go)
+	{
+		w2dController.structure.modified3Ds.Add(go);
 	}
 
 	/// <summary>

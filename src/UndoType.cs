@@ -4,6 +4,7 @@
 public enum UndoType
 {
 	Unknown,
+	RotateObject,
 	CreateObject,
 	MoveObject,
 	Paste,

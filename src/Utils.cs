@@ -66,6 +66,42 @@ public static class Utils
 		method();
 	}
 
+	/// <summary>
+	/// Where the line from the origin along the direction meets the plane of points p with
+	/// normal·p + d = 0; false when it runs along the plane.
+	/// </summary>
+	public static bool PlaneIsectLine(out Vector3 hit, Vector3 normal, float d, Vector3 origin, Vector3 direction)
+	{
+		float along = Vector3.Dot(normal, direction);
+		hit = Vector3.zero;
+		if (Mathf.Abs(along) < 1e-6f)
+			return false;
+		hit = origin + direction * (-(Vector3.Dot(normal, origin) + d) / along);
+		return true;
+	}
+
+	/// <summary>
+	/// The corners of the box round the colliders of the object and its children.
+	/// </summary>
+	public static void GetBBox(GameObject go, out Vector3 min, out Vector3 max)
+	{
+		Collider[] colliders = go.GetComponentsInChildren<Collider>();
+		Bounds box = colliders.Length > 0 ? colliders[0].bounds : go.GetMeshBounds();
+		foreach (Collider collider in colliders)
+			box.Encapsulate(collider.bounds);
+		min = box.min;
+		max = box.max;
+	}
+
+	/// <summary>
+	/// Whether turning from the first direction to the second, in the plan seen from above with z
+	/// up the screen, goes clockwise.
+	/// </summary>
+	public static bool IsClockwise(Vector2 from, Vector2 to)
+	{
+		return from.x * to.y - from.y * to.x < 0f;
+	}
+
 	public static Vector2 To2D(this Vector3 v)
 	{
 		return new Vector2(v.x, v.z);

@@ -410,6 +410,14 @@ public partial class Wall
 		return wallVecs[offset.x * -dir.z + offset.z * dir.x >= 0f ? 0 : 1].wallSide;
 	}
 
+	/// <summary>
+	/// The joints at the wall's start and end.
+	/// </summary>
+	public WallJoint[] GetJoints()
+	{
+		return new[] { new WallJoint(storey, offsetStartPt), new WallJoint(storey, offsetEndPt) };
+	}
+
 	public bool AreJointsSetUp()
 	{
 		return wallVecs[0].wallSide != null && wallVecs[1].wallSide != null;

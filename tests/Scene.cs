@@ -29,6 +29,8 @@ public static class Scene
 
 	public static string NewDataFolder()
 	{
+		Screen.width = 1920;
+		Screen.height = 1080;
 		string data = Path.Combine(Path.GetTempPath(), "app-tests-" + System.Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		System.Environment.SetEnvironmentVariable("APP_PERSISTENT_DATA_PATH", data);

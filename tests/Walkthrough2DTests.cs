@@ -128,7 +128,7 @@ public class Walkthrough2DTests
 		Scene.Run("frame");
 		Assert.Equal(new[] { "Kitchen", "Office" }, sketch.rooms.Select(r => r.archRoom.roomName));
 		Assert.NotNull(sketch.roomHolder.transform.Find("RoomRef_Office/Room2D_Office"));
-		Assert.Equal(2, sketch.selectables.Count);
+		Assert.Equal(2, sketch.selectables.Count(s => s.entity.GetComponent<RoomReference>() != null));
 		Assert.Equal(new[] { "Kitchen", "Office" }, sketch.roomLabels.Select(l => l.GetComponent<TextMeshPro>().text));
 
 		kitchen.roomName = "Dining";

@@ -16,6 +16,10 @@ namespace Walkthrough2D
         public IMovable move;
         public AccordionInfo accordionInfo;
         public Highlight highlight;
+        /// <summary>
+        /// For a handle, the selectable it acts on, which stays selected while the handle is.
+        /// </summary>
+        public Selectable owner;
 
         public Selectable(BaseEntity entity)
         {

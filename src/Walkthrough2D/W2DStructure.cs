@@ -65,6 +65,10 @@ namespace Walkthrough2D
         public List<ProceduralView> proceduralViews = new List<ProceduralView>();
         public List<Selectable> selectables = new List<Selectable>();
         public List<Selectable> selectedObjects = new List<Selectable>();
+        /// <summary>
+        /// What the click going on started on.
+        /// </summary>
+        public Selectable touched;
         public List<Sketch.Widget> widgets = new List<Sketch.Widget>();
         public Material roomhighlightMaterial = Resources.Load<Material>("Materials/RoomHighlight");
 

@@ -67,7 +67,11 @@ namespace Walkthrough2D
             Vector3[] pts3D = outline.ConvertAll(p => wall.storey.transform.TransformPoint(p)).ToArray();
             Vector2[] pts = System.Array.ConvertAll(pts3D, p => Utils.To2D(p));
             int[] triangles = new Triangulator(ref pts, ref pts3D).Triangulate();
-            reference.wall2D.visible.GetComponent<MeshFilter>().mesh = new Mesh { vertices = pts3D, triangles = triangles };
+            Mesh mesh = new Mesh { vertices = pts3D, triangles = triangles };
+            reference.wall2D.visible.GetComponent<MeshFilter>().mesh = mesh;
+            MeshCollider picker = reference.wall2D.visible.GetComponent<MeshCollider>();
+            if (picker != null)
+                picker.sharedMesh = mesh;
         }
 
         public void Destroy()

@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static float Abs(float f) { return MathF.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
+		public static float Acos(float f) { return MathF.Acos(f); }
+		public static float Round(float f) { return MathF.Round(f); }
 		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }

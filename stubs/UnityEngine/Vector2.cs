@@ -43,6 +43,17 @@ namespace UnityEngine
 			return lhs.x * rhs.x + lhs.y * rhs.y;
 		}
 
+		/// <summary>
+		/// The unsigned angle in degrees between the vectors.
+		/// </summary>
+		public static float Angle(Vector2 from, Vector2 to)
+		{
+			float denominator = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < 1E-15f)
+				return 0f;
+			return MathF.Acos(Math.Clamp(Dot(from, to) / denominator, -1f, 1f)) * 57.29578f;
+		}
+
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
 			t = Mathf.Clamp01(t);

@@ -54,6 +54,23 @@ namespace UnityEngine
 			return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
 		}
 
+		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
+		}
+
+		/// <summary>
+		/// The angle in degrees between the vectors, signed by their turn about the axis.
+		/// </summary>
+		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+		{
+			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < 1E-15f)
+				return 0f;
+			float angle = Mathf.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
+			return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
+		}
+
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;

@@ -1,7 +1,8 @@
 namespace Walkthrough2D.Preview
 {
     /// <summary>
-    /// When a click starts, gathers what can be picked on every storey's plan.
+    /// When a click starts, adds what can be selected on every storey's plan to what the preview
+    /// picks.
     /// </summary>
     public class GetInputSelectableReferences : IUpdateWalkthrough2D
     {
@@ -10,10 +11,13 @@ namespace Walkthrough2D.Preview
             if (!structure.input.clickStart)
                 return;
             PreviewStructure preview = structure as PreviewStructure;
-            preview.selectables.Clear();
             foreach (W2DStructure storey in preview.storeyStructures)
             {
-                preview.selectables.AddRange(storey.selectables);
+                foreach (Selectable selectable in storey.selectables)
+                {
+                    if (selectable.select != null && !preview.selectables.Contains(selectable))
+                        preview.selectables.Add(selectable);
+                }
             }
         }
     }

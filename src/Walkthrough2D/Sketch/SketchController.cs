@@ -32,6 +32,7 @@ namespace Walkthrough2D.Sketch
                 new SetGhostStoreys(),
                 ghostStoreys,
                 helpLines,
+                new SetSelectables(),
             };
         }
 
@@ -40,6 +41,9 @@ namespace Walkthrough2D.Sketch
             return new IUpdateWalkthrough2D[]{
                 new SetInputState(),
                 new UpdateDeselectObjectsFlags(),
+                new GetSelectedObjects(),
+                new SelectAndDeselectObjects(),
+                new MoveSelectedObjects(),
                 ghostStoreys,
                 new UpdateForRoomChanges(),
                 new RefreshOpeningReferences(),

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace Walkthrough2D.Sketch
+{
+    /// <summary>
+    /// Makes the sketch's walls, stairs and openings pickable: a wall shows its joints' handles
+    /// when selected, stairs their rotation ring, and each opening has a handle of its own.
+    /// </summary>
+    public class SetSelectables : IGenerateWalkthrough2D
+    {
+        public void Generate(W2DStructure structure)
+        {
+            SketchStructure sketcher = structure as SketchStructure;
+            foreach (WallReference wall in sketcher.walls)
+            {
+                GameObject view = wall.wall2D.visible.gameObject;
+                view.AddComponent<MeshCollider>().sharedMesh = view.GetComponent<MeshFilter>().mesh;
+                wall.entity.AddSelectable(new SelectWall(sketcher, wall));
+                sketcher.selectables.Add(wall.entity.GetSelectable());
+            }
+            foreach (Stairs stairs in sketcher.target.GetComponentsInChildren<Stairs>())
+            {
+                Stairs2D view = Stairs2D.Create(stairs);
+                view.entity.AddSelectable(new SelectStairs(sketcher, view));
+                sketcher.selectables.Add(view.GetSelectable());
+            }
+            foreach (DoorReference door in sketcher.doors)
+                AddOpeningWidget(sketcher, door, door.opening);
+            foreach (WindowReference window in sketcher.windows)
+                AddOpeningWidget(sketcher, window, window.window.opening);
+            foreach (EmptyOpeningReference opening in sketcher.openings)
+                AddOpeningWidget(sketcher, opening, opening.opening);
+        }
+
+        /// <summary>
+        /// A handle at the middle of the opening that selects it in the opening's place.
+        /// </summary>
+        static void AddOpeningWidget(SketchStructure sketcher, BaseComponent reference, Opening opening)
+        {
+            HandleWidget widget = HandleWidget.Create(WidgetType.Move);
+            widget.GetTransform().SetParent(sketcher.widgetHolder.transform);
+            widget.SetWidgetColor(UITheme.Colors.scene_widgets.color);
+            widget.AddWidgetOnStructure(sketcher);
+            Wall wall = opening.wall;
+            widget.SetPos(wall.storey.transform.TransformPoint(wall.PointAt((opening.startDist + opening.endDist) / 2f)));
+            Selectable target = reference.entity.GetSelectable();
+            widget.GetSelectable().owner = target;
+            widget.entity.AddSelectable(new SelectOpeningWidget(sketcher, target, widget.GetSelectable(), widget.entity.AddComponent<MeasureView>()));
+            widget.Show(true);
+        }
+    }
+}
