@@ -4,6 +4,8 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The host's typed commands, one a line. The tests drive the program through the same code.
@@ -11,6 +13,11 @@ using UnityEngine;
 public static class Commands
 {
 	public const float FrameTime = 1f / 30f;
+
+	/// <summary>
+	/// The steps, a frame each, in which drag moves the pointer.
+	/// </summary>
+	public const int DragSteps = 5;
 
 	static readonly Stopwatch clock = Stopwatch.StartNew();
 
@@ -58,6 +65,15 @@ public static class Commands
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument));
 				break;
+			case "click":
+				Click(argument, output);
+				break;
+			case "drag":
+				DragFromTo(argument, output);
+				break;
+			case "type":
+				TypeInto(argument, output);
+				break;
 			case "quit":
 				return false;
 			default:
@@ -80,6 +96,137 @@ public static class Commands
 		}
 		clock.Restart();
 		EngineLoop.Frame(FrameTime);
+	}
+
+	/// <summary>
+	/// Moves the pointer to the middle of the object's rectangle, when it has one, and sends the
+	/// object's handlers pointer down, pointer up and click there.
+	/// </summary>
+	static void Click(string path, TextWriter output)
+	{
+		GameObject found = GameObject.Find(path);
+		if (found == null)
+		{
+			output.WriteLine("no active object at " + path);
+			return;
+		}
+		if (found.transform is RectTransform rect)
+		{
+			Input.mousePosition = Centre(rect);
+		}
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+		pointer.pressPosition = pointer.position;
+		Send<IPointerDownHandler>(found, h => h.OnPointerDown(pointer));
+		Send<IPointerUpHandler>(found, h => h.OnPointerUp(pointer));
+		Send<IPointerClickHandler>(found, h => h.OnPointerClick(pointer));
+	}
+
+	/// <summary>
+	/// PATH X1 Y1 X2 Y2: presses at the first point and sends the object's handlers begin drag,
+	/// with a frame there; then moves the pointer to the second point in DragSteps steps, sending
+	/// drag and running a frame at each; then releases the button, sends end drag there and runs
+	/// one more frame.
+	/// </summary>
+	static void DragFromTo(string argument, TextWriter output)
+	{
+		string[] words = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		int n = words.Length;
+		string path = string.Join(" ", words, 0, n - 4);
+		Vector2 from = new Vector2(Number(words[n - 4]), Number(words[n - 3]));
+		Vector2 to = new Vector2(Number(words[n - 2]), Number(words[n - 1]));
+		GameObject found = GameObject.Find(path);
+		if (found == null)
+		{
+			output.WriteLine("no active object at " + path);
+			return;
+		}
+		Input.mousePosition = from;
+		Input.Press();
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+		Send<IBeginDragHandler>(found, h => h.OnBeginDrag(pointer));
+		Frame();
+		for (int i = 1; i <= DragSteps; i++)
+		{
+			Vector2 next = Vector2.Lerp(from, to, (float)i / DragSteps);
+			pointer.delta = next - pointer.position;
+			pointer.position = next;
+			Input.mousePosition = next;
+			Send<IDragHandler>(found, h => h.OnDrag(pointer));
+			Frame();
+		}
+		pointer.delta = Vector2.zero;
+		Input.Release();
+		Send<IEndDragHandler>(found, h => h.OnEndDrag(pointer));
+		Frame();
+	}
+
+	/// <summary>
+	/// PATH TEXT: sets the text of the object's InputField, which raises onValueChanged when it
+	/// changes, then ends the edit, raising onEndEdit with the field's text.
+	/// </summary>
+	static void TypeInto(string argument, TextWriter output)
+	{
+		string[] words = argument.Split(' ', 2);
+		GameObject found = GameObject.Find(words[0]);
+		if (found == null)
+		{
+			output.WriteLine("no active object at " + words[0]);
+			return;
+		}
+		InputField field = found.GetComponent<InputField>();
+		if (field == null)
+		{
+			output.WriteLine("no input field at " + words[0]);
+			return;
+		}
+		try
+		{
+			field.text = words.Length > 1 ? words[1] : "";
+			field.onEndEdit.Invoke(field.text);
+		}
+		catch (Exception e)
+		{
+			UnityEngine.Debug.LogException(e);
+		}
+	}
+
+	/// <summary>
+	/// Sends an event to the object's active and enabled components that handle it, in their
+	/// order, as the engine does: one that throws is logged and the others still get the event.
+	/// </summary>
+	static void Send<T>(GameObject target, Action<T> send) where T : class
+	{
+		foreach (T handler in target.GetComponents<T>())
+		{
+			Component c = handler as Component;
+			if (c == null || !c.gameObject.activeInHierarchy || (c is Behaviour b && !b.enabled))
+			{
+				continue;
+			}
+			try
+			{
+				send(handler);
+			}
+			catch (Exception e)
+			{
+				UnityEngine.Debug.LogException(e);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The middle of the screen rectangle that the UI's raycast takes for the object.
+	/// </summary>
+	static Vector3 Centre(RectTransform rect)
+	{
+		Vector3 position = rect.position;
+		Vector3 scale = rect.lossyScale;
+		return new Vector3(position.x + (0.5f - rect.pivot.x) * rect.sizeDelta.x * scale.x, position.y + (0.5f - rect.pivot.y) * rect.sizeDelta.y * scale.y, 0f);
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
 	static void Dump(string path, TextWriter output)

@@ -34,6 +34,10 @@ public class ApexFormat
 	public Storey storey;
 	public Wall wall;
 	public List<Wall> newWalls = new List<Wall>();
+	/// <summary>
+	/// The sketch's notes read from the file.
+	/// </summary>
+	public List<SketchNoteObject> notes = new List<SketchNoteObject>();
 	public bool skipNextGroup;
 	public int debug;
 	public Vector3 readOffset;
@@ -139,6 +143,9 @@ public class ApexFormat
 				case "room":
 					read = ArchRoom.Read(this, flags);
 					break;
+				case "note":
+					notes.Add(ReadNote(flags));
+					continue;
 				default:
 					throw Error("unknown record " + words[0]);
 			}
@@ -174,6 +181,19 @@ public class ApexFormat
 	FormatException Error(string message)
 	{
 		return new FormatException("line " + (next + 1) + ": " + message);
+	}
+
+	SketchNoteObject ReadNote(short flags)
+	{
+		ReadObjectHeader(flags, out string name, out int uniqueId);
+		SketchNoteObject note = new SketchNoteObject { isFromPortal = ReadBool("isFromPortal"), type = ReadValue("type") };
+		note.bgColor = ReadValue("bgColor");
+		note.textColour = ReadValue("textColour");
+		note.content = ReadValue("content");
+		note.xformMeta = new TransformMeta { ratioPosition = new UnityEngine.Vector2(ReadFloat("x"), ReadFloat("z")) };
+		note.xformMeta.angle = ReadFloat("angle");
+		note.xformMeta.scale = ReadFloat("scale");
+		return note;
 	}
 
 	/// <summary>
@@ -290,6 +310,25 @@ public class ApexFormat
 		WriteLine("version", VERSION.ToString(CultureInfo.InvariantCulture));
 		for (Storey s = Storey.lowest; s != null; s = s.nextAbove)
 			s.Write(this);
+		for (int i = 0; i < CameraController.self.sketchNoteObjects.Count; i++)
+			WriteNote(CameraController.self.sketchNoteObjects[i], i);
+	}
+
+	/// <summary>
+	/// A note of the sketch: where it is, what it says and its colours.
+	/// </summary>
+	void WriteNote(SketchNoteObject note, int index)
+	{
+		WriteObjectHeader("note", CREATE_NEW, index, "Note");
+		Write("isFromPortal", note.isFromPortal);
+		Write("type", note.type ?? "");
+		Write("bgColor", note.bgColor);
+		Write("textColour", note.textColour);
+		Write("content", note.content);
+		Write("x", note.xformMeta.ratioPosition.x);
+		Write("z", note.xformMeta.ratioPosition.y);
+		Write("angle", note.xformMeta.angle);
+		Write("scale", note.xformMeta.scale);
 	}
 
 	public override string ToString()

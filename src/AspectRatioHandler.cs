@@ -44,6 +44,14 @@ public class AspectRatioHandler : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A point of the screen as fractions of the screen's width and height.
+	/// </summary>
+	public static Vector2 ScreenPositionToRatio(Vector3 screenPosition)
+	{
+		return new Vector2(screenPosition.x / Screen.width, screenPosition.y / Screen.height);
+	}
+
+	/// <summary>
 	/// Chooses the ratio of width to height; zero chooses the screen's own.
 	/// </summary>
 	public void SetAspectRatio(Vector2 widthToHeight)
@@ -54,6 +62,7 @@ public class AspectRatioHandler : MonoBehaviour
 
 	void Update()
 	{
+		UIHelper.IsHeightChange = Screen.height != screenHeight;
 		if (Screen.width != screenWidth || Screen.height != screenHeight)
 			Fit();
 	}
@@ -61,6 +70,7 @@ public class AspectRatioHandler : MonoBehaviour
 	void LateUpdate()
 	{
 		newScale = null;
+		UIHelper.IsHeightChange = false;
 	}
 
 	void Fit()

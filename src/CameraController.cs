@@ -68,6 +68,20 @@ public class CameraController : MonoBehaviour
 	/// that a moved object could stand in.
 	/// </summary>
 	public RotationWidget rotationWidget;
+	/// <summary>
+	/// The toolbar's prefabs, the parts that its menus start, and the notes of the scene with the
+	/// buttons of the custom notes.
+	/// </summary>
+	public GameObject prefabMenuItem;
+	public GameObject prefabDropdownButton;
+	public NewSceneController newSceneController = new NewSceneController();
+	public AddFloorController addFloorController = new AddFloorController();
+	public ManageFloorController manageFloorController = new ManageFloorController();
+	public POController poController = new POController();
+	public Services.LaserMeter leica = new Services.LaserMeter();
+	public ArchRoom currentRoom;
+	public System.Collections.Generic.List<SketchNoteObject> sketchNoteObjects = new System.Collections.Generic.List<SketchNoteObject>();
+	public System.Collections.Generic.List<CustomNotesButtonObject> customNotesButtons = new System.Collections.Generic.List<CustomNotesButtonObject>();
 	public GameObject selected2DObj;
 	public GameObject touchingLastGoodParent;
 	/// <summary>
@@ -195,6 +209,31 @@ public class CameraController : MonoBehaviour
 	{
 		modeStatus = (int)(active ? CModes.preview : CModes.aerial);
 		preview.Show(currentStorey.transform, active, animated, capture);
+	}
+
+	public void BrowseToLoadScene()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
+	public void CapturePreviewMode(bool capture, bool export)
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
+	public void WalkthroughMode()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
+	public void SetVR(bool on)
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
+	public void LoadSettingScene()
+	{
+		throw new System.NotImplementedException("part 10");
 	}
 
 	public void AerialMode()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using Walkthrough2D;
-using Toolbar;
+using static Toolbar;
 using Walkthrough2D.Sketch;
 
 public class CreateNotes : IGenerateWalkthrough2D

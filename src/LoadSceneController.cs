@@ -13,14 +13,21 @@ public class LoadSceneController
 	/// takes its place and its lowest storey becomes the current one. A file that does not read
 	/// is logged and leaves the scene as it was.
 	/// </summary>
+	public void OpenLocalCommand()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
 	public bool LoadScene(string path)
 	{
 		CameraController controller = CameraController.self;
 		GameObject building = new GameObject("Building");
 		List<Storey> storeys = new List<Storey>();
+		ApexFormat io;
 		try
 		{
-			new ApexFormat(File.ReadAllText(path)).ReadBuilding(building.transform, storeys);
+			io = new ApexFormat(File.ReadAllText(path));
+			io.ReadBuilding(building.transform, storeys);
 		}
 		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IOException)
 		{
@@ -33,6 +40,7 @@ public class LoadSceneController
 			UnityEngine.Object.DestroyImmediate(controller.building.gameObject);
 		}
 		controller.building = building.transform;
+		controller.sketchNoteObjects = io.notes;
 		controller.sceneName = Path.GetFileNameWithoutExtension(path);
 		Storey.Link(storeys);
 		controller.currentStorey = Storey.lowest;

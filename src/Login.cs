@@ -30,4 +30,12 @@ public class Login
 			return Directory.Exists(folder) ? folder : null;
 		}
 	}
+
+	/// <summary>
+	/// The site menu's entry that signs the user in or out.
+	/// </summary>
+	public void CreateButtonEntry(MenuHelper menu)
+	{
+		menu.AddItem(API.isActiveSession ? "Sign Out" : "Sign In", null, () => throw new System.NotImplementedException("part 10"));
+	}
 }

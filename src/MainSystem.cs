@@ -13,6 +13,7 @@ public class MainSystem : MonoBehaviour
 	public static Login login;
 	public static AreaGroupController areaGroups;
 	public static SketchController sketch;
+	public static AddressPropertyController addressProperty = new AddressPropertyController();
 
 	SceneTrackerController sceneTracker;
 
@@ -44,6 +45,10 @@ public class MainSystem : MonoBehaviour
 		if (!login.API.isActiveSession)
 		{
 			userPrefs.GetDataOffline();
+		}
+		if (Toolbar.self != null)
+		{
+			Toolbar.self.Init();
 		}
 	}
 

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using Walkthrough2D;
 using Walkthrough2D.Sketch;
-using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
 

@@ -12,6 +12,11 @@ public static class NotificationController
 	/// <summary>
 	/// Shows the message at the top of the screen for a few seconds.
 	/// </summary>
+	public static void ShowWithInfoIcon(string message)
+	{
+		ShowNonPersistent(message, "info", Color.white);
+	}
+
 	public static void ShowNonPersistent(string message, string icon, Color color)
 	{
 		GameObject note = new GameObject("Notification", typeof(RectTransform));

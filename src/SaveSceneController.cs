@@ -13,6 +13,11 @@ public class SaveSceneController
 		SaveScene(CameraController.self.sceneName);
 	}
 
+	public void OnClickSaveAs()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
 	/// <summary>
 	/// Writes the building to the file of that name in the scenes folder, which the scene then
 	/// takes as its name; returns the file's path.

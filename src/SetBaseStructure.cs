@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Walkthrough2D;
-using Toolbar;
+using static Toolbar;
 
 /// <summary>
 /// Static state shared across the notes code; w2DStructure must be set by Generate before any note

@@ -4,4 +4,14 @@
 public class SettingsController
 {
 	public LengthSetting innerWallThickness = new LengthSetting(0.1f);
+
+	public void Open()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
+
+	public void Close()
+	{
+		throw new System.NotImplementedException("part 10");
+	}
 }

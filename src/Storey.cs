@@ -64,6 +64,14 @@ public class Storey : MonoBehaviour
 		return initials;
 	}
 
+	/// <summary>
+	/// Whether the storey has no walls.
+	/// </summary>
+	public bool IsEmpty()
+	{
+		return firstWall == null;
+	}
+
 	public float GetNIA()
 	{
 		return GetArea(NIA);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DG.Tweening;
+using UIAnchor = Zios.ANCHORS;
 
 public class Toolbar : MonoBehaviour {
     [HideInInspector]

@@ -9,6 +9,23 @@ public static class UIHelper
 {
 	public static CanvasScaler previewCanvasScaler;
 	public static float canvasScaleFactor = 1f;
+	/// <summary>
+	/// Whether the screen's height changed this frame.
+	/// </summary>
+	public static bool IsHeightChange;
+
+	/// <summary>
+	/// The size that the program's canvas is laid out for.
+	/// </summary>
+	public static float canvasScalerWidth
+	{
+		get { return CameraController.self.newCanvasGr.GetComponent<CanvasScaler>().referenceResolution.x; }
+	}
+
+	public static float canvasScalerHeight
+	{
+		get { return CameraController.self.newCanvasGr.GetComponent<CanvasScaler>().referenceResolution.y; }
+	}
 
 	/// <summary>
 	/// The canvas scale: the screen's height to the height that the canvas is laid out for.

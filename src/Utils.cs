@@ -102,6 +102,16 @@ public static class Utils
 		return from.x * to.y - from.y * to.x < 0f;
 	}
 
+	/// <summary>
+	/// Sets the value to the nearest multiple of the step when it is within the tolerance of it.
+	/// </summary>
+	public static void SnapToMultiple(ref float value, float step, float tolerance)
+	{
+		float nearest = Mathf.Round(value / step) * step;
+		if (Mathf.Abs(value - nearest) <= tolerance)
+			value = nearest;
+	}
+
 	public static Vector2 To2D(this Vector3 v)
 	{
 		return new Vector2(v.x, v.z);

@@ -8,5 +8,10 @@ namespace Walkthrough2D
     public class BaseComponent : MonoBehaviour
     {
         public BaseEntity entity;
+
+        public Selectable GetSelectable()
+        {
+            return entity.GetSelectable();
+        }
     }
 }

@@ -36,6 +36,14 @@ namespace Walkthrough2D
             return cached.selectable;
         }
 
+        public Selectable AddSelectable(ITouchable touchable, Selectable.Highlight highlight)
+        {
+            Selectable selectable = GetSelectable();
+            selectable.touchable = touchable;
+            selectable.highlight = highlight;
+            return selectable;
+        }
+
         public void AddSelectable(ISelect select)
         {
             GetSelectable().select = select;
@@ -85,5 +93,6 @@ namespace Walkthrough2D
     {
         public VisibleComponent visible;
         public Selectable selectable;
+        public NoteReferences noteReferences;
     }
 }

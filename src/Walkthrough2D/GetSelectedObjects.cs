@@ -32,6 +32,12 @@ namespace Walkthrough2D
             for (int i = structure.selectables.Count - 1; i >= 0; i--)
             {
                 Selectable selectable = structure.selectables[i];
+                if (selectable.touchable != null)
+                {
+                    if (selectable.touchable.IsTouched(point))
+                        return selectable;
+                    continue;
+                }
                 foreach (Collider collider in selectable.entity.core.gameObject.GetComponentsInChildren<Collider>())
                 {
                     Bounds bounds = collider.bounds;

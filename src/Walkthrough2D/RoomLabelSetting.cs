@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Walkthrough2D.Preview;
 
 namespace Walkthrough2D
@@ -77,6 +79,50 @@ namespace Walkthrough2D
         {
             MainSystem.areaGroups.previewLayerName = layerName;
             structure.selectedLayer = layerName;
+        }
+
+        /// <summary>
+        /// A button of the notes panel that adds a note.
+        /// </summary>
+        public static GameObject CreateAddNoteButton(string label, Transform parent, UnityAction onClick)
+        {
+            GameObject button = Row(label, parent);
+            button.AddComponent<APEXButton>().onClick.AddListener(onClick);
+            return button;
+        }
+
+        public static GameObject CreateLabel(string label, Transform parent)
+        {
+            return Row(label, parent);
+        }
+
+        /// <summary>
+        /// A custom note of the notes panel: its name in "Text", and its Edit and Delete buttons.
+        /// </summary>
+        public static GameObject CreateButtonNotes(string label, Transform parent, UnityAction onDelete, UnityAction onEdit)
+        {
+            GameObject row = Row(label, parent);
+            Row("Edit", row.transform, "Label").AddComponent<APEXButton>().onClick.AddListener(onEdit);
+            Row("Delete", row.transform, "Label").AddComponent<APEXButton>().onClick.AddListener(onDelete);
+            return row;
+        }
+
+        /// <summary>
+        /// A preset note of the notes panel, dragged onto the plan as it is.
+        /// </summary>
+        public static GameObject CreateButtonPortalNotes(string label, Transform parent, UnityAction onDelete, UnityAction onEdit)
+        {
+            return Row(label, parent);
+        }
+
+        static GameObject Row(string label, Transform parent, string textName = "Text")
+        {
+            GameObject row = new GameObject(label, typeof(RectTransform), typeof(Image));
+            row.transform.SetParent(parent, false);
+            GameObject text = new GameObject(textName, typeof(RectTransform));
+            text.transform.SetParent(row.transform, false);
+            text.AddComponent<Text>().text = label;
+            return row;
         }
     }
 }

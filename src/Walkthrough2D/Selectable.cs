@@ -10,6 +10,15 @@ namespace Walkthrough2D
     public class Selectable
     {
         public static AccordionInfo defaultAccordionInfo = new AccordionInfo();
+        /// <summary>
+        /// The highlight of what shows no highlight of its own.
+        /// </summary>
+        public static Highlight defaultHighlight = new Highlight(null, null);
+        /// <summary>
+        /// What tells whether a point is on the object, for what the pointer picks without a
+        /// collider.
+        /// </summary>
+        public ITouchable touchable;
 
         public BaseEntity entity;
         public ISelect select;
@@ -45,7 +54,7 @@ namespace Walkthrough2D
 
             public void Show()
             {
-                if (isHighlighted)
+                if (isHighlighted || renderer == null)
                     return;
                 normal = renderer.sharedMaterial;
                 renderer.sharedMaterial = material;
@@ -54,7 +63,7 @@ namespace Walkthrough2D
 
             public void Hide()
             {
-                if (!isHighlighted)
+                if (!isHighlighted || renderer == null)
                     return;
                 renderer.sharedMaterial = normal;
                 isHighlighted = false;

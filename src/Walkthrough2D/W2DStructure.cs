@@ -70,6 +70,11 @@ namespace Walkthrough2D
         /// </summary>
         public Selectable touched;
         public List<Sketch.Widget> widgets = new List<Sketch.Widget>();
+        /// <summary>
+        /// The notes on the plan by name, the user's own and the preferences' presets.
+        /// </summary>
+        public Dictionary<string, NoteReferences> customNoteReference = new Dictionary<string, NoteReferences>();
+        public Dictionary<string, NoteReferences> portalNoteReference = new Dictionary<string, NoteReferences>();
         public Material roomhighlightMaterial = Resources.Load<Material>("Materials/RoomHighlight");
 
         public bool TryCast<T>(W2DStructure structure, out T result) where T : W2DStructure

@@ -15,5 +15,13 @@ namespace TMPro
 		public string text = "";
 		public float fontSize = 36f;
 		public Color color = Color.white;
+
+		/// <summary>
+		/// The width the text needs: half the font size for each character.
+		/// </summary>
+		public float preferredWidth
+		{
+			get { return text.Length * fontSize * 0.5f; }
+		}
 	}
 }

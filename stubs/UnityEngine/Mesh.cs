@@ -45,6 +45,14 @@ namespace UnityEngine
 		internal Material()
 		{
 		}
+
+		/// <summary>
+		/// Sets a colour of the shader; the stand-in keeps the main colour alone.
+		/// </summary>
+		public void SetColor(string name, Color value)
+		{
+			color = value;
+		}
 	}
 
 	public sealed class MeshFilter : Component

@@ -27,6 +27,27 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// The rectangle's lower left and upper right corners from its anchor.
+		/// </summary>
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y); }
+			set { SetOffsets(value, offsetMax); }
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return offsetMin + sizeDelta; }
+			set { SetOffsets(offsetMin, value); }
+		}
+
+		void SetOffsets(Vector2 min, Vector2 max)
+		{
+			sizeDelta = max - min;
+			anchoredPosition = min + new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y);
+		}
+
+		/// <summary>
 		/// The rectangle in the object's own space, around its pivot.
 		/// </summary>
 		public Rect rect

@@ -15,4 +15,17 @@ namespace UnityEngine
 		Italic,
 		BoldAndItalic
 	}
+
+	public enum TextAnchor
+	{
+		UpperLeft,
+		UpperCenter,
+		UpperRight,
+		MiddleLeft,
+		MiddleCenter,
+		MiddleRight,
+		LowerLeft,
+		LowerCenter,
+		LowerRight
+	}
 }

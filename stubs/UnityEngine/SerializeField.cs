@@ -1,10 +1,18 @@
-// Stand-in for the engine's SerializeField and CreateAssetMenu attributes.
+// Stand-in for the engine's SerializeField, HideInInspector and CreateAssetMenu attributes.
 using System;
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Hides a field in the editor only; it is serialised as before.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute
 	{
 	}
 

@@ -46,11 +46,6 @@ namespace Walkthrough2D.Sketch
             return go;
         }
 
-        public Selectable GetSelectable()
-        {
-            return entity.GetSelectable();
-        }
-
         public void SetWidgetColor(Color color)
         {
             go.GetComponent<MeshRenderer>().sharedMaterial.color = color;

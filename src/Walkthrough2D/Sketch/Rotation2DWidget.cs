@@ -35,11 +35,6 @@ namespace Walkthrough2D.Sketch
             return widget;
         }
 
-        public Selectable GetSelectable()
-        {
-            return entity.GetSelectable();
-        }
-
         public void Show()
         {
             go.SetActive(true);

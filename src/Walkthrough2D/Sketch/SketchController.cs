@@ -33,6 +33,7 @@ namespace Walkthrough2D.Sketch
                 ghostStoreys,
                 helpLines,
                 new SetSelectables(),
+                new CreateNotes(),
             };
         }
 

@@ -17,10 +17,5 @@ namespace Walkthrough2D.Sketch
             entity.core.SetCore(stairs.gameObject);
             return view;
         }
-
-        public Selectable GetSelectable()
-        {
-            return entity.GetSelectable();
-        }
     }
 }

@@ -12,6 +12,8 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
+		public Vector2 delta;
+		public Vector2 pressPosition;
 
 		public PointerEventData(EventSystem eventSystem)
 		{

@@ -1,5 +1,7 @@
-// Stand-in for the engine's UnityAction delegate.
+// Stand-in for the engine's UnityAction delegates.
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+
+	public delegate void UnityAction<T0>(T0 arg0);
 }

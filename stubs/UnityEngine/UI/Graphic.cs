@@ -13,6 +13,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
+		public Sprite sprite;
 	}
 
 	public sealed class Canvas : Behaviour
@@ -26,19 +27,12 @@ namespace UnityEngine.UI
 		public Vector2 referenceResolution = new Vector2(800f, 600f);
 	}
 
-	/// <summary>
-	/// Lays nothing out: it keeps its settings.
-	/// </summary>
-	public sealed class VerticalLayoutGroup : Behaviour
-	{
-		public bool childForceExpandHeight = true;
-	}
-
 	public class GraphicRaycaster : MonoBehaviour
 	{
 		/// <summary>
 		/// Adds the active raycast targets of this canvas whose rectangle holds the point, the
-		/// last drawn (the last in the hierarchy) first.
+		/// last drawn (the last in the hierarchy) first. A target under an enabled CanvasGroup
+		/// that does not block raycasts is passed over.
 		/// </summary>
 		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
 		{
@@ -46,7 +40,7 @@ namespace UnityEngine.UI
 			for (int i = graphics.Length - 1; i >= 0; i--)
 			{
 				Graphic g = graphics[i];
-				if (g.raycastTarget && g.enabled && g.transform is RectTransform rect)
+				if (g.raycastTarget && g.enabled && g.transform is RectTransform rect && CanvasGroup.AllAllow(rect, group => group.blocksRaycasts))
 				{
 					Rect r = rect.screenRect;
 					if (eventData.position.x >= r.xMin && eventData.position.x <= r.xMax && eventData.position.y >= r.yMin && eventData.position.y <= r.yMax)

@@ -5,5 +5,21 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public FontStyle fontStyle;
+		public int fontSize = 14;
+
+		readonly TextGenerator generator = new TextGenerator();
+
+		public TextGenerator cachedTextGenerator
+		{
+			get { return generator; }
+		}
+
+		/// <summary>
+		/// The settings of this text in a box of the extents. The stand-in's canvases do not scale.
+		/// </summary>
+		public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+		{
+			return new TextGenerationSettings { fontSize = fontSize, scaleFactor = 1f, generationExtents = extents };
+		}
 	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The interface's text input field.
+/// </summary>
+public class EInputField : UnityEngine.UI.InputField
+{
+}

@@ -1,0 +1,71 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The panels that a tab of a floating panel shows.
+/// </summary>
+public enum POType
+{
+	NONE,
+	PREVIEWSETUP,
+	ROOMLABEL
+}
+
+/// <summary>
+/// A toggle of the interface, shown with or without its transition.
+/// </summary>
+public class APEXToggle : APEXButton
+{
+	public bool skipTransition { get; private set; }
+
+	public void SkipTransition(bool skip)
+	{
+		skipTransition = skip;
+	}
+}
+
+/// <summary>
+/// A tab of a floating panel: its toggle among the tabs and its own "Content" in the panel's
+/// content, shown while the tab is chosen. Choosing it tells the panel which tab it is.
+/// </summary>
+public class POMenuHelper
+{
+	public APEXToggle apexToggle;
+	public GameObject content;
+	Text label;
+
+	public static POMenuHelper Create(RectTransform contentPanel, RectTransform tabs, POType type, Action<POType> onSelect, string label)
+	{
+		POMenuHelper tab = new POMenuHelper();
+		GameObject toggle = new GameObject(label, typeof(RectTransform), typeof(Image));
+		toggle.transform.SetParent(tabs, false);
+		tab.apexToggle = toggle.AddComponent<APEXToggle>();
+		GameObject text = new GameObject("Text", typeof(RectTransform));
+		text.transform.SetParent(toggle.transform, false);
+		tab.label = text.AddComponent<Text>();
+		tab.label.text = label;
+		tab.content = new GameObject("Content", typeof(RectTransform), typeof(VerticalLayoutGroup));
+		tab.content.transform.SetParent(contentPanel, false);
+		tab.content.SetActive(false);
+		tab.apexToggle.onClick.AddListener(() =>
+		{
+			foreach (Transform other in contentPanel)
+				other.gameObject.SetActive(other.gameObject == tab.content);
+			onSelect(type);
+		});
+		return tab;
+	}
+
+	public void ShowText(bool show)
+	{
+		label.gameObject.SetActive(show);
+	}
+
+	public void SetIconPosition(Vector2 position, Vector2 pivot, Zios.ANCHORS anchor)
+	{
+		RectTransform icon = (RectTransform)label.transform;
+		UIHelper.ChangeAnchor(icon, anchor, pivot);
+		icon.anchoredPosition = position;
+	}
+}
