@@ -166,7 +166,8 @@ public static class Commands
 	/// </summary>
 	static void TypeInto(string argument, TextWriter output)
 	{
-		string[] words = argument.Split(' ', 2);
+		// A path with spaces is written in double quotes.
+		string[] words = argument.StartsWith("\"") ? argument.Substring(1).Split("\" ", 2) : argument.Split(' ', 2);
 		GameObject found = GameObject.Find(words[0]);
 		if (found == null)
 		{

@@ -199,6 +199,9 @@ public class CameraController : MonoBehaviour
 	{
 		sketchMode = active;
 		modeStatus = (int)(active ? CModes.twodeeit : CModes.aerial);
+		// Notes are made in the sketch alone.
+		if (Toolbar.roomNoteMenu != null)
+			Toolbar.roomNoteMenu.Enable(active);
 		MainSystem.sketch.Show(currentStorey.transform, active);
 	}
 

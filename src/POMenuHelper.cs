@@ -27,12 +27,13 @@ public class APEXToggle : APEXButton
 
 /// <summary>
 /// A tab of a floating panel: its toggle among the tabs and its own "Content" in the panel's
-/// content, shown while the tab is chosen. Choosing it tells the panel which tab it is.
+/// content, under a page of the tab's name shown while the tab is chosen. Choosing it tells the
+/// panel which tab it is.
 /// </summary>
 public class POMenuHelper
 {
 	public APEXToggle apexToggle;
-	public GameObject content;
+	public GameObject page;
 	Text label;
 
 	public static POMenuHelper Create(RectTransform contentPanel, RectTransform tabs, POType type, Action<POType> onSelect, string label)
@@ -45,13 +46,15 @@ public class POMenuHelper
 		text.transform.SetParent(toggle.transform, false);
 		tab.label = text.AddComponent<Text>();
 		tab.label.text = label;
-		tab.content = new GameObject("Content", typeof(RectTransform), typeof(VerticalLayoutGroup));
-		tab.content.transform.SetParent(contentPanel, false);
-		tab.content.SetActive(false);
+		tab.page = new GameObject(label, typeof(RectTransform));
+		tab.page.transform.SetParent(contentPanel, false);
+		tab.page.SetActive(false);
+		GameObject content = new GameObject("Content", typeof(RectTransform), typeof(VerticalLayoutGroup));
+		content.transform.SetParent(tab.page.transform, false);
 		tab.apexToggle.onClick.AddListener(() =>
 		{
 			foreach (Transform other in contentPanel)
-				other.gameObject.SetActive(other.gameObject == tab.content);
+				other.gameObject.SetActive(other.gameObject == tab.page);
 			onSelect(type);
 		});
 		return tab;
