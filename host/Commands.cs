@@ -80,7 +80,7 @@ public static class Commands
 				output.WriteLine("unknown command: " + words[0]);
 				break;
 		}
-		return true;
+		return !Application.isQuitRequested;
 	}
 
 	/// <summary>

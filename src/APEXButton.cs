@@ -20,6 +20,7 @@ public class APEXButton : Button
 	public ColorBlock textColors = ColorBlock.defaultColorBlock;
 	public ColorBlock subColors = ColorBlock.defaultColorBlock;
 	public APEXSelectState state;
+	public bool isPressed;
 
 	public static void AttachIconContent(APEXButton button, ColorBlock colors)
 	{

@@ -62,6 +62,9 @@ public class ArchRoom : BaseObject
 	/// </summary>
 	public void CreateFloor()
 	{
+		// The room menu lists the rooms anew.
+		if (Toolbar.self != null)
+			Toolbar.NeedRoomUpdate();
 		Vector2[] pts = outline.ConvertAll(Utils.To2D).ToArray();
 		Vector3[] pts3D = outline.ToArray();
 		int[] triangles = new Triangulator(ref pts, ref pts3D).Triangulate();

@@ -38,6 +38,9 @@ public class CameraController : MonoBehaviour
 	/// The code of the mode the program is in (CModes).
 	/// </summary>
 	public int modeStatus;
+	const float AERIAL_HEIGHT = 20f;
+	const float EYE_HEIGHT = 1.6f;
+	public OnScreenKeyboard onScreenKeyboard;
 	public SettingsController settings = new SettingsController();
 
 	public LoadSceneController loadSceneController = new LoadSceneController();
@@ -203,6 +206,7 @@ public class CameraController : MonoBehaviour
 		if (Toolbar.roomNoteMenu != null)
 			Toolbar.roomNoteMenu.Enable(active);
 		MainSystem.sketch.Show(currentStorey.transform, active);
+		OnModeChanged();
 	}
 
 	/// <summary>
@@ -212,41 +216,132 @@ public class CameraController : MonoBehaviour
 	{
 		modeStatus = (int)(active ? CModes.preview : CModes.aerial);
 		preview.Show(currentStorey.transform, active, animated, capture);
+		OnModeChanged();
 	}
 
+	/// <summary>
+	/// Lists the scene files of the scenes folder; choosing one opens it.
+	/// </summary>
 	public void BrowseToLoadScene()
 	{
-		throw new System.NotImplementedException("part 10");
+		GameObject view = new GameObject("OpenSceneView", typeof(RectTransform), typeof(Image));
+		view.transform.SetParent(newCanvasGr.transform, false);
+		string[] files = Directory.GetFiles(GetScenesFolder(), "*" + SCENE_EXTENSION);
+		System.Array.Sort(files);
+		foreach (string file in files)
+		{
+			GameObject item = new GameObject(Path.GetFileNameWithoutExtension(file), typeof(RectTransform), typeof(Image));
+			item.transform.SetParent(view.transform, false);
+			item.AddComponent<APEXButton>().onClick.AddListener(() =>
+			{
+				Destroy(view);
+				loadSceneController.LoadScene(file);
+			});
+		}
 	}
 
+	/// <summary>
+	/// Takes the preview's image, or exports the image of each area layer.
+	/// </summary>
 	public void CapturePreviewMode(bool capture, bool export)
 	{
-		throw new System.NotImplementedException("part 10");
+		if (export)
+			preview.Export(currentStorey.transform, true, false);
+		else
+			preview.Capture(currentStorey.transform, true, false);
 	}
 
-	public void WalkthroughMode()
-	{
-		throw new System.NotImplementedException("part 10");
-	}
-
+	/// <summary>
+	/// The headset is asked for; there is none, so the mode stays.
+	/// </summary>
 	public void SetVR(bool on)
 	{
-		throw new System.NotImplementedException("part 10");
+		if (on && !Services.Headset.IsPresent())
+			NotificationController.ShowWithInfoIcon("No headset is connected.");
 	}
 
 	public void LoadSettingScene()
 	{
-		throw new System.NotImplementedException("part 10");
+		settings.Open();
 	}
 
+	/// <summary>
+	/// The 3D view of the building from above, the main camera looking down on the current storey.
+	/// </summary>
 	public void AerialMode()
 	{
 		modeStatus = (int)CModes.aerial;
+		Bounds bounds = currentStorey.gameObject.GetMeshBounds();
+		mCamera.transform.position = bounds.center + new Vector3(0f, AERIAL_HEIGHT, -AERIAL_HEIGHT);
+		mCamera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+		OnModeChanged();
 	}
 
-	public void OnWalkthroughMode()
+	/// <summary>
+	/// The walk through the current storey, the main camera at eye height in its middle.
+	/// </summary>
+	public void WalkthroughMode()
 	{
 		modeStatus = (int)CModes.walkthrough;
+		Bounds bounds = currentStorey.gameObject.GetMeshBounds();
+		mCamera.transform.position = new Vector3(bounds.center.x, currentStorey.transform.position.y + EYE_HEIGHT, bounds.center.z);
+		mCamera.transform.rotation = Quaternion.identity;
+		OnModeChanged();
+	}
+
+	/// <summary>
+	/// Leaves the walk for the aerial view, or starts it.
+	/// </summary>
+	public void OnWalkthroughMode()
+	{
+		if (modeStatus == (int)CModes.walkthrough)
+			AerialMode();
+		else
+			WalkthroughMode();
+	}
+
+	/// <summary>
+	/// The mode menu shows the mode the program is in.
+	/// </summary>
+	void OnModeChanged()
+	{
+		if (Toolbar.modeMenu != null)
+			Toolbar.modeMenu.SetMode();
+	}
+
+	/// <summary>
+	/// Shows the storey: its name in the toolbar, and its rooms in the room menu.
+	/// </summary>
+	public void SetCurrentStorey(Storey storey)
+	{
+		currentStorey = storey;
+		if (Toolbar.self != null && Toolbar.levelMenu != null)
+		{
+			Toolbar.self.SetFloorName();
+			Toolbar.NeedRoomUpdate();
+		}
+	}
+
+	/// <summary>
+	/// Puts the building in place of the one there was, as the scene of that name with those notes.
+	/// </summary>
+	public void OpenBuilding(Transform newBuilding, System.Collections.Generic.List<Storey> storeys, string name, System.Collections.Generic.List<SketchNoteObject> notes)
+	{
+		if (building != null)
+		{
+			DestroyImmediate(building.gameObject);
+		}
+		building = newBuilding;
+		sceneName = name;
+		sketchNoteObjects = notes;
+		Storey.Link(storeys);
+		MainSystem.addressProperty.OnSceneOpened();
+		if (Toolbar.self != null && Toolbar.levelMenu != null)
+		{
+			Toolbar.self.SetSceneName(name);
+			Toolbar.levelMenu.PopulateLevelsMenu();
+		}
+		SetCurrentStorey(Storey.lowest);
 	}
 
 	/// <summary>
@@ -296,6 +391,7 @@ public class CameraController : MonoBehaviour
 	{
 		modeStatus = (int)(active ? CModes.area : CModes.aerial);
 		areaController.Show(currentStorey.transform, active);
+		OnModeChanged();
 	}
 
 	/// <summary>

@@ -13,9 +13,12 @@ public class LoadSceneController
 	/// takes its place and its lowest storey becomes the current one. A file that does not read
 	/// is logged and leaves the scene as it was.
 	/// </summary>
+	/// <summary>
+	/// Opens a scene file of this machine, chosen from the scenes folder.
+	/// </summary>
 	public void OpenLocalCommand()
 	{
-		throw new System.NotImplementedException("part 10");
+		CameraController.self.BrowseToLoadScene();
 	}
 
 	public bool LoadScene(string path)
@@ -35,15 +38,7 @@ public class LoadSceneController
 			UnityEngine.Object.DestroyImmediate(building);
 			return false;
 		}
-		if (controller.building != null)
-		{
-			UnityEngine.Object.DestroyImmediate(controller.building.gameObject);
-		}
-		controller.building = building.transform;
-		controller.sketchNoteObjects = io.notes;
-		controller.sceneName = Path.GetFileNameWithoutExtension(path);
-		Storey.Link(storeys);
-		controller.currentStorey = Storey.lowest;
+		controller.OpenBuilding(building.transform, storeys, Path.GetFileNameWithoutExtension(path), io.notes);
 		return true;
 	}
 }

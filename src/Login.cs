@@ -36,6 +36,12 @@ public class Login
 	/// </summary>
 	public void CreateButtonEntry(MenuHelper menu)
 	{
-		menu.AddItem(API.isActiveSession ? "Sign Out" : "Sign In", null, () => throw new System.NotImplementedException("part 10"));
+		menu.AddItem(API.isActiveSession ? "Sign Out" : "Sign In", null, () =>
+		{
+			if (API.isActiveSession)
+				API.SignOut();
+			else if (!API.RequestSignIn())
+				NotificationController.ShowWithInfoIcon("Unable to sign in.");
+		});
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -163,20 +164,51 @@ public class MenuHelper : MonoBehaviour
 	/// </summary>
 	public void PopulateLevelsMenu()
 	{
+		ClearItems();
 		for (Storey storey = Storey.lowest; storey != null; storey = storey.nextAbove)
 		{
-			AddItem(storey.name, null, () => throw new System.NotImplementedException("part 10"));
+			Storey level = storey;
+			AddItem(storey.name, null, () => CameraController.self.SetCurrentStorey(level));
 		}
 	}
 
+	/// <summary>
+	/// An item for each room of the current storey, none before a scene is open; choosing one
+	/// selects it.
+	/// </summary>
 	public void PopulateRoomsMenu()
 	{
-		throw new System.NotImplementedException("part 10");
+		ClearItems();
+		if (CameraController.self.currentStorey == null)
+			return;
+		foreach (ArchRoom room in CameraController.self.currentStorey.GetComponentsInChildren<ArchRoom>())
+		{
+			ArchRoom choice = room;
+			AddItem(room.roomName, null, () =>
+			{
+				CameraController.self.currentRoom = choice;
+				SetSelectedRoom(choice);
+			});
+		}
 	}
 
+	/// <summary>
+	/// Borders the item of the room.
+	/// </summary>
 	public void SetSelectedRoom(ArchRoom room)
 	{
-		throw new System.NotImplementedException("part 10");
+		foreach (Transform item in menuScroll.content)
+		{
+			SetMenuItemBorder(item.gameObject, room != null && item.name == room.roomName);
+		}
+	}
+
+	void ClearItems()
+	{
+		foreach (Transform item in menuScroll.content.Cast<Transform>().ToArray())
+		{
+			DestroyImmediate(item.gameObject);
+		}
 	}
 
 	public void SetMenuItemBorder(GameObject item, bool show)
@@ -244,13 +276,20 @@ public class MenuHelper : MonoBehaviour
 		((RectTransform)item.transform.Find("HLGMenuItem/LEIcon/ImgIcon")).sizeDelta = size;
 	}
 
+	/// <summary>
+	/// Shows the button as pressed, or not, whatever its menu's state.
+	/// </summary>
 	public void ForceButtonPressed(GameObject button, bool pressed)
 	{
-		throw new System.NotImplementedException("part 10");
+		button.GetComponent<APEXButton>().isPressed = pressed;
 	}
 
+	/// <summary>
+	/// Brings the room items up to date once rooms have changed.
+	/// </summary>
 	public void VoidButtonsUpdate()
 	{
-		// part 10
+		if (type == MenuType.ROOM)
+			Toolbar.UpdateRoomMenu();
 	}
 }

@@ -1,4 +1,6 @@
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Saves the scene's building to its project file.
@@ -13,9 +15,20 @@ public class SaveSceneController
 		SaveScene(CameraController.self.sceneName);
 	}
 
+	/// <summary>
+	/// Asks for a name, then saves the scene under it.
+	/// </summary>
 	public void OnClickSaveAs()
 	{
-		throw new System.NotImplementedException("part 10");
+		GameObject view = new GameObject("SaveAsView", typeof(RectTransform), typeof(Image));
+		view.transform.SetParent(CameraController.self.newCanvasGr.transform, false);
+		EInputField field = view.AddComponent<EInputField>();
+		field.text = CameraController.self.sceneName;
+		field.onEndEdit.AddListener(name =>
+		{
+			Object.Destroy(view);
+			SaveScene(name);
+		});
 	}
 
 	/// <summary>
@@ -29,6 +42,8 @@ public class SaveSceneController
 		string path = Path.Combine(CameraController.GetScenesFolder(), sceneName + CameraController.SCENE_EXTENSION);
 		File.WriteAllText(path, io.ToString());
 		CameraController.self.sceneName = sceneName;
+		if (Toolbar.self != null)
+			Toolbar.self.SetSceneName(sceneName);
 		return path;
 	}
 }

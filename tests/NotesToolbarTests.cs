@@ -34,6 +34,15 @@ public class NotesToolbarTests
 		return GameObject.Find(path).transform.Cast<Transform>().Select(t => t.name).ToArray();
 	}
 
+	/// <summary>
+	/// Drags the panel's row at the path onto the screen point.
+	/// </summary>
+	static void DragRow(string path, Vector3 to)
+	{
+		Vector3 from = GameObject.Find(path).transform.position;
+		Scene.Run($"drag {path} {from.x} {from.y} {to.x} {to.y}");
+	}
+
 	static Vector3 Screen(W2DStructure view, Vector3 world)
 	{
 		return view.camera.unityCamera.WorldToScreenPoint(world);
@@ -45,8 +54,8 @@ public class NotesToolbarTests
 		Sketch();
 		Assert.Equal(new[] { "Site", "Level", "Room", "Build", "Place Objects", "Photos", "Walk" }, Names(Toolbar + "LeftAnchor"));
 		Assert.Equal(new[] { "Notes", "Bluetooth", "Settings" }, Names(Toolbar + "RightAnchor"));
-		Assert.Equal("Aerial", global::Toolbar.modeMenu.transform.Find("TxtName").GetComponent<Text>().text);
-		Assert.Equal(new[] { "Add Floor", "Manage Floor" }, global::Toolbar.levelMenu.dropDownMenuGO.GetComponentsInChildren<TextExtension>(true).Select(t => t.text));
+		Assert.Equal("Sketch", global::Toolbar.modeMenu.transform.Find("TxtName").GetComponent<Text>().text);
+		Assert.Equal(new[] { "Ground floor", "First floor", "Add Floor", "Manage Floor" }, global::Toolbar.levelMenu.dropDownMenuGO.GetComponentsInChildren<TextExtension>(true).Select(t => t.text));
 
 		Scene.Run("click " + Toolbar + "LeftAnchor/Site", "frame");
 		Assert.True(global::Toolbar.siteMenu.IsSelected && global::Toolbar.siteMenu.dropDownMenuGO.activeSelf);
@@ -100,21 +109,22 @@ public class NotesToolbarTests
 		Scene.Run("click " + Toolbar + "RightAnchor/Notes", "click " + Panel + "Tabs/Custom Notes", "click " + custom + "/Add Note", "frame");
 
 		Vector3 drop = Screen(sketch, new Vector3(2, 0, 1.5f));
-		Scene.Run($"drag {custom}/New Note 0 0 {drop.x} {drop.y}");
+		DragRow(custom + "/New Note", drop);
 		NoteReferences blank = sketch.customNoteReference.Values.Last();
 		Assert.True(blank.gameObject.activeSelf);
 		Assert.True(Vector3.Distance(new Vector3(2, 1, 1.5f), blank.gameObject.transform.position) < 0.01f);
 		Assert.Equal("Enter Note...", blank.gameObject.GetComponentInChildren<TextMeshPro>().text);
 		Assert.Same(blank.sketchNoteObj, CameraController.self.sketchNoteObjects.Last());
 
-		Scene.Run("click " + Panel + "Tabs/Notes", $"drag {presets}/Exit 0 0 {drop.x} {drop.y}");
+		Scene.Run("click " + Panel + "Tabs/Notes");
+		DragRow(presets + "/Exit", drop);
 		NoteReferences preset = sketch.portalNoteReference.Values.Last();
 		Assert.True(Vector3.Distance(new Vector3(2, 1, 1.5f), preset.gameObject.transform.position) < 0.01f);
 		Assert.Equal("Exit", preset.gameObject.GetComponentInChildren<TextMeshPro>().text);
 		Assert.Equal("Signs", preset.sketchNoteObj.type);
 
 		Vector3 toolbar = GameObject.Find(Toolbar.TrimEnd('/')).transform.position;
-		Scene.Run($"drag {presets}/Stairs 0 0 {toolbar.x} {toolbar.y}");
+		DragRow(presets + "/Stairs", toolbar);
 		Assert.True(sketch.portalNoteReference.Values.Last().gameObject == null);
 	}
 
@@ -161,7 +171,7 @@ scale 3
 		string custom = Panel + "ContentPanel/Custom Notes/Content";
 		Scene.Run("click " + Toolbar + "RightAnchor/Notes", "click " + Panel + "Tabs/Custom Notes", "click " + custom + "/Add Note", "frame");
 		Vector3 drop = Screen(sketch, new Vector3(2, 0, 1.5f));
-		Scene.Run($"drag {custom}/New Note 0 0 {drop.x} {drop.y}");
+		DragRow(custom + "/New Note", drop);
 
 		string path = CameraController.self.saveSceneController.SaveScene("noted");
 		Assert.Contains("content Enter Note...", File.ReadAllText(path));

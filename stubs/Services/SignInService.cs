@@ -17,6 +17,19 @@ namespace Services
 		}
 
 		/// <summary>
+		/// Asks the server to sign the user in: there is no server, so it never does.
+		/// </summary>
+		public bool RequestSignIn()
+		{
+			return false;
+		}
+
+		public void SignOut()
+		{
+			signedInUser = -1;
+		}
+
+		/// <summary>
 		/// Stand-in only, for tests: a session for the user, or none for -1.
 		/// </summary>
 		public static void SignIn(int userId)

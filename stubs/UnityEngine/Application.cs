@@ -31,6 +31,16 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Whether the program has asked to end; the host stops at the end of the command.
+		/// </summary>
+		public static bool isQuitRequested { get; internal set; }
+
+		public static void Quit()
+		{
+			isQuitRequested = true;
+		}
+
 		internal static void Report(object message, LogType type)
 		{
 			logMessageReceived?.Invoke(message == null ? "Null" : message.ToString(), "", type);

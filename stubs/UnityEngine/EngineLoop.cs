@@ -41,6 +41,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			pendingDestroy.Clear();
 			Physics.Reset();
+			Application.isQuitRequested = false;
 			Time.Reset();
 			Input.Reset();
 		}

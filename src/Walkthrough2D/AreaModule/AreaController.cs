@@ -31,6 +31,7 @@ namespace Walkthrough2D.AreaModule
         {
             return new IUpdateWalkthrough2D[]{
                 new SetInputState(),
+                new CloseOpenedToolbarMenu(),
                 new FindNearestSelection(),
             };
         }

@@ -22,6 +22,15 @@ namespace Walkthrough2D.Sketch
             dimensions.Add(dimension);
         }
 
+        /// <summary>
+        /// Whether the object is one of the group's labels or a part of one.
+        /// </summary>
+        public bool IsDimension(GameObject go)
+        {
+            Dimension2D dimension = go.GetComponentInParent<Dimension2D>();
+            return dimension != null && dimensions.Contains(dimension);
+        }
+
         public void DestroyObject(Dimension2D dimension)
         {
             dimensions.Remove(dimension);

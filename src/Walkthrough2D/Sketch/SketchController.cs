@@ -41,6 +41,8 @@ namespace Walkthrough2D.Sketch
         {
             return new IUpdateWalkthrough2D[]{
                 new SetInputState(),
+                new OverrideClickOverUI(),
+                new CloseOpenedToolbarMenu(),
                 new UpdateDeselectObjectsFlags(),
                 new GetSelectedObjects(),
                 new SelectAndDeselectObjects(),
