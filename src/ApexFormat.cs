@@ -146,6 +146,9 @@ public class ApexFormat
 				case "note":
 					notes.Add(ReadNote(flags));
 					continue;
+				case "placed":
+					ReadPlaced(flags, storeys);
+					continue;
 				default:
 					throw Error("unknown record " + words[0]);
 			}
@@ -181,6 +184,19 @@ public class ApexFormat
 	FormatException Error(string message)
 	{
 		return new FormatException("line " + (next + 1) + ": " + message);
+	}
+
+	void ReadPlaced(short flags, List<Storey> storeys)
+	{
+		ReadObjectHeader(flags, out string name, out int uniqueId);
+		string path = ReadValue("path");
+		string storeyName = ReadValue("storey");
+		Storey on = storeys.Find(s => s.name == storeyName);
+		if (on == null)
+			throw Error("no storey " + storeyName + " for " + name);
+		PlacedObject placed = PlacedObject.Create(path, on.transform);
+		placed.PlaceAt(new UnityEngine.Vector3(ReadFloat("x"), 0f, ReadFloat("z")));
+		placed.transform.eulerAngles = new UnityEngine.Vector3(0f, ReadFloat("angle"), 0f);
 	}
 
 	SketchNoteObject ReadNote(short flags)
@@ -312,6 +328,22 @@ public class ApexFormat
 			s.Write(this);
 		for (int i = 0; i < CameraController.self.sketchNoteObjects.Count; i++)
 			WriteNote(CameraController.self.sketchNoteObjects[i], i);
+		PlacedObject[] placed = CameraController.self.building.GetComponentsInChildren<PlacedObject>();
+		for (int i = 0; i < placed.Length; i++)
+			WritePlaced(placed[i], i);
+	}
+
+	/// <summary>
+	/// An object of the catalogue placed on a storey: its path, storey, place and turn.
+	/// </summary>
+	void WritePlaced(PlacedObject placed, int index)
+	{
+		WriteObjectHeader("placed", CREATE_NEW, index, placed.name);
+		Write("path", placed.path);
+		Write("storey", placed.transform.parent.name);
+		Write("x", placed.transform.position.x);
+		Write("z", placed.transform.position.z);
+		Write("angle", placed.transform.eulerAngles.y);
 	}
 
 	/// <summary>

@@ -41,6 +41,12 @@ public class CameraController : MonoBehaviour
 	const float AERIAL_HEIGHT = 20f;
 	const float EYE_HEIGHT = 1.6f;
 	public OnScreenKeyboard onScreenKeyboard;
+	/// <summary>
+	/// Whether an object of the catalogue is being dragged onto the sketch, and the one being
+	/// dragged onto the 3D view.
+	/// </summary>
+	public bool isDragAndDroppingObject;
+	public PlacedObject draggedObject;
 	public SettingsController settings = new SettingsController();
 
 	public LoadSceneController loadSceneController = new LoadSceneController();
@@ -115,6 +121,7 @@ public class CameraController : MonoBehaviour
 	/// layout and the view that edits a dimension.
 	/// </summary>
 	public GraphicRaycaster newCanvasGr;
+	public GameObject newCanvas;
 	public GameObject dimensionsPanel;
 	public GameObject prefabDimensionLabel;
 	public DimensionEditHandler dimensionEditHandler;
@@ -298,6 +305,49 @@ public class CameraController : MonoBehaviour
 			AerialMode();
 		else
 			WalkthroughMode();
+	}
+
+	public Walkthrough2D.Sketch.SketchController sketch
+	{
+		get { return MainSystem.sketch; }
+	}
+
+	/// <summary>
+	/// Places the object being dragged onto the 3D view where it is, unless it is selected.
+	/// </summary>
+	public void DropCurrentObjectIfNotSelected()
+	{
+		if (draggedObject != null && draggedObject.gameObject != selected2DObj)
+			draggedObject = null;
+	}
+
+	/// <summary>
+	/// Starts dragging an object of the catalogue over the 3D view.
+	/// </summary>
+	public void InformDragObject(string path)
+	{
+		draggedObject = PlacedObject.Create(path, currentStorey.transform);
+	}
+
+	/// <summary>
+	/// The drag of a catalogue item ends: on the sketch, the sketch places it; over the 3D view,
+	/// the object lands on the floor of the current storey under the pointer.
+	/// </summary>
+	public void InformDragObjectFinished()
+	{
+		if (isDragAndDroppingObject)
+		{
+			sketch.DropDroppable();
+			isDragAndDroppingObject = false;
+			return;
+		}
+		if (draggedObject == null)
+			return;
+		Ray ray = mCamera.ScreenPointToRay(Input.mousePosition);
+		Vector3 floor;
+		if (Utils.PlaneIsectLine(out floor, Vector3.up, -currentStorey.transform.position.y, ray.origin, ray.direction))
+			draggedObject.PlaceAt(floor);
+		draggedObject = null;
 	}
 
 	/// <summary>

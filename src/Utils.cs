@@ -112,6 +112,15 @@ public static class Utils
 			value = nearest;
 	}
 
+	/// <summary>
+	/// Puts the object and everything under it on the layer.
+	/// </summary>
+	public static void SetRecursiveLayer(Transform root, string layerName)
+	{
+		foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+			t.gameObject.layer = LayerMask.NameToLayer(layerName);
+	}
+
 	public static Vector2 To2D(this Vector3 v)
 	{
 		return new Vector2(v.x, v.z);

@@ -16,7 +16,34 @@ namespace Walkthrough2D
         /// <summary>
         /// The room whose name the panel edits; null when no single room label is selected.
         /// </summary>
-        public ArchRoom editedRoom;
+        public ArchRoom editedRoom { get; private set; }
+        public DraggableInputField nameField;
+
+        /// <summary>
+        /// Edits the room's name in a field that widens with it, or, for none, hides the field.
+        /// </summary>
+        public void EditRoomName(ArchRoom room)
+        {
+            editedRoom = room;
+            if (nameField == null && room != null)
+            {
+                nameField = new DraggableInputField();
+                nameField.CreateDraggableInputField();
+                nameField.editInputField.inputField.onEndEdit.AddListener(name =>
+                {
+                    if (editedRoom == null)
+                        return;
+                    editedRoom.roomName = name;
+                    foreach (W2DStructure storey in structure.storeyStructures)
+                        storey.roomLabels.ForEach(label => label.Refresh());
+                });
+            }
+            if (nameField == null)
+                return;
+            nameField.draggableTransform.gameObject.SetActive(room != null);
+            if (room != null)
+                nameField.editInputField.inputField.text = room.roomName;
+        }
 
         public static RoomLabelSetting Create()
         {

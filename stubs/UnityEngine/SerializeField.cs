@@ -1,4 +1,4 @@
-// Stand-in for the engine's SerializeField, HideInInspector and CreateAssetMenu attributes.
+// Stand-in for the engine's SerializeField, HideInInspector, CreateAssetMenu and RequireComponent attributes.
 using System;
 
 namespace UnityEngine
@@ -21,5 +21,19 @@ namespace UnityEngine
 	{
 		public string fileName;
 		public string menuName;
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Names the components that a component needs on its object; the stand-in adds none.
+	/// </summary>
+	[System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : System.Attribute
+	{
+		public RequireComponent(System.Type type)
+		{
+		}
 	}
 }

@@ -6,6 +6,43 @@ namespace UnityEngine
 		public int fontSize;
 		public float scaleFactor;
 		public Vector2 generationExtents;
+		public bool generateOutOfBounds;
+	}
+
+	public enum HorizontalWrapMode
+	{
+		Wrap,
+		Overflow
+	}
+
+	public enum VerticalWrapMode
+	{
+		Truncate,
+		Overflow
+	}
+
+	/// <summary>
+	/// A character's metrics: how far it moves the pen.
+	/// </summary>
+	public struct CharacterInfo
+	{
+		public int advance;
+	}
+
+	/// <summary>
+	/// A font whose characters are each half as wide as its size.
+	/// </summary>
+	public sealed class Font
+	{
+		public void RequestCharactersInTexture(string characters, int size, FontStyle style)
+		{
+		}
+
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+		{
+			info = new CharacterInfo { advance = size / 2 };
+			return true;
+		}
 	}
 
 	public sealed class TextGenerator

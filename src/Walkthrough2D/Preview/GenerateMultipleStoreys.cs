@@ -47,6 +47,13 @@ namespace Walkthrough2D.Preview
                 {
                     view.gameObject.AddComponent<MeshCollider>().sharedMesh = view.mesh;
                 }
+                // A room's name is picked to edit it.
+                foreach (RoomLabel label in storeyStructure.roomLabels)
+                {
+                    label.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 0.1f);
+                    label.entity.AddSelectable(new Sketch.SelectRoomLabel());
+                    storeyStructure.selectables.Add(label.GetSelectable());
+                }
                 preview.storeyStructures.Add(storeyStructure);
                 preview.storeyStructureMap[storey] = storeyStructure;
             }

@@ -11,7 +11,9 @@ namespace Walkthrough2D.Preview
             if (setting == null)
                 return;
             RoomLabel label = structure.selectedObjects.Count == 1 ? structure.selectedObjects[0].entity.GetComponent<RoomLabel>() : null;
-            setting.editedRoom = label != null ? label.room : null;
+            ArchRoom room = label != null ? label.room : null;
+            if (room != setting.editedRoom)
+                setting.EditRoomName(room);
         }
     }
 }

@@ -56,6 +56,67 @@ namespace Walkthrough2D.Sketch
             };
         }
 
+        string droppedOpening;
+        PlacedObject droppable;
+
+        public bool isActive
+        {
+            get { return structure.isActive; }
+        }
+
+        /// <summary>
+        /// A door or window of the catalogue is being dragged onto the sketch.
+        /// </summary>
+        public void SetCreateOpeningSystems(string path)
+        {
+            droppedOpening = path;
+        }
+
+        /// <summary>
+        /// Stairs, or another object, of the catalogue follow the pointer over the sketch.
+        /// </summary>
+        public void GenerateStairDroppable(string path)
+        {
+            droppable = PlacedObject.Create(path, structure.target);
+        }
+
+        public void GenerateObject2DDroppable(string path)
+        {
+            droppable = PlacedObject.Create(path, structure.target);
+        }
+
+        void LateUpdate()
+        {
+            if (droppable != null)
+                droppable.PlaceAt(GetWorldPositionFromScreenPosition(Input.mousePosition));
+        }
+
+        /// <summary>
+        /// Places what was dragged where the pointer is: an object on the floor, a door or window
+        /// in the nearest wall, centred on the point of the wall nearest the pointer.
+        /// </summary>
+        public void DropDroppable()
+        {
+            Vector3 point = GetWorldPositionFromScreenPosition(Input.mousePosition);
+            if (droppable != null)
+            {
+                droppable.PlaceAt(point);
+                droppable = null;
+                return;
+            }
+            if (droppedOpening == null)
+                return;
+            Opening opening = CameraController.self.openingHandler.CreateFromPath(droppedOpening);
+            droppedOpening = null;
+            float width = opening.ArcWidth();
+            structure.input.clickStartScreenPosition = Input.mousePosition;
+            new SetCreatedOpeningWall().Generate(structure);
+            float along = opening.wall.GetDistanceFromWorldPt(point);
+            opening.startDist = along - width / 2f;
+            opening.endDist = along + width / 2f;
+            opening.Place();
+        }
+
         public Vector3 GetWorldPositionFromScreenPosition(Vector3 screenPosition)
         {
             return structure.GetWorldClickPosition(screenPosition);

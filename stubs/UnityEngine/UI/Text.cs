@@ -6,6 +6,18 @@ namespace UnityEngine.UI
 		public string text = "";
 		public FontStyle fontStyle;
 		public int fontSize = 14;
+		public HorizontalWrapMode horizontalOverflow;
+		public VerticalWrapMode verticalOverflow;
+		public TextAnchor alignment;
+		public Font font = new Font();
+
+		/// <summary>
+		/// The width the text needs in its font.
+		/// </summary>
+		public float preferredWidth
+		{
+			get { return generator.GetPreferredWidth(text, GetGenerationSettings(Vector2.zero)); }
+		}
 
 		readonly TextGenerator generator = new TextGenerator();
 
