@@ -1,6 +1,6 @@
 // Stand-in for the engine's ScrollRect: the list scrolls vertically by drags and the wheel over
 // the height by which its content, the sum of its items' heights, overflows it. Its normalized
-// position is 1 at the top and 0 at the bottom.
+// position is 1 at the top and 0 at the bottom. A drag follows the pointer from where it began.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,6 +13,8 @@ namespace UnityEngine.UI
 		public bool vertical = true;
 		public float scrollSensitivity = 1f;
 		Vector2 position = new Vector2(0f, 1f);
+		Vector2 dragStart;
+		float dragStartPosition;
 
 		public Vector2 normalizedPosition
 		{
@@ -57,11 +59,14 @@ namespace UnityEngine.UI
 
 		public void OnBeginDrag(PointerEventData eventData)
 		{
+			dragStart = eventData.position;
+			dragStartPosition = position.y;
 		}
 
 		public void OnDrag(PointerEventData eventData)
 		{
-			ScrollBy(eventData.delta.y);
+			if (vertical && overflow > 0f)
+				verticalNormalizedPosition = dragStartPosition - (eventData.position.y - dragStart.y) / overflow;
 		}
 
 		public void OnEndDrag(PointerEventData eventData)
