@@ -111,7 +111,11 @@ public class MenuHelper : MonoBehaviour
 		item.name = label;
 		item.SetActive(true);
 		item.transform.Find("HLGMenuItem/LEIcon/ImgIcon").GetComponent<Image>().sprite = icon;
-		item.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>().text = label;
+		TextExtension text = item.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>();
+		text.text = label;
+		if (itemFontSize > 0)
+			text.fontSize = itemFontSize;
+		text.fontStyle = itemFontStyle;
 		APEXButton button = item.GetComponent<APEXButton>();
 		button.onClick.AddListener(onClick);
 		button.onClick.AddListener(Close);
@@ -145,6 +149,9 @@ public class MenuHelper : MonoBehaviour
 		apexButton.interactable = enable;
 	}
 
+	/// <summary>
+	/// The font of the items added from now on.
+	/// </summary>
 	public void SetDropDownItemProperty(bool showIcon, bool showSelected, int fontSize, FontStyle fontStyle)
 	{
 		itemFontSize = fontSize;

@@ -11,8 +11,6 @@ public static class PopupUtility
 	/// </summary>
 	public class Parameters
 	{
-		public string title;
-		public string message;
 	}
 
 	static GameObject loader;

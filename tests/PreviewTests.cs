@@ -195,7 +195,7 @@ public class PreviewTests
 		string net = Rooms().Sum(r => r.floorAreaMesh.area).ShowAsUnitSq();
 		Assert.True(preview.areaTable.gameObject.activeSelf);
 		Assert.Equal(new[] { "Areas", net, "Net Internal", net }, Texts(preview.areaTable));
-		Assert.All(preview.storeyStructures, s => Assert.NotEqual(0, s.layers.highlightedAreas.Count));
+		Assert.All(preview.storeyStructures, s => Assert.NotEqual(0, s.layers.highlightedAreas.holder.childCount));
 		MeshRenderer highlight = preview.storeyStructures[0].layers.highlightedAreas.holder.GetComponentInChildren<MeshRenderer>();
 		Assert.Equal(MainSystem.areaGroups.groups[0].areaType.fillColor, highlight.sharedMaterial.color);
 		Assert.Equal(preview.assignedLayer, highlight.gameObject.layer);
@@ -207,7 +207,7 @@ public class PreviewTests
 		preview.roomlabelSetting.SelectLayer("Gross");
 		Scene.Run("frame");
 		Assert.False(preview.areaTable.gameObject.activeSelf);
-		Assert.All(preview.storeyStructures, s => Assert.Equal(0, s.layers.highlightedAreas.Count));
+		Assert.All(preview.storeyStructures, s => Assert.Equal(0, s.layers.highlightedAreas.holder.childCount));
 		Assert.All(floors, r => Assert.True(r.enabled));
 		Assert.False(preview.roomlabelSetting.isShowAreaColour);
 		Assert.Equal("Gross", MainSystem.areaGroups.previewLayerName);

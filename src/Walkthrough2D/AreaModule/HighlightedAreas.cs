@@ -16,11 +16,6 @@ namespace Walkthrough2D.AreaModule
             this.holder = holder;
         }
 
-        public int Count
-        {
-            get { return highlights.Count; }
-        }
-
         public void Add(AreaHighlight highlight)
         {
             highlights.Add(highlight);
