@@ -97,7 +97,12 @@ public class Door : MonoBehaviour
 					vertices = new[] { min, new Vector3(max.x, min.y, min.z), new Vector3(max.x, max.y, min.z), new Vector3(min.x, max.y, min.z), new Vector3(min.x, min.y, max.z), new Vector3(max.x, min.y, max.z), max, new Vector3(min.x, max.y, max.z) },
 					triangles = new[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5, 3, 7, 6, 3, 6, 2, 0, 1, 5, 0, 5, 4 },
 				};
+				// The leaf records its box as it stands in the door when it wakes, so the door is
+				// not turned with its wall meanwhile.
+				Quaternion turned = transform.rotation;
+				transform.rotation = Quaternion.identity;
 				hinge.SetActive(true);
+				transform.rotation = turned;
 				parent = hinge.transform;
 			}
 		}
@@ -135,16 +140,19 @@ public class Door : MonoBehaviour
 
 	/// <summary>
 	/// Turns each leaf about its hinge, to the side the door swings to, with every second leaf of
-	/// a bifold folding back; slides or lifts the leaves of the other types.
+	/// a bifold folding back; slides the leaves of a sliding door towards the opening's start, and
+	/// lifts a garage door's.
 	/// </summary>
 	void Pose()
 	{
 		for (int side = 0; side < 2; side++)
 		{
 			Transform hinge = transform.Find(GetPanelNamePrefix(side) + 1);
-			if (hinge != null && side == 0)
+			if (hinge != null)
 			{
-				hinge.localPosition = new Vector3(opening.ArcWidth(), 0f, 0f);
+				// A sliding leaf slides with its hinge towards the opening's start, where the pocket is.
+				float slide = IsSliding && type != Type.Garage ? openAngle * panelSize : 0f;
+				hinge.localPosition = new Vector3((side == 0 ? opening.ArcWidth() : 0f) - slide, 0f, 0f);
 			}
 			for (int k = 1; hinge != null; k++)
 			{
@@ -156,7 +164,7 @@ public class Door : MonoBehaviour
 				if (IsSliding)
 				{
 					pivot.localRotation = Quaternion.Euler(0f, rest, 0f);
-					pivot.localPosition = type == Type.Garage ? new Vector3(0f, openAngle * opening.Height(), 0f) : new Vector3((side == 0 ? 1f : -1f) * openAngle * panelSize, 0f, 0f);
+					pivot.localPosition = type == Type.Garage ? new Vector3(0f, openAngle * opening.Height(), 0f) : Vector3.zero;
 				}
 				else
 				{

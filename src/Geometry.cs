@@ -46,9 +46,14 @@ public sealed class CircularArcXZLine : LineBase
 		Vector3 v0 = startPt - cPt;
 		Vector3 v1 = endPt - cPt;
 		float aDeg0 = Utils.Angle(Vector3.right, v0, true), aDeg1 = Utils.Angle(Vector3.right, v1, true);
-		// Interpolates between the two angles, in degrees, that Utils.Angle returns, then converts
-		// to radians for the point on the circle.
-		float aRad = Mathf.Lerp(aDeg0, aDeg1, ratio) * Mathf.Deg2Rad;
+		// Sweeps from the start's angle by the shorter signed difference to the end's, in degrees,
+		// then converts to radians for the point on the circle.
+		float sweep = aDeg1 - aDeg0;
+		if (sweep > 180f)
+			sweep -= 360f;
+		else if (sweep < -180f)
+			sweep += 360f;
+		float aRad = (aDeg0 + sweep * ratio) * Mathf.Deg2Rad;
 		cPt.x += Mathf.Cos(aRad) * radius;
 		cPt.z += Mathf.Sin(aRad) * radius;
 		return cPt;

@@ -15,6 +15,7 @@ namespace Walkthrough2D
         public static Dimension2D Create(DimensionMetaData data, DimensionGroup group)
         {
             GameObject go = new GameObject("Dimension2D", typeof(RectTransform));
+            go.layer = LayerMask.NameToLayer("Dimension");
             Dimension2D dimension = go.AddComponent<Dimension2D>();
             dimension.text = go.AddComponent<TextMeshProUGUI>();
             group.Add(dimension);

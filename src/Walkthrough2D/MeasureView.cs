@@ -20,8 +20,15 @@ namespace Walkthrough2D
             }
         }
 
+        /// <summary>
+        /// What is measured while the entity is selected, and taken away when it is not.
+        /// </summary>
+        public WalkthroughMeasurable whileSelected;
+
         void LateUpdate()
         {
+            if (whileSelected != null && entity.GetSelectable().select.isSelected != (current == whileSelected))
+                measurable = current == whileSelected ? null : whileSelected;
             if (current != null)
                 current.Refresh();
         }

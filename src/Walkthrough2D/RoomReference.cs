@@ -102,13 +102,16 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Makes the room selectable in the view, once, highlighted in the view's material.
+        /// Makes the room selectable in the view, once, picked on its floor and highlighted in the
+        /// view's material.
         /// </summary>
         public void AddSelectable(List<Selectable> selectables, Camera camera, Material highlight)
         {
             Selectable selectable = GetSelectable();
             if (!selectable.highlight.isHighlighted)
                 selectable.highlight = new Selectable.Highlight(view2D.visible.meshRenderer, highlight);
+            if (view2D.visible.GetComponent<Collider>() == null)
+                view2D.visible.gameObject.AddComponent<MeshCollider>().sharedMesh = view2D.visible.GetComponent<MeshFilter>().mesh;
             if (!selectables.Contains(selectable))
                 selectables.Add(selectable);
         }
@@ -129,7 +132,11 @@ namespace Walkthrough2D
             {
                 vertices[i] = archRoom.transform.TransformPoint(vertices[i]);
             }
-            view2D.visible.GetComponent<MeshFilter>().mesh = new Mesh { vertices = vertices, triangles = floor.triangles };
+            Mesh mesh = new Mesh { vertices = vertices, triangles = floor.triangles };
+            view2D.visible.GetComponent<MeshFilter>().mesh = mesh;
+            MeshCollider collider = view2D.visible.GetComponent<MeshCollider>();
+            if (collider != null)
+                collider.sharedMesh = mesh;
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Walkthrough2D.Sketch
 {
     /// <summary>
     /// Dragging a joint's handle moves the joint, and with it the walls that meet there, whose
-    /// plans are drawn again.
+    /// plans are drawn again with the doors, windows and openings in them.
     /// </summary>
     public class MoveWallJointWidget : IMovable
     {
@@ -38,6 +38,11 @@ namespace Walkthrough2D.Sketch
                     if (reference.wall == wall)
                         WallReference.UpdateWallReference(reference);
                 }
+            }
+            foreach (Wall wall in joint.walls)
+            {
+                foreach (Opening opening in wall.openings)
+                    structure.modified3Ds.Add(opening.gameObject);
             }
         }
 

@@ -3,14 +3,17 @@ using UnityEngine;
 namespace Walkthrough2D.Sketch
 {
     /// <summary>
-    /// Makes the sketch's walls, stairs and openings pickable: a wall shows its joints' handles
-    /// when selected, stairs their rotation ring, and each opening has a handle of its own.
+    /// Makes the sketch's rooms, walls, stairs and openings pickable: a wall shows its joints'
+    /// handles when selected, stairs their rotation ring, and each opening has a handle of its
+    /// own, which shows the opening's length while it is selected.
     /// </summary>
     public class SetSelectables : IGenerateWalkthrough2D
     {
         public void Generate(W2DStructure structure)
         {
             SketchStructure sketcher = structure as SketchStructure;
+            foreach (RoomReference room in sketcher.rooms)
+                room.AddSelectable(sketcher.selectables, sketcher.camera.unityCamera, sketcher.roomhighlightMaterial);
             foreach (WallReference wall in sketcher.walls)
             {
                 GameObject view = wall.wall2D.visible.gameObject;
@@ -45,7 +48,9 @@ namespace Walkthrough2D.Sketch
             widget.SetPos(wall.storey.transform.TransformPoint(wall.PointAt((opening.startDist + opening.endDist) / 2f)));
             Selectable target = reference.entity.GetSelectable();
             widget.GetSelectable().owner = target;
-            widget.entity.AddSelectable(new SelectOpeningWidget(sketcher, target, widget.GetSelectable(), widget.entity.AddComponent<MeasureView>()));
+            MeasureView measure = widget.entity.AddComponent<MeasureView>();
+            measure.whileSelected = new OpeningMeasureable(sketcher, new RawOpening(opening));
+            widget.entity.AddSelectable(new SelectOpeningWidget(sketcher, target, widget.GetSelectable(), measure));
             widget.Show(true);
         }
     }
