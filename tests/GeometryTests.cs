@@ -141,6 +141,10 @@ public class GeometryTests
 
 		CircularArcXZLine clockwise = new CircularArcXZLine(1f, true) { startPt = Vector3.zero, endPt = new Vector3(2, 0, 0) };
 		Near(new Vector3(0, 0, -1), clockwise.GetNormal(0.5f));
+
+		// The centre at (-1.8, 0, 2.4): the ends lie either side of +X from it.
+		CircularArcXZLine across = new CircularArcXZLine(3f, false) { startPt = Vector3.zero, endPt = new Vector3(0, 0, 4.8f) };
+		Near(new Vector3(1.2f, 0, 2.4f), across.GetPoint(0.5f));
 	}
 
 	static List<Wall> Walls(Storey storey)

@@ -28,7 +28,7 @@ public class SelectionTests
 		return MainSystem.sketch.structure;
 	}
 
-	static void Click(W2DStructure view, float x, float z)
+	internal static void Click(W2DStructure view, float x, float z)
 	{
 		Vector3 screen = view.camera.unityCamera.WorldToScreenPoint(new Vector3(x, 0, z));
 		Scene.Run($"mouse {screen.x} {screen.y}", "frame", "press", "frame", "release", "frame");
@@ -129,6 +129,38 @@ public class SelectionTests
 
 		Click(sketch, 6, 2);
 		Assert.Equal(new[] { door.entity.GetSelectable() }, sketch.selectedObjects);
+	}
+
+	[Fact]
+	public void PickingAnotherStaircaseOrOpeningHandleSelectsItInPlaceOfTheFirst()
+	{
+		Sketch();
+		PlacedObject.Create("Stairs/Straight Stairs", CameraController.self.currentStorey.transform).PlaceAt(new Vector3(6, 0, 2));
+		CameraController.self.SetSketchActive(false);
+		CameraController.self.SetSketchActive(true);
+		Scene.Run("frame");
+		SketchStructure sketch = MainSystem.sketch.structure;
+		Click(sketch, 2, 2);
+		Click(sketch, 6, 2);
+		Assert.Equal("Straight Stairs", CameraController.self.selected2DObj.name);
+		Assert.True(CameraController.self.rotationWidget.gameObject.activeSelf);
+
+		Click(sketch, 4, 1.45f);
+		HandleWidget window = Handles(sketch, WidgetType.Move).Single(h => h.go.transform.position.z == 0f);
+		Click(sketch, 5.5f, 0);
+		Assert.Equal(new[] { window.GetSelectable() }, sketch.selectedObjects);
+	}
+
+	[Fact]
+	public void DraggingAJointRedrawsTheDoorInItsWall()
+	{
+		SketchStructure sketch = Sketch();
+		DoorReference door = sketch.doors.Single();
+		Click(sketch, 4, 3);
+		Drag(sketch, new Vector3(4, 0, 4), new Vector3(3, 0, 4));
+		Vector3 start = door.opening.GetWorldStartPt(), drawn = door.architraveView2D.points3[0];
+		Assert.True(start.x < 3.9f);
+		Assert.Equal(new Vector2(start.x, start.z), new Vector2(drawn.x, drawn.z));
 	}
 
 	[Fact]

@@ -215,6 +215,30 @@ public class Walkthrough2DTests
 	}
 
 	[Fact]
+	public void AHalfOpenSliderIsDrawnWhereItsLeafIs()
+	{
+		DoorReference slider = Sketch(false, Files.Hall("SlideCavity", false)).doors[0];
+		Door door = slider.door;
+		Vectrosity.VectorLine leaf = Drawn(slider.panels.Single(), "leaf");
+		door.SetAngleCB(door.openSlideRatio, true);
+		Near(door.GetComponentInChildren<Panel>().transform.position + new Vector3(0, 0, 0.02f), (leaf.points3[0] + leaf.points3[1]) / 2f);
+		Assert.True(leaf.points3[1].x < 1f);
+	}
+
+	[Fact]
+	public void ADoorSwingingFromAWallAlongZMeetsAWindowInItsPath()
+	{
+		string wall = "startHeight 2.4\nendHeight 2.4\nthickness 0.1\nisThicknessLocked False\nisHeightLocked False\nautoReachCeiling False\nreachesCeiling True\narcHeight 0\nrefs Plaster\n";
+		Sketch(false, "version 27\nstorey 2048 1 Ground\nelevation 0\ngroup CurrentStorey\nwall 2048 2 Side\n" + wall + "startPt 0 0 0\nendPt 0 0 4\ngroup Openings\n"
+			+ "door 2048 3 Door\nstartDist 0.2\nendDist 1.1\nbottom 0\ntop 2.1\ndoorType Single\nswingLeft False\nend\nwall 2048 4 Screen\n" + wall
+			+ "startPt -0.6 0 0.5\nendPt -0.6 0 1.5\ngroup Openings\nwindow 2048 5 Window\nstartDist 0.4\nendDist 0.9\nbottom 0.5\ntop 2.1\nend\nend\n");
+		Door door = CameraController.self.currentStorey.GetComponentInChildren<Door>();
+		door.SetAngleCB(90f, false);
+		Scene.Run("frame");
+		Assert.True(door.GetComponentInChildren<Panel>().HasCollision);
+	}
+
+	[Fact]
 	public void OpeningsAndWindowsAreDrawnAndFollowTheirOpening()
 	{
 		SketchStructure sketch = Sketch(false, Files.Openings);
@@ -271,14 +295,13 @@ public class Walkthrough2DTests
 	}
 
 	[Fact]
-	public void ASelectedRoomShowsItsDimensionsWhichCanBeKeptDraggedAndLetGo()
+	public void AClickedRoomShowsItsDimensionsWhichAPressOnALabelKeepsAndAClickOnNothingTakesAway()
 	{
 		SketchStructure sketch = Sketch();
 		RoomReference kitchen = sketch.rooms[0];
 		Vector3 start = kitchen.archRoom.GetValidStartPtOfDimensions();
-		sketch.selectedObjects.Add(kitchen.GetSelectable());
-		sketch.isLineWidgetDirty = true;
-		Scene.Run("frame");
+		SelectionTests.Click(sketch, 2, 2);
+		Assert.Equal(new[] { kitchen.GetSelectable() }, sketch.selectedObjects);
 
 		RoomDimensions dimensions = sketch.roomDimensions.Single();
 		LineWidget h = dimensions.horizontalLineWidget, v = dimensions.verticalLineWidget;
@@ -288,38 +311,30 @@ public class Walkthrough2DTests
 		Assert.Equal(new[] { "4.00m", "2.45m" }, sketch.dimensionGroup.dimensions.Select(d => d.text.text));
 		Assert.Contains(h, sketch.widgets);
 
-		h.GetSelectable().select.Show();
-		Assert.True(kitchen.GetSelectable().highlight.isHighlighted);
-		sketch.selectedObjects.Clear();
-		sketch.selectedObjects.Add(h.GetSelectable());
-		sketch.isLineWidgetDirty = true;
-		Scene.Run("frame");
+		Vector3 label = sketch.dimensionGroup.dimensions[0].transform.position;
+		Vector3 to = sketch.camera.unityCamera.WorldToScreenPoint(new Vector3(2, 0, start.z + 1));
+		Scene.Run($"mouse {label.x} {label.y}", "frame", "press", "frame");
+		Assert.Equal(new[] { kitchen.GetSelectable() }, sketch.selectedObjects);
 		Assert.Same(dimensions, sketch.roomDimensions.Single());
-
-		Walkthrough2D.Sketch.IMovable drag = h.GetSelectable().move;
-		drag.initialWorldClickPosition = new Vector3(2, 0, start.z);
-		drag.OnInitialMove(Vector3.zero, sketch);
-		drag.Move(new Vector3(2, 0, start.z + 1), sketch);
-		drag.OnStop(new Vector3(2, 0, start.z + 1), sketch);
+		Scene.Run($"mouse {to.x} {to.y}", "frame", "release", "frame");
+		Assert.Same(dimensions, sketch.roomDimensions.Single());
 		Near(new Vector3(0, 0, start.z + 1), h.start);
 		Assert.Equal(start.z + 1, kitchen.archRoom.hLineLastSavedPos.z, 4);
 
-		h.GetSelectable().select.Hide();
-		sketch.selectedObjects.Clear();
-		sketch.isLineWidgetDirty = true;
-		Scene.Run("frame 3");
+		SelectionTests.Click(sketch, -2, 2);
+		Scene.Run("frame 2");
+		Assert.Empty(sketch.selectedObjects);
 		Assert.Empty(sketch.roomDimensions);
 		Assert.Empty(sketch.dimensionGroup.dimensions);
 		Assert.True(h == null);
 	}
 
 	[Fact]
-	public void AnOpeningShowsItsLengthWhileMeasured()
+	public void AClickOnAnOpeningsHandleShowsItsLengthUntilItIsDeselected()
 	{
 		SketchStructure sketch = Sketch();
 		Opening window = sketch.windows[0].window.opening;
-		BaseEntity entity = BaseEntity.Create();
-		entity.AddComponent<MeasureView>().measurable = new OpeningMeasureable(sketch, new RawOpening(window));
+		SelectionTests.Click(sketch, 3, 0);
 		Dimension2D label = sketch.dimensionGroup.dimensions.Single();
 		Assert.Equal("1.00m", label.text.text);
 		Vector3 centre = sketch.camera.unityCamera.WorldToScreenPoint(new Vector3(3, 0, 0));
@@ -328,8 +343,8 @@ public class Walkthrough2DTests
 		window.SetEnd(3.7f);
 		Scene.Run("frame");
 		Assert.Equal("1.20m", label.text.text);
-		Object.Destroy(entity.gameObject);
-		Scene.Run("frame");
+		SelectionTests.Click(sketch, -2, 2);
+		Assert.Equal(new[] { sketch.windows[0].entity.GetSelectable() }, sketch.selectedObjects);
 		Assert.Empty(sketch.dimensionGroup.dimensions);
 	}
 }
