@@ -7,9 +7,9 @@ using UnityEngine;
 /// <summary>
 /// The project file: a text file of one named value a line ("thickness 0.1"), in the order that
 /// each record reads them. A record starts with its header line "kind flags id name"; a group of
-/// records stands between "group Token" and "end". The file starts with its version. A storey's
-/// record is followed by the group of its walls and rooms, and a wall's by the group of its doors,
-/// windows and (empty) openings.
+/// records stands between "group Token" and "end". The file starts with its version and the
+/// property's address. A storey's record is followed by the group of its walls and rooms, and a
+/// wall's by the group of its doors, windows and (empty) openings.
 /// </summary>
 public class ApexFormat
 {
@@ -38,6 +38,10 @@ public class ApexFormat
 	/// The sketch's notes read from the file.
 	/// </summary>
 	public List<SketchNoteObject> notes = new List<SketchNoteObject>();
+	/// <summary>
+	/// The address of the property, read from the file; a file without one has none.
+	/// </summary>
+	public string address = "";
 	public bool skipNextGroup;
 	public int debug;
 	public Vector3 readOffset;
@@ -84,6 +88,8 @@ public class ApexFormat
 	{
 		SkipBlank();
 		version = int.Parse(ReadValue("version"), CultureInfo.InvariantCulture);
+		if (NextIs("address"))
+			address = ReadValue("address");
 		Stack<Token> groups = new Stack<Token>();
 		Storey lastStorey = null;
 		Wall lastWall = null;
@@ -324,6 +330,7 @@ public class ApexFormat
 	public void WriteBuilding()
 	{
 		WriteLine("version", VERSION.ToString(CultureInfo.InvariantCulture));
+		WriteLine("address", MainSystem.addressProperty.address);
 		for (Storey s = Storey.lowest; s != null; s = s.nextAbove)
 			s.Write(this);
 		for (int i = 0; i < CameraController.self.sketchNoteObjects.Count; i++)

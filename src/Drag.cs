@@ -93,9 +93,9 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
         }
         else
         {
-            // Dropping over UI discards the note object, but its entries in customNoteReference
-            // and sketchNoteObjects remain.
+            // Dropping over UI discards the note object, and the note is no longer one to save.
             Destroy(parent);
+            CameraController.self.sketchNoteObjects.Remove(_noteRef.sketchNoteObj);
         }
     }
 

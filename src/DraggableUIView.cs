@@ -79,9 +79,15 @@ public static class DraggableUI
 		tabs.spacing = spacing;
 	}
 
+	/// <summary>
+	/// Places the panel's top-left corner at the position, measured from the top-left corner of
+	/// the panel's parent.
+	/// </summary>
 	public static void SetSizeAndPosition(DraggableUIView view, Vector2 position, Vector2 size)
 	{
-		view.draggableRect.anchoredPosition = position;
+		RectTransform parent = (RectTransform)view.draggableRect.parent;
+		view.draggableRect.pivot = new Vector2(0f, 1f);
+		view.draggableRect.anchoredPosition = position + new Vector2(-parent.pivot.x * parent.sizeDelta.x, (1f - parent.pivot.y) * parent.sizeDelta.y);
 		view.draggableRect.sizeDelta = size;
 	}
 

@@ -39,6 +39,7 @@ public class LoadSceneController
 			return false;
 		}
 		controller.OpenBuilding(building.transform, storeys, Path.GetFileNameWithoutExtension(path), io.notes);
+		MainSystem.addressProperty.address = io.address;
 		return true;
 	}
 }

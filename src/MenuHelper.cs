@@ -87,7 +87,8 @@ public class MenuHelper : MonoBehaviour
 			return;
 		Toolbar.self.CloseAllMenusExcept(this);
 		IsSelected = true;
-		dropDownMenuGO.SetActive(true);
+		// A menu with no items opens no list.
+		dropDownMenuGO.SetActive(dropDownMenuGO.GetComponentInChildren<APEXButton>(true) != null);
 		if (listener != null)
 			listener.OnOpen();
 	}

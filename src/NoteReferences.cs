@@ -153,7 +153,7 @@ public class NoteReferences : BaseComponent
 	   
 	   noteCanvas.transform.GetChild(3).GetComponent<APEXButton>().onClick.AddListener(() =>
 	   {
-		   CustomNotesInputField(noteCanvas, notePrefabObj);
+		   CustomNotesInputField(noteCanvas, notePrefabObj, sketchNoteObject);
 	   });
 
 	   // Temporary disable the collider for fixed notes else prompt "ERROR: Only one Listbox is allowed between BeginListBox and EndListBox"
@@ -359,7 +359,7 @@ public class NoteReferences : BaseComponent
 	   if (sn != null) sn.noteRef = allSketchNotesMB;
     }
 
-    private static void CustomNotesInputField(Canvas noteCanvas, GameObject newGO)
+    private static void CustomNotesInputField(Canvas noteCanvas, GameObject newGO, SketchNoteObject sketchNoteObject)
     {
 	   // Canvas child 4 is the edit field, child 3 is the edit button, and child 0 is the copy
 	   // button.
@@ -396,6 +396,7 @@ public class NoteReferences : BaseComponent
 	   sendButton.onClick.AddListener(() =>
 	   {
 		    text.text = noteInputFieldImp.text; // Set the text after we enter the input field value
+		    sketchNoteObject.content = text.text;
 		    
 		    // preferredWidth is read after the new text is assigned, so it measures the entered
 		    // text.

@@ -27,8 +27,8 @@ public class APEXToggle : APEXButton
 
 /// <summary>
 /// A tab of a floating panel: its toggle among the tabs and its own "Content" in the panel's
-/// content, under a page of the tab's name shown while the tab is chosen. Choosing it tells the
-/// panel which tab it is.
+/// content, under a page of the tab's name shown while the tab is chosen. Choosing it empties the
+/// page, unless it is shown already, and tells the panel which tab it is.
 /// </summary>
 public class POMenuHelper
 {
@@ -53,6 +53,12 @@ public class POMenuHelper
 		content.transform.SetParent(tab.page.transform, false);
 		tab.apexToggle.onClick.AddListener(() =>
 		{
+			// A tab chosen again is filled afresh: what its builder put in the page before goes.
+			if (!tab.page.activeSelf)
+			{
+				foreach (Transform item in content.transform)
+					UnityEngine.Object.Destroy(item.gameObject);
+			}
 			foreach (Transform other in contentPanel)
 				other.gameObject.SetActive(other.gameObject == tab.page);
 			onSelect(type);

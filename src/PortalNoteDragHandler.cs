@@ -96,8 +96,9 @@ public class PortalNoteDragHandler : MonoBehaviour, IDragHandler, IBeginDragHand
         }
         else
         {
-            // Dropping back over UI destroys the object, but the registered note entries are kept.
+            // Dropping back over UI destroys the object, and the note is no longer one to save.
             Destroy(parent);
+            CameraController.self.sketchNoteObjects.Remove(_noteRef.sketchNoteObj);
         }
     }
 }

@@ -10,6 +10,10 @@ public class Storey : MonoBehaviour
 {
 	public static Storey lowest;
 
+	/// <summary>
+	/// The storey's id in the project file.
+	/// </summary>
+	public int uniqueId;
 	public Storey nextAbove;
 	public Wall firstWall;
 	public float elevation;
@@ -195,6 +199,7 @@ public class Storey : MonoBehaviour
 		Storey storey = Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) ? Create(name, building, 0f) : ret == null ? null : ret.GetComponent<Storey>();
 		if (storey == null)
 			return null;
+		storey.uniqueId = uniqueId;
 		storey.elevation = io.ReadFloat("elevation");
 		storey.transform.localPosition = new Vector3(0f, storey.elevation, 0f);
 		return storey.gameObject;
@@ -202,7 +207,7 @@ public class Storey : MonoBehaviour
 
 	public void Write(ApexFormat io)
 	{
-		io.WriteObjectHeader("storey", ApexFormat.CREATE_NEW, 0, name);
+		io.WriteObjectHeader("storey", ApexFormat.CREATE_NEW, uniqueId, name);
 		io.Write("elevation", elevation);
 		io.BeginGroup(ApexFormat.Token.CurrentStorey);
 		for (Wall w = firstWall; w != null; w = w.nextWall)
