@@ -980,6 +980,10 @@ public class Toolbar : MonoBehaviour {
                     // the transform assigned on this line.
                     newNotesTrans = Walkthrough2D.RoomLabelSetting.CreateButtonNotes(activeNotes.panelText.text, cachedChild, () => DeleteNote(newNotesTrans, activeNotes), () => CustomNotesInputField(newNotesTrans, activeNotes.editField)).transform;
                     newNotesTrans.gameObject.AddComponent<Drag>();
+                    // The emptied page takes the old row away: the note keeps its edit field and
+                    // shows its name in the new row.
+                    activeNotes.editField.transform.SetParent(null);
+                    activeNotes.panelText = newNotesTrans.Find("Text").GetComponent<Text>();
                 }
             }
         }

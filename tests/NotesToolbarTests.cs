@@ -101,6 +101,29 @@ public class NotesToolbarTests
 	}
 
 	[Fact]
+	public void TheNotesPanelOpensOnScreenAndItsTabsCanBeChosenAgainAndAgain()
+	{
+		Sketch();
+		Scene.Run("click " + Toolbar + "RightAnchor/Notes", "frame");
+		RectTransform panel = (RectTransform)GameObject.Find(Panel.TrimEnd('/')).transform;
+		float left = panel.position.x - panel.pivot.x * panel.sizeDelta.x, top = panel.position.y + (1 - panel.pivot.y) * panel.sizeDelta.y;
+		Assert.Equal(new[] { 1920f - 400 - 20, 600f + 70 + 75 }, new[] { left, top });
+		Assert.False(global::Toolbar.roomNoteMenu.dropDownMenuGO.activeSelf);
+
+		string custom = Panel + "ContentPanel/Custom Notes/Content";
+		string presets = Panel + "ContentPanel/Notes/Content";
+		Scene.Run("click " + Panel + "Tabs/Custom Notes", "click " + custom + "/Add Note", "frame");
+		CustomNotesButtonObject note = CameraController.self.customNotesButtons.Single();
+		Scene.Run("click " + Panel + "Tabs/Notes", "click " + Panel + "Tabs/Notes", "click " + Panel + "Tabs/Custom Notes", "frame");
+		Scene.Run("click " + Panel + "Tabs/Notes", "click " + Panel + "Tabs/Custom Notes", "frame", "click " + custom + "/New Note/Edit");
+		Scene.Run("type \"" + custom + "/New Note/Text/" + note.editField.name + "\" Kitchen", "click " + custom + "/New Note/Text/" + note.editField.name + "/ConfirmButton");
+		Scene.Run("click " + Panel + "Tabs/Notes", "frame");
+		Assert.Equal(new[] { "Note List", "Signs", "Exit", "Stairs" }, Names(presets));
+		Scene.Run("click " + Panel + "Tabs/Custom Notes", "frame");
+		Assert.Equal(new[] { "Add Note", "Note List", "Kitchen" }, Names(custom));
+	}
+
+	[Fact]
 	public void NotesDraggedFromThePanelLandWhereTheyAreDroppedOrGoOverTheInterface()
 	{
 		SketchStructure sketch = Sketch();
@@ -126,6 +149,11 @@ public class NotesToolbarTests
 		Vector3 toolbar = GameObject.Find(Toolbar.TrimEnd('/')).transform.position;
 		DragRow(presets + "/Stairs", toolbar);
 		Assert.True(sketch.portalNoteReference.Values.Last().gameObject == null);
+		Assert.Equal(new[] { "Enter Note...", "Exit" }, CameraController.self.sketchNoteObjects.Select(n => n.content));
+
+		DragRow(presets + "/Stairs", global::Toolbar.roomNoteMenu.dropDownMenuGO.transform.position);
+		Assert.True(sketch.portalNoteReference.Values.Last().gameObject.activeSelf);
+		Assert.Equal("Stairs", CameraController.self.sketchNoteObjects.Last().content);
 	}
 
 	const string SavedNotes = @"note 2048 0 Note
@@ -284,6 +312,24 @@ scale 3
 		Scene.Run("click " + PathOf(Part(note, "DeleteButton")), "frame");
 		Assert.DoesNotContain(note.gameObject.GetComponentsInChildren<Transform>(true), t => t.name == "Text");
 		Assert.Equal(1, CameraController.self.sketchNoteObjects.Count(n => !n.isFromPortal));
+	}
+
+	[Fact]
+	public void AnEditedNoteKeepsItsSizeAndItsNewTextAfterSaveAndOpen()
+	{
+		NoteReferences note = SelectedNote(out SketchStructure sketch);
+		Scene.Run("click " + PathOf(Part(note, "EditButton")));
+		string field = PathOf(Part(note, "InputField"));
+		Scene.Run("type \"" + field + "\" Watch your head", "click " + field + "/TickButton", "frame");
+		Assert.Equal(15 * 0.5f + 3, Part(note, "TextPanel").localScale.x);
+		Click(sketch, new Vector3(-3, 0, -3));
+		Assert.Empty(sketch.selectedObjects);
+
+		string path = CameraController.self.saveSceneController.SaveScene("edited");
+		Assert.True(CameraController.self.loadSceneController.LoadScene(path));
+		CameraController.self.SetSketchActive(true);
+		Scene.Run("frame");
+		Assert.Equal("Watch your head", sketch.customNoteReference.Values.Single().gameObject.GetComponentInChildren<TextMeshPro>().text);
 	}
 
 	[Fact]
