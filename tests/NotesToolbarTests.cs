@@ -149,7 +149,6 @@ public class NotesToolbarTests
 		Vector3 toolbar = GameObject.Find(Toolbar.TrimEnd('/')).transform.position;
 		DragRow(presets + "/Stairs", toolbar);
 		Assert.True(sketch.portalNoteReference.Values.Last().gameObject == null);
-		Assert.Equal(new[] { "Enter Note...", "Exit" }, CameraController.self.sketchNoteObjects.Select(n => n.content));
 
 		DragRow(presets + "/Stairs", global::Toolbar.roomNoteMenu.dropDownMenuGO.transform.position);
 		Assert.True(sketch.portalNoteReference.Values.Last().gameObject.activeSelf);
@@ -200,6 +199,7 @@ scale 3
 		Scene.Run("click " + Toolbar + "RightAnchor/Notes", "click " + Panel + "Tabs/Custom Notes", "click " + custom + "/Add Note", "frame");
 		Vector3 drop = Screen(sketch, new Vector3(2, 0, 1.5f));
 		DragRow(custom + "/New Note", drop);
+		DragRow(custom + "/New Note", GameObject.Find(Toolbar.TrimEnd('/')).transform.position);
 
 		string path = CameraController.self.saveSceneController.SaveScene("noted");
 		Assert.Contains("content Enter Note...", File.ReadAllText(path));

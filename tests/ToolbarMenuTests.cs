@@ -83,6 +83,22 @@ public class ToolbarMenuTests
 	}
 
 	[Fact]
+	public void TheStoreysIdsAndTheAddressComeBackAfterSaveAndOpen()
+	{
+		Open();
+		Choose(Left + "Site", "Edit Address");
+		Scene.Run("type Main/Canvas/AddressView 12 High Street", "frame");
+		Choose(Left + "Site", "Save");
+		Choose(Left + "Site", "New");
+		Assert.Equal("", MainSystem.addressProperty.address);
+
+		Choose(Left + "Site", "Open");
+		Scene.Run("click Main/Canvas/OpenSceneView/house", "frame");
+		Assert.Equal(new[] { 1, 7 }, new[] { Storey.lowest.uniqueId, Storey.lowest.nextAbove.uniqueId });
+		Assert.Equal("12 High Street", MainSystem.addressProperty.address);
+	}
+
+	[Fact]
 	public void TheLevelMenuChoosesAddsRenamesAndDeletesStoreys()
 	{
 		CameraController controller = Open();
