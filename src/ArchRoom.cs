@@ -12,8 +12,9 @@ public class ArchRoom : BaseObject
 	public List<Vector3> outline = new List<Vector3>();
 	public bool isInterior = true;
 	/// <summary>
-	/// The room's areas: its floor; the part of it under a ceiling lower than the low head
-	/// height; and the part under a ceiling lower than the unusable threshold.
+	/// The room's areas, parts of its floor that do not overlap: the part under a ceiling lower
+	/// than the unusable threshold; the rest of what lies under a ceiling lower than the low head
+	/// height; and the floor where the ceiling is higher than both.
 	/// </summary>
 	/// <summary>
 	/// Whether the room's name and its dimensions are shown in the preview.
@@ -87,8 +88,11 @@ public class ArchRoom : BaseObject
 			unusableAreaMesh = new AreaMesh { ownerRoom = this, sceneElement = element };
 		}
 		floorAreaMesh.SetOutline(outline.ConvertAll(p => transform.TransformPoint(p)).ToArray());
-		ceilingAreamesh.mesh = ((LowHeadHeightAreaMesh)ceilingAreamesh.areaDependency).CreateMesh();
-		unusableAreaMesh.mesh = storey.ceilingHeight < MainSystem.userPrefs.unusableAreaThreshold ? floorAreaMesh.mesh : new Mesh();
+		bool unusable = storey.ceilingHeight < MainSystem.userPrefs.unusableAreaThreshold;
+		ceilingAreamesh.mesh = unusable ? new Mesh() : ((LowHeadHeightAreaMesh)ceilingAreamesh.areaDependency).CreateMesh();
+		unusableAreaMesh.mesh = unusable ? floorAreaMesh.mesh : new Mesh();
+		if (unusable || ceilingAreamesh.mesh.triangles.Length > 0)
+			floorAreaMesh.mesh = new Mesh();
 	}
 
 	/// <summary>
@@ -116,9 +120,7 @@ public class ArchRoom : BaseObject
 	public void SelectRelatedAreas(AreaGroup group, bool forceSelect, bool toggle, bool keepOverridden)
 	{
 		RelatedObjectsSelection(group, forceSelect || !(toggle && group.IsContain(floorAreaMesh)), keepOverridden);
-		Area2DElements elements = CameraController.self.areaController.structure.elements;
-		if (elements != null)
-			elements.Refresh();
+		CameraController.self.areaController.recentUpdated.RequestShowHighlight(group);
 	}
 
 	void RelatedObjectsSelection(AreaGroup group, bool select, bool keepOverridden)
@@ -129,9 +131,9 @@ public class ArchRoom : BaseObject
 		foreach (AreaMesh mesh in candidates.all)
 		{
 			bool related = mesh == floorAreaMesh || selection.IsRelated(mesh);
-			if (!related)
+			if (!related && !selection.excludedIncludeType.Contains(mesh))
 				continue;
-			if (!select)
+			if (!select || !related)
 			{
 				if (!mesh.IsExplicitInGroup(group))
 					group.Remove(mesh);

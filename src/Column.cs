@@ -10,6 +10,7 @@ public class Column : MonoBehaviour
 
 	void Start()
 	{
-		areaMesh.SetOutline(Footprint.Of(gameObject));
+		areaMesh.areaDependency = new FootprintAreaMesh(areaMesh, gameObject);
+		areaMesh.areaDependency.Rebuild();
 	}
 }

@@ -12,7 +12,9 @@ public class Stairs : MonoBehaviour
 
 	void Start()
 	{
-		areaMesh.SetOutline(Footprint.Of(gameObject));
-		holeMesh.SetOutline(Footprint.Of(gameObject));
+		areaMesh.areaDependency = new FootprintAreaMesh(areaMesh, gameObject);
+		holeMesh.areaDependency = new FootprintAreaMesh(holeMesh, gameObject);
+		areaMesh.areaDependency.Rebuild();
+		holeMesh.areaDependency.Rebuild();
 	}
 }

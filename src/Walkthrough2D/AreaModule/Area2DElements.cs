@@ -11,6 +11,7 @@ namespace Walkthrough2D.AreaModule
     {
         readonly Dictionary<AreaMesh, MeshRenderer> views = new Dictionary<AreaMesh, MeshRenderer>();
         readonly Material highlight = Resources.Load<Material>("Materials/RoomHighlight");
+        readonly Dictionary<AreaMesh, MeshCollider> colliders = new Dictionary<AreaMesh, MeshCollider>();
 
         /// <summary>
         /// Makes the views under the holder and registers their colliders with the structure.
@@ -32,6 +33,7 @@ namespace Walkthrough2D.AreaModule
                     views[mesh] = view.AddComponent<MeshRenderer>();
                     MeshCollider collider = view.AddComponent<MeshCollider>();
                     collider.sharedMesh = mesh.mesh;
+                    colliders[mesh] = collider;
                     structure.raycastableMeshColliders[collider] = mesh;
                     if (mesh.sceneElement != null && mesh.sceneElement.IsOpeningSide)
                         structure.openingSideColliders[collider] = mesh.sceneElement.openingSide;
@@ -57,7 +59,19 @@ namespace Walkthrough2D.AreaModule
                 group.Add(mesh, true);
             else
                 group.Remove(mesh);
-            Refresh();
+            CameraController.self.areaController.recentUpdated.RequestShowHighlight(group);
+        }
+
+        /// <summary>
+        /// Shows the mesh's shape as it is now in its view, where it has one.
+        /// </summary>
+        public void UpdateView(AreaMesh mesh)
+        {
+            MeshRenderer view;
+            if (!views.TryGetValue(mesh, out view))
+                return;
+            view.GetComponent<MeshFilter>().mesh = mesh.mesh;
+            colliders[mesh].sharedMesh = mesh.mesh;
         }
 
         /// <summary>

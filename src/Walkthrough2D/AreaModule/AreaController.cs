@@ -24,6 +24,7 @@ namespace Walkthrough2D.AreaModule
                 new CreateCamera("Area-Camera", new string[]{"Sketch"}),
                 new SetupAreaCamera(),
                 new CreateAreaElements(),
+                new CreateAreaSideBar(),
             };
         }
 
@@ -33,6 +34,7 @@ namespace Walkthrough2D.AreaModule
                 new SetInputState(),
                 new CloseOpenedToolbarMenu(),
                 new FindNearestSelection(),
+                new RefreshAreaMeshes(),
             };
         }
     }

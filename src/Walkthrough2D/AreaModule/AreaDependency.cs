@@ -30,5 +30,13 @@ namespace Walkthrough2D.AreaModule
                 return element.openingSide.opening.wall.storey;
             return element.IsWall ? element.wall.storey : null;
         }
+
+        /// <summary>
+        /// Makes the mesh's shape again after what it follows has changed; a wall's or an
+        /// opening's side is made again with its wall.
+        /// </summary>
+        public virtual void Rebuild()
+        {
+        }
     }
 }

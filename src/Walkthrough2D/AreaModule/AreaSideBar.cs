@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace Walkthrough2D.AreaModule
 {
     /// <summary>
@@ -6,6 +10,11 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class AreaSideBar
     {
+        const string LAYOUT = "UI/AreaGroupList";
+        const float ENTRY_HEIGHT = 50f;
+
+        readonly Dictionary<AreaGroup, GameObject> entries = new Dictionary<AreaGroup, GameObject>();
+
         public AreaGroup selectedEntry
         {
             get { return MainSystem.areaGroups.selected; }
@@ -13,7 +22,49 @@ namespace Walkthrough2D.AreaModule
 
         public void Select(AreaGroup group)
         {
+            RecentUpdatedArea recentUpdated = CameraController.self.areaController.recentUpdated;
+            recentUpdated.RequestHideHighlight(MainSystem.areaGroups.selected);
             MainSystem.areaGroups.selected = group;
+            recentUpdated.RequestShowHighlight(group);
+        }
+
+        /// <summary>
+        /// Makes the list under the canvas, an entry for each group; a click on an entry selects
+        /// its group.
+        /// </summary>
+        public GameObject Show(Transform canvas)
+        {
+            GameObject list = Object.Instantiate(Resources.Load<GameObject>(LAYOUT), canvas);
+            list.name = "AreaGroupList";
+            Transform template = list.transform.Find("Entry");
+            entries.Clear();
+            foreach (AreaGroup group in MainSystem.areaGroups.groups)
+            {
+                GameObject entry = Object.Instantiate(template.gameObject, list.transform);
+                entry.name = group.areaName;
+                entry.transform.localPosition = template.localPosition - new Vector3(0f, ENTRY_HEIGHT * entries.Count, 0f);
+                entry.transform.Find("Name").GetComponent<Text>().text = group.areaName;
+                entry.GetComponent<Button>().onClick.AddListener(() => Select(group));
+                entry.SetActive(true);
+                entries[group] = entry;
+            }
+            list.SetActive(true);
+            Refresh();
+            return list;
+        }
+
+        /// <summary>
+        /// Marks the entry of the selected group and shows each group's total area.
+        /// </summary>
+        public void Refresh()
+        {
+            foreach (KeyValuePair<AreaGroup, GameObject> entry in entries)
+            {
+                if (entry.Value == null)
+                    continue;
+                entry.Value.transform.Find("Selected").gameObject.SetActive(entry.Key == selectedEntry);
+                entry.Value.transform.Find("Total").GetComponent<Text>().text = entry.Key.totalArea.ShowAsUnitSq();
+            }
         }
     }
 }

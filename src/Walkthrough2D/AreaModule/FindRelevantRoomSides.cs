@@ -27,7 +27,7 @@ namespace Walkthrough2D.AreaModule
         static HashSet<RoomSide<WallSide>> includedWallSet = new HashSet<RoomSide<WallSide>>();
         static HashSet<RoomSide<OpeningSide>> includedOpeningSet = new HashSet<RoomSide<OpeningSide>>();
 
-        static HashSet<Wall> tmpOtherWallSet = new HashSet<Wall>();
+        static HashSet<WallSide> tmpOtherWallSet = new HashSet<WallSide>();
 
         private FindRelevantRoomSides()
         {
@@ -38,10 +38,10 @@ namespace Walkthrough2D.AreaModule
             targetRoom = room;
             targetArea = area;
 
-            HashSet<Wall> includedWalls = FindIncludedWalls();
+            HashSet<WallSide> otherRoomSides = FindOtherRoomSides();
             foreach (RoomSide<WallSide> roomSide in new FindPerimeterSides(targetRoom).Search())
             {
-                if (includedWalls.Contains(roomSide.wall)){
+                if (otherRoomSides.Contains(roomSide.outside)){
                     AddSides(roomSide, ref includedWallSet, ref includedOpeningSet);
                 }
                 else
@@ -79,31 +79,26 @@ namespace Walkthrough2D.AreaModule
         }
 
         /// <summary>
-        /// A perimeter wall is included only when it also bounds another room found on the area.
+        /// A perimeter side is included only when another room found on the area lies on the
+        /// wall's other face.
         /// </summary>
-        private HashSet<Wall> FindIncludedWalls()
+        private HashSet<WallSide> FindOtherRoomSides()
         {
             ArchRoom[] totals = new FindRoomsOnArea(targetArea).Search();
-            Wall[] perimeterWalls = new FindPerimeterSides(targetRoom).SearchWalls();
-            
-            HashSet<Wall> result = new HashSet<Wall>();
+
+            HashSet<WallSide> result = new HashSet<WallSide>();
             foreach (ArchRoom room in totals)
             {
                 if (room == targetRoom)
                 {
                     continue;
                 }
-                FindPerimeterSides find = new FindPerimeterSides(room);
-                tmpOtherWallSet.AddRange(find.SearchWalls());
-            }
-
-            foreach (Wall perimeterWall in perimeterWalls)
-            {
-                if (tmpOtherWallSet.Contains(perimeterWall))
+                foreach (RoomSide<WallSide> side in new FindPerimeterSides(room).Search())
                 {
-                    result.Add(perimeterWall);
+                    tmpOtherWallSet.Add(side.inside);
                 }
             }
+            result.AddRange(tmpOtherWallSet);
 
             tmpOtherWallSet.Clear();
 

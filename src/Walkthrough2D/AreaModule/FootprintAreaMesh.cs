@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Walkthrough2D.AreaModule
+{
+    /// <summary>
+    /// The floor that a placed object covers, made again from where the object stands now.
+    /// </summary>
+    public class FootprintAreaMesh : AreaDependency
+    {
+        readonly AreaMesh mesh;
+        readonly GameObject target;
+
+        public FootprintAreaMesh(AreaMesh mesh, GameObject target) : base(mesh)
+        {
+            this.mesh = mesh;
+            this.target = target;
+        }
+
+        public override void Rebuild()
+        {
+            if (target != null)
+                mesh.SetOutline(Footprint.Of(target));
+        }
+    }
+}
