@@ -32,11 +32,15 @@ namespace Walkthrough2D.AreaModule
         }
 
         /// <summary>
-        /// Makes the mesh's shape again after what it follows has changed; a wall's or an
-        /// opening's side is made again with its wall.
+        /// Makes the mesh's shape again after what it follows has changed: a room's floor, or an
+        /// opening, put again on its wall; a wall's side is made again with its wall.
         /// </summary>
         public virtual void Rebuild()
         {
+            if (mesh.ownerRoom != null)
+                mesh.ownerRoom.CreateFloor();
+            else if (mesh.sceneElement != null && mesh.sceneElement.IsOpeningSide)
+                mesh.sceneElement.openingSide.opening.Place();
         }
     }
 }

@@ -21,6 +21,11 @@ namespace Walkthrough2D.AreaModule
             return room.storey;
         }
 
+        public override void Rebuild()
+        {
+            room.CreateFloor();
+        }
+
         /// <summary>
         /// The low part of the floor, in world space.
         /// </summary>

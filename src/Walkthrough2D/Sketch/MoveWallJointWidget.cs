@@ -45,6 +45,8 @@ namespace Walkthrough2D.Sketch
         {
             Move(worldPosition, structure);
             WallJoint.isMoving = false;
+            foreach (Wall wall in joint.walls)
+                CameraController.self.areaController.recentUpdated.AddWall(wall);
         }
     }
 }
