@@ -54,10 +54,13 @@ public class AreaModuleTests
 		Click(area, 2, 2);
 		Assert.Empty(groups[0].allMeshes);
 
-		area.sideBar.Select(groups[0]);
+		Scene.Run("click " + List + "Net Internal", "frame");
+		Assert.Same(groups[0], area.sideBar.selectedEntry);
+		Assert.True(GameObject.Find(List + "Net Internal/Selected") != null && GameObject.Find(List + "Gross External/Selected") == null);
 		Click(area, 2, 2);
 		Assert.True(groups[0].IsContain(a.floorAreaMesh) && area.elements.IsMeshHighlighted(a.floorAreaMesh));
 		Assert.Equal(15.21f, groups[0].totalArea, 2);
+		Assert.Equal("15.21 m²", GameObject.Find(List + "Net Internal/Total").GetComponent<UnityEngine.UI.Text>().text);
 		Click(area, 2, 2);
 		Assert.Empty(groups[0].allMeshes);
 		Assert.False(area.elements.IsMeshHighlighted(a.floorAreaMesh));
@@ -75,6 +78,137 @@ public class AreaModuleTests
 		Vector3 start = area.camera.unityCamera.WorldToScreenPoint(new Vector3(6, 0, 2));
 		Scene.Run($"mouse {start.x} {start.y}", "frame", "press", "frame", $"mouse {start.x + 40} {start.y}", "frame", "release", "frame");
 		Assert.Empty(groups[1].allMeshes);
+		CameraController.self.SetAreaActive(false);
+		Scene.Run("frame");
+		Assert.Null(GameObject.Find("Main/Canvas/AreaGroupList"));
+	}
+
+	const string List = "Main/Canvas/AreaGroupList/";
+
+	/// <summary>
+	/// A house: on the ground, Living and Kitchen share the partition P1 with a sliding door, and
+	/// the outer walls S1 (with the front door) and N1 each run past both; the Loft above has
+	/// walls 2 m high. The preferences hold four areas in three layers, with the thresholds given.
+	/// </summary>
+	static AreaGroup[] OpenHouse(string lowHeadHeight = "1.5", string unusable = "1")
+	{
+		int id = 100;
+		string Wall(string name, string line, string height = "2.4", string door = null) => $"wall 2048 {id++} {name}\nstartHeight {height}\nendHeight {height}\nthickness 0.2\nisThicknessLocked False\nisHeightLocked False\nautoReachCeiling False\nreachesCeiling True\narcHeight 0\nrefs Plaster\nstartPt {line}\n"
+			+ (door == null ? "" : $"group Openings\ndoor 2048 {id++} {door}\nbottom 0\ntop 2.1\ndoorType Single\nswingLeft False\nend\n");
+		string Room(string name, string x0, string z0, string x1, string z1) => $"room 2048 {id++} {name}\noutline {x0} 0 {z0} {x1} 0 {z0} {x1} 0 {z1} {x0} 0 {z1}\n";
+		string house = "version 27\nstorey 2048 1 Ground\nelevation 0\ngroup CurrentStorey\n" + Wall("S1", "0 0 0\nendPt 9 0 0", door: "Front\nstartDist 1\nendDist 2") + Wall("E1", "9 0 0\nendPt 9 0 5")
+			+ Wall("N1", "9 0 5\nendPt 0 0 5") + Wall("W1", "0 0 5\nendPt 0 0 0") + Wall("P1", "5 0 0\nendPt 5 0 5", door: "Slider\nstartDist 2\nendDist 3.2")
+			+ Room("Living", "0.1", "0.1", "4.9", "4.9") + Room("Kitchen", "5.1", "0.1", "8.9", "4.9") + "end\nstorey 2048 2 Attic\nelevation 2.6\ngroup CurrentStorey\n"
+			+ Wall("SA", "0 0 0\nendPt 4 0 0", "2") + Wall("EA", "4 0 0\nendPt 4 0 4", "2") + Wall("NA", "4 0 4\nendPt 0 0 4", "2") + Wall("WA", "0 0 4\nendPt 0 0 0", "2") + Room("Loft", "0.1", "0.1", "3.9", "3.9") + "end\n";
+		string Type(string name, string perimeter, string included, string low) => $"{{\"TypeName\":\"{name}\",\"PerimeterWalls\":\"{perimeter}\",\"PerimeterDoors\":\"{perimeter}\",\"IncludedWalls\":\"{included}\",\"IncludedDoors\":\"{included}\",\"LowHeadHeight\":\"{low}\",\"Columns\":\"Include\",\"Stairs\":\"Include\"}}";
+		string Area(string name, string type, int order) => $"{{\"AreaName\":\"{name}\",\"MeasurementType\":\"{type}\",\"ConflictIndexforWalls\":{order}}}";
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Scene.NewDataFolder(), "SketchPreference.json"), $"{{\"GlobalSetting\":[{{\"LowHeadHeightDistance\":{lowHeadHeight},\"UnusableAreaThreshold\":{unusable}}}],\"MeasurementTypes\":["
+			+ Type("NIA", "Inside", "Exclude", "Exclude") + "," + Type("GIA", "Inside", "Include", "Include") + "," + Type("MID", "Middle", "Exclude", "Exclude") + "," + Type("GEA", "Outside", "Include", "Include")
+			+ "],\"AreaNames\":[" + Area("Net Internal", "NIA", 1) + "," + Area("Gross Internal", "GIA", 2) + "," + Area("Middle", "MID", 3) + "," + Area("Gross External", "GEA", 4)
+			+ "],\"LayerNames\":[{\"LayerName\":\"Net\",\"AreaName\":[\"Net Internal\"]},{\"LayerName\":\"Gross\",\"AreaName\":[\"Gross Internal\"]},{\"LayerName\":\"Walls\",\"AreaName\":[\"Middle\",\"Gross External\"]}]}");
+		Services.SignInService.SignIn(-1);
+		Scene.StartWithData();
+		Scene.Run("frame");
+		Assert.True(Scene.Open("house", house));
+		Scene.Run("frame");
+		return MainSystem.areaGroups.groups.ToArray();
+	}
+
+	/// <summary>
+	/// Shows the area mode of the current storey with the group picked in the list.
+	/// </summary>
+	static AreaModuleStructure ShowArea(string group)
+	{
+		Mode("Area");
+		Scene.Run("click " + List + group, "frame");
+		return CameraController.self.areaController.structure;
+	}
+
+	static void Mode(string name)
+	{
+		Scene.Run("click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Walk", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Walk/DropDownMenu/Content/" + name, "frame");
+	}
+
+	[Fact]
+	public void OuterWallsRunningPastTwoRoomsAreNotSharedBetweenThem()
+	{
+		AreaGroup gross = OpenHouse()[1];
+		AreaModuleStructure area = ShowArea("Gross Internal");
+		Click(area, 2.5f, 2.5f);
+		Click(area, 7, 2.5f);
+		Assert.Equal(23.04f + 18.24f + 0.76f + 0.24f, gross.totalArea, 2);
+		Assert.Equal(new[] { "P1" }, WallNames(new FindRelevantRoomSides(Room("Living"), gross).includedSides));
+		RoomGroup[] rooms = new AreaRoomGroups(gross).SortedRooms(Room("Living").storey);
+		Assert.Equal(gross.totalArea, rooms.Sum(r => r.totalArea), 2);
+	}
+
+	[Fact]
+	public void MeshesThatTheExcludeRulesDropLeaveTheGroup()
+	{
+		AreaGroup middle = OpenHouse()[2];
+		AreaModuleStructure area = ShowArea("Middle");
+		Click(area, 2.5f, 2.5f);
+		Opening slider = WallNamed("P1").openings[0];
+		Assert.Equal(23.04f + 0.8f + 0.1f + 0.5f + 0.9f + 0.38f + 0.12f, middle.totalArea, 2);
+		Click(area, 7, 2.5f);
+		Assert.Equal(41.28f + 0.8f + 0.1f + 0.5f + 0.9f + 0.5f, middle.totalArea, 2);
+		Assert.DoesNotContain(middle.allMeshes, m => slider.oSides.Any(o => o.areaMesh == m || o.plasterMesh == m) || WallNamed("P1").wallVecs.Any(v => v.wallSide.areaMesh == m));
+	}
+
+	[Fact]
+	public void TheUnusableAndLowParametersPartTheFloorWithoutCountingItTwice()
+	{
+		AreaGroup[] groups = OpenHouse(unusable: "2.5");
+		ArchRoom loft = Room("Loft");
+		Room("Living").SelectRelatedAreas(groups[0], false, true, false);
+		loft.SelectRelatedAreas(groups[0], false, true, false);
+		Assert.Equal(23.04f + 14.44f, groups[0].totalArea, 2);
+		Assert.Equal(14.44f, loft.unusableAreaMesh.area, 2);
+
+		groups = OpenHouse(lowHeadHeight: "2.5");
+		loft = Room("Loft");
+		loft.SelectRelatedAreas(groups[3], false, true, false);
+		Assert.Equal(14.44f + 3.2f, groups[3].totalArea, 2);
+		loft.SelectRelatedAreas(groups[0], false, true, false);
+		Assert.Equal(0f, groups[0].totalArea, 2);
+	}
+
+	[Fact]
+	public void PlacedStairsHaveTheirAreaWhichFollowsThemAsTheyTurn()
+	{
+		AreaGroup gross = OpenHouse()[1];
+		Mode("Sketch");
+		Camera camera = CameraController.self.sketch.structure.camera.unityCamera;
+		Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects");
+		Vector3 from = GameObject.Find("Main/Canvas/PlaceObjectsView/Content/Straight Stairs").transform.position, to = camera.WorldToScreenPoint(new Vector3(2, 0, 2));
+		Scene.Run($"drag Main/Canvas/PlaceObjectsView/Content/Straight Stairs {from.x} {from.y} {to.x} {to.y}", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
+		Stairs stairs = Room("Living").storey.GetComponentInChildren<Stairs>();
+		Assert.Equal(2f, stairs.areaMesh.area, 2);
+
+		AreaModuleStructure area = ShowArea("Gross Internal");
+		Click(area, 3.5f, 3.5f);
+		Assert.Equal(23.04f + 2f, gross.totalArea, 2);
+
+		Mode("Sketch");
+		SketchClick(2, 2);
+		SketchClick(2.4f, 2, 2 + 0.4f * Mathf.Cos(-95 * Mathf.Deg2Rad), 2 + 0.4f * Mathf.Sin(-95 * Mathf.Deg2Rad));
+		SketchClick(3, 0);
+		SketchClick(0, 0, -1, 0);
+		area = ShowArea("Gross Internal");
+		Assert.Equal(3f, stairs.areaMesh.mesh.bounds.max.x, 2);
+		Assert.Equal(0f, WallNamed("S1").openings[0].oSides[0].areaMesh.mesh.bounds.min.x, 2);
+		Click(area, 2.8f, 2);
+		Assert.Equal(23.04f, gross.totalArea, 2);
+	}
+
+	/// <summary>
+	/// A click on the sketch's plan, or a drag from one point to the other.
+	/// </summary>
+	static void SketchClick(float x, float z, float toX = float.NaN, float toZ = 0)
+	{
+		Camera camera = CameraController.self.sketch.structure.camera.unityCamera;
+		Vector3 a = camera.WorldToScreenPoint(new Vector3(x, 0, z)), b = float.IsNaN(toX) ? a : camera.WorldToScreenPoint(new Vector3(toX, 0, toZ));
+		Scene.Run($"mouse {a.x} {a.y}", "frame", "press", "frame", $"mouse {(a.x + b.x) / 2} {(a.y + b.y) / 2}", "frame", $"mouse {b.x} {b.y}", "frame", "release", "frame");
 	}
 
 	[Fact]
