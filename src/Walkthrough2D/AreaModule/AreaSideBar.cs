@@ -60,8 +60,6 @@ namespace Walkthrough2D.AreaModule
         {
             foreach (KeyValuePair<AreaGroup, GameObject> entry in entries)
             {
-                if (entry.Value == null)
-                    continue;
                 entry.Value.transform.Find("Selected").gameObject.SetActive(entry.Key == selectedEntry);
                 entry.Value.transform.Find("Total").GetComponent<Text>().text = entry.Key.totalArea.ShowAsUnitSq();
             }
