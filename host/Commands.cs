@@ -122,9 +122,10 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// PATH X1 Y1 X2 Y2: presses at the first point and sends the object's handlers begin drag,
-	/// with a frame there; then moves the pointer to the second point in DragSteps steps, sending
-	/// drag and running a frame at each; then releases the button, sends end drag there and runs
+	/// PATH X1 Y1 X2 Y2, in the engine's order: presses at the first point and sends the object's
+	/// handlers pointer down and begin drag, with a frame there; then moves the pointer to the
+	/// second point in DragSteps steps, sending drag and running a frame at each; then releases the
+	/// button and sends pointer up, click when released over the object, and end drag, and runs
 	/// one more frame.
 	/// </summary>
 	static void DragFromTo(string argument, TextWriter output)
@@ -143,6 +144,7 @@ public static class Commands
 		Input.mousePosition = from;
 		Input.Press();
 		PointerEventData pointer = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+		Send<IPointerDownHandler>(found, h => h.OnPointerDown(pointer));
 		Send<IBeginDragHandler>(found, h => h.OnBeginDrag(pointer));
 		Frame();
 		for (int i = 1; i <= DragSteps; i++)
@@ -156,8 +158,23 @@ public static class Commands
 		}
 		pointer.delta = Vector2.zero;
 		Input.Release();
+		Send<IPointerUpHandler>(found, h => h.OnPointerUp(pointer));
+		if (IsOver(found))
+		{
+			Send<IPointerClickHandler>(found, h => h.OnPointerClick(pointer));
+		}
 		Send<IEndDragHandler>(found, h => h.OnEndDrag(pointer));
 		Frame();
+	}
+
+	/// <summary>
+	/// Whether the object, or one of its children, is the one on top under the pointer.
+	/// </summary>
+	static bool IsOver(GameObject target)
+	{
+		System.Collections.Generic.List<RaycastResult> hits = new System.Collections.Generic.List<RaycastResult>();
+		EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, hits);
+		return hits.Count > 0 && hits[0].gameObject.transform.IsChildOf(target.transform);
 	}
 
 	/// <summary>

@@ -322,16 +322,53 @@ public class CameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts dragging an object of the catalogue over the 3D view.
+	/// The door or window of the catalogue being dragged over the 3D view.
+	/// </summary>
+	string draggedOpening;
+
+	/// <summary>
+	/// Starts dragging an item of the catalogue over the 3D view: a door or window, to go in a
+	/// wall, or an object, which follows the pointer.
 	/// </summary>
 	public void InformDragObject(string path)
 	{
-		draggedObject = PlacedObject.Create(path, currentStorey.transform);
+		if (OpeningHandler.IsDoorOrWindowPath(path))
+			draggedOpening = path;
+		else
+			draggedObject = PlacedObject.Create(path, currentStorey.transform);
+	}
+
+	/// <summary>
+	/// Whether an item of the catalogue dragged onto the building is still to be dropped.
+	/// </summary>
+	public bool isDroppingItem
+	{
+		get { return isDragAndDroppingObject || draggedObject != null || draggedOpening != null; }
+	}
+
+	/// <summary>
+	/// What is dragged over the 3D view follows the pointer on the floor, and is dropped when
+	/// the button is released, after the interface has had the release.
+	/// </summary>
+	void LateUpdate()
+	{
+		Vector3 floor;
+		if (Input.GetMouseButtonUp(0) && (draggedObject != null || draggedOpening != null))
+			InformDragObjectFinished();
+		else if (draggedObject != null && FloorUnderPointer(out floor))
+			draggedObject.PlaceAt(floor);
+	}
+
+	bool FloorUnderPointer(out Vector3 floor)
+	{
+		Ray ray = mCamera.ScreenPointToRay(Input.mousePosition);
+		return Utils.PlaneIsectLine(out floor, Vector3.up, -currentStorey.transform.position.y, ray.origin, ray.direction);
 	}
 
 	/// <summary>
 	/// The drag of a catalogue item ends: on the sketch, the sketch places it; over the 3D view,
-	/// the object lands on the floor of the current storey under the pointer.
+	/// an object lands on the floor of the current storey under the pointer, and a door or window
+	/// goes in the wall nearest there. Over the interface nothing is placed.
 	/// </summary>
 	public void InformDragObjectFinished()
 	{
@@ -341,13 +378,16 @@ public class CameraController : MonoBehaviour
 			isDragAndDroppingObject = false;
 			return;
 		}
-		if (draggedObject == null)
-			return;
-		Ray ray = mCamera.ScreenPointToRay(Input.mousePosition);
-		Vector3 floor;
-		if (Utils.PlaneIsectLine(out floor, Vector3.up, -currentStorey.transform.position.y, ray.origin, ray.direction))
+		Vector3 floor = Vector3.zero;
+		bool placed = !IsOverUI() && FloorUnderPointer(out floor);
+		if (placed && draggedObject != null)
 			draggedObject.PlaceAt(floor);
+		else if (draggedObject != null)
+			Destroy(draggedObject.gameObject);
+		if (placed && draggedOpening != null)
+			openingHandler.CreateInNearestWall(draggedOpening, currentStorey, floor);
 		draggedObject = null;
+		draggedOpening = null;
 	}
 
 	/// <summary>

@@ -216,8 +216,7 @@ public class Opening : BaseObject
 	#region file IO
 	/// <summary>
 	/// Reads one door, window or (empty) opening record within the Openings group of its wall,
-	/// as Wall.Read does. A window gets the collider that a swinging door meets. Returns null if
-	/// no Opening results.
+	/// as Wall.Read does. Returns null if no Opening results.
 	/// </summary>
 	public static GameObject Read(ApexFormat io, short ioFlags, string kind)
 	{
@@ -239,28 +238,35 @@ public class Opening : BaseObject
 		opening.endDist = io.ReadFloat("endDist");
 		opening.bottom = io.ReadFloat("bottom");
 		opening.top = io.ReadFloat("top");
+		if (isDoor || kind == "window")
+			opening.SetUp(isDoor);
 		opening.Place();
 		if (isDoor)
 		{
-			Door door = opening.GetComponent<Door>();
-			if (door == null)
-			{
-				opening.gameObject.AddComponent<Rigidbody>();
-				door = opening.gameObject.AddComponent<Door>();
-				door.opening = opening;
-			}
-			door.type = io.ReadEnum<Door.Type>("doorType");
-			door.swingLeft = io.ReadBool("swingLeft");
-			door.CreatePanels();
-		}
-		else if (kind == "window" && opening.window == null)
-		{
-			opening.tag = "Window";
-			opening.gameObject.AddComponent<BoxCollider>();
-			opening.gameObject.AddComponent<Window>().opening = opening;
-			opening.Place();
+			opening.door.type = io.ReadEnum<Door.Type>("doorType");
+			opening.door.swingLeft = io.ReadBool("swingLeft");
+			opening.door.CreatePanels();
 		}
 		return opening.gameObject;
+	}
+
+	/// <summary>
+	/// Gives the opening its door, with the body its leaves swing on, or its window, tagged
+	/// "Window" with the collider that a swinging door meets; one it has already stays.
+	/// </summary>
+	public void SetUp(bool asDoor)
+	{
+		if (asDoor && door == null)
+		{
+			gameObject.AddComponent<Rigidbody>();
+			gameObject.AddComponent<Door>().opening = this;
+		}
+		else if (!asDoor && window == null)
+		{
+			tag = "Window";
+			gameObject.AddComponent<BoxCollider>();
+			gameObject.AddComponent<Window>().opening = this;
+		}
 	}
 
 	public void Write(ApexFormat io)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class OpeningHandler
 {
+    /// <summary>
+    /// How high above the floor a window of the catalogue starts.
+    /// </summary>
+    const float WINDOW_SILL = 0.9f;
+
     public Opening createdOpening;
 
     /// <summary>
@@ -17,27 +23,23 @@ public class OpeningHandler
     }
 
     /// <summary>
-    /// A door or window of the catalogue path, to be put in a wall: a door 0.9 wide and 2.1 high,
-    /// a window 1.2 wide from 0.9 to 2.1.
+    /// The door or window of the catalogue path, to be put in a wall: the width and height that
+    /// the catalogue gives it, a door standing on the floor with the door type its name begins
+    /// with, a window from the sill up.
     /// </summary>
     public Opening CreateFromPath(string path)
     {
-        GameObject go = new GameObject(System.IO.Path.GetFileName(path));
-        Opening opening = go.AddComponent<Opening>();
+        string name = System.IO.Path.GetFileName(path);
+        Catalogue catalogue = Resources.Load<Catalogue>("Catalogue");
+        Vector2 size = catalogue.sizes[System.Array.IndexOf(catalogue.paths, path)];
+        Opening opening = new GameObject(name).AddComponent<Opening>();
         opening.isDoor = path.ToLower().Contains("door");
-        opening.endDist = opening.isDoor ? 0.9f : 1.2f;
-        opening.bottom = opening.isDoor ? 0f : 0.9f;
-        opening.top = 2.1f;
+        opening.endDist = size.x;
+        opening.bottom = opening.isDoor ? 0f : WINDOW_SILL;
+        opening.top = opening.bottom + size.y;
+        opening.SetUp(opening.isDoor);
         if (opening.isDoor)
-        {
-            go.AddComponent<Rigidbody>();
-            go.AddComponent<Door>().opening = opening;
-        }
-        else
-        {
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<Window>().opening = opening;
-        }
+            opening.door.type = ArchDoorTypes.basicDoors.GetType(name.Split(' ')[0].ToLower()).type;
         createdOpening = opening;
         return opening;
     }
@@ -55,5 +57,56 @@ public class OpeningHandler
         Door door = createdOpening.GetComponent<Door>();
         if (door != null)
             door.CreatePanels();
+    }
+
+    /// <summary>
+    /// Centres the created opening, of the same width, on the point of its wall nearest the world
+    /// point.
+    /// </summary>
+    public Opening CentreOn(Vector3 point)
+    {
+        float width = createdOpening.ArcWidth();
+        float along = createdOpening.wall.GetDistanceFromWorldPt(point);
+        createdOpening.startDist = along - width / 2f;
+        createdOpening.endDist = along + width / 2f;
+        createdOpening.Place();
+        return createdOpening;
+    }
+
+    /// <summary>
+    /// The door or window of the catalogue path in the wall nearest the world point, centred there;
+    /// null when there is no wall.
+    /// </summary>
+    public Opening CreateInNearestWall(string path, Storey storey, Vector3 point)
+    {
+        Wall wall = NearestWall(new List<Wall>(storey.GetComponentsInChildren<Wall>()), point);
+        if (wall == null)
+            return null;
+        CreateFromPath(path).wall = wall;
+        wall.AddOpening(createdOpening);
+        GenerateCreateDataObject();
+        return CentreOn(point);
+    }
+
+    /// <summary>
+    /// The wall whose centre line passes nearest the world point, seen from above; null when
+    /// there are no walls.
+    /// </summary>
+    public static Wall NearestWall(List<Wall> walls, Vector3 position)
+    {
+        Wall nearest = null;
+        float best = float.MaxValue;
+        foreach (Wall wall in walls)
+        {
+            Vector3 local = wall.storey.transform.InverseTransformPoint(position);
+            Vector3 closest = wall.PointAt(Mathf.Clamp(Utils.Ratio(local, wall.offsetStartPt, wall.offsetEndPt), 0f, 1f) * wall.length);
+            float distance = (Utils.To2D(closest) - Utils.To2D(local)).magnitude;
+            if (distance < best)
+            {
+                best = distance;
+                nearest = wall;
+            }
+        }
+        return nearest;
     }
 }

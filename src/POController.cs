@@ -40,11 +40,13 @@ public class POController
 	}
 
 	/// <summary>
-	/// The item clicked waits to be dropped.
+	/// The item clicked waits to be dropped; the release that ends a drag onto the building is no
+	/// click.
 	/// </summary>
 	public void InformOpeningType(string path)
 	{
-		dropRequest = path;
+		if (!CameraController.self.isDroppingItem)
+			dropRequest = path;
 	}
 
 	/// <summary>

@@ -35,7 +35,7 @@ namespace Walkthrough2D.Sketch
         /// <summary>
         /// A handle at the middle of the opening that selects it in the opening's place.
         /// </summary>
-        static void AddOpeningWidget(SketchStructure sketcher, BaseComponent reference, Opening opening)
+        public static void AddOpeningWidget(SketchStructure sketcher, BaseComponent reference, Opening opening)
         {
             HandleWidget widget = HandleWidget.Create(WidgetType.Move);
             widget.GetTransform().SetParent(sketcher.widgetHolder.transform);

@@ -85,36 +85,71 @@ namespace Walkthrough2D.Sketch
             droppable = PlacedObject.Create(path, structure.target);
         }
 
+        /// <summary>
+        /// What is dragged follows the pointer, and is dropped when the button is released.
+        /// </summary>
         void LateUpdate()
         {
             if (droppable != null)
                 droppable.PlaceAt(GetWorldPositionFromScreenPosition(Input.mousePosition));
+            if (Input.GetMouseButtonUp(0) && CameraController.self.isDragAndDroppingObject)
+                CameraController.self.InformDragObjectFinished();
         }
 
         /// <summary>
-        /// Places what was dragged where the pointer is: an object on the floor, a door or window
-        /// in the nearest wall, centred on the point of the wall nearest the pointer.
+        /// Places what was dragged where the pointer is, and shows it: an object on the floor, a
+        /// door or window in the nearest wall, centred on the point of the wall nearest the
+        /// pointer. Over the interface, or with no wall for a door or window, nothing is placed.
         /// </summary>
         public void DropDroppable()
         {
             Vector3 point = GetWorldPositionFromScreenPosition(Input.mousePosition);
+            string path = droppedOpening;
+            droppedOpening = null;
             if (droppable != null)
             {
-                droppable.PlaceAt(point);
+                if (CameraController.self.IsOverUI())
+                    Destroy(droppable.gameObject);
+                else
+                    ShowDropped(droppable, point);
                 droppable = null;
                 return;
             }
-            if (droppedOpening == null)
+            if (path == null || CameraController.self.IsOverUI() || GetNearestWallFromWallReferenceList(point) == null)
                 return;
-            Opening opening = CameraController.self.openingHandler.CreateFromPath(droppedOpening);
-            droppedOpening = null;
-            float width = opening.ArcWidth();
+            OpeningHandler handler = CameraController.self.openingHandler;
+            handler.CreateFromPath(path);
             structure.input.clickStartScreenPosition = Input.mousePosition;
             new SetCreatedOpeningWall().Generate(structure);
-            float along = opening.wall.GetDistanceFromWorldPt(point);
-            opening.startDist = along - width / 2f;
-            opening.endDist = along + width / 2f;
-            opening.Place();
+            Opening opening = handler.CentreOn(point);
+            BaseComponent reference;
+            if (opening.door != null)
+            {
+                DoorReference door = CreateDoorRepresentations.AddDoorReference(opening, structure);
+                CreateDoorRepresentations.UpdateDoorReference(door, structure.camera.unityCamera);
+                reference = door;
+            }
+            else
+            {
+                WindowReference window = CreateWindowRepresentations.AddWindowReference(opening, structure);
+                CreateWindowRepresentations.UpdateWindowReference(window);
+                reference = window;
+            }
+            SetSelectables.AddOpeningWidget(structure, reference, opening);
+        }
+
+        /// <summary>
+        /// The object stands where it was dropped; stairs can be picked at once.
+        /// </summary>
+        void ShowDropped(PlacedObject placed, Vector3 point)
+        {
+            placed.PlaceAt(point);
+            foreach (Stairs stairs in placed.GetComponentsInChildren<Stairs>())
+            {
+                Stairs2D view = Stairs2D.Create(stairs);
+                view.entity.AddSelectable(new SelectStairs(structure, view));
+                structure.selectables.Add(view.GetSelectable());
+            }
         }
 
         public Vector3 GetWorldPositionFromScreenPosition(Vector3 screenPosition)
@@ -128,21 +163,7 @@ namespace Walkthrough2D.Sketch
         /// </summary>
         public Wall GetNearestWallFromWallReferenceList(Vector3 position)
         {
-            Wall nearest = null;
-            float best = float.MaxValue;
-            foreach (WallReference reference in structure.walls)
-            {
-                Wall wall = reference.wall;
-                Vector3 local = wall.storey.transform.InverseTransformPoint(position);
-                Vector3 closest = wall.PointAt(Mathf.Clamp(Utils.Ratio(local, wall.offsetStartPt, wall.offsetEndPt), 0f, 1f) * wall.length);
-                float distance = (Utils.To2D(closest) - Utils.To2D(local)).magnitude;
-                if (distance < best)
-                {
-                    best = distance;
-                    nearest = wall;
-                }
-            }
-            return nearest;
+            return OpeningHandler.NearestWall(structure.walls.ConvertAll(reference => reference.wall), position);
         }
     }
 }
