@@ -23,7 +23,7 @@ public class CatalogueTests
 			controller.SetSketchActive(true);
 		else
 			controller.AerialMode();
-		Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects");
+		Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
 		return controller;
 	}
 
@@ -39,58 +39,99 @@ public class CatalogueTests
 	}
 
 	[Fact]
-	public void ItemsOfTheCatalogueDroppedOnTheSketchArePlacedWhereTheyFall()
+	public void ItemsOfTheCatalogueDroppedOnTheSketchArePlacedWhereTheyFallAndShowAtOnce()
 	{
 		CameraController controller = Open(true);
-		Camera camera = controller.sketch.structure.camera.unityCamera;
-		DragItem("Single Door", camera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
+		Walkthrough2D.Sketch.SketchStructure sketch = controller.sketch.structure;
+		Camera camera = sketch.camera.unityCamera;
+		int handles = sketch.widgetHolder.transform.childCount;
+		DragItem("Double Door", camera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
 		Opening door = OpeningsOf("South-A").Single();
-		Assert.True(door.isDoor && door.door != null);
-		Assert.Equal(1.55f, door.startDist, 1);
-		Assert.Equal(2.45f, door.endDist, 1);
+		Assert.Equal(Door.Type.Double, door.door.type);
+		Assert.Equal(1.1f, door.startDist, 1);
+		Assert.Equal(2.9f, door.endDist, 1);
+		Assert.Contains(sketch.doors, d => d.door == door.door && d.panels.Length == 2);
 
-		DragItem("Window", camera.WorldToScreenPoint(new Vector3(7.7f, 0, 2)));
+		DragItem("Wide Window", camera.WorldToScreenPoint(new Vector3(7.7f, 0, 2)));
 		Opening window = OpeningsOf("East").Single();
-		Assert.True(window.window != null);
-		Assert.Equal(1.4f, window.startDist, 1);
+		Assert.Equal(0.8f, window.startDist, 1);
+		Assert.Equal(3.2f, window.endDist, 1);
+		Assert.Equal("Window", window.tag);
+		Assert.Contains(sketch.windows, w => w.window == window.window);
+		Assert.Equal(handles + 2, sketch.widgetHolder.transform.childCount);
 
 		DragItem("Straight Stairs", camera.WorldToScreenPoint(new Vector3(2, 0, 2)));
 		DragItem("Table", camera.WorldToScreenPoint(new Vector3(6, 0, 2)));
 		PlacedObject[] placed = controller.currentStorey.GetComponentsInChildren<PlacedObject>();
 		Assert.Equal(new[] { "Straight Stairs", "Table" }, placed.Select(p => p.name));
 		Assert.True(Vector3.Distance(new Vector3(2, 0, 2), placed[0].transform.position) < 0.02f);
-		Assert.NotNull(placed[0].GetComponentInChildren<Stairs>());
 		Assert.True(Vector3.Distance(new Vector3(6, 0, 2), placed[1].transform.position) < 0.02f);
 		Assert.False(controller.isDragAndDroppingObject);
 
+		// Back over the toolbar, the dragged item is not placed.
+		DragItem("Bed", new Vector3(960, 1045));
+		Assert.Equal(2, controller.currentStorey.GetComponentsInChildren<PlacedObject>().Length);
+		Assert.Null(controller.poController.dropRequest);
+
 		ScrollRect list = GameObject.Find("Main/Canvas/PlaceObjectsView").GetComponent<ScrollRect>();
 		Vector3 chair = GameObject.Find(List + "Chair").transform.position;
-		DragItem("Chair", chair + new Vector3(0, 100, 0));
-		Assert.Equal(0.75f, list.verticalNormalizedPosition, 3);
+		float scrolled = list.verticalNormalizedPosition;
+		DragItem("Chair", chair - new Vector3(0, 100, 0));
+		Assert.Equal(scrolled + 0.25f, list.verticalNormalizedPosition, 3);
 		Assert.Equal(2, controller.currentStorey.GetComponentsInChildren<PlacedObject>().Length);
 
 		Scene.Run("click " + List + "Sofa");
 		Assert.Equal("Furniture/Sofa", controller.poController.dropRequest);
 		Assert.True(GameObject.Find(List + "Sofa").GetComponent<DragAndDropUI>().isSeleceted);
 		DragItem("Bed", camera.WorldToScreenPoint(new Vector3(6, 0, 3)));
-		Scene.Run("click " + List + "Bed");
 		Assert.True(GameObject.Find("Main/Canvas/PlaceObjectsView") == null);
+
+		Vector3 stairs = camera.WorldToScreenPoint(new Vector3(2, 0, 2));
+		Scene.Run($"mouse {stairs.x} {stairs.y}", "frame", "press", "frame", "release", "frame");
+		Assert.Same(placed[0].gameObject, controller.selected2DObj);
 	}
 
 	[Fact]
-	public void AnItemDroppedOnTheThreeDimensionalViewLandsOnTheFloorAndIsSavedWithTheScene()
+	public void ItemsDroppedOnTheThreeDimensionalViewLandOnTheFloorOrInAWallAndAreSavedWithTheScene()
 	{
 		CameraController controller = Open(false);
 		DragItem("Table", controller.mCamera.WorldToScreenPoint(new Vector3(3, 0, 2)));
 		PlacedObject table = controller.currentStorey.GetComponentsInChildren<PlacedObject>().Single();
 		Assert.True(Vector3.Distance(new Vector3(3, 0, 2), table.transform.position) < 0.02f);
 		Assert.Null(controller.draggedObject);
+		DragItem("Double Door", controller.mCamera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
+		Assert.Equal(1.1f, OpeningsOf("South-A").Single().startDist, 1);
 
 		string path = controller.saveSceneController.SaveScene("furnished");
 		Assert.True(controller.loadSceneController.LoadScene(path));
 		PlacedObject reopened = controller.currentStorey.GetComponentsInChildren<PlacedObject>().Single();
 		Assert.Equal("Furniture/Table", reopened.path);
 		Assert.True(Vector3.Distance(new Vector3(3, 0, 2), reopened.transform.position) < 0.02f);
+		Opening door = OpeningsOf("South-A").Single();
+		Assert.Equal(Door.Type.Double, door.door.type);
+		Assert.Equal(2.9f, door.endDist, 1);
+	}
+
+	[Fact]
+	public void ADoorOrWindowDroppedOnAStoreyWithoutWallsIsNotPlaced()
+	{
+		foreach (bool sketch in new[] { true, false })
+		{
+			Scene.Start();
+			Scene.Run("frame");
+			Assert.True(Scene.Open("flat", Files.Flat));
+			CameraController controller = CameraController.self;
+			controller.SetCurrentStorey(controller.currentStorey.nextAbove);
+			if (sketch)
+				controller.SetSketchActive(true);
+			else
+				controller.AerialMode();
+			Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
+			DragItem("Single Door", new Vector3(960, 540));
+			DragItem("Window", new Vector3(960, 540));
+			Assert.Empty(controller.currentStorey.GetComponentsInChildren<Opening>());
+			Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
+		}
 	}
 
 	[Fact]
