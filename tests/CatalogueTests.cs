@@ -66,6 +66,7 @@ public class CatalogueTests
 		Assert.Equal(new[] { "Straight Stairs", "Table" }, placed.Select(p => p.name));
 		Assert.True(Vector3.Distance(new Vector3(2, 0, 2), placed[0].transform.position) < 0.02f);
 		Assert.True(Vector3.Distance(new Vector3(6, 0, 2), placed[1].transform.position) < 0.02f);
+		Assert.True(Vector3.Distance(new Vector3(6, 0, 2), sketch.object2D.Single().GetComponent<MeshFilter>().mesh.bounds.center) < 0.02f);
 		Assert.False(controller.isDragAndDroppingObject);
 
 		// Back over the toolbar, the dragged item is not placed.

@@ -28,6 +28,7 @@ namespace Walkthrough2D.Sketch
                 new CreateDoorRepresentations(),
                 new CreateWindowRepresentations(),
                 new CreateEmptyOpeningRepresentation(),
+                new CreateObjectReferences(),
                 lowHeadHeight,
                 new SetGhostStoreys(),
                 ghostStoreys,
@@ -139,17 +140,21 @@ namespace Walkthrough2D.Sketch
         }
 
         /// <summary>
-        /// The object stands where it was dropped; stairs can be picked at once.
+        /// The object stands where it was dropped: stairs can be picked at once, another object
+        /// shows its plan view.
         /// </summary>
         void ShowDropped(PlacedObject placed, Vector3 point)
         {
             placed.PlaceAt(point);
-            foreach (Stairs stairs in placed.GetComponentsInChildren<Stairs>())
+            Stairs stairs = placed.GetComponentInChildren<Stairs>();
+            if (stairs == null)
             {
-                Stairs2D view = Stairs2D.Create(stairs);
-                view.entity.AddSelectable(new SelectStairs(structure, view));
-                structure.selectables.Add(view.GetSelectable());
+                ObjectReference.Create(placed, structure);
+                return;
             }
+            Stairs2D view = Stairs2D.Create(stairs);
+            view.entity.AddSelectable(new SelectStairs(structure, view));
+            structure.selectables.Add(view.GetSelectable());
         }
 
         public Vector3 GetWorldPositionFromScreenPosition(Vector3 screenPosition)
