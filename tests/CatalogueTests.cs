@@ -102,6 +102,8 @@ public class CatalogueTests
 		Assert.Null(controller.draggedObject);
 		DragItem("Double Door", controller.mCamera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
 		Assert.Equal(1.1f, OpeningsOf("South-A").Single().startDist, 1);
+		DragItem("Chair", new Vector3(960, 1045));
+		Assert.Single(controller.currentStorey.GetComponentsInChildren<PlacedObject>());
 
 		string path = controller.saveSceneController.SaveScene("furnished");
 		Assert.True(controller.loadSceneController.LoadScene(path));
