@@ -12,15 +12,15 @@ public class ArchRoom : BaseObject
 	public List<Vector3> outline = new List<Vector3>();
 	public bool isInterior = true;
 	/// <summary>
-	/// The room's areas, parts of its floor that do not overlap: the part under a ceiling lower
-	/// than the unusable threshold; the rest of what lies under a ceiling lower than the low head
-	/// height; and the floor where the ceiling is higher than both.
-	/// </summary>
-	/// <summary>
 	/// Whether the room's name and its dimensions are shown in the preview.
 	/// </summary>
 	public bool isToggleRoomName = true;
 	public bool isToggleDimension = true;
+	/// <summary>
+	/// The room's areas, parts of its floor that do not overlap: the part under a ceiling lower
+	/// than the unusable threshold; the rest of what lies under a ceiling lower than the low head
+	/// height; and the floor where the ceiling is higher than both.
+	/// </summary>
 	public AreaMesh floorAreaMesh;
 	public AreaMesh ceilingAreamesh;
 	public AreaMesh unusableAreaMesh;

@@ -70,7 +70,6 @@ public class CameraController : MonoBehaviour
 	public bool showMetricMeasurement = true;
 	public bool showImperialMeasurement;
 	public bool is2DPreview = true;
-	public bool antiAliasing2D;
 	public AspectRatioHandler aspectRationHandler;
 	/// <summary>
 	/// The ring that turns placed objects, the object selected in the sketch, and the last thing
@@ -452,7 +451,6 @@ public class CameraController : MonoBehaviour
 	/// </summary>
 	public void Apply2DAA(bool on)
 	{
-		antiAliasing2D = on;
 	}
 
 	/// <summary>

@@ -9,11 +9,6 @@ using UnityEngine;
 public class LoadSceneController
 {
 	/// <summary>
-	/// Reads the file into a new building. When it reads whole, the old building goes, the new one
-	/// takes its place and its lowest storey becomes the current one. A file that does not read
-	/// is logged and leaves the scene as it was.
-	/// </summary>
-	/// <summary>
 	/// Opens a scene file of this machine, chosen from the scenes folder.
 	/// </summary>
 	public void OpenLocalCommand()
@@ -21,6 +16,11 @@ public class LoadSceneController
 		CameraController.self.BrowseToLoadScene();
 	}
 
+	/// <summary>
+	/// Reads the file into a new building. When it reads whole, the old building goes, the new one
+	/// takes its place and its lowest storey becomes the current one. A file that does not read
+	/// is logged and leaves the scene as it was.
+	/// </summary>
 	public bool LoadScene(string path)
 	{
 		CameraController controller = CameraController.self;

@@ -7,12 +7,10 @@ using UnityEngine.UI;
 /// </summary>
 public class POController
 {
-	public int currentTab { get; private set; }
 	public string dropRequest { get; private set; }
 
 	public void SetCurrentTab(int tab)
 	{
-		currentTab = tab;
 	}
 
 	GameObject view

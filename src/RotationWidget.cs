@@ -5,15 +5,11 @@ using UnityEngine;
 /// </summary>
 public class RotationWidget : MonoBehaviour
 {
-	public bool isGrabbed { get; private set; }
-
 	public void Grab()
 	{
-		isGrabbed = true;
 	}
 
 	public void Release()
 	{
-		isGrabbed = false;
 	}
 }

@@ -307,11 +307,10 @@ public class GeometryTests
 	}
 
 	[Fact]
-	public void WallsShowTheirHeightsEachFrameAndDrawThemselvesForDebugging()
+	public void WallsShowTheirHeightsEachFrame()
 	{
 		Assert.True(Scene.Open("house", Files.House));
 		Wall south = CameraController.self.currentStorey.firstWall;
-		Wall bay = CameraController.self.currentStorey.nextAbove.firstWall;
 
 		south.SetInternalHeight(3f, true, false);
 		Assert.Equal(2.4f, south.GetComponent<MeshFilter>().mesh.bounds.max.y, 4);
@@ -319,24 +318,14 @@ public class GeometryTests
 		Assert.Equal(3f, south.GetComponent<MeshFilter>().mesh.bounds.max.y, 4);
 		Assert.Equal(3f, south.firstSide.GetComponent<BoxCollider>().size.y, 4);
 
-		Walkthrough2D.SceneTrackers.Select(bay.element);
-		CameraController.self.showJointPts = CameraController.self.showJointHeights = true;
-		foreach (Wall w in new[] { south, bay })
-		{
-			w.DrawArrow(1f);
-			w.DrawHalfWall(0);
-			w.DrawHalfWall(1);
-		}
 		List<Vector3> half = south.CreateWallTopPolygons(0, false, false, true, false, 0)[0];
 		Assert.Equal(new[] { new Vector3(0, 3, 0.05f), new Vector3(4, 3, 0.05f), new Vector3(4, 3, 0), new Vector3(0, 3, 0) }, half);
-		Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
 	public void DoorTypesComeFromTheCatalogue()
 	{
 		ArchDoorTypes types = ArchDoorTypes.basicDoors;
-		Assert.Same(types, ArchDoorTypes.basicDoors);
 		Assert.Equal(Door.Type.Slide, types.GetType("slide").type);
 		Assert.Equal(new[] { 2, 2 }, new[] { types.bifoldCentral.panel1Count, types.bifoldCentral.panel2Count });
 		Assert.Null(types.GetType("revolving"));

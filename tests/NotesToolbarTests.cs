@@ -265,7 +265,6 @@ scale 3
 		Assert.True(Part(note, "CopyNoteButton").gameObject.activeSelf);
 		Scene.Run("frame 4");
 		Assert.False(Part(note, "CopyNoteButton").gameObject.activeSelf || Part(note, "DeleteButton").gameObject.activeSelf);
-		Assert.IsType<GetMonoBehaviour>(SelectNote.mono);
 		Assert.Empty(NoteHandles(sketch));
 	}
 

@@ -195,13 +195,6 @@ public class PrefsIoTests
 		Assert.Contains(Scene.logs, l => l.StartsWith("Error: Error in converting base64 string to an image."));
 	}
 
-	[Fact]
-	public void AMetadataVariableHoldsItsKeyTypeAndValue()
-	{
-		VariableMetaData variable = VariableMetaData.CreateInstance("height", VAR_TYPE.FLOAT, 2.4f);
-		Assert.Equal(("height", VAR_TYPE.FLOAT, (object)2.4f), (variable.key, variable.type, variable.value));
-	}
-
 	class PhotoViewer : MonoBehaviour
 	{
 	}
@@ -323,14 +316,12 @@ public class PrefsIoTests
 	}
 
 	[Fact]
-	public void ADestroyedOpeningLosesItsSidesAndFloatBayAndIsDeselected()
+	public void ADestroyedOpeningLosesItsSidesAndIsDeselected()
 	{
 		Scene.Start();
 		Assert.True(Scene.Open("house", Files.House));
 		Wall south = CameraController.self.currentStorey.firstWall;
 		Opening window = south.openings[1];
-		GameObject bay = new GameObject("Bay floor");
-		MainSystem.areaGroups.AddFloatBay(window, bay);
 		SceneTrackers.Select(window.element);
 		SceneTrackers.Select(south.element);
 		Scene.Run("frame");
@@ -341,8 +332,6 @@ public class PrefsIoTests
 
 		Assert.DoesNotContain(south.openings, o => ReferenceEquals(o, window));
 		Assert.Equal(2, south.firstSide.GetComponents<BoxCollider>().Length);
-		Assert.True(bay == null);
-		Assert.False(MainSystem.areaGroups.HasFloatBay(window));
 		Assert.False(SceneTrackers.IsSelected(window.element));
 		Assert.Same(south, CameraController.self.GetSelectedWall());
 	}

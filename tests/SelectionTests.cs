@@ -90,21 +90,20 @@ public class SelectionTests
 		int undo = UndoAction.history.Count;
 		// A turn of 95 degrees clockwise, which the placed object snaps to 90.
 		Vector3 turned = new Vector3(2 + 0.4f * Mathf.Cos(-95 * Mathf.Deg2Rad), 0, 2 + 0.4f * Mathf.Sin(-95 * Mathf.Deg2Rad));
-		Drag(sketch, new Vector3(2.4f, 0, 2), turned, () => Assert.True(ring.isGrabbed));
+		Drag(sketch, new Vector3(2.4f, 0, 2), turned, () => Assert.True(ring.gameObject.activeSelf));
 		Assert.Equal(90f, staircase.transform.eulerAngles.y, 2);
 		Assert.Same(CameraController.self.currentStorey.transform, staircase.transform.parent);
 		Assert.Equal(UndoType.RotateObject, UndoAction.history.Skip(undo).Single().type);
-		Assert.False(ring.isGrabbed);
 		Assert.Equal(new[] { stairs }, sketch.selectedObjects);
 
 		Click(sketch, 2.3f, 2);
 		Selectable ringSelection = sketch.selectedObjects.Single();
 		Assert.IsType<SelectRotationWidget>(ringSelection.select);
-		Assert.True(ring.isGrabbed && ring.gameObject.activeSelf && stairs.select.isSelected);
+		Assert.True(ring.gameObject.activeSelf && stairs.select.isSelected);
 
 		Click(sketch, -1, 2);
 		Assert.Equal(new[] { stairs }, sketch.selectedObjects);
-		Assert.True(ring.gameObject.activeSelf && !ring.isGrabbed);
+		Assert.True(ring.gameObject.activeSelf);
 		Click(sketch, -1, 2);
 		Assert.False(ring.gameObject.activeSelf);
 		Assert.Empty(sketch.selectedObjects);

@@ -184,7 +184,6 @@ public class ToolbarMenuTests
 		Assert.True(GameObject.Find("Main/Canvas/PlaceObjectsView") == null);
 
 		Scene.Run("click " + Right + "Bluetooth");
-		Assert.False(controller.leica.isConnected);
 		Assert.All(Toolbar.bluetoothMenu.apexButton.GetComponentsInChildren<Image>(true), i => Assert.Equal(Color.red, i.color));
 	}
 

@@ -27,6 +27,21 @@ namespace Walkthrough2D
         }
 
         /// <summary>
+        /// A child entity that shows a mesh, with its filter, renderer and visible component.
+        /// </summary>
+        public CachedComponents CreateMeshView(string name)
+        {
+            BaseEntity view = Create();
+            view.name = name;
+            view.transform.SetParent(transform, false);
+            view.gameObject.AddComponent<MeshFilter>();
+            VisibleComponent visible = view.AddComponent<VisibleComponent>();
+            visible.SetVisible(view.gameObject.AddComponent<MeshRenderer>());
+            view.cached.visible = visible;
+            return view.cached;
+        }
+
+        /// <summary>
         /// The entity's selectable, made on first use.
         /// </summary>
         public Selectable GetSelectable()

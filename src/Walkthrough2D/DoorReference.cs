@@ -50,12 +50,7 @@ namespace Walkthrough2D
 
         public static GameObject CreateDoorHolder(List<DoorReference> doors)
         {
-            GameObject holder = new GameObject("Doors");
-            foreach (DoorReference door in doors)
-            {
-                door.entity.transform.SetParent(holder.transform, false);
-            }
-            return holder;
+            return CreateHolder("Doors", doors);
         }
 
         public void AddLines(VectorLine line)

@@ -31,12 +31,7 @@ namespace Walkthrough2D
 
         public static GameObject CreateEmptyOpenings(List<EmptyOpeningReference> openings)
         {
-            GameObject holder = new GameObject("Openings");
-            foreach (EmptyOpeningReference opening in openings)
-            {
-                opening.entity.transform.SetParent(holder.transform, false);
-            }
-            return holder;
+            return CreateHolder("Openings", openings);
         }
 
         public void DestroyLines()

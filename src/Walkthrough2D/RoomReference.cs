@@ -66,15 +66,8 @@ namespace Walkthrough2D
         public static void Create2DRoom(Transform parent, RoomReference room)
         {
             room.entity.transform.SetParent(parent, false);
-            BaseEntity view = BaseEntity.Create();
-            view.name = "Room2D_" + room.archRoom.roomName;
-            view.transform.SetParent(room.entity.transform, false);
-            view.gameObject.AddComponent<MeshFilter>();
-            VisibleComponent visible = view.AddComponent<VisibleComponent>();
-            visible.SetVisible(view.gameObject.AddComponent<MeshRenderer>());
-            view.cached.visible = visible;
-            room.view2D = view.cached;
-            room.GetSelectable().highlight = new Selectable.Highlight(visible.meshRenderer, Resources.Load<Material>(HIGHLIGHT_MATERIAL));
+            room.view2D = room.entity.CreateMeshView("Room2D_" + room.archRoom.roomName);
+            room.GetSelectable().highlight = new Selectable.Highlight(room.view2D.visible.meshRenderer, Resources.Load<Material>(HIGHLIGHT_MATERIAL));
             room.Refresh();
         }
 

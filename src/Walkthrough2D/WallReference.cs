@@ -46,14 +46,7 @@ namespace Walkthrough2D
         public static void CreateFullWallViews(WallReference reference, Transform parent)
         {
             reference.entity.transform.SetParent(parent, false);
-            BaseEntity view = BaseEntity.Create();
-            view.name = "Wall2D_" + reference.wall.name;
-            view.transform.SetParent(reference.entity.transform, false);
-            view.gameObject.AddComponent<MeshFilter>();
-            VisibleComponent visible = view.AddComponent<VisibleComponent>();
-            visible.SetVisible(view.gameObject.AddComponent<MeshRenderer>());
-            view.cached.visible = visible;
-            reference.wall2D = view.cached;
+            reference.wall2D = reference.entity.CreateMeshView("Wall2D_" + reference.wall.name);
             UpdateWallReference(reference);
         }
 

@@ -26,12 +26,7 @@ namespace Walkthrough2D
 
         public static GameObject CreateWindowHolder(List<WindowReference> windows)
         {
-            GameObject holder = new GameObject("Windows");
-            foreach (WindowReference window in windows)
-            {
-                window.entity.transform.SetParent(holder.transform, false);
-            }
-            return holder;
+            return CreateHolder("Windows", windows);
         }
     }
 

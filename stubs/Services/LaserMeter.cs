@@ -3,17 +3,13 @@ namespace Services
 {
 	public class LaserMeter
 	{
-		public bool isConnected { get; private set; }
-
 		public bool Connect()
 		{
-			isConnected = false;
-			return isConnected;
+			return false;
 		}
 
 		public void Disconnect()
 		{
-			isConnected = false;
 		}
 	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for the engine's Input: the mouse, its left button, the keys and the axes as the host
-// sets them. A press or key goes down for the next frame; the frame's end clears what went down
-// and up. There is no touch screen here.
+// Stand-in for the engine's Input: the mouse, its left button and the keys as the host sets
+// them; the axes are always 0. A press or key goes down for the next frame; the frame's end
+// clears what went down and up. There is no touch screen here.
 using System;
 using System.Collections.Generic;
 
@@ -75,9 +75,6 @@ namespace UnityEngine
 			return downKeys.Contains(key);
 		}
 
-		/// <summary>
-		/// The axes move only when the host moves them; here none does.
-		/// </summary>
 		public static float GetAxis(string axisName)
 		{
 			return 0f;

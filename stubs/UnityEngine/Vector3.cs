@@ -81,11 +81,6 @@ namespace UnityEngine
 			return vector.sqrMagnitude;
 		}
 
-		public static float Magnitude(Vector3 vector)
-		{
-			return vector.magnitude;
-		}
-
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);

@@ -38,11 +38,6 @@ namespace Walkthrough2D.AreaModule
             }
         }
 
-        public void AddFloatBay(Opening opening, GameObject bay)
-        {
-            floatBays[opening] = bay;
-        }
-
         public bool HasFloatBay(Opening opening)
         {
             return floatBays.ContainsKey(opening);

@@ -35,17 +35,15 @@ namespace Walkthrough2D.AreaModule
     }
 
     /// <summary>
-    /// An area mesh given as it is, with the check of whether its object changed rooms.
+    /// An area mesh given as it is.
     /// </summary>
     public sealed class DefaultSource : IUpdateMeshSource
     {
         readonly AreaMesh mesh;
-        public readonly HasChangedInternalRooms roomChange;
 
         public DefaultSource(AreaMesh mesh, HasChangedInternalRooms roomChange)
         {
             this.mesh = mesh;
-            this.roomChange = roomChange;
         }
 
         public bool IsValid()

@@ -83,7 +83,7 @@ namespace Walkthrough2D.Sketch
 
         public void GenerateObject2DDroppable(string path)
         {
-            droppable = PlacedObject.Create(path, structure.target);
+            GenerateStairDroppable(path);
         }
 
         /// <summary>

@@ -4,16 +4,12 @@ namespace UnityEngine.UI
 	public abstract class LayoutGroup : MonoBehaviour
 	{
 		public RectOffset padding = new RectOffset();
-		public TextAnchor childAlignment = TextAnchor.UpperLeft;
 	}
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing;
-		public bool childForceExpandWidth = true;
 		public bool childForceExpandHeight = true;
-		public bool childControlWidth = true;
-		public bool childControlHeight = true;
 	}
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
