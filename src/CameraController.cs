@@ -395,13 +395,14 @@ public class CameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The 2D view being shown: the preview's, the area mode's or the sketch's.
+	/// The 2D view being shown: the preview's (also while it captures from another mode), the
+	/// area mode's or the sketch's.
 	/// </summary>
 	public Walkthrough2D.W2DStructure w2dStructure
 	{
 		get
 		{
-			if (modeStatus == (int)CModes.preview)
+			if (modeStatus == (int)CModes.preview || preview.IsExporting || preview.isCapturePreview)
 				return preview.structure;
 			return modeStatus == (int)CModes.area ? areaController.structure : w2dController.structure;
 		}

@@ -69,12 +69,13 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Lies face up at the centre of the room's floor.
+        /// Lies face up at the centre of the room's floor, in its holder, which a view of several
+        /// storeys moves with the storey's plan.
         /// </summary>
         public void Refresh()
         {
             RefreshName();
-            transform.position = room.floorObj.GetMeshBounds().center;
+            transform.localPosition = room.floorObj.GetMeshBounds().center;
             transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         }
     }

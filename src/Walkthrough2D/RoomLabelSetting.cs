@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Walkthrough2D.AreaModule;
 using Walkthrough2D.Preview;
 
 namespace Walkthrough2D
@@ -13,6 +14,8 @@ namespace Walkthrough2D
     {
         PreviewStructure structure;
         public bool isShowAreaColour { get; private set; }
+        bool isRoomNameShown = true;
+        bool isDimensionShown = true;
         /// <summary>
         /// The room whose name the panel edits; null when no single room label is selected.
         /// </summary>
@@ -22,8 +25,9 @@ namespace Walkthrough2D
         /// <summary>
         /// Edits the room's name in a field that widens with it, or, for none, hides the field.
         /// </summary>
-        public void EditRoomName(ArchRoom room)
+        public void EditRoomName(RoomLabel label)
         {
+            ArchRoom room = label != null ? label.room : null;
             editedRoom = room;
             if (nameField == null && room != null)
             {
@@ -35,14 +39,18 @@ namespace Walkthrough2D
                         return;
                     editedRoom.roomName = name;
                     foreach (W2DStructure storey in structure.storeyStructures)
-                        storey.roomLabels.ForEach(label => label.Refresh());
+                        storey.roomLabels.ForEach(roomLabel => roomLabel.Refresh());
+                    Toolbar.NeedRoomUpdate();
                 });
             }
             if (nameField == null)
                 return;
             nameField.draggableTransform.gameObject.SetActive(room != null);
-            if (room != null)
-                nameField.editInputField.inputField.text = room.roomName;
+            if (room == null)
+                return;
+            nameField.editInputField.inputField.text = room.roomName;
+            Vector3 screen = structure.camera.unityCamera.WorldToScreenPoint(label.transform.position);
+            nameField.draggableTransform.position = new Vector3(screen.x, screen.y, 0f);
         }
 
         public static RoomLabelSetting Create()
@@ -52,14 +60,40 @@ namespace Walkthrough2D
             return panel.AddComponent<RoomLabelSetting>();
         }
 
+        /// <summary>
+        /// The toggles of the rooms' names and dimensions, and an entry for each area layer.
+        /// </summary>
         public void Init(PreviewStructure structure)
         {
+            Toggle("Room Names", () => ToggleRoomName(isRoomNameShown = !isRoomNameShown), () => isRoomNameShown);
+            Toggle("Dimensions", () => ToggleDimension(isDimensionShown = !isDimensionShown), () => isDimensionShown);
+            foreach (LayerPref layer in MainSystem.areaGroups.layers)
+            {
+                string layerName = layer.layerName;
+                Row(layerName, transform).AddComponent<APEXButton>().onClick.AddListener(() => SelectLayer(layerName));
+            }
             Show(structure);
         }
 
+        void Toggle(string label, UnityAction onClick, System.Func<bool> isOn)
+        {
+            GameObject row = Row(label + ": On", transform);
+            row.name = label;
+            Text text = row.GetComponentInChildren<Text>();
+            row.AddComponent<APEXButton>().onClick.AddListener(() =>
+            {
+                onClick();
+                text.text = label + (isOn() ? ": On" : ": Off");
+            });
+        }
+
+        /// <summary>
+        /// The area colours are on while the preview's layer has areas.
+        /// </summary>
         public void Show(PreviewStructure structure)
         {
             this.structure = structure;
+            isShowAreaColour = structure.areasInStoreys.GetAreasToShow(MainSystem.areaGroups.previewLayerName) != AreasInStoreys.EMPTY;
             gameObject.SetActive(true);
         }
 

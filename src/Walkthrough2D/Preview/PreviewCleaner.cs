@@ -4,7 +4,7 @@ namespace Walkthrough2D.Preview
 {
     /// <summary>
     /// Takes down what a preview made beyond its own structure: the plans of the storeys, the
-    /// area table and the images.
+    /// references of the current storey, the area table and the images.
     /// </summary>
     public class PreviewCleaner : IGenerateWalkthrough2D, ICleanWalkthrough2D
     {
@@ -23,6 +23,11 @@ namespace Walkthrough2D.Preview
                 storey.camera = storey.initialCam = null;
                 storey.Clear();
             }
+            // The preview's own references of the current storey are drawn in no holder.
+            preview.walls.ForEach(reference => Object.Destroy(reference.gameObject));
+            preview.doors.ForEach(reference => Object.Destroy(reference.gameObject));
+            preview.windows.ForEach(reference => Object.Destroy(reference.gameObject));
+            preview.openings.ForEach(reference => Object.Destroy(reference.gameObject));
             preview.storeyStructures.Clear();
             preview.storeyStructureMap.Clear();
             foreach (ImageReference image in preview.imgReference.Values)

@@ -83,9 +83,9 @@ namespace Walkthrough2D.Preview
                 pcontroller = _previewStructure.controller as PreviewController;
                 pcontroller.OnCapturePreview = OnCapturePreview;
 
-                // These handlers are added on every Generate that finds walls and are never
-                // removed here, so repeated runs stack them.
+                AspectRatioHandler.OnChangeAspectRatioUpdate -= UpdateCamera;
                 AspectRatioHandler.OnChangeAspectRatioUpdate += UpdateCamera;
+                AspectRatioHandler.OnChangeAspectRatio -= UpdateRoomName;
                 AspectRatioHandler.OnChangeAspectRatio += UpdateRoomName;
             }
         }
@@ -190,7 +190,7 @@ namespace Walkthrough2D.Preview
 
                 FloorName floorNameObject = FloorName.Create(storey);
                 floorNameObject.SetTransform(stStruct.floorNameHolder.transform);
-                floorNameObject.SetPosition(ConvertXZIntoXY(totalMeshBounds.center));
+                floorNameObject.SetPosition(ConvertXZIntoXY(TotalMeshBounds(stStruct.layers.mainLayer).center));
                 floorNameObject.SetName(storey.name);
 
                 float maxExtentXZ = Mathf.Max(storeyBound.extents.x, storeyBound.extents.z);
@@ -264,9 +264,9 @@ namespace Walkthrough2D.Preview
             {
                 FloorName floorName = floorNames[i];
                 Vector3 floorNamePos = W2DUtils.GetTransform(floorName).localPosition;
-                // Every label sits one unit below the largest extent measured from the extreme
-                // centre, so they line up across the grid.
-                floorNamePos.y = maxCenter.z - (maxBounds.z + height);
+                // Every label sits one unit below the largest extent measured from its own plan's
+                // centre, by which its holder is shifted, so they line up across the grid.
+                floorNamePos.y -= maxBounds.z + height;
                 floorName.SetPosition(floorNamePos);
                 floorName.SetFontScaleFactor(_previewStructure.camera);
                 floorName.SetRectSize(maxSize);

@@ -13,7 +13,7 @@ namespace Walkthrough2D.Preview
             RoomLabel label = structure.selectedObjects.Count == 1 ? structure.selectedObjects[0].entity.GetComponent<RoomLabel>() : null;
             ArchRoom room = label != null ? label.room : null;
             if (room != setting.editedRoom)
-                setting.EditRoomName(room);
+                setting.EditRoomName(label);
         }
     }
 }
