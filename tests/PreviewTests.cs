@@ -17,18 +17,26 @@ public class PreviewTests
 		.Replace(@"""LayerNames"":[", @"""GlobalSetting"":[{""GrossExternalArea"":""No""}],""LayerNames"":[")
 		.Replace(@"]}]}", @"]},{""LayerName"":""Gross"",""AreaName"":[""Gross External""]}]}");
 
+	const string Panel = "click Main/Canvas/RoomLabelSetting/";
+	const string Left = "Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/";
+
+	/// <summary>
+	/// A third storey for the flat, a room whose plan is centred off the others'.
+	/// </summary>
+	const string Attic = "storey 2048 40 Attic\nelevation 5.4\ngroup CurrentStorey\nroom 2048 41 D\noutline 1 0 0 3 0 0 3 0 1 1 0 1\nend\n";
+
 	/// <summary>
 	/// Opens the flat, two storeys, with its three rooms in Net Internal, on a small screen so
 	/// that captures stay small.
 	/// </summary>
-	static AreaGroup[] OpenFlat()
+	static AreaGroup[] OpenFlat(string building = Files.Flat)
 	{
 		File.WriteAllText(Path.Combine(Scene.NewDataFolder(), "SketchPreference.json"), Prefs);
 		Services.SignInService.SignIn(-1);
 		Screen.width = 320;
 		Screen.height = 180;
 		Scene.StartWithData();
-		Assert.True(Scene.Open("flat", Files.Flat));
+		Assert.True(Scene.Open("flat", building));
 		Scene.Run("frame");
 		AreaGroup[] groups = MainSystem.areaGroups.groups.ToArray();
 		foreach (ArchRoom room in Rooms())
@@ -63,12 +71,11 @@ public class PreviewTests
 		Assert.Null(preview.roomlabelSetting);
 		Assert.True(Scene.RunUntil(() => preview.roomlabelSetting != null));
 		Assert.False(preview.isTransitioning);
+		Assert.True(preview.roomlabelSetting.isShowAreaColour);
 		Assert.Equal(new[] { "First floor", "Ground floor" }, preview.storeyStructures.Select(s => s.target.name));
 		Vector3[] slots = preview.storeyStructures.Select(s => s.storey.storeyPosition).ToArray();
 		Assert.Equal(slots[0].z, slots[1].z, 3);
 		Assert.True(slots[1].x - slots[0].x > 8f);
-		Walkthrough2D.FloorName[] names = preview.storeyStructures.SelectMany(s => s.floorNameHolder.GetComponentsInChildren<Walkthrough2D.FloorName>()).ToArray();
-		Assert.Equal(names[0].transform.localPosition.y, names[1].transform.localPosition.y);
 		Camera camera = preview.camera.unityCamera;
 		foreach (Collider collider in preview.globalHolder.GetComponentsInChildren<Collider>())
 		{
@@ -97,6 +104,8 @@ public class PreviewTests
 	public void AChangeOfAspectRatioRefitsTheCameraOverItsTransition()
 	{
 		OpenFlat();
+		ShowPreview();
+		CameraController.self.SetPreviewActive(false);
 		PreviewStructure preview = ShowPreview();
 		float wide = preview.camera.orthographicSize;
 
@@ -204,8 +213,7 @@ public class PreviewTests
 		Assert.All(floors, r => Assert.False(r.enabled));
 		Assert.True(preview.roomlabelSetting.isShowAreaColour);
 
-		preview.roomlabelSetting.SelectLayer("Gross");
-		Scene.Run("frame");
+		Scene.Run(Panel + "Gross", "frame");
 		Assert.False(preview.areaTable.gameObject.activeSelf);
 		Assert.All(preview.storeyStructures, s => Assert.Equal(0, s.layers.highlightedAreas.holder.childCount));
 		Assert.All(floors, r => Assert.True(r.enabled));
@@ -221,17 +229,72 @@ public class PreviewTests
 		RoomLabel[] labels = preview.storeyStructures.SelectMany(s => s.roomLabels).ToArray();
 		Assert.Equal(3, labels.Length);
 
-		preview.roomlabelSetting.ToggleRoomName(false);
+		Scene.Run(Panel + "Room Names");
 		Assert.All(labels, l => Assert.False(l.labelGO.activeSelf));
 		Assert.All(labels, l => Assert.True(l.metricLabel.labelGO.activeSelf && !l.imperialLabel.labelGO.activeSelf));
 
 		CameraController.self.showImperialMeasurement = true;
-		preview.roomlabelSetting.ToggleRoomName(true);
+		Scene.Run(Panel + "Room Names");
 		Assert.All(labels, l => Assert.True(l.labelGO.activeSelf && l.imperialLabel.labelGO.activeSelf));
 		Assert.EndsWith(" ft²", labels[0].imperialLabel.GetComponentInChildren<TextMeshPro>().text);
 
-		preview.roomlabelSetting.ToggleDimension(false);
+		Scene.Run(Panel + "Dimensions");
 		Assert.All(labels, l => Assert.False(l.metricLabel.labelGO.activeSelf || l.imperialLabel.labelGO.activeSelf));
+	}
+
+	[Theory]
+	[InlineData("Sketch")]
+	[InlineData("Area")]
+	public void AnExportFromAnotherModeWritesEveryLayerAndGoesBackToIt(string mode)
+	{
+		OpenFlat();
+		Scene.Run("click " + Left + "Walk", "click " + Left + "Walk/DropDownMenu/Content/" + mode, "frame");
+		int status = CameraController.self.modeStatus;
+
+		CameraController.self.CapturePreviewMode(true, true);
+		Assert.True(Scene.RunUntil(() => !CameraController.self.preview.IsExporting));
+
+		string folder = Path.Combine(CameraController.GetScenesFolder(), "Export", "flat");
+		Assert.Equal(new[] { "flat.json", "flatLayer0.jpg", "flatLayer1.jpg" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+		Assert.Equal(status, CameraController.self.modeStatus);
+		Assert.True(!PopupUtility.isLoaderShown && QueuedPopupViews.isClickEnabled);
+	}
+
+	[Fact]
+	public void TheFloorNamesShareOneBaselineAndLeavingLeavesNothingAtTheRoot()
+	{
+		OpenFlat(Files.Flat + Attic);
+		string[] roots = EngineLoop.Roots().Select(r => r.name).ToArray();
+		PreviewStructure preview = ShowPreview();
+
+		float[] baselines = preview.storeyStructures.SelectMany(s => s.floorNameHolder.GetComponentsInChildren<Walkthrough2D.FloorName>()).Select(n => n.transform.position.z).ToArray();
+		Assert.Equal(3, baselines.Length);
+		Assert.All(baselines, z => Assert.Equal(baselines[0], z, 3));
+
+		CameraController.self.SetPreviewActive(false);
+		ShowPreview();
+		CameraController.self.SetPreviewActive(false);
+		Scene.Run("frame");
+		Assert.Equal(roots.Append("PreviewCanvas"), EngineLoop.Roots().Select(r => r.name));
+	}
+
+	[Fact]
+	public void ARenameInThePreviewKeepsTheLabelsInPlaceAndTheRoomMenuFollows()
+	{
+		OpenFlat();
+		PreviewStructure preview = ShowPreview();
+		RoomLabel[] labels = preview.storeyStructures.SelectMany(s => s.roomLabels).ToArray();
+		Vector3[] places = labels.Select(l => l.transform.position).ToArray();
+		RoomLabel a = labels.Single(l => l.room.roomName == "A");
+		Vector3 screen = preview.camera.unityCamera.WorldToScreenPoint(a.transform.position);
+		Scene.Run($"mouse {screen.x} {screen.y}", "frame", "press", "frame", "release", "frame 2");
+		Transform field = preview.roomlabelSetting.nameField.draggableTransform;
+		Assert.True((Vector2)field.position == new Vector2(screen.x, screen.y));
+
+		Scene.Run("type Main/Canvas/DraggableInputField(Clone)/InputField Lounge", "frame");
+		Assert.All(labels.Zip(places), p => Assert.True(p.First.transform.position == p.Second));
+		Scene.Run("click " + Left + "Room", "click " + Left + "Room/DropDownMenu/Content/Lounge", "frame");
+		Assert.Same(a.room, CameraController.self.currentRoom);
 	}
 
 	[Fact]
