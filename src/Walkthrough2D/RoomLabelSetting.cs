@@ -12,6 +12,13 @@ namespace Walkthrough2D
     /// </summary>
     public class RoomLabelSetting : MonoBehaviour
     {
+        const float ROW_WIDTH = 160f;
+        const float ROW_HEIGHT = 30f;
+        /// <summary>
+        /// The first row's distance from the top of the canvas, below the toolbar.
+        /// </summary>
+        const float TOP = 100f;
+
         PreviewStructure structure;
         public bool isShowAreaColour { get; private set; }
         bool isRoomNameShown = true;
@@ -61,7 +68,8 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// The toggles of the rooms' names and dimensions, and an entry for each area layer.
+        /// The toggles of the rooms' names and dimensions, and an entry for each area layer, in a
+        /// column at the right of the canvas.
         /// </summary>
         public void Init(PreviewStructure structure)
         {
@@ -72,6 +80,14 @@ namespace Walkthrough2D
                 string layerName = layer.layerName;
                 Row(layerName, transform).AddComponent<APEXButton>().onClick.AddListener(() => SelectLayer(layerName));
             }
+            int index = 0;
+            foreach (RectTransform row in transform)
+            {
+                row.sizeDelta = new Vector2(ROW_WIDTH, ROW_HEIGHT);
+                row.anchoredPosition = new Vector2(0f, -ROW_HEIGHT * index++);
+            }
+            Rect canvas = (transform.parent as RectTransform).rect;
+            (transform as RectTransform).anchoredPosition = new Vector2(canvas.width / 2 - ROW_WIDTH, canvas.height / 2 - TOP);
             Show(structure);
         }
 
