@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Walkthrough2D.AreaModule;
 using Walkthrough2D.Preview;
 
 namespace Walkthrough2D
@@ -11,8 +12,17 @@ namespace Walkthrough2D
     /// </summary>
     public class RoomLabelSetting : MonoBehaviour
     {
+        const float ROW_WIDTH = 160f;
+        const float ROW_HEIGHT = 30f;
+        /// <summary>
+        /// The first row's distance from the top of the canvas, below the toolbar.
+        /// </summary>
+        const float TOP = 100f;
+
         PreviewStructure structure;
         public bool isShowAreaColour { get; private set; }
+        bool isRoomNameShown = true;
+        bool isDimensionShown = true;
         /// <summary>
         /// The room whose name the panel edits; null when no single room label is selected.
         /// </summary>
@@ -22,8 +32,9 @@ namespace Walkthrough2D
         /// <summary>
         /// Edits the room's name in a field that widens with it, or, for none, hides the field.
         /// </summary>
-        public void EditRoomName(ArchRoom room)
+        public void EditRoomName(RoomLabel label)
         {
+            ArchRoom room = label != null ? label.room : null;
             editedRoom = room;
             if (nameField == null && room != null)
             {
@@ -35,14 +46,18 @@ namespace Walkthrough2D
                         return;
                     editedRoom.roomName = name;
                     foreach (W2DStructure storey in structure.storeyStructures)
-                        storey.roomLabels.ForEach(label => label.Refresh());
+                        storey.roomLabels.ForEach(roomLabel => roomLabel.Refresh());
+                    Toolbar.NeedRoomUpdate();
                 });
             }
             if (nameField == null)
                 return;
             nameField.draggableTransform.gameObject.SetActive(room != null);
-            if (room != null)
-                nameField.editInputField.inputField.text = room.roomName;
+            if (room == null)
+                return;
+            nameField.editInputField.inputField.text = room.roomName;
+            Vector3 screen = structure.camera.unityCamera.WorldToScreenPoint(label.transform.position);
+            nameField.draggableTransform.position = new Vector3(screen.x, screen.y, 0f);
         }
 
         public static RoomLabelSetting Create()
@@ -52,14 +67,49 @@ namespace Walkthrough2D
             return panel.AddComponent<RoomLabelSetting>();
         }
 
+        /// <summary>
+        /// The toggles of the rooms' names and dimensions, and an entry for each area layer, in a
+        /// column at the right of the canvas.
+        /// </summary>
         public void Init(PreviewStructure structure)
         {
+            Toggle("Room Names", () => ToggleRoomName(isRoomNameShown = !isRoomNameShown), () => isRoomNameShown);
+            Toggle("Dimensions", () => ToggleDimension(isDimensionShown = !isDimensionShown), () => isDimensionShown);
+            foreach (LayerPref layer in MainSystem.areaGroups.layers)
+            {
+                string layerName = layer.layerName;
+                Row(layerName, transform).AddComponent<APEXButton>().onClick.AddListener(() => SelectLayer(layerName));
+            }
+            int index = 0;
+            foreach (RectTransform row in transform)
+            {
+                row.sizeDelta = new Vector2(ROW_WIDTH, ROW_HEIGHT);
+                row.anchoredPosition = new Vector2(0f, -ROW_HEIGHT * index++);
+            }
+            Rect canvas = (transform.parent as RectTransform).rect;
+            (transform as RectTransform).anchoredPosition = new Vector2(canvas.width / 2 - ROW_WIDTH, canvas.height / 2 - TOP);
             Show(structure);
         }
 
+        void Toggle(string label, UnityAction onClick, System.Func<bool> isOn)
+        {
+            GameObject row = Row(label + ": On", transform);
+            row.name = label;
+            Text text = row.GetComponentInChildren<Text>();
+            row.AddComponent<APEXButton>().onClick.AddListener(() =>
+            {
+                onClick();
+                text.text = label + (isOn() ? ": On" : ": Off");
+            });
+        }
+
+        /// <summary>
+        /// The area colours are on while the preview's layer has areas.
+        /// </summary>
         public void Show(PreviewStructure structure)
         {
             this.structure = structure;
+            isShowAreaColour = structure.areasInStoreys.GetAreasToShow(MainSystem.areaGroups.previewLayerName) != AreasInStoreys.EMPTY;
             gameObject.SetActive(true);
         }
 
