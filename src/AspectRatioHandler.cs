@@ -2,9 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The part of the screen that the preview and its captures take: the largest rectangle of the
-/// chosen aspect ratio that fits the screen, the whole screen until a ratio is chosen. A change
-/// of screen size or ratio fits it again and tells the listeners.
+/// The part of the screen that the preview and its captures take: the whole screen. A change of
+/// screen size fits it again and tells the listeners.
 /// </summary>
 public class AspectRatioHandler : MonoBehaviour
 {
@@ -31,7 +30,6 @@ public class AspectRatioHandler : MonoBehaviour
 	public float scale = 1f;
 	public float? newScale;
 
-	Vector2 ratio;
 	int screenWidth;
 	int screenHeight;
 
@@ -51,15 +49,6 @@ public class AspectRatioHandler : MonoBehaviour
 		return new Vector2(screenPosition.x / Screen.width, screenPosition.y / Screen.height);
 	}
 
-	/// <summary>
-	/// Chooses the ratio of width to height; zero chooses the screen's own.
-	/// </summary>
-	public void SetAspectRatio(Vector2 widthToHeight)
-	{
-		ratio = widthToHeight;
-		Fit();
-	}
-
 	void Update()
 	{
 		UIHelper.IsHeightChange = Screen.height != screenHeight;
@@ -77,10 +66,8 @@ public class AspectRatioHandler : MonoBehaviour
 	{
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
-		float screenRatio = (float)screenWidth / screenHeight;
-		float wanted = ratio == Vector2.zero ? screenRatio : ratio.x / ratio.y;
-		width = wanted >= screenRatio ? screenWidth : Mathf.RoundToInt(screenHeight * wanted);
-		height = wanted >= screenRatio ? Mathf.RoundToInt(screenWidth / wanted) : screenHeight;
+		width = screenWidth;
+		height = screenHeight;
 		modifiedWidth = width;
 		modifiedHeight = height;
 		scale = (float)height / screenHeight;

@@ -15,11 +15,6 @@ public static class PopupUtility
 
 	static GameObject loader;
 
-	public static bool isLoaderShown
-	{
-		get { return loader != null && loader.activeSelf; }
-	}
-
 	public static Parameters CreateParameters()
 	{
 		return new Parameters();

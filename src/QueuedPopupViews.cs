@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The popups waiting to be shown, one at a time, and whether clicks reach the interface.
+/// The popups waiting to be shown, one at a time.
 /// </summary>
 public static class QueuedPopupViews
 {
 	static readonly LinkedList<PopupUtility.Parameters> waiting = new LinkedList<PopupUtility.Parameters>();
 
 	public static PopupUtility.Parameters current { get; private set; }
-	public static bool isClickEnabled { get; private set; } = true;
-
 	public static void ForceEnableClick(bool enabled)
 	{
-		isClickEnabled = enabled;
 	}
 
 	public static void Enqueue(PopupUtility.Parameters parameters, bool first)

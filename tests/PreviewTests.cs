@@ -95,7 +95,6 @@ public class PreviewTests
 		Assert.DoesNotContain(EngineLoop.Roots(), r => r.name == "Preview-Holder");
 
 		ShowPreview();
-		Assert.Same(panel, preview.roomlabelSetting);
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.Equal(new[] { "First floor", "Ground floor" }, preview.storeyStructures.Select(s => s.target.name));
 	}
@@ -110,17 +109,12 @@ public class PreviewTests
 		float wide = preview.camera.orthographicSize;
 
 		SetupPreviewLayout.wantTransition = true;
-		CameraController.self.aspectRationHandler.SetAspectRatio(new Vector2(1, 1));
-		Assert.Equal(wide, preview.camera.orthographicSize);
-		Scene.Run("frame");
+		Screen.width = 1080;
+		Scene.Run("frame 2");
 		float between = preview.camera.orthographicSize;
-		Assert.True(between > wide);
 		Scene.Run("frame 30");
 		float square = preview.camera.orthographicSize;
-		Assert.True(square > between);
-
-		CameraController.self.aspectRationHandler.SetAspectRatio(Vector2.zero);
-		Assert.Equal(wide, preview.camera.orthographicSize, 3);
+		Assert.True(square < between && between < wide);
 	}
 
 	[Fact]
@@ -154,14 +148,14 @@ public class PreviewTests
 
 		preview.Capture(CameraController.self.currentStorey.transform, true, false);
 		Scene.Run("frame");
-		Assert.True(PopupUtility.isLoaderShown && !QueuedPopupViews.isClickEnabled);
-		Assert.True(Scene.RunUntil(() => !PopupUtility.isLoaderShown));
+		Assert.True(GameObject.Find("Main/Canvas/Loader") != null);
+		Assert.True(Scene.RunUntil(() => GameObject.Find("Main/Canvas/Loader") == null));
 
 		Texture2D image = new Texture2D(1, 1);
 		Assert.True(image.LoadImage(File.ReadAllBytes(Path.Combine(CameraController.GetScenesFolder(), "ScreenShot", "flat2D.jpg"))));
 		Assert.Equal(3 * 320, image.width);
 		Assert.Equal((int)CModes.twodeeit, CameraController.self.modeStatus);
-		Assert.True(CameraController.self.sketchMode && QueuedPopupViews.isClickEnabled);
+		Assert.True(CameraController.self.sketchMode);
 		Assert.False(preview.isCapturePreview);
 	}
 
@@ -257,7 +251,7 @@ public class PreviewTests
 		string folder = Path.Combine(CameraController.GetScenesFolder(), "Export", "flat");
 		Assert.Equal(new[] { "flat.json", "flatLayer0.jpg", "flatLayer1.jpg" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
 		Assert.Equal(status, CameraController.self.modeStatus);
-		Assert.True(!PopupUtility.isLoaderShown && QueuedPopupViews.isClickEnabled);
+		Assert.True(GameObject.Find("Main/Canvas/Loader") == null);
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -63,18 +62,11 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// The area inside the room's outline in square metres or square feet.
+        /// The area of the room's floor, the sum of its parts, in square metres or square feet.
         /// </summary>
         string AreaText()
         {
-            List<Vector3> outline = room.outline;
-            float area = 0f;
-            for (int i = 0; i < outline.Count; i++)
-            {
-                Vector3 a = outline[i], b = outline[Utils.IncMod(i, outline.Count)];
-                area += a.x * b.z - b.x * a.z;
-            }
-            area = Mathf.Abs(area) / 2f;
+            float area = room.floorAreaMesh.area + room.ceilingAreamesh.area + room.unusableAreaMesh.area;
             return imperial ? ScalarConversion.ShowAsDecimal(area * SQUARE_FEET_PER_SQUARE_METRE) + " ft²" : ScalarConversion.ShowAsDecimal(area) + " m²";
         }
     }
