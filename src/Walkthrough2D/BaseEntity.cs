@@ -19,6 +19,16 @@ namespace Walkthrough2D
             return entity;
         }
 
+        /// <summary>
+        /// A new entity of the name with the component.
+        /// </summary>
+        public static T Create<T>(string name) where T : BaseComponent
+        {
+            BaseEntity entity = Create();
+            entity.name = name;
+            return entity.AddComponent<T>();
+        }
+
         public new T AddComponent<T>() where T : BaseComponent
         {
             T component = gameObject.AddComponent<T>();

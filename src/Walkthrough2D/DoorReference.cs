@@ -39,12 +39,10 @@ namespace Walkthrough2D
         /// </summary>
         public static DoorReference Create(Door door, W2DStructure structure)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "DoorRef_" + door.name;
-            DoorReference reference = entity.AddComponent<DoorReference>();
+            DoorReference reference = BaseEntity.Create<DoorReference>("DoorRef_" + door.name);
             reference.door = door;
             if (structure.doorHolder != null)
-                entity.transform.SetParent(structure.doorHolder.transform, false);
+                reference.transform.SetParent(structure.doorHolder.transform, false);
             return reference;
         }
 

@@ -20,12 +20,10 @@ namespace Walkthrough2D
 
         public static EmptyOpeningReference Create(Opening opening, W2DStructure structure)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "OpeningRef_" + opening.name;
-            EmptyOpeningReference reference = entity.AddComponent<EmptyOpeningReference>();
+            EmptyOpeningReference reference = BaseEntity.Create<EmptyOpeningReference>("OpeningRef_" + opening.name);
             reference.opening = opening;
             if (structure.openingHolder != null)
-                entity.transform.SetParent(structure.openingHolder.transform, false);
+                reference.transform.SetParent(structure.openingHolder.transform, false);
             return reference;
         }
 

@@ -26,10 +26,8 @@ namespace Walkthrough2D
 
         public static FloorName Create(Storey storey)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "FloorName_" + storey.name;
-            FloorName floorName = entity.AddComponent<FloorName>();
-            floorName.text = entity.gameObject.AddComponent<TextMeshPro>();
+            FloorName floorName = BaseEntity.Create<FloorName>("FloorName_" + storey.name);
+            floorName.text = floorName.gameObject.AddComponent<TextMeshPro>();
             return floorName;
         }
 

@@ -15,10 +15,8 @@ namespace Walkthrough2D
         /// </summary>
         public static ObjectReference Create(PlacedObject placed, W2DStructure structure)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "Object2D_" + placed.name;
-            entity.transform.SetParent(structure.globalHolder.transform, false);
-            ObjectReference reference = entity.AddComponent<ObjectReference>();
+            ObjectReference reference = BaseEntity.Create<ObjectReference>("Object2D_" + placed.name);
+            reference.transform.SetParent(structure.globalHolder.transform, false);
             BoxCollider box = placed.GetComponent<BoxCollider>();
             Vector3[] corners = new Vector3[4];
             for (int i = 0; i < 4; i++)
@@ -26,8 +24,8 @@ namespace Walkthrough2D
                 Vector3 corner = new Vector3(i == 1 || i == 2 ? 0.5f : -0.5f, 0f, i < 2 ? -0.5f : 0.5f);
                 corners[i] = placed.transform.TransformPoint(box.center + Vector3.Scale(box.size, corner) - new Vector3(0f, box.center.y, 0f));
             }
-            entity.gameObject.AddComponent<MeshFilter>().mesh = new Mesh { vertices = corners, triangles = new[] { 0, 2, 1, 0, 3, 2 } };
-            entity.gameObject.AddComponent<MeshRenderer>();
+            reference.gameObject.AddComponent<MeshFilter>().mesh = new Mesh { vertices = corners, triangles = new[] { 0, 2, 1, 0, 3, 2 } };
+            reference.gameObject.AddComponent<MeshRenderer>();
             structure.object2D.Add(reference);
             return reference;
         }

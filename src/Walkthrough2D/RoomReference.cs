@@ -52,10 +52,9 @@ namespace Walkthrough2D
 
         public static RoomReference Create(MeshRenderer floor)
         {
-            BaseEntity entity = BaseEntity.Create();
-            RoomReference room = entity.AddComponent<RoomReference>();
-            room.archRoom = floor.GetComponent<ArchRoom>();
-            entity.name = "RoomRef_" + room.archRoom.roomName;
+            ArchRoom archRoom = floor.GetComponent<ArchRoom>();
+            RoomReference room = BaseEntity.Create<RoomReference>("RoomRef_" + archRoom.roomName);
+            room.archRoom = archRoom;
             return room;
         }
 

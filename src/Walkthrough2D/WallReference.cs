@@ -20,9 +20,7 @@ namespace Walkthrough2D
 
         public static WallReference Create(Wall wall)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "WallRef_" + wall.name;
-            WallReference reference = entity.AddComponent<WallReference>();
+            WallReference reference = BaseEntity.Create<WallReference>("WallRef_" + wall.name);
             reference.wall = wall;
             return reference;
         }

@@ -14,13 +14,11 @@ namespace Walkthrough2D
 
         public static WindowReference Create(Window window, Transform parent, Camera camera)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "WindowRef_" + window.name;
-            WindowReference reference = entity.AddComponent<WindowReference>();
+            WindowReference reference = BaseEntity.Create<WindowReference>("WindowRef_" + window.name);
             reference.window = window;
             reference.builder2D = new WindowView2D(reference);
             if (parent != null)
-                entity.transform.SetParent(parent, false);
+                reference.transform.SetParent(parent, false);
             return reference;
         }
 

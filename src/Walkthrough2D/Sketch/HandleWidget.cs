@@ -24,10 +24,8 @@ namespace Walkthrough2D.Sketch
 
         public static HandleWidget Create(WidgetType type)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = type + "Handle";
-            HandleWidget widget = entity.AddComponent<HandleWidget>();
-            widget.go = entity.gameObject;
+            HandleWidget widget = BaseEntity.Create<HandleWidget>(type + "Handle");
+            widget.go = widget.gameObject;
             widget.type = type;
             widget.go.AddComponent<BoxCollider>();
             widget.go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Resources.Load<Material>("Materials/RoomHighlight"));

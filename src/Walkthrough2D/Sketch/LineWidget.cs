@@ -22,10 +22,8 @@ namespace Walkthrough2D.Sketch
 
         public static LineWidget Create(Vector3 start, Vector3 end, Vector3 dir, WallVec startWall, WallVec endWall)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "LineWidget";
-            LineWidget widget = entity.AddComponent<LineWidget>();
-            widget.go = entity.gameObject;
+            LineWidget widget = BaseEntity.Create<LineWidget>("LineWidget");
+            widget.go = widget.gameObject;
             widget.dir = dir;
             widget.startWall = startWall;
             widget.endWall = endWall;
