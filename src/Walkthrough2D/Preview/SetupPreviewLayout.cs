@@ -63,8 +63,8 @@ namespace Walkthrough2D.Preview
 
             if (hasStorey)
             {
-                // The order matters: grid positions use maxBounds from InitializeStoreys, floor
-                // names need maxCenter, and the camera fit measures colliders only after the
+                // The order matters: grid positions and floor names use maxBounds from
+                // InitializeStoreys, and the camera fit measures colliders only after the
                 // storeys have moved.
                 InitializeStoreys();
 
@@ -184,8 +184,7 @@ namespace Walkthrough2D.Preview
                 maxBounds = Vector3.Max(maxBounds, totalMeshBounds.extents);
                 maxSize = Vector3.Max(maxSize, storeyBound.size);
 
-                // Tracks the z centre farthest from zero on either side, so that all labels can
-                // share one baseline.
+                // Tracks the z centre farthest from zero on either side.
                 maxCenter = GetMaxCenter(totalMeshBounds.center);
 
                 FloorName floorNameObject = FloorName.Create(storey);
