@@ -5,7 +5,7 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class AreaDependency
     {
-        readonly AreaMesh mesh;
+        protected readonly AreaMesh mesh;
 
         protected AreaDependency()
         {

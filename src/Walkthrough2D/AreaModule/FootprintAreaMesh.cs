@@ -7,12 +7,10 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class FootprintAreaMesh : AreaDependency
     {
-        readonly AreaMesh mesh;
         readonly GameObject target;
 
         public FootprintAreaMesh(AreaMesh mesh, GameObject target) : base(mesh)
         {
-            this.mesh = mesh;
             this.target = target;
         }
 

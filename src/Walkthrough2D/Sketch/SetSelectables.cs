@@ -22,17 +22,23 @@ namespace Walkthrough2D.Sketch
                 sketcher.selectables.Add(wall.entity.GetSelectable());
             }
             foreach (Stairs stairs in sketcher.target.GetComponentsInChildren<Stairs>())
-            {
-                Stairs2D view = Stairs2D.Create(stairs);
-                view.entity.AddSelectable(new SelectStairs(sketcher, view));
-                sketcher.selectables.Add(view.GetSelectable());
-            }
+                AddStairs(sketcher, stairs);
             foreach (DoorReference door in sketcher.doors)
                 AddOpeningWidget(sketcher, door, door.opening);
             foreach (WindowReference window in sketcher.windows)
                 AddOpeningWidget(sketcher, window, window.window.opening);
             foreach (EmptyOpeningReference opening in sketcher.openings)
                 AddOpeningWidget(sketcher, opening, opening.opening);
+        }
+
+        /// <summary>
+        /// The stairs' 2D view, which selects them.
+        /// </summary>
+        public static void AddStairs(SketchStructure sketcher, Stairs stairs)
+        {
+            Stairs2D view = Stairs2D.Create(stairs);
+            view.entity.AddSelectable(new SelectStairs(sketcher, view));
+            sketcher.selectables.Add(view.GetSelectable());
         }
 
         /// <summary>

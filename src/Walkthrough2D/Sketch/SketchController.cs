@@ -148,13 +148,9 @@ namespace Walkthrough2D.Sketch
             placed.PlaceAt(point);
             Stairs stairs = placed.GetComponentInChildren<Stairs>();
             if (stairs == null)
-            {
                 ObjectReference.Create(placed, structure);
-                return;
-            }
-            Stairs2D view = Stairs2D.Create(stairs);
-            view.entity.AddSelectable(new SelectStairs(structure, view));
-            structure.selectables.Add(view.GetSelectable());
+            else
+                SetSelectables.AddStairs(structure, stairs);
         }
 
         public Vector3 GetWorldPositionFromScreenPosition(Vector3 screenPosition)
