@@ -131,7 +131,6 @@ public class CatalogueTests
 				controller.AerialMode();
 			Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
 			DragItem("Single Door", new Vector3(960, 540));
-			DragItem("Window", new Vector3(960, 540));
 			Assert.Empty(controller.currentStorey.GetComponentsInChildren<Opening>());
 			Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
 		}

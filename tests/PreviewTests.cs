@@ -71,7 +71,6 @@ public class PreviewTests
 		Assert.Null(preview.roomlabelSetting);
 		Assert.True(Scene.RunUntil(() => preview.roomlabelSetting != null));
 		Assert.False(preview.isTransitioning);
-		Assert.True(preview.roomlabelSetting.isShowAreaColour);
 		Assert.Equal(new[] { "First floor", "Ground floor" }, preview.storeyStructures.Select(s => s.target.name));
 		Vector3[] slots = preview.storeyStructures.Select(s => s.storey.storeyPosition).ToArray();
 		Assert.Equal(slots[0].z, slots[1].z, 3);
@@ -205,13 +204,11 @@ public class PreviewTests
 		MeshRenderer[] floors = preview.storeyStructures.SelectMany(s => s.layers.roomLayer.GetComponentsInChildren<MeshRenderer>()).ToArray();
 		Assert.Equal(3, floors.Length);
 		Assert.All(floors, r => Assert.False(r.enabled));
-		Assert.True(preview.roomlabelSetting.isShowAreaColour);
 
 		Scene.Run(Panel + "Gross", "frame");
 		Assert.False(preview.areaTable.gameObject.activeSelf);
 		Assert.All(preview.storeyStructures, s => Assert.Equal(0, s.layers.highlightedAreas.holder.childCount));
 		Assert.All(floors, r => Assert.True(r.enabled));
-		Assert.False(preview.roomlabelSetting.isShowAreaColour);
 		Assert.Equal("Gross", MainSystem.areaGroups.previewLayerName);
 	}
 

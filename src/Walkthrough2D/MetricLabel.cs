@@ -27,14 +27,12 @@ namespace Walkthrough2D
         /// </summary>
         public static MetricLabel Create(ArchRoom room, W2DStructure structure, bool imperial)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = (imperial ? "ImperialLabel_" : "MetricLabel_") + room.roomName;
-            entity.transform.SetParent(structure.roomLabelHolder.transform, false);
-            MetricLabel label = entity.AddComponent<MetricLabel>();
+            MetricLabel label = BaseEntity.Create<MetricLabel>((imperial ? "ImperialLabel_" : "MetricLabel_") + room.roomName);
+            label.transform.SetParent(structure.roomLabelHolder.transform, false);
             label.room = room;
             label.imperial = imperial;
             label.Recreate();
-            entity.gameObject.SetActive(imperial ? CameraController.self.showImperialMeasurement : CameraController.self.showMetricMeasurement);
+            label.gameObject.SetActive(imperial ? CameraController.self.showImperialMeasurement : CameraController.self.showMetricMeasurement);
             return label;
         }
 

@@ -44,14 +44,12 @@ namespace Walkthrough2D
         /// </summary>
         public static RoomLabel Create(ArchRoom room, W2DStructure structure)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "RoomLabel_" + room.roomName;
-            entity.transform.SetParent(structure.roomLabelHolder.transform, false);
-            RoomLabel label = entity.AddComponent<RoomLabel>();
+            RoomLabel label = BaseEntity.Create<RoomLabel>("RoomLabel_" + room.roomName);
+            label.transform.SetParent(structure.roomLabelHolder.transform, false);
             label.room = room;
             label.structure = structure;
-            label.text = entity.gameObject.AddComponent<TextMeshPro>();
-            label.view = entity.AddComponent<ProceduralView>();
+            label.text = label.gameObject.AddComponent<TextMeshPro>();
+            label.view = label.entity.AddComponent<ProceduralView>();
             label.view.SetNeedsModifyChecker(new IsSourceModified(room.floorObj, structure.modified3Ds));
             label.Refresh();
             label.SetFontSize();

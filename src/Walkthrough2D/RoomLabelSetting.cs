@@ -20,7 +20,6 @@ namespace Walkthrough2D
         const float TOP = 100f;
 
         PreviewStructure structure;
-        public bool isShowAreaColour { get; private set; }
         bool isRoomNameShown = true;
         bool isDimensionShown = true;
         /// <summary>
@@ -103,13 +102,9 @@ namespace Walkthrough2D
             });
         }
 
-        /// <summary>
-        /// The area colours are on while the preview's layer has areas.
-        /// </summary>
         public void Show(PreviewStructure structure)
         {
             this.structure = structure;
-            isShowAreaColour = structure.areasInStoreys.GetAreasToShow(MainSystem.areaGroups.previewLayerName) != AreasInStoreys.EMPTY;
             gameObject.SetActive(true);
         }
 
@@ -120,7 +115,6 @@ namespace Walkthrough2D
 
         public void OnShowAreaColour(bool shown)
         {
-            isShowAreaColour = shown;
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 namespace Walkthrough2D.AreaModule
 {
     /// <summary>
-    /// The check, shared by the meshes queued for a placed object, of whether it changed rooms.
+    /// What RecentUpdatedArea hands to the meshes queued for a placed object; it holds nothing,
+    /// as no source reads it.
     /// </summary>
     public sealed class HasChangedInternalRooms
     {

@@ -14,9 +14,8 @@ namespace Walkthrough2D.Sketch
 
         public static Rotation2DWidget Create(SketchStructure sketcher, RotationWidget rotationWidget, GameObject target, Selectable targetSel)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "Rotation2DWidget";
-            Rotation2DWidget widget = entity.AddComponent<Rotation2DWidget>();
+            Rotation2DWidget widget = BaseEntity.Create<Rotation2DWidget>("Rotation2DWidget");
+            BaseEntity entity = widget.entity;
             widget.go = rotationWidget.gameObject;
             widget.rotation3DWidget = rotationWidget;
             widget.structure = sketcher;

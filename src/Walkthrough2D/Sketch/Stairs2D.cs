@@ -9,12 +9,10 @@ namespace Walkthrough2D.Sketch
 
         public static Stairs2D Create(Stairs stairs)
         {
-            BaseEntity entity = BaseEntity.Create();
-            entity.name = "Stairs2D_" + stairs.name;
-            Stairs2D view = entity.AddComponent<Stairs2D>();
+            Stairs2D view = BaseEntity.Create<Stairs2D>("Stairs2D_" + stairs.name);
             view.stairs3D = stairs;
             // The stairs' own collider is what the pointer picks.
-            entity.core.SetCore(stairs.gameObject);
+            view.entity.core.SetCore(stairs.gameObject);
             return view;
         }
     }
