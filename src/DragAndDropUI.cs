@@ -55,7 +55,8 @@ public class DragAndDropUI : UIBehaviour, IBeginDragHandler, IDragHandler, IEndD
         // Does nothing, including resetting isDragging, when no onPointerUp handler is set.
         if (onPointerUp != null)
         {
-            POController.InformOpeningType(path);
+            if (!didUIScroll)
+                POController.InformOpeningType(path);
             onPointerUp();
 
             // Hide if we tabbed pageview too

@@ -60,22 +60,27 @@ public class OpeningHandler
     }
 
     /// <summary>
-    /// Centres the created opening, of the same width, on the point of its wall nearest the world
-    /// point.
+    /// Fits the created opening into its wall around the point of the wall nearest the world
+    /// point, a margin clear of the wall's ends and its other openings; one that does not fit is
+    /// taken out again, and null returned.
     /// </summary>
-    public Opening CentreOn(Vector3 point)
+    public Opening FitAround(Vector3 point)
     {
-        float width = createdOpening.ArcWidth();
-        float along = createdOpening.wall.GetDistanceFromWorldPt(point);
-        createdOpening.startDist = along - width / 2f;
-        createdOpening.endDist = along + width / 2f;
-        createdOpening.Place();
-        return createdOpening;
+        Wall wall = createdOpening.wall;
+        Vector2 pt = new Vector2(wall.GetDistanceFromWorldPt(point), (createdOpening.bottom + createdOpening.top) / 2f);
+        if (wall.ShrinkOpeningToBestFit(ref createdOpening, pt, wall.firstSide))
+        {
+            GenerateCreateDataObject();
+            return createdOpening;
+        }
+        createdOpening.DestroySides();
+        Object.Destroy(createdOpening.gameObject);
+        return null;
     }
 
     /// <summary>
-    /// The door or window of the catalogue path in the wall nearest the world point, centred there;
-    /// null when there is no wall.
+    /// The door or window of the catalogue path in the wall nearest the world point, fitted there;
+    /// null when there is no wall or it does not fit.
     /// </summary>
     public Opening CreateInNearestWall(string path, Storey storey, Vector3 point)
     {
@@ -84,8 +89,7 @@ public class OpeningHandler
             return null;
         CreateFromPath(path).wall = wall;
         wall.AddOpening(createdOpening);
-        GenerateCreateDataObject();
-        return CentreOn(point);
+        return FitAround(point);
     }
 
     /// <summary>

@@ -99,8 +99,9 @@ namespace Walkthrough2D.Sketch
 
         /// <summary>
         /// Places what was dragged where the pointer is, and shows it: an object on the floor, a
-        /// door or window in the nearest wall, centred on the point of the wall nearest the
-        /// pointer. Over the interface, or with no wall for a door or window, nothing is placed.
+        /// door or window in the nearest wall, fitted around the point of the wall nearest the
+        /// pointer. Over the interface, or with no wall for a door or window or no room for it
+        /// there, nothing is placed.
         /// </summary>
         public void DropDroppable()
         {
@@ -122,7 +123,9 @@ namespace Walkthrough2D.Sketch
             handler.CreateFromPath(path);
             structure.input.clickStartScreenPosition = Input.mousePosition;
             new SetCreatedOpeningWall().Generate(structure);
-            Opening opening = handler.CentreOn(point);
+            Opening opening = handler.FitAround(point);
+            if (opening == null)
+                return;
             BaseComponent reference;
             if (opening.door != null)
             {
