@@ -399,7 +399,8 @@ public class CameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the storey: its name in the toolbar, and its rooms in the room menu.
+	/// Shows the storey: its name in the toolbar, its rooms in the room menu, and its plan in the
+	/// sketch or the area mode when one is shown.
 	/// </summary>
 	public void SetCurrentStorey(Storey storey)
 	{
@@ -409,6 +410,10 @@ public class CameraController : MonoBehaviour
 			Toolbar.self.SetFloorName();
 			Toolbar.NeedRoomUpdate();
 		}
+		if (sketchMode)
+			SetSketchActive(true);
+		else if (modeStatus == (int)CModes.area)
+			SetAreaActive(true);
 	}
 
 	/// <summary>
@@ -431,6 +436,8 @@ public class CameraController : MonoBehaviour
 			Toolbar.levelMenu.PopulateLevelsMenu();
 		}
 		SetCurrentStorey(Storey.lowest);
+		if (modeStatus == (int)CModes.preview)
+			SetPreviewActive(true);
 	}
 
 	/// <summary>

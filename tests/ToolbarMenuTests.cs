@@ -11,11 +11,11 @@ public class ToolbarMenuTests
 	const string Left = "Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/";
 	const string Right = "Main/Canvas/ToolbarPanel/Toolbar/RightAnchor/";
 
-	static CameraController Open()
+	static CameraController Open(string house = Files.House)
 	{
 		Scene.Start();
 		Scene.Run("frame");
-		Assert.True(Scene.Open("house", Files.House));
+		Assert.True(Scene.Open("house", house));
 		Scene.Run("frame");
 		return CameraController.self;
 	}
@@ -232,5 +232,57 @@ public class ToolbarMenuTests
 		Assert.NotNull(sketch.input.clickStartRaycastResults[0].gameObject.GetComponentInParent<Dimension2D>());
 		Scene.Run("release", "frame", "mouse 960 1045", "frame", "press", "frame");
 		Assert.True(sketch.input.wasClickStartOverUI);
+	}
+
+	static string[] Shown<T>(string holder = null) where T : Component
+	{
+		return (holder == null ? EngineLoop.Roots() : new[] { GameObject.Find(holder) }).SelectMany(r => r.GetComponentsInChildren<T>()).Select(c => c.name).Distinct().OrderBy(n => n).ToArray();
+	}
+
+	[Fact]
+	public void TheSketchAndTheAreaModeShowTheStoreyChosenAndLeaveNothingBehind()
+	{
+		CameraController controller = Open(Files.House + "placed 2048 9 Straight Stairs\npath Stairs/Straight Stairs\nstorey Ground floor\nx 2\nz 2\nangle 0\n");
+		Choose(Left + "Walk", "Sketch");
+		Choose(Left + "Level", "First floor");
+		Assert.Equal(new[] { "WallRef_Bay" }, Shown<WallReference>("Walls"));
+		Assert.Empty(Shown<RoomReference>().Concat(Shown<HandleWidget>()));
+		Choose(Left + "Walk", "Aerial");
+		Assert.Equal(2.7f + 1.2f + 20f, controller.mCamera.transform.position.y, 3);
+
+		Choose(Left + "Walk", "Area");
+		Choose(Left + "Level", "Ground floor");
+		Assert.Equal(new[] { "WallRef_Corridor", "WallRef_South" }, Shown<WallReference>("Walls"));
+		Assert.Equal(new[] { "RoomRef_Kitchen" }, Shown<RoomReference>());
+
+		Choose(Left + "Walk", "Sketch");
+		SelectionTests.Click(MainSystem.sketch.structure, 3.5f, 2.5f);
+		Assert.NotEmpty(MainSystem.sketch.structure.roomDimensions);
+		Choose(Left + "Walk", "Aerial");
+		Choose(Left + "Walk", "Sketch");
+		Scene.Run("click " + Left + "Level", "click " + Left + "Level/DropDownMenu/Add Floor", "frame");
+		Choose(Left + "Level", "Floor 3");
+		Assert.Empty(Shown<WallReference>("Walls").Concat(Shown<RoomReference>()).Concat(Shown<HandleWidget>()));
+		Choose(Left + "Level", "Ground floor");
+		Choose(Left + "Walk", "Aerial");
+		Assert.DoesNotContain(EngineLoop.Roots(), r => r.name.StartsWith("Stairs2D_"));
+		Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void SiteOpenAndNewShowTheNewBuildingInTheModeShown()
+	{
+		foreach (string mode in new[] { "Sketch", "Area", "Preview" })
+		{
+			Open();
+			File.WriteAllText(Path.Combine(CameraController.GetScenesFolder(), "flat.plan"), Files.Flat);
+			Choose(Left + "Walk", mode);
+			Choose(Left + "Site", "Open");
+			Scene.Run("click Main/Canvas/OpenSceneView/flat", "frame");
+			Assert.Equal(new[] { "East", "Middle", "North-A", "North-B", "South-A", "South-B", "West" }.Select(n => "WallRef_" + n), Shown<WallReference>());
+			Choose(Left + "Site", "New");
+			Assert.Empty(Shown<WallReference>().Concat(Shown<DoorReference>()).Concat(Shown<HandleWidget>()));
+			Assert.Equal(mode, Toolbar.modeMenu.transform.Find("TxtName").GetComponent<Text>().text);
+		}
 	}
 }

@@ -32,11 +32,12 @@ namespace Walkthrough2D.Sketch
         }
 
         /// <summary>
-        /// The stairs' 2D view, which selects them.
+        /// The stairs' 2D view, under the view's holder, which selects them.
         /// </summary>
         public static void AddStairs(SketchStructure sketcher, Stairs stairs)
         {
             Stairs2D view = Stairs2D.Create(stairs);
+            view.transform.SetParent(sketcher.globalHolder.transform, false);
             view.entity.AddSelectable(new SelectStairs(sketcher, view));
             sketcher.selectables.Add(view.GetSelectable());
         }

@@ -45,7 +45,7 @@ namespace Walkthrough2D.Sketch
         {
             foreach (RoomDimensions dimensions in roomDimensions)
             {
-                Object.Destroy(dimensions.entity.gameObject);
+                Object.DestroyImmediate(dimensions.entity.gameObject);
             }
             roomDimensions.Clear();
             Object.Destroy(dimensionGroup.holder);
