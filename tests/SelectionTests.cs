@@ -43,7 +43,7 @@ public class SelectionTests
 		Scene.Run("release", "frame");
 	}
 
-	static HandleWidget[] Handles(W2DStructure view, WidgetType type)
+	internal static HandleWidget[] Handles(W2DStructure view, WidgetType type)
 	{
 		return view.widgetHolder.GetComponentsInChildren<HandleWidget>().Where(h => h.type == type).ToArray();
 	}

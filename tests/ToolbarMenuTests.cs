@@ -260,6 +260,11 @@ public class ToolbarMenuTests
 		Assert.NotEmpty(MainSystem.sketch.structure.roomDimensions);
 		Choose(Left + "Walk", "Aerial");
 		Choose(Left + "Walk", "Sketch");
+		Vector3 handle = SelectionTests.Handles(MainSystem.sketch.structure, WidgetType.Move)[0].go.transform.position;
+		SelectionTests.Click(MainSystem.sketch.structure, handle.x, handle.z);
+		Assert.NotEmpty(MainSystem.sketch.structure.selectedObjects);
+		Choose(Left + "Walk", "Aerial");
+		Choose(Left + "Walk", "Sketch");
 		Scene.Run("click " + Left + "Level", "click " + Left + "Level/DropDownMenu/Add Floor", "frame");
 		Choose(Left + "Level", "Floor 3");
 		Assert.Empty(Shown<WallReference>("Walls").Concat(Shown<RoomReference>()).Concat(Shown<HandleWidget>()));
