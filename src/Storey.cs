@@ -160,11 +160,14 @@ public class Storey : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the new ceiling height; walls that reach the ceiling by themselves follow it.
+	/// Takes the new ceiling height; walls that reach the ceiling by themselves follow it, and
+	/// the rooms' floors are parted under it again.
 	/// </summary>
 	public void OnCeilingHeightChanged()
 	{
 		CalcCeilingHeight(true);
+		foreach (ArchRoom room in GetComponentsInChildren<ArchRoom>(true))
+			room.CreateFloor();
 		for (Wall w = firstWall; w != null; w = w.nextWall)
 		{
 			if (w.autoReachCeiling && !w.isHeightLocked)

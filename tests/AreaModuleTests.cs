@@ -201,6 +201,25 @@ public class AreaModuleTests
 		Assert.Equal(23.04f, gross.totalArea, 2);
 	}
 
+	[Fact]
+	public void TheFloorsOfAnOpenedFileArePartedUnderTheCeilingOfTheirStoreysWalls()
+	{
+		OpenHouse(lowHeadHeight: "2.2");
+		ArchRoom loft = Room("Loft"), living = Room("Living");
+		Assert.Equal(new[] { 0f, 14.44f, 23.04f, 0f }, new[] { loft.floorAreaMesh.area, loft.ceilingAreamesh.area, living.floorAreaMesh.area, living.ceilingAreamesh.area }.Select(a => (float)System.Math.Round(a, 2)));
+	}
+
+	[Fact]
+	public void TheWestWallsSidesOfAStoreyAsWideAsTheScreenLieBesideTheGroupList()
+	{
+		AreaGroup net = OpenHouse()[0];
+		AreaModuleStructure area = ShowArea("Net Internal");
+		Click(area, -0.05f, 2.5f);
+		Click(area, 0.05f, 2.5f);
+		Assert.Equal(2, net.allMeshes.Length);
+		Assert.All(WallNamed("W1").wallVecs, v => Assert.True(net.IsContain(v.wallSide.areaMesh)));
+	}
+
 	/// <summary>
 	/// A click on the sketch's plan, or a drag from one point to the other.
 	/// </summary>

@@ -15,7 +15,8 @@ public class PreviewTests
 	/// </summary>
 	static readonly string Prefs = Files.AreaPrefs
 		.Replace(@"""LayerNames"":[", @"""GlobalSetting"":[{""GrossExternalArea"":""No""}],""LayerNames"":[")
-		.Replace(@"]}]}", @"]},{""LayerName"":""Gross"",""AreaName"":[""Gross External""]}]}");
+		.Replace(@"]}]}", @"]},{""LayerName"":""Gross"",""AreaName"":[""Gross External""]}]}")
+		.Replace(@"""TypeName"":""NIA"",", @"""TypeName"":""NIA"",""Stairs"":""Include"",");
 
 	const string Panel = "click Main/Canvas/RoomLabelSetting/";
 	const string Left = "Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/";
@@ -186,6 +187,20 @@ public class PreviewTests
 		preview.Export(CameraController.self.currentStorey.transform, true, false);
 		Assert.True(Scene.RunUntil(() => !preview.IsExporting));
 		Assert.False(File.Exists(Path.Combine(folder, "flat.json")));
+	}
+
+	[Fact]
+	public void PlacedStairsCountInThePreviewsTableAndTheExportAsInTheAreaList()
+	{
+		AreaGroup net = OpenFlat(Files.Flat + "placed 2048 50 Straight Stairs\npath Stairs/Straight Stairs\nstorey Ground floor\nx 2\nz 2\nangle 0\n")[0];
+		Assert.Equal(Rooms().Sum(r => r.floorAreaMesh.area) + 2f, net.totalArea, 2);
+		PreviewStructure preview = ShowPreview();
+		Scene.Run("frame");
+		Assert.Equal(net.totalArea.ShowAsUnitSq(), Texts(preview.areaTable)[1]);
+
+		CameraController.self.preview.Export(CameraController.self.currentStorey.transform, true, false);
+		Assert.True(Scene.RunUntil(() => !CameraController.self.preview.IsExporting));
+		Assert.Contains(@"""AreaValue"":""" + net.totalArea.ToString("N2"), File.ReadAllText(Path.Combine(CameraController.GetScenesFolder(), "Export", "flat", "flat.json")));
 	}
 
 	[Fact]

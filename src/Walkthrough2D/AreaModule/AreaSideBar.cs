@@ -10,7 +10,7 @@ namespace Walkthrough2D.AreaModule
     /// </summary>
     public class AreaSideBar
     {
-        const string LAYOUT = "UI/AreaGroupList";
+        public const string LAYOUT = "UI/AreaGroupList";
         const float ENTRY_HEIGHT = 50f;
 
         readonly Dictionary<AreaGroup, GameObject> entries = new Dictionary<AreaGroup, GameObject>();

@@ -14,6 +14,11 @@ namespace Walkthrough2D.AreaModule
             this.target = target;
         }
 
+        public override Storey GetStorey()
+        {
+            return target.GetComponentInParent<Storey>();
+        }
+
         public override void Rebuild()
         {
             if (target != null)
