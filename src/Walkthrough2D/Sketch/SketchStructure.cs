@@ -43,6 +43,7 @@ namespace Walkthrough2D.Sketch
 
         public override void Clear()
         {
+            ClearSelectedObjects();
             foreach (RoomDimensions dimensions in roomDimensions)
             {
                 Object.DestroyImmediate(dimensions.entity.gameObject);
