@@ -380,7 +380,10 @@ public class CameraController : MonoBehaviour
 		Vector3 floor = Vector3.zero;
 		bool placed = !IsOverUI() && FloorUnderPointer(out floor);
 		if (placed && draggedObject != null)
+		{
 			draggedObject.PlaceAt(floor);
+			draggedObject.GetComponent<ObjectInfo>().OnMoved();
+		}
 		else if (draggedObject != null)
 			Destroy(draggedObject.gameObject);
 		if (placed && draggedOpening != null)

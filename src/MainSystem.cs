@@ -50,6 +50,7 @@ public class MainSystem : MonoBehaviour
 		{
 			Toolbar.self.Init();
 		}
+		shared.newSceneController.OnNewSceneClicked();
 	}
 
 	/// <summary>

@@ -25,11 +25,12 @@ public class Storey : MonoBehaviour
 
 	/// <summary>
 	/// How the storey's net internal, gross internal and gross external areas are measured: the
-	/// floors of the rooms; with the internal walls and openings; and with the external walls too.
+	/// floors of the rooms, less their low-head and unusable parts; with the internal walls and
+	/// openings; and with the external walls too.
 	/// </summary>
-	static readonly Walkthrough2D.AreaModule.MeasurementType NIA = new Walkthrough2D.AreaModule.MeasurementType { name = "NIA", lowHeadHeight = Inclusion.EXCLUDE, includedWalls = Inclusion.EXCLUDE, includedDoors = Inclusion.EXCLUDE, includedWindow = Inclusion.EXCLUDE };
-	static readonly Walkthrough2D.AreaModule.MeasurementType GIA = new Walkthrough2D.AreaModule.MeasurementType { name = "GIA", lowHeadHeight = Inclusion.EXCLUDE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
-	static readonly Walkthrough2D.AreaModule.MeasurementType GEA = new Walkthrough2D.AreaModule.MeasurementType { name = "GEA", lowHeadHeight = Inclusion.EXCLUDE, perimeterWalls = SideType.OUTSIDE, perimeterDoors = SideType.OUTSIDE, perimeterWindows = SideType.OUTSIDE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
+	static readonly Walkthrough2D.AreaModule.MeasurementType NIA = new Walkthrough2D.AreaModule.MeasurementType { name = "NIA", lowHeadHeight = Inclusion.EXCLUDE, columns = Inclusion.EXCLUDE_UNUSABLE, includedWalls = Inclusion.EXCLUDE, includedDoors = Inclusion.EXCLUDE, includedWindow = Inclusion.EXCLUDE };
+	static readonly Walkthrough2D.AreaModule.MeasurementType GIA = new Walkthrough2D.AreaModule.MeasurementType { name = "GIA", lowHeadHeight = Inclusion.EXCLUDE, columns = Inclusion.EXCLUDE_UNUSABLE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
+	static readonly Walkthrough2D.AreaModule.MeasurementType GEA = new Walkthrough2D.AreaModule.MeasurementType { name = "GEA", lowHeadHeight = Inclusion.EXCLUDE, columns = Inclusion.EXCLUDE_UNUSABLE, perimeterWalls = SideType.OUTSIDE, perimeterDoors = SideType.OUTSIDE, perimeterWindows = SideType.OUTSIDE, includedWalls = Inclusion.INCLUDE, includedDoors = Inclusion.INCLUDE, includedWindow = Inclusion.INCLUDE };
 
 	public static Storey Create(string name, Transform building, float elevation)
 	{

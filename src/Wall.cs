@@ -117,15 +117,15 @@ public partial class Wall : BaseObject, Directable
         float height = newOpening.Height();//window or door h
 
         //parametric distance
-        float sDist = pt.x - width / 2 - shrinkCode;
-        float eDist = pt.x + width / 2 + shrinkCode;
+        float sDist = pt.x - width / 2;
+        float eDist = pt.x + width / 2;
 
         //new openings
         if (newOpening.bottom > 0)
         {
             shrinkCode = 0.25f; //maybe door shrink isn't as important as as for window
-            sDist = pt.x - width / 2 - shrinkCode;
-            eDist = pt.x + width / 2 + shrinkCode;
+            sDist = pt.x - width / 2;
+            eDist = pt.x + width / 2;
             newOpening.top = pt.y + height / 2;
             newOpening.bottom = pt.y - height / 2;
         }
@@ -146,7 +146,7 @@ public partial class Wall : BaseObject, Directable
                 newOpening.SetEnd(eDist);
                 return false;
             }
-            if (openings[i].IsDistanceInOpening(sDist, sideIndex) || openings[i].IsDistanceInOpening(eDist, sideIndex))
+            if (openings[i].IsDistanceInOpening(sDist - shrinkCode, sideIndex) || openings[i].IsDistanceInOpening(eDist + shrinkCode, sideIndex))
                 findDist = true;
             if (openings[i].isHeightInOpening(newOpening.bottom, sideIndex) || openings[i].isHeightInOpening(newOpening.top, sideIndex))
                 findHeight = true;
@@ -202,9 +202,9 @@ public partial class Wall : BaseObject, Directable
         CameraController.self.WallStartEndSwap(ref wallS, ref wallE);
 
         // The span is clamped so it stays a margin inside the wall side.
-        if (sDist <= wallS) //if it's out of the side 
+        if (sDist <= wallS + shrinkCode) //if it's out of the side 
             sDist = wallS + shrinkCode;
-        if (eDist >= wallE)
+        if (eDist >= wallE - shrinkCode)
             eDist = wallE - shrinkCode;
         
         // The top may not exceed the wall's lowest internal height plus the storey elevation.

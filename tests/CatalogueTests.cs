@@ -48,14 +48,14 @@ public class CatalogueTests
 		DragItem("Double Door", camera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
 		Opening door = OpeningsOf("South-A").Single();
 		Assert.Equal(Door.Type.Double, door.door.type);
-		Assert.Equal(0.9f, door.startDist, 1);
-		Assert.Equal(3.1f, door.endDist, 1);
+		Assert.Equal(1.1f, door.startDist, 1);
+		Assert.Equal(2.9f, door.endDist, 1);
 		Assert.Contains(sketch.doors, d => d.door == door.door && d.panels.Length == 2);
 
 		DragItem("Wide Window", camera.WorldToScreenPoint(new Vector3(7.7f, 0, 2)));
 		Opening window = OpeningsOf("East").Single();
-		Assert.Equal(0.55f, window.startDist, 2);
-		Assert.Equal(3.45f, window.endDist, 2);
+		Assert.Equal(0.8f, window.startDist, 2);
+		Assert.Equal(3.2f, window.endDist, 2);
 		Assert.Equal("Window", window.tag);
 		Assert.Contains(sketch.windows, w => w.window == window.window);
 		Assert.Equal(handles + 2, sketch.widgetHolder.transform.childCount);
@@ -103,7 +103,7 @@ public class CatalogueTests
 		Assert.True(Vector3.Distance(new Vector3(3, 0, 2), table.transform.position) < 0.02f);
 		Assert.Null(controller.draggedObject);
 		DragItem("Double Door", controller.mCamera.WorldToScreenPoint(new Vector3(2, 0, 0.3f)));
-		Assert.Equal(0.9f, OpeningsOf("South-A").Single().startDist, 1);
+		Assert.Equal(1.1f, OpeningsOf("South-A").Single().startDist, 1);
 		DragItem("Chair", new Vector3(960, 1045));
 		Assert.Single(controller.currentStorey.GetComponentsInChildren<PlacedObject>());
 
@@ -114,7 +114,7 @@ public class CatalogueTests
 		Assert.True(Vector3.Distance(new Vector3(3, 0, 2), reopened.transform.position) < 0.02f);
 		Opening door = OpeningsOf("South-A").Single();
 		Assert.Equal(Door.Type.Double, door.door.type);
-		Assert.Equal(3.1f, door.endDist, 1);
+		Assert.Equal(2.9f, door.endDist, 1);
 	}
 
 	[Fact]
@@ -129,8 +129,9 @@ public class CatalogueTests
 			DragItem("Single Door", camera.WorldToScreenPoint(new Vector3(4.3f, 0, 2f)));
 			Assert.True(controller.loadSceneController.LoadScene(controller.saveSceneController.SaveScene("fitted")));
 			string Span(Opening o) => $"{o.startDist:0.00}-{o.endDist:0.00}";
-			Assert.Equal("2.15-3.75", Span(OpeningsOf("East").Single()));
+			Assert.Equal("2.40-3.75", Span(OpeningsOf("East").Single()));
 			Assert.Equal(new[] { "1.00-1.90", "2.10-3.50" }, OpeningsOf("Middle").Select(Span));
+			Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
 		}
 	}
 

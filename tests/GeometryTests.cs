@@ -271,11 +271,11 @@ public class GeometryTests
 		}
 
 		Opening free = Fit(corridor, 2f, true);
-		Assert.Equal(1.35f, free.startDist, 4);
-		Assert.Equal(2.65f, free.endDist, 4);
+		Assert.Equal(1.55f, free.startDist, 4);
+		Assert.Equal(2.45f, free.endDist, 4);
 		Opening atEnd = Fit(corridor, 0.3f, true);
 		Assert.Equal(0.2f, atEnd.startDist, 4);
-		Assert.Equal(0.95f, atEnd.endDist, 4);
+		Assert.Equal(0.75f, atEnd.endDist, 4);
 		Opening besideDoor = Fit(south, 1.7f, true);
 		Assert.Equal(1.3f, besideDoor.startDist, 4);
 		Assert.Equal(2.1f, besideDoor.endDist, 4);

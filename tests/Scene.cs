@@ -38,13 +38,15 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Starts the program with the data folder as it is.
+	/// Starts the program with the data folder as it is, and runs its first frame, where it starts
+	/// on a new building.
 	/// </summary>
 	public static void StartWithData()
 	{
 		EngineLoop.Reset();
 		logs.Clear();
 		Commands.Start();
+		Run("frame");
 	}
 
 	/// <summary>

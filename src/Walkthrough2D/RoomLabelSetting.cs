@@ -7,8 +7,8 @@ using Walkthrough2D.Preview;
 namespace Walkthrough2D
 {
     /// <summary>
-    /// The preview's side panel: whether rooms' names, their dimensions and the areas' colours
-    /// are shown, and the area layer that the preview shows.
+    /// The preview's side panel: whether rooms' names and their dimensions are shown, and the area
+    /// layer that the preview shows.
     /// </summary>
     public class RoomLabelSetting : MonoBehaviour
     {

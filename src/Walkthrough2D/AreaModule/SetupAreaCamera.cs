@@ -13,9 +13,10 @@ namespace Walkthrough2D.AreaModule
         public void Generate(W2DStructure structure)
         {
             Vector3 aerialViewPos = Vector3.zero;
-            float list = ((RectTransform)Resources.Load<GameObject>(AreaSideBar.LAYOUT).transform).rect.width / ((RectTransform)CameraController.self.newCanvas.transform).rect.width;
+            float listWidth = ((RectTransform)Resources.Load<GameObject>(AreaSideBar.LAYOUT).transform).rect.width;
+            float listShare = listWidth / ((RectTransform)CameraController.self.newCanvas.transform).rect.width;
             Bounds bounds = structure.storey3DBounds;
-            bounds.Encapsulate(bounds.min - new Vector3(bounds.size.x * list / (1f - list), 0f, 0f));
+            bounds.Encapsulate(bounds.min - new Vector3(bounds.size.x * listShare / (1f - listShare), 0f, 0f));
             SetupCamera.SetOrthographicSizeAndOrientation(structure, bounds);
             SetupCamera.SetAerialViewPos(structure, bounds, ref aerialViewPos);
             SetupCamera.SetAerialViewPosOffsetZ(structure.camera, ref aerialViewPos);

@@ -149,6 +149,7 @@ namespace Walkthrough2D.Sketch
         void ShowDropped(PlacedObject placed, Vector3 point)
         {
             placed.PlaceAt(point);
+            placed.GetComponent<ObjectInfo>().OnMoved();
             Stairs stairs = placed.GetComponentInChildren<Stairs>();
             if (stairs == null)
                 ObjectReference.Create(placed, structure);
