@@ -202,6 +202,37 @@ public class AreaModuleTests
 	}
 
 	[Fact]
+	public void StairsDroppedInTheSketchOrTheAerialViewHaveTheirFloorUnderThem()
+	{
+		foreach (string mode in new[] { "Sketch", "Aerial" })
+		{
+			AreaGroup gross = OpenHouse()[1];
+			Mode(mode);
+			Camera camera = mode == "Sketch" ? CameraController.self.sketch.structure.camera.unityCamera : CameraController.self.mCamera;
+			Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects");
+			Vector3 from = GameObject.Find("Main/Canvas/PlaceObjectsView/Content/Straight Stairs").transform.position, to = camera.WorldToScreenPoint(new Vector3(3, 0, 3));
+			Scene.Run($"drag Main/Canvas/PlaceObjectsView/Content/Straight Stairs {from.x} {from.y} {to.x} {to.y}", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
+			Stairs stairs = Room("Living").storey.GetComponentInChildren<Stairs>();
+
+			AreaModuleStructure area = ShowArea("Gross Internal");
+			Click(area, 3, 3);
+			Assert.Equal(new[] { stairs.areaMesh }, gross.allMeshes);
+			Click(area, 0.3f, 0.5f);
+			Assert.True(gross.IsContain(Room("Living").floorAreaMesh));
+		}
+	}
+
+	[Fact]
+	public void ThePreviewsSummaryLeavesOutTheFloorOfAStoreyUnderTheUnusableThreshold()
+	{
+		OpenHouse(unusable: "2.2");
+		Mode("Preview");
+		Scene.Run("frame 60");
+		Transform net = CameraController.self.aspectRationHandler.transform.FindObject<Transform>("NetInternalArea");
+		Assert.Equal((23.04f + 18.24f).ShowAsUnitSq(), net.Find("ValueText").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
 	public void TheFloorsOfAnOpenedFileArePartedUnderTheCeilingOfTheirStoreysWalls()
 	{
 		OpenHouse(lowHeadHeight: "2.2");

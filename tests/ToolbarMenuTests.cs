@@ -166,6 +166,19 @@ public class ToolbarMenuTests
 		Assert.Contains("Story is empty. Draw a wall first.", NotificationTexts());
 	}
 
+	[Fact]
+	public void TheProgramStartsOnANewBuildingThatEveryModeAndTheLevelMenuTake()
+	{
+		Scene.Start();
+		Assert.Equal("Untitled", Text("Main/Canvas/ToolbarPanel/Toolbar/SceneNamePanel/SceneName"));
+		Assert.Equal("- Ground floor", Text("Main/Canvas/ToolbarPanel/Toolbar/SceneNamePanel/FloorName"));
+		foreach (string mode in new[] { "Sketch", "Area", "Preview" })
+			Choose(Left + "Walk", mode);
+		Scene.Run("click " + Left + "Level", "click " + Left + "Level/DropDownMenu/Add Floor", "frame");
+		Assert.Equal(new[] { "Ground floor", "Floor 2" }, Items(Toolbar.levelMenu));
+		Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
+	}
+
 	static string[] NotificationTexts()
 	{
 		return EngineLoop.Roots().SelectMany(r => r.GetComponentsInChildren<TMPro.TextMeshProUGUI>()).Select(t => t.text).ToArray();

@@ -145,7 +145,10 @@ namespace UnityEngine
 				float u = Vector3.Dot(s, p) / det;
 				Vector3 q = Cross(s, e1);
 				float w = Vector3.Dot(ray.direction, q) / det;
-				float d = Vector3.Dot(e2, q) / det;
+				// The distance to the triangle's plane, in double so that triangles of one plane give
+				// the same distance and the later collider wins the tie.
+				Vector3 n = Cross(e1, e2);
+				float d = (float)(-((double)n.x * s.x + (double)n.y * s.y + (double)n.z * s.z) / ((double)n.x * ray.direction.x + (double)n.y * ray.direction.y + (double)n.z * ray.direction.z));
 				if (u >= 0f && w >= 0f && u + w <= 1f && d >= 0f && (best < 0f || d < best))
 					best = d;
 			}
