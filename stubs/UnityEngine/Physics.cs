@@ -148,7 +148,8 @@ namespace UnityEngine
 				// The distance to the triangle's plane, in double so that triangles of one plane give
 				// the same distance and the later collider wins the tie.
 				Vector3 n = Cross(e1, e2);
-				float d = (float)(-((double)n.x * s.x + (double)n.y * s.y + (double)n.z * s.z) / ((double)n.x * ray.direction.x + (double)n.y * ray.direction.y + (double)n.z * ray.direction.z));
+				double towards = (double)n.x * ray.direction.x + (double)n.y * ray.direction.y + (double)n.z * ray.direction.z;
+				float d = (float)(-((double)n.x * s.x + (double)n.y * s.y + (double)n.z * s.z) / towards);
 				if (u >= 0f && w >= 0f && u + w <= 1f && d >= 0f && (best < 0f || d < best))
 					best = d;
 			}
