@@ -162,7 +162,7 @@ public class Base64EncoderDecoder
             column += 4;
             if (column > 76)
             {
-                column = 0;
+                column = 4;
                 sb.Append("\r\n");
             }
 

@@ -63,13 +63,13 @@ public sealed class CircularArcXZLine : LineBase
 		return !arcClockwise;
 	}
 	/// <summary>
-	/// Points outward from arcCentre, or inward when arcClockwise is set; y is flattened so only
+	/// Points outward from the circle's centre, or inward when arcClockwise is set; y is flattened so only
 	/// the XZ direction counts.
 	/// </summary>
 	public override Vector3 GetNormal(float ratio)
 	{
 		Vector3 pt = GetPoint(ratio);
-		Vector3 vfrom = pt - arcCentre;
+		Vector3 vfrom = pt - GetCircleCenter();
 		vfrom.y = 0f;
 		vfrom.Normalize();
 		if (!IsCurvedConvex())
@@ -536,6 +536,14 @@ public class WallGraph : MonoBehaviour
 		Vector3 w1OppSideJoinPt = w1Side2.GetPoint(endOfW1OppSide);
 		Vector3 w1OppSideJoinDir = w1Side2.GetDirection(endOfW1OppSide);
 
+		// Walls in one line have parallel sides, which meet where wall1's sides end.
+		if (Mathf.Abs(Vector3.Dot(wall1.edge.GetDirection(), wall2.edge.GetDirection())) > 0.9999f)
+		{
+			pt1 = w1SideJoinPt;
+			pt2 = w1OppSideJoinPt;
+			return true;
+		}
+
 		if (endOfW1Side != endOfW2Side)
 		{
 			Debug.Log(string.Format("{0}/{1}: {2}/{3}", wall1.edge.name, wall2.edge.name, endOfW1Side, endOfW2Side));
@@ -693,8 +701,8 @@ public class WallGraph : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs backwards so RemoveAt leaves earlier indices untouched. A straight two-edge junction
-	/// becomes one merged edge, and junctions are then rebuilt from the new edge list.
+	/// A straight two-edge junction becomes one merged edge; the junctions are then rebuilt from
+	/// the new edge list and the walk starts again, so a run of straight edges merges into one.
 	/// </summary>
 	private void ResolveDegenerateJunction()
 	{
@@ -715,7 +723,8 @@ public class WallGraph : MonoBehaviour
 				edges.Remove(junction.edges[0]);
 				edges.Remove(junction.edges[1]);
 				edges.Add(merger);
-				nodes.RemoveAt(i);
+				GenerateJunctionData();
+				i = nodes.Count;
 			}
 		}
 

@@ -153,9 +153,8 @@ public class Panel : MonoBehaviour
         knownWallside = null;
 
         WallSide ws = null;
-        // Requires parentWall; SetPanelInfo calls this even after logging that the wall is
-        // missing.
-        while (null != (ws = parentWall.ForEachWallSide(ws)))
+        // Without a wall (SetPanelInfo has logged it) no side is known.
+        while (parentWall != null && null != (ws = parentWall.ForEachWallSide(ws)))
         {
             if (ws.gameObject == null)
                 continue;

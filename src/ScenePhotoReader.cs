@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using System.Linq;
@@ -174,7 +175,7 @@ public class ScenePhotoReader
         try
         {
             MemoryStream stream = new MemoryStream(Convert.FromBase64String(sceneWWW.text));
-            BinaryFormatter formatter = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter { Binder = new MetadataBinder() };
 
             sceneMetadata = (DataNode)formatter.Deserialize(stream);
 
@@ -191,6 +192,23 @@ public class ScenePhotoReader
         }
 
         initializedListener(hasValidMetatdata);
+    }
+
+    /// <summary>
+    /// Lets the formatter make only the types of the photo data; any other type in the data stops
+    /// the read.
+    /// </summary>
+    sealed class MetadataBinder : SerializationBinder
+    {
+        static readonly Type[] allowed = { typeof(DataNode), typeof(PhotoNode), typeof(SpriteNode), typeof(PhotoNode.TYPE), typeof(List<DataNode>) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Array.Find(allowed, t => t.FullName == typeName);
+            if (type == null)
+                throw new SerializationException("Not a type of the photo data: " + typeName);
+            return type;
+        }
     }
 
     /* PHOTO NODE RESULTS */
@@ -362,6 +380,7 @@ public class ScenePhotoReader
             yield return dlPhoto;
 
             var texture = dlPhoto.texture;
+            dlPhoto.Dispose();
             if (texture != null)
             {
                 Sprite photoSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
@@ -413,7 +432,7 @@ public class ScenePhotoReader
         for (int i = 0; i < data.Length; i++)
         {
             PhotoNode photoNode = roomNode.FindChild<PhotoNode>(data[i]);
-            if (photoNode != null && photoNode.PhotoType == PhotoNode.TYPE.JPG_360)
+            if (photoNode != null)
             {
                 Debug.Log(data[i] + " as " + photoNode.PhotoType);
                 //Using .jpg instead of .JPG

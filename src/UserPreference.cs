@@ -160,7 +160,7 @@ public class UserPreference
         // now write all the text.
         try
         {
-            using (System.IO.TextWriter tw = new System.IO.StreamWriter(userPath + "/SketchPreference.json", true))
+            using (System.IO.TextWriter tw = new System.IO.StreamWriter(userPath + "/SketchPreference.json", false))
             {
                 tw.Write(jsonText);
             }
@@ -275,7 +275,7 @@ public class UserPreference
 
         yield return request.SendWebRequest();
         
-        if (request.isNetworkError)
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log(request.error);
         }
@@ -284,6 +284,7 @@ public class UserPreference
             GetDataFromJSONString(request.downloadHandler.text, requestFrame);
             Debug.Log("Success Download JSON ");
         }
+        request.Dispose();
     }
 
     public bool GetDataFromLocalUser()
@@ -304,7 +305,7 @@ public class UserPreference
 
         yield return request.SendWebRequest();
 
-        if (request.isNetworkError)
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log(request.error);
         }
@@ -313,6 +314,7 @@ public class UserPreference
             GetDataFromJSONString(request.downloadHandler.text, requestFrame);
             Debug.Log("Success Download");
         }
+        request.Dispose();
     }
 
     public static string MapMaterial(string jsonMaterial)
@@ -825,7 +827,7 @@ public class RoomType
             }
             else
             {
-                return float.Parse(thickness);
+                return float.Parse(thickness, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }
@@ -841,7 +843,7 @@ public class RoomType
             }
             else
             {
-                return float.Parse(height);
+                return float.Parse(height, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

@@ -145,6 +145,31 @@ public class GeometryTests
 		// The centre at (-1.8, 0, 2.4): the ends lie either side of +X from it.
 		CircularArcXZLine across = new CircularArcXZLine(3f, false) { startPt = Vector3.zero, endPt = new Vector3(0, 0, 4.8f) };
 		Near(new Vector3(1.2f, 0, 2.4f), across.GetPoint(0.5f));
+		Near(new Vector3(0.6f, 0, -0.8f), across.GetNormal(0f));
+	}
+
+	static WallGraph Graph(params EdgeXZLine[] lines)
+	{
+		WallGraph graph = new GameObject("Graph").AddComponent<WallGraph>();
+		Private<List<EdgeXZLine>>(graph, "edges").AddRange(lines);
+		typeof(WallGraph).GetMethod("GenerateGraphData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(graph, null);
+		return graph;
+	}
+
+	[Fact]
+	public void AWallGraphMergesARunOfStraightEdgesAndJoinsATJunction()
+	{
+		WallGraph run = Graph(EdgeXZLine.Create(Vector3.zero, Vector3.right, "a"), EdgeXZLine.Create(Vector3.right, new Vector3(2, 0, 0), "b"),
+			EdgeXZLine.Create(new Vector3(2, 0, 0), new Vector3(3, 0, 0), "c"));
+		EdgeXZLine merged = Assert.Single(Private<List<EdgeXZLine>>(run, "edges"));
+		Near(Vector3.zero, merged.line.startPt);
+		Near(new Vector3(3, 0, 0), merged.line.endPt);
+
+		WallGraph t = Graph(EdgeXZLine.Create(Vector3.zero, -Vector3.right, "w"), EdgeXZLine.Create(Vector3.zero, Vector3.right, "e"),
+			EdgeXZLine.Create(Vector3.zero, Vector3.forward, "n"));
+		List<Vector3> joints = Private<List<Vector3>>(t, "wallSideJoints");
+		Assert.Equal(6, joints.Count);
+		Assert.Contains(joints, j => (j - new Vector3(0, 0, -0.05f)).magnitude < 1e-4f);
 	}
 
 	static List<Wall> Walls(Storey storey)
@@ -207,6 +232,16 @@ public class GeometryTests
 		Assert.True(bay.IsCurved());
 		Near(new Vector3(2f, 0f, -1.5f), bay.arcCentre);
 		Near(new Vector3(2f, 0f, 1f), bay.PointAt(bay.length / 2f));
+	}
+
+	[Fact]
+	public void ADoorOutOfItsWallSetsUpItsPanelWithAWarning()
+	{
+		Assert.True(Scene.Open("house", Files.House));
+		Door door = CameraController.self.currentStorey.firstWall.openings[0].GetComponent<Door>();
+		door.opening.wall = null;
+		door.GetComponentInChildren<Panel>().SetPanelInfo(door);
+		Assert.Contains(Scene.logs, l => l.Contains("can't find parent wall for"));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -136,6 +137,47 @@ public class PrefsIoTests
 	}
 
 	[Fact]
+	public void AnErrorStatusFromEitherServerKeepsThePreferences()
+	{
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			server.files["/api/SketchPreference/7"] = Encoding.UTF8.GetBytes(Files.Prefs(2f, Logo()));
+			Scene.NewDataFolder();
+			SignInService.SignIn(7);
+			Scene.StartWithData();
+			Assert.True(Scene.RunUntil(() => MainSystem.userPrefs.hasData));
+
+			server.files.Clear();
+			int logged = Scene.logs.Count;
+			MainSystem.userPrefs.LoadJSON();
+			Assert.True(Scene.RunUntil(() => Scene.logs.Count > logged));
+			logged = Scene.logs.Count;
+			MainSystem.shared.StartCoroutine(MainSystem.userPrefs.GetDataOnline(Time.frameCount));
+			Assert.True(Scene.RunUntil(() => Scene.logs.Count > logged));
+			Assert.Equal(2, Scene.logs.Count(l => l == "HTTP/1.1 404"));
+			Assert.Equal(2f, MainSystem.userPrefs.lowHeadHeightDistance);
+		}
+	}
+
+	[Fact]
+	public void WallHeightsReadTheSameWhereTheDecimalSeparatorIsAComma()
+	{
+		UserPreference prefs = StartWithPrefs(Files.Prefs(1.5f, Logo()));
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Assert.Equal(2.7f, prefs.roomTypes[0].wallHeight);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void PreferencesComeFromTheOnlineDocument()
 	{
 		Scene.Start();
@@ -219,6 +261,7 @@ public class PrefsIoTests
 		server.files[PHOTOS + "LivingRoom/p1.jpg"] = new Texture2D(4, 2).EncodeToJPG();
 		server.files[PHOTOS + "LivingRoom/p2.JPG"] = new Texture2D(8, 4).EncodeToJPG();
 		server.files[PHOTOS + "Hall/p3_icon360.jpg"] = new Texture2D(2, 2).EncodeToJPG();
+		server.files[PHOTOS + "LivingRoom/p2_icon360.jpg"] = new Texture2D(2, 2).EncodeToJPG();
 		Texture2D noise = new Texture2D(64, 32);
 		System.Random random = new System.Random(3);
 		for (int i = 0; i < 64 * 32; i++)
@@ -258,7 +301,7 @@ public class PrefsIoTests
 			Assert.Equal((200, "success"), (room.resultCode, room.resultString));
 			Assert.Equal(new[] { 4, 8 }, room.photoNode.Select(p => p.FindChild<SpriteNode>("sprite").sprite.texture.width));
 			Assert.Contains(PHOTOS + "LivingRoom/p2.JPG", server.requested);
-			Assert.Equal("Unable to find item: p1 not PhotoNode", Request(reader.RequestIconPhotoNode).resultString);
+			Assert.Equal(new[] { 4, 2 }, Request(reader.RequestIconPhotoNode).photoNode.Select(p => p.FindChild<SpriteNode>("sprite").sprite.texture.width));
 
 			reader.SetRoom("Hall");
 			ScenePhotoReader.SceneRoomPhotoResult icons = Request(reader.RequestIconPhotoNode);
@@ -305,6 +348,31 @@ public class PrefsIoTests
 			reader.RevertToDefaultMonoHandler();
 			server.slow = false;
 			Assert.Equal(200, Request(reader.RequestIconPhotoNode).resultCode);
+		}
+	}
+
+	[Serializable]
+	class OtherNode : DataNode
+	{
+	}
+
+	[Fact]
+	public void PhotoDataHoldingAnotherTypeIsNotRead()
+	{
+		using (LoopbackServer server = new LoopbackServer())
+		{
+			DataNode root = new DataNode { key = "Architraves" };
+			root.AddChild(new OtherNode { key = "Hall" });
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize(stream, root);
+			server.files["/configs/ScenePhotos/Architraves_scene"] = Encoding.ASCII.GetBytes(Convert.ToBase64String(stream.ToArray()));
+			Scene.Start();
+			ScenePhotoReader reader = new ScenePhotoReader();
+			bool? ready = null;
+			reader.Initialize(MainSystem.shared, ok => ready = ok);
+			Assert.True(Scene.RunUntil(() => ready != null));
+			Assert.False(ready);
+			Assert.False(reader.HasRoom("Hall"));
 		}
 	}
 

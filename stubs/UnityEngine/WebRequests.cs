@@ -91,7 +91,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		volatile bool done;
 		volatile float received;
@@ -132,6 +132,13 @@ namespace UnityEngine
 		public string text
 		{
 			get { return System.Text.Encoding.UTF8.GetString(bytes); }
+		}
+
+		/// <summary>
+		/// Nothing is held open here, so there is nothing to release.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 
 		/// <summary>

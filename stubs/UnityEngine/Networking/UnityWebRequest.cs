@@ -15,13 +15,15 @@ namespace UnityEngine.Networking
 	{
 	}
 
-	public class UnityWebRequest
+	public class UnityWebRequest : System.IDisposable
 	{
 		readonly string url;
 
 		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
 		public bool isNetworkError { get; private set; }
+
+		public bool isHttpError { get; private set; }
 
 		public string error { get; private set; }
 
@@ -37,14 +39,22 @@ namespace UnityEngine.Networking
 
 		/// <summary>
 		/// An answer from the server, whatever its status, is no network error; a status of 400 or
-		/// more still sets the error text.
+		/// more is an HTTP error and sets the error text.
 		/// </summary>
+		/// <summary>
+		/// Nothing is held open here, so there is nothing to release.
+		/// </summary>
+		public void Dispose()
+		{
+		}
+
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
 			WebRequests.Get(url, p => { }).ContinueWith(t =>
 			{
 				isNetworkError = t.Result.body == null;
+				isHttpError = t.Result.status >= 400;
 				error = t.Result.error ?? (t.Result.status >= 400 ? "HTTP/1.1 " + t.Result.status : null);
 				downloadHandler.data = t.Result.body ?? new byte[0];
 				operation.isDone = true;
