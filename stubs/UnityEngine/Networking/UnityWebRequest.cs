@@ -38,16 +38,16 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// An answer from the server, whatever its status, is no network error; a status of 400 or
-		/// more is an HTTP error and sets the error text.
-		/// </summary>
-		/// <summary>
 		/// Nothing is held open here, so there is nothing to release.
 		/// </summary>
 		public void Dispose()
 		{
 		}
 
+		/// <summary>
+		/// An answer from the server, whatever its status, is no network error; a status of 400 or
+		/// more is an HTTP error and sets the error text.
+		/// </summary>
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
