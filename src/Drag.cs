@@ -62,9 +62,8 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
         if (parent != null)
         {
             parent.SetActive(true);
-            // Follows the cursor in screen coordinates during the drag; converted to world space
-            // only on drop.
-            parent.transform.position = Input.mousePosition;
+            // Follows the cursor, projected through the sketch camera, during the drag.
+            parent.transform.position = sketchCamera.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 
@@ -96,6 +95,7 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
             // Dropping over UI discards the note object, and the note is no longer one to save.
             Destroy(parent);
             CameraController.self.sketchNoteObjects.Remove(_noteRef.sketchNoteObj);
+            SetBaseStructure.w2DStructure.customNoteReference.Remove(parent.name);
         }
     }
 

@@ -52,7 +52,7 @@ public class DragAndDropUI : UIBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        // Does nothing, including resetting isDragging, when no onPointerUp handler is set.
+        // Does nothing when no onPointerUp handler is set.
         if (onPointerUp != null)
         {
             if (!didUIScroll)
@@ -67,7 +67,6 @@ public class DragAndDropUI : UIBehaviour, IBeginDragHandler, IDragHandler, IEndD
             }
 
             hadInsertRequest = false;
-            isDragging = false;
         }
     }
 
@@ -136,9 +135,9 @@ public class DragAndDropUI : UIBehaviour, IBeginDragHandler, IDragHandler, IEndD
     {
         didUIScroll = false;
 
-        // Also skips when OnPointerUp already cleared isDragging.
         if (!isDragging)
             return;
+        isDragging = false;
         
         scrollRect.OnEndDrag(eventData);
 

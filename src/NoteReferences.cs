@@ -81,8 +81,7 @@ public class NoteReferences : BaseComponent
 	   Color color;
 	   // textColour is an HTML-style string such as "#000000", the form CopyNote passes.
 	   ColorUtility.TryParseHtmlString(textColour, out color);
-	   var renderer = noteTextPanel.GetComponent<Renderer>();
-	   renderer.material.SetColor("_Color", color);
+	   parentTransform.GetComponent<TextMeshPro>().color = color;
 	   
 	   Color noteBackgroundColor;
 	   ColorUtility.TryParseHtmlString(backgroundColor, out noteBackgroundColor);
@@ -392,6 +391,8 @@ public class NoteReferences : BaseComponent
 	   // crossImg stays null and this line throws.
 	   sendButton = tickImg.GetComponent<Button>();
 	   cancelButton = crossImg.GetComponent<Button>();
+	   sendButton.onClick.RemoveAllListeners();
+	   cancelButton.onClick.RemoveAllListeners();
 
 	   sendButton.onClick.AddListener(() =>
 	   {
@@ -442,7 +443,7 @@ public class NoteReferences : BaseComponent
     
     internal void SetScale(float scale = 5.0f) {
 	// If the parent object has been destroyed, the method returns without changing scale.
-	if (gameObject.transform == null)	return;
+	if (gameObject == null)	return;
 	
 	// Scaling with the orthographic size keeps the note the same size on screen while zooming. For
 	// example, a size of 10 with scale 5 gives a localScale of 2, and a size of 20 gives 4. scale
@@ -457,7 +458,7 @@ public class NoteReferences : BaseComponent
     }
     
     private void UpdateAngle() {
-	if (gameObject.transform == null)	return;
+	if (gameObject == null)	return;
 	// Only the y rotation follows angle. The x tilt is kept and z is reset to 0.
 	gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, angle, 0);
     }

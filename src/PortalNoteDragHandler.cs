@@ -67,7 +67,7 @@ public class PortalNoteDragHandler : MonoBehaviour, IDragHandler, IBeginDragHand
         if (parent != null)
         {
             parent.SetActive(true);
-            parent.transform.position = Input.mousePosition;
+            parent.transform.position = sketchCamera.ScreenToWorldPoint(Input.mousePosition);
         }
     }
 
@@ -99,6 +99,8 @@ public class PortalNoteDragHandler : MonoBehaviour, IDragHandler, IBeginDragHand
             // Dropping back over UI destroys the object, and the note is no longer one to save.
             Destroy(parent);
             CameraController.self.sketchNoteObjects.Remove(_noteRef.sketchNoteObj);
+            SetBaseStructure.w2DStructure.portalNoteReference.Remove(parent.name);
+            SetBaseStructure.portalNoteCollections.RemoveAll(c => c.obj == parent);
         }
     }
 }

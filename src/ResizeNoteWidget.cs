@@ -26,8 +26,8 @@ internal class ResizeNoteWidget : IMovable {
 
 	/// <summary>
 	/// Scale is inversely proportional to distance from centre: with an original scale of 1, a
-	/// handle 2 units away dragged to 4 units gives 0.5. A pointer exactly on the centre makes the
-	/// distance zero.
+	/// handle 2 units away dragged to 4 units gives 0.5. A pointer exactly on the centre leaves the
+	/// scale as it is.
 	/// </summary>
 	public void Move(Vector3 position, W2DStructure sketcher) {
 		Vector3 offset = this.initialWorldClickPosition - this.center;
@@ -36,6 +36,9 @@ internal class ResizeNoteWidget : IMovable {
 		offset = position - this.center;
 		offset.y = 0;
 		float newDistance = offset.magnitude;
+		if (newDistance == 0f) {
+			return;
+		}
 		float newScale = this.origScale * origDistance / newDistance;
 		noteReferences.SetScale(newScale);
 		noteReferences.sketchNoteObj.xformMeta.scale = newScale;

@@ -711,6 +711,8 @@ public class Toolbar : MonoBehaviour {
         })).gameobject;
 
         APEXButton manageFloorController = manageFloorButton.GetComponent<APEXButton>();
+        self.floorButtons.Add(addFloorButton);
+        self.floorButtons.Add(manageFloorButton);
 
         Vector2 buttonSize = new Vector2(subMenuWidth, self.menuItemHeight);
 
@@ -1093,6 +1095,11 @@ public class Toolbar : MonoBehaviour {
 
         public static void CustomNotesInputField(Transform newNotesTrans, GameObject editCustomNotes)
         {
+            // A preset note has no edit field.
+            if (editCustomNotes == null)
+            {
+                return;
+            }
             if (!editCustomNotes.activeInHierarchy)
             {
                 editCustomNotes.SetActive(true);
@@ -1120,8 +1127,9 @@ public class Toolbar : MonoBehaviour {
             APEXButton confirmButton = UIHelper.FindObject<APEXButton>(editCustomNotes.transform, "ConfirmButton");
             APEXButton exitButton = UIHelper.FindObject<APEXButton>(editCustomNotes.transform, "ExitButton");
 
-            // Each open adds another listener. Earlier listeners stay attached to the same
-            // buttons.
+            // Each open replaces the listeners of the last one.
+            confirmButton.onClick.RemoveAllListeners();
+            exitButton.onClick.RemoveAllListeners();
             confirmButton.onClick.AddListener(() =>
             {
                 noteText.text = noteInputField.text;

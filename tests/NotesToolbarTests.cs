@@ -137,6 +137,8 @@ public class NotesToolbarTests
 		Assert.True(blank.gameObject.activeSelf);
 		Assert.True(Vector3.Distance(new Vector3(2, 1, 1.5f), blank.gameObject.transform.position) < 0.01f);
 		Assert.Equal("Enter Note...", blank.gameObject.GetComponentInChildren<TextMeshPro>().text);
+		Assert.True(ColorUtility.TryParseHtmlString(blank.sketchNoteObj.textColour, out Color textColour));
+		Assert.Equal(textColour, blank.gameObject.GetComponentInChildren<TextMeshPro>().color);
 		Assert.Same(blank.sketchNoteObj, CameraController.self.sketchNoteObjects.Last());
 
 		Scene.Run("click " + Panel + "Tabs/Notes");
@@ -147,8 +149,10 @@ public class NotesToolbarTests
 		Assert.Equal("Signs", preset.sketchNoteObj.type);
 
 		Vector3 toolbar = GameObject.Find(Toolbar.TrimEnd('/')).transform.position;
+		int collected = SetBaseStructure.portalNoteCollections.Count;
 		DragRow(presets + "/Stairs", toolbar);
-		Assert.True(sketch.portalNoteReference.Values.Last().gameObject == null);
+		Assert.Single(sketch.portalNoteReference);
+		Assert.Equal(collected, SetBaseStructure.portalNoteCollections.Count);
 
 		DragRow(presets + "/Stairs", global::Toolbar.roomNoteMenu.dropDownMenuGO.transform.position);
 		Assert.True(sketch.portalNoteReference.Values.Last().gameObject.activeSelf);
@@ -200,6 +204,7 @@ scale 3
 		Vector3 drop = Screen(sketch, new Vector3(2, 0, 1.5f));
 		DragRow(custom + "/New Note", drop);
 		DragRow(custom + "/New Note", GameObject.Find(Toolbar.TrimEnd('/')).transform.position);
+		Assert.Single(sketch.customNoteReference);
 
 		string path = CameraController.self.saveSceneController.SaveScene("noted");
 		Assert.Contains("content Enter Note...", File.ReadAllText(path));

@@ -73,6 +73,10 @@ public class SelectionTests
 		Assert.All(handles, h => Assert.True(h.go.activeSelf));
 		Assert.All(new[] { south.offsetStartPt, west.offsetEndPt, handles[0].go.transform.position }, p => Assert.True(Vector3.Distance(p, new Vector3(0, 0, -1)) < 0.01f));
 		Assert.Equal(-1f, sketch.walls.First(w => w.wall == south).wall2D.visible.GetComponent<MeshFilter>().mesh.bounds.min.z, 1);
+
+		// Selected again, the wall shows its two handles in place of those kept through the drag.
+		Click(sketch, 2, -0.5f);
+		Assert.Equal(2, Handles(sketch, WidgetType.JointHandle).Length);
 	}
 
 	[Fact]

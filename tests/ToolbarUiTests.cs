@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class ToolbarUiTests
@@ -124,5 +125,26 @@ public class ToolbarUiTests
 		CameraController.self.w2dScaleFactor = 10f;
 		Assert.Equal(0.4f, panel.GetPanelThickness(), 4);
 		Assert.Equal(0.4f, Panel.GetDefaultPanelThickness(), 4);
+	}
+
+	[Fact]
+	public void ACatalogueItemDraggedOntoTheSketchIsDroppedWhenItsDragEndsAfterThePointerIsUp()
+	{
+		Assert.True(Scene.Open("flat", Files.Flat));
+		CameraController controller = CameraController.self;
+		controller.SetSketchActive(true);
+		Scene.Run("frame", "click Main/Canvas/ToolbarPanel/Toolbar/LeftAnchor/Place Objects", "frame");
+		DragAndDropUI table = GameObject.Find("Main/Canvas/PlaceObjectsView/Content/Table").GetComponent<DragAndDropUI>();
+		Vector3 to = controller.sketch.structure.camera.unityCamera.WorldToScreenPoint(new Vector3(6, 0, 2));
+
+		PointerEventData pointer = new PointerEventData(EventSystem.current) { position = table.transform.position };
+		table.OnBeginDrag(pointer);
+		Scene.Run($"mouse {to.x} {to.y}");
+		pointer.position = to;
+		table.OnDrag(pointer);
+		table.OnPointerUp(pointer);
+		table.OnEndDrag(pointer);
+		Assert.False(controller.isDragAndDroppingObject);
+		Assert.Single(controller.currentStorey.GetComponentsInChildren<PlacedObject>());
 	}
 }

@@ -60,8 +60,8 @@ namespace Walkthrough2D.Sketch
                 {
                     Object.Destroy(widget.GetGameObject());
 
-                    // The button search runs once per handle, so each button gets one helper
-                    // component and coroutine per handle.
+                    // The button search runs once per handle, so each button gets one coroutine
+                    // per handle, on the one helper component it keeps.
                     foreach (Transform item in noteRef.gameObject.GetComponentsInChildren<Transform>(true))
                     {
                         if (item.name == "CopyNoteButton")
@@ -69,11 +69,15 @@ namespace Walkthrough2D.Sketch
                             // Hiding waits via a coroutine on a helper component added to the
                             // button, so a tap on the button can still register before it
                             // disappears.
-                            item.gameObject.AddComponent<GetMonoBehaviour>().StartCoroutine(HideButton(item));
+                            GetMonoBehaviour helper = item.GetComponent<GetMonoBehaviour>();
+                            if (helper == null) helper = item.gameObject.AddComponent<GetMonoBehaviour>();
+                            helper.StartCoroutine(HideButton(item));
                         }
                         if(item.name == "DeleteButton")
                         {
-                            item.gameObject.AddComponent<GetMonoBehaviour>().StartCoroutine(HideButton(item));
+                            GetMonoBehaviour helper = item.GetComponent<GetMonoBehaviour>();
+                            if (helper == null) helper = item.gameObject.AddComponent<GetMonoBehaviour>();
+                            helper.StartCoroutine(HideButton(item));
                         }
                     }
                 }
@@ -84,9 +88,10 @@ namespace Walkthrough2D.Sketch
 
         IEnumerator HideButton(Transform item)
         {
-            // A 0.1 s delay before the button is deactivated.
+            // A 0.1 s delay before the button is deactivated, unless the note is selected again.
             yield return new WaitForSeconds(0.1f);
-            item.gameObject.SetActive(false);
+            if (!_isSelected)
+                item.gameObject.SetActive(false);
         }
 
         public void Show()

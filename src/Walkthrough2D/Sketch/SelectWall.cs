@@ -58,7 +58,8 @@ namespace Walkthrough2D.Sketch
 
 		public void ShowCornerJoints()
 		{
-			// Replaces the list without destroying old handles; Show should follow a Hide.
+			// Handles kept from a Hide during a joint drag, or from an earlier Show, go first.
+			DestroyCornerJoints();
 			_widgets = new List<HandleWidget>();
 			foreach(var joint in _wallRef.wall.GetJoints())
 			{
