@@ -149,9 +149,8 @@ public class Dimension3D {
         }
         SetDimensionCamera3D();
         LineData ld = new LineData(startPt, endPt, linePos);
-        // Starts with welded joins; isWeld can only set Weld again, so passing false does not
-        // switch welding off.
-        VectorLine line = new VectorLine("Line", pts, thickness * CameraController.self.w3dScaleFactor, LineType.Continuous, Joins.Weld);
+        // Starts without joins; isWeld sets welded joins.
+        VectorLine line = new VectorLine("Line", pts, thickness * CameraController.self.w3dScaleFactor, LineType.Continuous, Joins.None);
         ld.line = line;
         if (endCaps != null)
             line.endCap = endCaps;
@@ -226,8 +225,9 @@ public class Dimension3D {
     public void ShowDimensionLabels(string layerName = "Dimension") {
         CameraController.self.dimensionsPanel.SetActive(true);
         foreach(LineData ld in _lineMeasurements) {
-            // Each call makes a new label clone, and the previous label's object is not destroyed
-            // here.
+            // Each call makes a new label clone, so the previous label's object goes first.
+            if (ld.go != null)
+                GameObject.Destroy(ld.go);
             ld.CreateDimensionLabel(layerName);
         }
     }

@@ -38,7 +38,7 @@ public static class ImageHelpers
                 // If the background has to be shown
                 // Calculate the resultant alpha where other overlapping images have been showed already
                 var finalAlpha = wma + (wmia * bgColor.a);
-                Color finalColor = ((wmColor * wma) + (bgColor * bgColor.a * wmia)) / finalAlpha;
+                Color finalColor = finalAlpha > 0f ? ((wmColor * wma) + (bgColor * bgColor.a * wmia)) / finalAlpha : new Color(0f, 0f, 0f, 0f);
                 finalColor.a = finalAlpha;
 
                 final.SetPixel(x, y, finalColor);

@@ -20,7 +20,7 @@ public static class JSONExporter
         var if3DPreview = MainSystem.shared.preview.isOnPreviewMode;
         var previewStructure = w2dStructure as PreviewStructure;
 
-        if (if3DPreview == false && previewStructure == null)
+        if (if3DPreview == false || previewStructure == null)
             return;
 
         var areaStoreys = AreasInStoreys.FindFrom(previewStructure.storeyStructures);
@@ -85,9 +85,10 @@ public static class JSONExporter
                 exportFilePath = settingsFilePath;
             }
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
-            Debug.LogError("Something went wrong on writing the SketchPreference.json");
+            exportFilePath = string.Empty;
+            Debug.LogError("Something went wrong on writing the " + JSONFileWithExtension + ": " + e.Message);
         }
     }
 }

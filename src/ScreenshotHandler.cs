@@ -107,6 +107,7 @@ public class ScreenshotHandler : MonoBehaviour
         DestroyImmediate(renderTexture);      
 
         byte[] encodedTextured = EncodeFormat(texture2D, imageFormat);              
+        Destroy(texture2D);
         System.IO.File.WriteAllBytes(imageFileWithExtension, encodedTextured);
     }
 
@@ -123,7 +124,7 @@ public class ScreenshotHandler : MonoBehaviour
     IEnumerator MultipleCaptureDelay(List<Camera> cameras, Camera maincamera, string savePath, string screenshotName, ImageFormat imageFormat, int width, int height, System.Action OnCaptureFinished)
     {
         yield return new WaitForEndOfFrame();
-        Capture(maincamera, savePath, screenshotName, imageFormat);
+        Capture(maincamera, savePath, screenshotName, imageFormat, width, height);
         if (OnCaptureFinished != null)
             OnCaptureFinished();
     }

@@ -327,6 +327,7 @@ public class AreaModuleTests
 		Assert.True(outside.IsRelated(window.GetOpeningSide(southInside).areaMesh));
 		Assert.False(outside.IsRelated(window.GetOpeningSide(southOutside).areaMesh));
 		Assert.Contains(window.GetOpeningSide(southInside).plasterMesh, outside.excludedIncludeType);
+		Assert.True(outside.IsExcluded(window.GetOpeningSide(southInside).plasterMesh));
 
 		a.SelectRelatedAreas(gross, false, true, false);
 		Assert.Equal(new[] { gross }, RoomGroupSelection.GetResult(net, a).overriden.Keys);

@@ -115,6 +115,12 @@ public class PreviewTests
 		Scene.Run("frame 30");
 		float square = preview.camera.orthographicSize;
 		Assert.True(square < between && between < wide);
+
+		CameraController.self.SetPreviewActive(false);
+		Scene.Run("frame");
+		Screen.width = 320;
+		Scene.Run("frame");
+		Assert.DoesNotContain(Scene.logs, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
@@ -186,6 +192,19 @@ public class PreviewTests
 		preview.Export(CameraController.self.currentStorey.transform, true, false);
 		Assert.True(Scene.RunUntil(() => !preview.IsExporting));
 		Assert.False(File.Exists(Path.Combine(folder, "flat.json")));
+	}
+
+	[Fact]
+	public void TheAreasSummaryIsNotWrittenWhileThePreviewIsOnBehindAnotherView()
+	{
+		OpenFlat();
+		CameraController.self.SetSketchActive(true);
+		Scene.Run("frame");
+		CameraController.self.preview.Show(CameraController.self.currentStorey.transform, true, false);
+		Scene.Run("frame");
+
+		JSONExporter.ExportJSON();
+		Assert.False(File.Exists(Path.Combine(CameraController.GetScenesFolder(), "Export", "flat", "flat.json")));
 	}
 
 	[Fact]

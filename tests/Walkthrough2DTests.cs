@@ -110,6 +110,7 @@ public class Walkthrough2DTests
 		CameraController.self.dimensionsPanel.SetActive(true);
 		CameraController.self.dimensionEditHandler.dimensionEditView.SetActive(true);
 		Scene.Run("mouse 960 540", "press", "frame");
+		Assert.Equal(new Vector3(960, 540, 0), input.clickStartScreenPosition);
 		Assert.True(input.wasClickStartOverUI && input.wasClickDownOverUI);
 		Assert.Equal("DimensionEditView", input.clickStartRaycastResults[0].gameObject.name);
 	}
@@ -191,9 +192,13 @@ public class Walkthrough2DTests
 		Near(new Vector3(0.2f, 0, 0), Drawn(panel, "swing").points3.Last());
 
 		door.door.swingLeft = true;
+		door.door.opening.arch[0].isEnabled = false;
+		door.door.opening.arch[1].depth = 0.05f;
 		sketch.modified3Ds.Add(door.door.gameObject);
 		Scene.Run("frame");
 		Assert.True(Drawn(door.panels.Single(), "leaf").points3[1].z < 0f);
+		Assert.Equal(0.2f, door.architraveView2D.lineWidth, 4);
+		Near(door.architraveView2D.points3[0], door.architraveView2D.points3[1]);
 
 		foreach (string type in new[] { "Garage", "SlideCavity", "BifoldCentral", "Double" })
 		{
@@ -253,9 +258,11 @@ public class Walkthrough2DTests
 
 		straight.opening.SetStart(2.5f);
 		straight.opening.SetEnd(3.5f);
+		straight.opening.arch[1].isEnabled = false;
 		sketch.modified3Ds.Add(straight.opening.gameObject);
 		Scene.Run("frame");
 		Near(new[] { new Vector3(2.5f, 0, -1), new Vector3(3.5f, 0, -1) }, straight.line.points3);
+		Near(new[] { new Vector3(2.5f, 0, -1), new Vector3(2.43f, 0, -1), new Vector3(3.5f, 0, -1), new Vector3(3.5f, 0, -1) }, straight.architraveLine.points3);
 
 		sketch = Sketch();
 		WindowReference window = sketch.windows.Single();

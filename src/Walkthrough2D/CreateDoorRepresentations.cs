@@ -393,7 +393,7 @@ namespace Walkthrough2D
             {
                 // The architrave width is the wall width plus one architrave depth on each side.
                 // With thickness 0.1, depth 0.02 and scale 10, the width is 1 + 0.4 = 1.4.
-                float outerAdditionWidth = doorRef.opening.arch[0].GetDepth() * CameraController.self.w2dScaleFactor * 2;
+                float outerAdditionWidth = doorRef.opening.arch[doorRef.opening.arch[0].isEnabled ? 0 : 1].GetDepth() * CameraController.self.w2dScaleFactor * 2;
                 architraveLine.SetWidth(doorRef.wall.thickness * CameraController.self.w2dScaleFactor + outerAdditionWidth);
                 architraveLine.Draw3D();
 

@@ -84,7 +84,7 @@ namespace Walkthrough2D
             Vector3 direction = points[0] - points[3];
 
             // get the architrave line point offsets
-            float depth = opening.arch[0].GetDepth();
+            float depth = opening.arch[leftArchitraveEnabled ? 0 : 1].GetDepth();
             // Falls back to a length of 1 when the opening lists no architraves.
             float height = 1;
 
@@ -94,11 +94,11 @@ namespace Walkthrough2D
                 height = architraves[0].GetHeight();
             }
 
-            // build the points
-            points[1] = direction.normalized * height + points[0];
+            // build the points; a disabled side's segment has no length, so it draws nothing
+            points[1] = direction.normalized * (leftArchitraveEnabled ? height : 0) + points[0];
 
             direction = points[3] - points[0];
-            points[2] = direction.normalized * height + points[3];
+            points[2] = direction.normalized * (rightArchitraveEnabled ? height : 0) + points[3];
 
             // build the line
             VectorLine line = new VectorLine("ArchitraveLine_", new List<Vector3>(points), width * depth);

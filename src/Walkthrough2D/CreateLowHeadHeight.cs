@@ -91,9 +91,7 @@ namespace Walkthrough2D
         {
             foreach (ArchRoom target in newRooms)
             {
-                // The null check comes after members are read, so a null room would fail before
-                // reaching it.
-                if (target.isInterior == false || target.IsFloorHidden() || target == null) continue;
+                if (target == null || target.isInterior == false || target.IsFloorHidden()) continue;
             
                 LowHeadHeightAreaMesh areaMesh = target.ceilingAreamesh.areaDependency as LowHeadHeightAreaMesh;
             

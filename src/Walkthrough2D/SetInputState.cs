@@ -53,7 +53,7 @@ namespace Walkthrough2D
                 //Needed only once per click cycle
                 state.wasClickStartOverUI = isOverUI;
                 state.clickStartRaycastResults = EventSystem.current.RaycastAll();
-                state.clickStartScreenPosition = ApexTouch.prevTouchPos;
+                state.clickStartScreenPosition = ApexTouch.touchPos;
             }
 
             if (ApexTouch.isTouching) {

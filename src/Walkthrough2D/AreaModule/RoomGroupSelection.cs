@@ -24,7 +24,7 @@ namespace Walkthrough2D.AreaModule
         private HashSet<AreaMesh> excluded;
         public bool IsExcluded(AreaMesh mesh)
         {
-            return excluded.Contains(mesh);
+            return excludedIncludeType.Contains(mesh);
         }
 
         public HashSet<AreaMesh> excludedIncludeType { get; private set; }

@@ -8,7 +8,7 @@ namespace Walkthrough2D.Preview
     /// Lays the storeys of a preview out in a grid, fits the orthographic camera around them and
     /// can animate later refits; only does anything when the target has at least one Wall.
     /// </summary>
-    public class SetupPreviewLayout : IGenerateWalkthrough2D
+    public class SetupPreviewLayout : IGenerateWalkthrough2D, ICleanWalkthrough2D
     {
         /// <summary>
         /// Despite the name, this is the number of storeys placed per grid row along x.
@@ -88,6 +88,15 @@ namespace Walkthrough2D.Preview
                 AspectRatioHandler.OnChangeAspectRatio -= UpdateRoomName;
                 AspectRatioHandler.OnChangeAspectRatio += UpdateRoomName;
             }
+        }
+
+        /// <summary>
+        /// The refit handlers go with the preview's objects; the next Generate subscribes them again.
+        /// </summary>
+        public void Clean(W2DStructure structure)
+        {
+            AspectRatioHandler.OnChangeAspectRatioUpdate -= UpdateCamera;
+            AspectRatioHandler.OnChangeAspectRatio -= UpdateRoomName;
         }
 
         void DisableHighlight()
@@ -170,6 +179,7 @@ namespace Walkthrough2D.Preview
 
             maxBounds = Vector3.zero;
             maxSize = Vector3.zero;
+            max3DBounds = Vector3.zero;
             maxCenter = Vector3.zero;
 
             for (int i = 0; i < storeyStructures.Count; i++)
@@ -194,9 +204,7 @@ namespace Walkthrough2D.Preview
 
                 float maxExtentXZ = Mathf.Max(storeyBound.extents.x, storeyBound.extents.z);
                 Vector3 storey3DBound = new Vector3(maxExtentXZ, storeyBound.extents.y, maxExtentXZ);
-                // This compares against maxBounds, not max3DBounds, so it keeps only the value
-                // from the last storey.
-                max3DBounds = Vector3.Max(maxBounds, storey3DBound);
+                max3DBounds = Vector3.Max(max3DBounds, storey3DBound);
 
                 floorNames.Add(floorNameObject);
             }
@@ -213,9 +221,8 @@ namespace Walkthrough2D.Preview
             storeyStructures.Reverse();
 
             int maxRows = Mathf.Min(storeyStructures.Count, maxColumn);
-            // With 5 per row: 3 storeys gives 1 row of 3, 5 storeys give 2 rows (the second one
-            // empty), and 7 give 2 rows.
-            int maxColumns = (storeyStructures.Count / maxColumn) + 1;
+            // With 5 per row: 3 storeys give 1 row of 3, 5 storeys give 1 row, and 7 give 2 rows.
+            int maxColumns = (storeyStructures.Count + maxColumn - 1) / maxColumn;
 
             // Half the row span, so the grid is roughly centred on the origin; a cell step is
             // twice the extent plus the spacing.
@@ -285,12 +292,12 @@ namespace Walkthrough2D.Preview
         {
             if (center.z > 0)
             {
-                if (center.z > maxCenter.z)
+                if (center.z > Mathf.Abs(maxCenter.z))
                     maxCenter.z = center.z;
             }
             else
             {
-                if (center.z < maxCenter.z)
+                if (-center.z > Mathf.Abs(maxCenter.z))
                     maxCenter.z = center.z;
             }
 
@@ -366,7 +373,7 @@ namespace Walkthrough2D.Preview
         Vector3 GetMaxExtents3D()
         {
             int maxRows = Mathf.Min(storeyStructures.Count, maxColumn);
-            int maxColumns = (storeyStructures.Count / maxColumn) + 1;
+            int maxColumns = (storeyStructures.Count + maxColumn - 1) / maxColumn;
 
             float spaceWidth = (maxRows - 1) * spaceX;
             float spaceLength = (maxColumns - 1) * spaceY;
