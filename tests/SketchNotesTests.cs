@@ -60,7 +60,7 @@ public class SketchNotesTests
 		CameraController.self.dimensionsPanel.SetActive(true);
 		view.SetActive(true);
 
-		Scene.Run("mouse 100 100", "press", "frame", "release", "frame");
+		Scene.Run("mouse 100 100", "press", "frame", "key LeftShift", "release", "frame");
 		Assert.Single(sketch.selectedObjects);
 
 		view.layer = LayerMask.NameToLayer("OSK");

@@ -111,6 +111,7 @@ public class Walkthrough2DTests
 		CameraController.self.dimensionEditHandler.dimensionEditView.SetActive(true);
 		Scene.Run("mouse 960 540", "press", "frame");
 		Assert.Equal(new Vector3(960, 540, 0), input.clickStartScreenPosition);
+		Assert.False(input.didDrag);
 		Assert.True(input.wasClickStartOverUI && input.wasClickDownOverUI);
 		Assert.Equal("DimensionEditView", input.clickStartRaycastResults[0].gameObject.name);
 	}

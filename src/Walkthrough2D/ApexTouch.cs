@@ -43,11 +43,11 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Once a frame, before the views read the pointer.
+        /// Once a frame, before the views read the pointer; a touch that begins has not moved yet.
         /// </summary>
         public static void Update()
         {
-            prevTouchPos = lastPos;
+            prevTouchPos = touchBegan ? touchPos : lastPos;
             lastPos = touchPos;
         }
     }
