@@ -115,8 +115,9 @@ public class PrefsIoTests
 	}
 
 	[Fact]
-	public void ASignedInUsersPreferencesComeFromTheServerAndANetworkErrorKeepsThem()
+	public void ASignedInUsersPreferencesComeFromTheServerAndAnErrorStatusOrANetworkErrorKeepsThem()
 	{
+		int logged;
 		using (LoopbackServer server = new LoopbackServer())
 		{
 			server.files["/api/SketchPreference/7"] = Encoding.UTF8.GetBytes(Files.Prefs(2f, Logo()));
@@ -127,28 +128,10 @@ public class PrefsIoTests
 			Assert.True(Scene.RunUntil(() => MainSystem.userPrefs.hasData));
 			Assert.Equal(2f, MainSystem.userPrefs.lowHeadHeightDistance);
 			Assert.Equal(new[] { "/api/SketchPreference/7" }, server.requested);
-		}
 
-		int logged = Scene.logs.Count;
-		MainSystem.userPrefs.LoadJSON();
-		Assert.True(Scene.RunUntil(() => Scene.logs.Count > logged));
-		Assert.Contains("refused", Scene.logs.Last());
-		Assert.Equal(2f, MainSystem.userPrefs.lowHeadHeightDistance);
-	}
-
-	[Fact]
-	public void AnErrorStatusFromEitherServerKeepsThePreferences()
-	{
-		using (LoopbackServer server = new LoopbackServer())
-		{
-			server.files["/api/SketchPreference/7"] = Encoding.UTF8.GetBytes(Files.Prefs(2f, Logo()));
-			Scene.NewDataFolder();
-			SignInService.SignIn(7);
-			Scene.StartWithData();
-			Assert.True(Scene.RunUntil(() => MainSystem.userPrefs.hasData));
-
+			// Either server answering with an error status.
 			server.files.Clear();
-			int logged = Scene.logs.Count;
+			logged = Scene.logs.Count;
 			MainSystem.userPrefs.LoadJSON();
 			Assert.True(Scene.RunUntil(() => Scene.logs.Count > logged));
 			logged = Scene.logs.Count;
@@ -157,6 +140,12 @@ public class PrefsIoTests
 			Assert.Equal(2, Scene.logs.Count(l => l == "HTTP/1.1 404"));
 			Assert.Equal(2f, MainSystem.userPrefs.lowHeadHeightDistance);
 		}
+
+		logged = Scene.logs.Count;
+		MainSystem.userPrefs.LoadJSON();
+		Assert.True(Scene.RunUntil(() => Scene.logs.Count > logged));
+		Assert.Contains("refused", Scene.logs.Last());
+		Assert.Equal(2f, MainSystem.userPrefs.lowHeadHeightDistance);
 	}
 
 	[Fact]
