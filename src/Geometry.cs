@@ -30,13 +30,13 @@ public sealed class CircularArcXZLine : LineBase
 	private Vector3 GetCircleCenter()
 	{
 		float R2 = radius * radius;
-		float dx = startPt.x;
-		float dz = endPt.x;
-		float cy = startPt.z;
-		float cz = endPt.z;
-		float LineLength = Mathf.Sqrt((dz - dx) * (dz - dx) + (cz - cy) * (cz - cy));
-		float cx = ((dx + dz) / 2) + Mathf.Sqrt(R2 - LineLength / 2 * (LineLength / 2)) * ((cy - cz) / LineLength);
-		cz = ((cy + cz) / 2) + Mathf.Sqrt(R2 - LineLength / 2 * (LineLength / 2)) * ((dz - dx) / LineLength);
+		float x1 = startPt.x;
+		float x2 = endPt.x;
+		float z1 = startPt.z;
+		float z2 = endPt.z;
+		float LineLength = Mathf.Sqrt((x2 - x1) * (x2 - x1) + (z2 - z1) * (z2 - z1));
+		float cx = ((x1 + x2) / 2) + Mathf.Sqrt(R2 - LineLength / 2 * (LineLength / 2)) * ((z1 - z2) / LineLength);
+		float cz = ((z1 + z2) / 2) + Mathf.Sqrt(R2 - LineLength / 2 * (LineLength / 2)) * ((x2 - x1) / LineLength);
 		return new Vector3(cx, 0f, cz);
 	}
 
