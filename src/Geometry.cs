@@ -676,21 +676,21 @@ public class WallGraph : MonoBehaviour
 	}
 
 	/// <summary>
-	/// rayEnd is a direction, not a point. Each junction is tested as a circle of radius 0.1.
+	/// Each junction is tested as a circle of radius 0.1.
 	/// </summary>
 	private System.Collections.Generic.List<NodeLineJunction> GetHitJunction(Vector3 start, Vector3 end)
 	{
 		System.Collections.Generic.List<NodeLineJunction> hitJunctions = new System.Collections.Generic.List<NodeLineJunction>();
 		Debug.Log("Snap Through");
 		Vector3 rayStart = start;
-		Vector3 rayEnd = (end - start).normalized;
-		Debug.DrawRay(rayStart, rayEnd, Color.black, 3.0f, false);
+		Vector3 rayDir = (end - start).normalized;
+		Debug.DrawRay(rayStart, rayDir, Color.black, 3.0f, false);
 		for (int i = 0; i < nodes.Count; i++)
 		{
 			NodeLineJunction compare1 = nodes[i];
 
 			Vector3 p1, p2;
-			if (Utils.CircleIsectLine(out p1, out p2, compare1.position, 0.1f, rayStart, rayEnd) > 0)
+			if (Utils.CircleIsectLine(out p1, out p2, compare1.position, 0.1f, rayStart, rayDir) > 0)
 			{
 				Debug.Log("Hit Junction: " + compare1.position);
 				hitJunctions.Add(compare1);
