@@ -72,11 +72,11 @@ public class Triangulator {
 
 		if( log ) Utils.LogPolygon( mPoints.ToArray(), "Triangulate", "f4" );
         
-		List<int> nvLaidoutTriangles = new List<int>();
+		List<int> triangles = new List<int>();
 
         // Fewer than three points give an empty result, not an error.
         if( n < 3 )
-            return nvLaidoutTriangles.ToArray();
+            return triangles.ToArray();
 
         int[] V = new int[n];
         // Clipping expects counter-clockwise order. Negative or zero area reverses the index
@@ -118,9 +118,9 @@ public class Triangulator {
                 int iu, im, iw;
                 iu = V[u]; im = V[m]; iw = V[w];
 
-                nvLaidoutTriangles.Add( iu );
-                nvLaidoutTriangles.Add( im );
-                nvLaidoutTriangles.Add( iw );
+                triangles.Add( iu );
+                triangles.Add( im );
+                triangles.Add( iw );
 
                 triIndex++;
 
@@ -137,13 +137,13 @@ public class Triangulator {
         }
 
         if(log) {
-            Utils.Log( " " + (nvLaidoutTriangles.Count/3) + " Triangles:" );
-            for( int k=0; k < nvLaidoutTriangles.Count; k += 3 ) {
-                Utils.Log( " " + k + ": " + nvLaidoutTriangles[k] + ", " + nvLaidoutTriangles[k+1] + ", " + nvLaidoutTriangles[k+2] );
+            Utils.Log( " " + (triangles.Count/3) + " Triangles:" );
+            for( int k=0; k < triangles.Count; k += 3 ) {
+                Utils.Log( " " + k + ": " + triangles[k] + ", " + triangles[k+1] + ", " + triangles[k+2] );
             }
         }
 
-        return nvLaidoutTriangles.ToArray();
+        return triangles.ToArray();
     }
 
 
