@@ -67,7 +67,7 @@ public class Triangulator {
     public int[] Triangulate() {
 
         int n = mPoints.Count;
-		bool log = CameraController.self.logTriangulation != 0 && 
+		bool log = CameraController.self.logTriangulation != ApexDebugLevel.Off && 
 			n >= CameraController.self.minPolygonSizeToLogTriangulation;
 
 		if( log ) Utils.LogPolygon( mPoints.ToArray(), "Triangulate", "f4" );
