@@ -748,11 +748,8 @@ public class WallGraph : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 start = this.start.position;
-		Vector3 end = this.end.position;
-
-		edgeCutter.startPt = start;
-		edgeCutter.endPt = end;
+		edgeCutter.startPt = start.position;
+		edgeCutter.endPt = end.position;
 	}
 
 	private struct EdgeSplitData
