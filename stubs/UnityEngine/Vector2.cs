@@ -51,7 +51,7 @@ namespace UnityEngine
 			float denominator = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			if (denominator < 1E-15f)
 				return 0f;
-			return MathF.Acos(Math.Clamp(Dot(from, to) / denominator, -1f, 1f)) * 57.29578f;
+			return MathF.Acos(Math.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
