@@ -56,7 +56,7 @@ public class GeometryTests
 	[Fact]
 	public void UntriangulateMergesSharedEdgesIntoOutlines()
 	{
-		List<List<Vector3>> square = Triangulator.Untriangulate(new List<List<Vector3>>
+		List<List<Vector3>> outlines = Triangulator.Untriangulate(new List<List<Vector3>>
 		{
 			new List<Vector3> { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 1, 0) },
 			new List<Vector3> { new Vector3(0, 0, 0), new Vector3(1, 1, 0), new Vector3(0, 1, 0) },
@@ -64,9 +64,9 @@ public class GeometryTests
 			new List<Vector3> { new Vector3(5, 0, 0), new Vector3(6, 0, 0), new Vector3(5, 1, 0), new Vector3(5, 0, 0) },
 		});
 
-		Assert.Equal(2, square.Count);
-		Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(0, 1, 0) }, square[0]);
-		Assert.Equal(new[] { new Vector3(5, 0, 0), new Vector3(6, 0, 0), new Vector3(5, 1, 0) }, square[1]);
+		Assert.Equal(2, outlines.Count);
+		Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(0, 1, 0) }, outlines[0]);
+		Assert.Equal(new[] { new Vector3(5, 0, 0), new Vector3(6, 0, 0), new Vector3(5, 1, 0) }, outlines[1]);
 	}
 
 	[Fact]
