@@ -9,18 +9,17 @@ public partial class Wall : BaseObject, Directable
 
     #region file IO
     /// <summary>
-    /// Reads one wall record. With flag 2048 a new wall is created under io.storey; otherwise the
+    /// Reads one wall record. With CREATE_NEW a new wall is created under io.storey; otherwise the
     /// header's existing object is reused. Returns null if no Wall results.
     /// </summary>
-    public static GameObject Read(ApexFormat io, short ioFlags = 2048)
+    public static GameObject Read(ApexFormat io, short ioFlags = ApexFormat.CREATE_NEW)
     {
-        if (Utils.HasBit(ioFlags, 2048) && io.storey == null)
+        if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.storey == null)
             Utils.LogError("Wall.Read(): not called within a Token.CurrentStorey group");
         string name;
         int uniqueId;
         GameObject ret = io.ReadObjectHeader(ioFlags, out name, out uniqueId);
-        // Flag 1024 makes the reader skip the following group.
-        if (Utils.HasBit(ioFlags, 1024))
+        if (Utils.HasBit(ioFlags, ApexFormat.SKIP_NEXT_GROUP))
             io.skipNextGroup = true;
         DefineCurveUsing defineCurveUsingValue;
 
@@ -31,7 +30,7 @@ public partial class Wall : BaseObject, Directable
 		else
 			defineCurveUsingValue = DefineCurveUsing.ArcHeight;
         Wall wall = null;
-        if (Utils.HasBit(ioFlags, 2048) && io.storey != null)
+        if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.storey != null)
         {
             Transform p = io.storey.transform;
             wall = CreateWallObject(name, p, uniqueId, defineCurveUsingValue);
