@@ -183,18 +183,18 @@ public class Panel : MonoBehaviour
         }
         // Collisions we care about:
         var collidedWithADoor = collision.tag == "Door";
-        var isWindowCollidable = IsWindowCollidable && collision.tag == "Window";
+        var collidedWithWindow = IsWindowCollidable && collision.tag == "Window";
         var collidedWithOpenableItem = collision.GetComponent<ObjectInfo>() != null;
         // The wall side the panel sits in is excluded below, so only other wall sides count.
-        var delCavotyCollision = IsWallCollidable && collision.tag == "WallSide";
+        var collidedWithWallSide = IsWallCollidable && collision.tag == "WallSide";
 	    // Assumes every Skirting-tagged collider carries a SkirtingObj.
 	    var bIsSkirtingCollidedWithCurvedWall = collision.CompareTag("Skirting") && collision.gameObject.GetComponent<SkirtingObj>().skirting.wallSide.wall.IsCurved();
 
         // DOOR & WINDOW CHECKS
         if (!collidedWithADoor &&
             !collidedWithOpenableItem &&
-            !isWindowCollidable &&
-            !delCavotyCollision &&
+            !collidedWithWindow &&
+            !collidedWithWallSide &&
             !bIsSkirtingCollidedWithCurvedWall)
         {
             return;
@@ -203,7 +203,7 @@ public class Panel : MonoBehaviour
         var collidedWithObject = collision.gameObject;
 
         // WALL CHECKS
-        if (delCavotyCollision && knownWallside == collidedWithObject.gameObject)
+        if (collidedWithWallSide && knownWallside == collidedWithObject.gameObject)
         {
             return;
         }
