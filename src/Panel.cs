@@ -200,10 +200,8 @@ public class Panel : MonoBehaviour
             return;
         }
 
-        var collidedWithObject = collision.gameObject;
-
         // WALL CHECKS
-        if (collidedWithWallSide && knownWallside == collidedWithObject.gameObject)
+        if (collidedWithWallSide && knownWallside == collision.gameObject)
         {
             return;
         }
@@ -274,8 +272,7 @@ public class Panel : MonoBehaviour
             xyz.z = Z_SIZE_TARGET;
             this.PanelCollider.size = xyz;
 
-            float offset = zCenterOffsetDirection;
-            BoxCenterZ = offset * OffsetZPos;
+            BoxCenterZ = zCenterOffsetDirection * OffsetZPos;
             BoxCenterX = -this.XYOffset.x;
         }
 
@@ -297,8 +294,7 @@ public class Panel : MonoBehaviour
             this.PanelCollider.size = xyz;
 
             // Closing sweeps the opposite side, so the offset direction is negated.
-            float offset = -1.0f * this.zCenterOffsetDirection;
-            this.BoxCenterZ = offset * OffsetZPos;
+            this.BoxCenterZ = -this.zCenterOffsetDirection * OffsetZPos;
             this.BoxCenterX = -this.XYOffset.x;
         }
 
