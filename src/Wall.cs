@@ -110,7 +110,7 @@ public partial class Wall : BaseObject, Directable
     {
         // Clearance kept between the new opening and its neighbours or the wall ends, in
         // parametric distance units.
-        float shrinkCode = newOpening.isDoor ? 0.2f : 0.4f; //for doors and windows respectively
+        float clearance = newOpening.isDoor ? 0.2f : 0.4f; //for doors and windows respectively
         int sideIndex = side.GetSideIndex();
         float width = newOpening.ArcWidth();
         float height = newOpening.Height();//window or door h
@@ -122,7 +122,7 @@ public partial class Wall : BaseObject, Directable
         //new openings
         if (newOpening.bottom > 0)
         {
-            shrinkCode = 0.25f; //maybe door shrink isn't as important as as for window
+            clearance = 0.25f; //maybe door shrink isn't as important as as for window
             sDist = pt.x - width / 2;
             eDist = pt.x + width / 2;
             newOpening.top = pt.y + height / 2;
@@ -145,7 +145,7 @@ public partial class Wall : BaseObject, Directable
                 newOpening.SetEnd(eDist);
                 return false;
             }
-            if (openings[i].IsDistanceInOpening(sDist - shrinkCode, sideIndex) || openings[i].IsDistanceInOpening(eDist + shrinkCode, sideIndex))
+            if (openings[i].IsDistanceInOpening(sDist - clearance, sideIndex) || openings[i].IsDistanceInOpening(eDist + clearance, sideIndex))
                 findDist = true;
             if (openings[i].isHeightInOpening(newOpening.bottom, sideIndex) || openings[i].isHeightInOpening(newOpening.top, sideIndex))
                 findHeight = true;
@@ -158,15 +158,15 @@ public partial class Wall : BaseObject, Directable
                 if (pt.x > paramter.xMax)
                 {
                     float dis = pt.x - paramter.xMax;
-                    sDist = pt.x - (dis - shrinkCode);
-                    eDist = pt.x + (dis - shrinkCode);
+                    sDist = pt.x - (dis - clearance);
+                    eDist = pt.x + (dis - clearance);
                 }
 
                 if (pt.x < paramter.xMin)
                 {
                     float dis = paramter.xMin - pt.x;
-                    sDist = pt.x - (dis - shrinkCode);
-                    eDist = pt.x + (dis - shrinkCode);
+                    sDist = pt.x - (dis - clearance);
+                    eDist = pt.x + (dis - clearance);
                 }
             }
 
@@ -178,18 +178,18 @@ public partial class Wall : BaseObject, Directable
                     // A door keeps its bottom on the floor, so only its top is lowered below the
                     // opening above it.
                     if (newOpening.isDoor) {
-                        newOpening.top = paramter.yMin - shrinkCode;
+                        newOpening.top = paramter.yMin - clearance;
                     } else {
-                        newOpening.bottom = pt.y - (dis - shrinkCode);
-                        newOpening.top = pt.y + (dis - shrinkCode);
+                        newOpening.bottom = pt.y - (dis - clearance);
+                        newOpening.top = pt.y + (dis - clearance);
                     }
                 }
 
                 if (pt.y > paramter.yMax && !newOpening.isDoor) // top of window
                 {
                     float dis = pt.y - paramter.yMax;
-                    newOpening.top = pt.y + (dis - shrinkCode);
-                    newOpening.bottom = pt.y - (dis - shrinkCode);
+                    newOpening.top = pt.y + (dis - clearance);
+                    newOpening.bottom = pt.y - (dis - clearance);
                 }
             }
         }
@@ -201,16 +201,16 @@ public partial class Wall : BaseObject, Directable
         CameraController.self.WallStartEndSwap(ref wallS, ref wallE);
 
         // The span is clamped so it stays a margin inside the wall side.
-        if (sDist <= wallS + shrinkCode) //if it's out of the side 
-            sDist = wallS + shrinkCode;
-        if (eDist >= wallE - shrinkCode)
-            eDist = wallE - shrinkCode;
+        if (sDist <= wallS + clearance) //if it's out of the side 
+            sDist = wallS + clearance;
+        if (eDist >= wallE - clearance)
+            eDist = wallE - clearance;
         
         // The top may not exceed the wall's lowest internal height plus the storey elevation.
         if (newOpening.top > side.wall.minInternalHeight + side.wall.storey.GetElevation())
-            newOpening.top = side.wall.minInternalHeight + side.wall.storey.GetElevation() - shrinkCode;
+            newOpening.top = side.wall.minInternalHeight + side.wall.storey.GetElevation() - clearance;
         if (newOpening.bottom < 0) 
-            newOpening.bottom = shrinkCode * 2;
+            newOpening.bottom = clearance * 2;
 
         newOpening.SetStart(sDist);
         newOpening.SetEnd(eDist);
