@@ -136,7 +136,7 @@ public partial class Wall : BaseObject, Directable
             if (openings[i] == newOpening)
                 continue;
 
-            Rect paramter = openings[i].GetOpeningParametricRect(sideIndex, true);
+            Rect openingRect = openings[i].GetOpeningParametricRect(sideIndex, true);
             bool findDist = false; // about parametric distance
             bool findHeight = false; // about opening height chart
 
@@ -155,16 +155,16 @@ public partial class Wall : BaseObject, Directable
                 // The new span is recentred on pt.x, with half-width equal to the gap to this
                 // opening minus the margin. Example: pt.x = 5, xMax = 4, margin 0.2 gives 4.2 to
                 // 5.8.
-                if (pt.x > paramter.xMax)
+                if (pt.x > openingRect.xMax)
                 {
-                    float dis = pt.x - paramter.xMax;
+                    float dis = pt.x - openingRect.xMax;
                     sDist = pt.x - (dis - clearance);
                     eDist = pt.x + (dis - clearance);
                 }
 
-                if (pt.x < paramter.xMin)
+                if (pt.x < openingRect.xMin)
                 {
-                    float dis = paramter.xMin - pt.x;
+                    float dis = openingRect.xMin - pt.x;
                     sDist = pt.x - (dis - clearance);
                     eDist = pt.x + (dis - clearance);
                 }
@@ -172,22 +172,22 @@ public partial class Wall : BaseObject, Directable
 
             if (findHeight) 
             {
-                if (pt.y < paramter.yMin) // bottom
+                if (pt.y < openingRect.yMin) // bottom
                 {
-                    float dis = paramter.yMin - pt.y;
+                    float dis = openingRect.yMin - pt.y;
                     // A door keeps its bottom on the floor, so only its top is lowered below the
                     // opening above it.
                     if (newOpening.isDoor) {
-                        newOpening.top = paramter.yMin - clearance;
+                        newOpening.top = openingRect.yMin - clearance;
                     } else {
                         newOpening.bottom = pt.y - (dis - clearance);
                         newOpening.top = pt.y + (dis - clearance);
                     }
                 }
 
-                if (pt.y > paramter.yMax && !newOpening.isDoor) // top of window
+                if (pt.y > openingRect.yMax && !newOpening.isDoor) // top of window
                 {
-                    float dis = pt.y - paramter.yMax;
+                    float dis = pt.y - openingRect.yMax;
                     newOpening.top = pt.y + (dis - clearance);
                     newOpening.bottom = pt.y - (dis - clearance);
                 }
