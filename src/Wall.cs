@@ -306,19 +306,19 @@ public partial class Wall : BaseObject, Directable
     /// saving the current values; the saved values when showing. The caller applies them.
     /// </summary>
     public float[] HideShowWall() {
-        float[] intArray = new float[2];
+        float[] heightAndThickness = new float[2];
         if (internalHeight > 0f) {
             beforeHideInternalHeight = internalHeight;
             beforeHideThickness = thickness;
-            intArray[0] = 0f;
-            intArray[1] = 0f;
+            heightAndThickness[0] = 0f;
+            heightAndThickness[1] = 0f;
             isWallShown = false;
         } else {
-            intArray[0] = beforeHideInternalHeight;
-            intArray[1] = beforeHideThickness;
+            heightAndThickness[0] = beforeHideInternalHeight;
+            heightAndThickness[1] = beforeHideThickness;
             isWallShown = true;
         }
-        return intArray;    
+        return heightAndThickness;    
     }
 
     public static void ShowAllWalls() {
