@@ -32,8 +32,7 @@ public partial class Wall : BaseObject, Directable
         Wall wall = null;
         if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.storey != null)
         {
-            Transform p = io.storey.transform;
-            wall = CreateWallObject(name, p, uniqueId, defineCurveUsingValue);
+            wall = CreateWallObject(name, io.storey.transform, uniqueId, defineCurveUsingValue);
             ret = wall.gameObject;
             // New walls are collected so the caller can process them as a batch after reading.
             if (io.newWalls != null)
