@@ -183,27 +183,25 @@ public class Panel : MonoBehaviour
         }
         // Collisions we care about:
         var collidedWithADoor = collision.tag == "Door";
-        var isWindowCollidable = IsWindowCollidable && collision.tag == "Window";
+        var collidedWithWindow = IsWindowCollidable && collision.tag == "Window";
         var collidedWithOpenableItem = collision.GetComponent<ObjectInfo>() != null;
         // The wall side the panel sits in is excluded below, so only other wall sides count.
-        var delCavotyCollision = IsWallCollidable && collision.tag == "WallSide";
+        var collidedWithWallSide = IsWallCollidable && collision.tag == "WallSide";
 	    // Assumes every Skirting-tagged collider carries a SkirtingObj.
 	    var bIsSkirtingCollidedWithCurvedWall = collision.CompareTag("Skirting") && collision.gameObject.GetComponent<SkirtingObj>().skirting.wallSide.wall.IsCurved();
 
         // DOOR & WINDOW CHECKS
         if (!collidedWithADoor &&
             !collidedWithOpenableItem &&
-            !isWindowCollidable &&
-            !delCavotyCollision &&
+            !collidedWithWindow &&
+            !collidedWithWallSide &&
             !bIsSkirtingCollidedWithCurvedWall)
         {
             return;
         }
 
-        var collidedWithObject = collision.gameObject;
-
         // WALL CHECKS
-        if (delCavotyCollision && knownWallside == collidedWithObject.gameObject)
+        if (collidedWithWallSide && knownWallside == collision.gameObject)
         {
             return;
         }
@@ -274,8 +272,7 @@ public class Panel : MonoBehaviour
             xyz.z = Z_SIZE_TARGET;
             this.PanelCollider.size = xyz;
 
-            float offset = zCenterOffsetDirection;
-            BoxCenterZ = offset * OffsetZPos;
+            BoxCenterZ = zCenterOffsetDirection * OffsetZPos;
             BoxCenterX = -this.XYOffset.x;
         }
 
@@ -297,8 +294,7 @@ public class Panel : MonoBehaviour
             this.PanelCollider.size = xyz;
 
             // Closing sweeps the opposite side, so the offset direction is negated.
-            float offset = -1.0f * this.zCenterOffsetDirection;
-            this.BoxCenterZ = offset * OffsetZPos;
+            this.BoxCenterZ = -this.zCenterOffsetDirection * OffsetZPos;
             this.BoxCenterX = -this.XYOffset.x;
         }
 

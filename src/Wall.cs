@@ -9,18 +9,17 @@ public partial class Wall : BaseObject, Directable
 
     #region file IO
     /// <summary>
-    /// Reads one wall record. With flag 2048 a new wall is created under io.storey; otherwise the
+    /// Reads one wall record. With CREATE_NEW a new wall is created under io.storey; otherwise the
     /// header's existing object is reused. Returns null if no Wall results.
     /// </summary>
-    public static GameObject Read(ApexFormat io, short ioFlags = 2048)
+    public static GameObject Read(ApexFormat io, short ioFlags = ApexFormat.CREATE_NEW)
     {
-        if (Utils.HasBit(ioFlags, 2048) && io.storey == null)
+        if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.storey == null)
             Utils.LogError("Wall.Read(): not called within a Token.CurrentStorey group");
         string name;
         int uniqueId;
         GameObject ret = io.ReadObjectHeader(ioFlags, out name, out uniqueId);
-        // Flag 1024 makes the reader skip the following group.
-        if (Utils.HasBit(ioFlags, 1024))
+        if (Utils.HasBit(ioFlags, ApexFormat.SKIP_NEXT_GROUP))
             io.skipNextGroup = true;
         DefineCurveUsing defineCurveUsingValue;
 
@@ -31,10 +30,9 @@ public partial class Wall : BaseObject, Directable
 		else
 			defineCurveUsingValue = DefineCurveUsing.ArcHeight;
         Wall wall = null;
-        if (Utils.HasBit(ioFlags, 2048) && io.storey != null)
+        if (Utils.HasBit(ioFlags, ApexFormat.CREATE_NEW) && io.storey != null)
         {
-            Transform p = io.storey.transform;
-            wall = CreateWallObject(name, p, uniqueId, defineCurveUsingValue);
+            wall = CreateWallObject(name, io.storey.transform, uniqueId, defineCurveUsingValue);
             ret = wall.gameObject;
             // New walls are collected so the caller can process them as a batch after reading.
             if (io.newWalls != null)
@@ -111,7 +109,7 @@ public partial class Wall : BaseObject, Directable
     {
         // Clearance kept between the new opening and its neighbours or the wall ends, in
         // parametric distance units.
-        float shrinkCode = newOpening.isDoor ? 0.2f : 0.4f; //for doors and windows respectively
+        float clearance = newOpening.isDoor ? 0.2f : 0.4f; //for doors and windows respectively
         int sideIndex = side.GetSideIndex();
         float width = newOpening.ArcWidth();
         float height = newOpening.Height();//window or door h
@@ -123,7 +121,7 @@ public partial class Wall : BaseObject, Directable
         //new openings
         if (newOpening.bottom > 0)
         {
-            shrinkCode = 0.25f; //maybe door shrink isn't as important as as for window
+            clearance = 0.25f; //maybe door shrink isn't as important as as for window
             sDist = pt.x - width / 2;
             eDist = pt.x + width / 2;
             newOpening.top = pt.y + height / 2;
@@ -137,7 +135,7 @@ public partial class Wall : BaseObject, Directable
             if (openings[i] == newOpening)
                 continue;
 
-            Rect paramter = openings[i].GetOpeningParametricRect(sideIndex, true);
+            Rect openingRect = openings[i].GetOpeningParametricRect(sideIndex, true);
             bool findDist = false; // about parametric distance
             bool findHeight = false; // about opening height chart
 
@@ -146,7 +144,7 @@ public partial class Wall : BaseObject, Directable
                 newOpening.SetEnd(eDist);
                 return false;
             }
-            if (openings[i].IsDistanceInOpening(sDist - shrinkCode, sideIndex) || openings[i].IsDistanceInOpening(eDist + shrinkCode, sideIndex))
+            if (openings[i].IsDistanceInOpening(sDist - clearance, sideIndex) || openings[i].IsDistanceInOpening(eDist + clearance, sideIndex))
                 findDist = true;
             if (openings[i].isHeightInOpening(newOpening.bottom, sideIndex) || openings[i].isHeightInOpening(newOpening.top, sideIndex))
                 findHeight = true;
@@ -156,41 +154,41 @@ public partial class Wall : BaseObject, Directable
                 // The new span is recentred on pt.x, with half-width equal to the gap to this
                 // opening minus the margin. Example: pt.x = 5, xMax = 4, margin 0.2 gives 4.2 to
                 // 5.8.
-                if (pt.x > paramter.xMax)
+                if (pt.x > openingRect.xMax)
                 {
-                    float dis = pt.x - paramter.xMax;
-                    sDist = pt.x - (dis - shrinkCode);
-                    eDist = pt.x + (dis - shrinkCode);
+                    float dis = pt.x - openingRect.xMax;
+                    sDist = pt.x - (dis - clearance);
+                    eDist = pt.x + (dis - clearance);
                 }
 
-                if (pt.x < paramter.xMin)
+                if (pt.x < openingRect.xMin)
                 {
-                    float dis = paramter.xMin - pt.x;
-                    sDist = pt.x - (dis - shrinkCode);
-                    eDist = pt.x + (dis - shrinkCode);
+                    float dis = openingRect.xMin - pt.x;
+                    sDist = pt.x - (dis - clearance);
+                    eDist = pt.x + (dis - clearance);
                 }
             }
 
             if (findHeight) 
             {
-                if (pt.y < paramter.yMin) // bottom
+                if (pt.y < openingRect.yMin) // bottom
                 {
-                    float dis = paramter.yMin - pt.y;
+                    float dis = openingRect.yMin - pt.y;
                     // A door keeps its bottom on the floor, so only its top is lowered below the
                     // opening above it.
                     if (newOpening.isDoor) {
-                        newOpening.top = paramter.yMin - shrinkCode;
+                        newOpening.top = openingRect.yMin - clearance;
                     } else {
-                        newOpening.bottom = pt.y - (dis - shrinkCode);
-                        newOpening.top = pt.y + (dis - shrinkCode);
+                        newOpening.bottom = pt.y - (dis - clearance);
+                        newOpening.top = pt.y + (dis - clearance);
                     }
                 }
 
-                if (pt.y > paramter.yMax && !newOpening.isDoor) // top of window
+                if (pt.y > openingRect.yMax && !newOpening.isDoor) // top of window
                 {
-                    float dis = pt.y - paramter.yMax;
-                    newOpening.top = pt.y + (dis - shrinkCode);
-                    newOpening.bottom = pt.y - (dis - shrinkCode);
+                    float dis = pt.y - openingRect.yMax;
+                    newOpening.top = pt.y + (dis - clearance);
+                    newOpening.bottom = pt.y - (dis - clearance);
                 }
             }
         }
@@ -202,16 +200,16 @@ public partial class Wall : BaseObject, Directable
         CameraController.self.WallStartEndSwap(ref wallS, ref wallE);
 
         // The span is clamped so it stays a margin inside the wall side.
-        if (sDist <= wallS + shrinkCode) //if it's out of the side 
-            sDist = wallS + shrinkCode;
-        if (eDist >= wallE - shrinkCode)
-            eDist = wallE - shrinkCode;
+        if (sDist <= wallS + clearance) //if it's out of the side 
+            sDist = wallS + clearance;
+        if (eDist >= wallE - clearance)
+            eDist = wallE - clearance;
         
         // The top may not exceed the wall's lowest internal height plus the storey elevation.
         if (newOpening.top > side.wall.minInternalHeight + side.wall.storey.GetElevation())
-            newOpening.top = side.wall.minInternalHeight + side.wall.storey.GetElevation() - shrinkCode;
+            newOpening.top = side.wall.minInternalHeight + side.wall.storey.GetElevation() - clearance;
         if (newOpening.bottom < 0) 
-            newOpening.bottom = shrinkCode * 2;
+            newOpening.bottom = clearance * 2;
 
         newOpening.SetStart(sDist);
         newOpening.SetEnd(eDist);
@@ -307,19 +305,19 @@ public partial class Wall : BaseObject, Directable
     /// saving the current values; the saved values when showing. The caller applies them.
     /// </summary>
     public float[] HideShowWall() {
-        float[] intArray = new float[2];
+        float[] heightAndThickness = new float[2];
         if (internalHeight > 0f) {
             beforeHideInternalHeight = internalHeight;
             beforeHideThickness = thickness;
-            intArray[0] = 0f;
-            intArray[1] = 0f;
+            heightAndThickness[0] = 0f;
+            heightAndThickness[1] = 0f;
             isWallShown = false;
         } else {
-            intArray[0] = beforeHideInternalHeight;
-            intArray[1] = beforeHideThickness;
+            heightAndThickness[0] = beforeHideInternalHeight;
+            heightAndThickness[1] = beforeHideThickness;
             isWallShown = true;
         }
-        return intArray;    
+        return heightAndThickness;    
     }
 
     public static void ShowAllWalls() {
