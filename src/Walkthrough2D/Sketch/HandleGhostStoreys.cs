@@ -68,7 +68,7 @@ namespace Walkthrough2D.Sketch
 		{
 			foreach (var storeyRef in ghostTarget.storeys.addedItems)
 			{
-				GeneratateWallReferences(storeyRef);
+				GenerateWallReferences(storeyRef);
 
 			}
 			foreach (var wallRef in ghostTarget.walls.addedItems)
@@ -110,7 +110,7 @@ namespace Walkthrough2D.Sketch
 		/// This Function is for Rebinding of wallReferences
 		/// </summary>
 		/// <param name="storeyRef"> Newly added or updated Storey Reference</param>
-		private void GeneratateWallReferences(StoreyReference storeyRef)
+		private void GenerateWallReferences(StoreyReference storeyRef)
 		{
 			Wall firstWall = storeyRef.storey.firstWall;
 			// Walls of a storey form a linked list starting at firstWall.
