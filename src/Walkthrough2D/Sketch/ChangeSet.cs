@@ -8,12 +8,12 @@ namespace Walkthrough2D.Sketch
     public class ChangeSet<T>
     {
         public List<T> addedItems = new List<T>();
-        public List<T> removeItem = new List<T>();
+        public List<T> removedItems = new List<T>();
 
         public void Clear()
         {
             addedItems.Clear();
-            removeItem.Clear();
+            removedItems.Clear();
         }
     }
 }

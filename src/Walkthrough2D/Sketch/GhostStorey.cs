@@ -37,7 +37,7 @@ namespace Walkthrough2D.Sketch
             if (!wallReferences.TryGetValue(wall, out reference))
                 return;
             wallReferences.Remove(wall);
-            walls.removeItem.Add(reference);
+            walls.removedItems.Add(reference);
         }
 
         public void ClearState()
@@ -52,7 +52,7 @@ namespace Walkthrough2D.Sketch
         /// </summary>
         public void RemoveCurrentStorey()
         {
-            storeys.removeItem.AddRange(shown);
+            storeys.removedItems.AddRange(shown);
             shown.Clear();
         }
 

@@ -83,14 +83,14 @@ namespace Walkthrough2D.Sketch
 		/// </summary>
 		private static void HandleRemovedElements(GhostStorey ghostStorey)
 		{
-			foreach (var storeyRef in ghostStorey.storeys.removeItem)
+			foreach (var storeyRef in ghostStorey.storeys.removedItems)
 			{
 				//Only Removing from Reference
 				//Deletion will be in Update
 				RemoveWallReferences(storeyRef, ghostStorey);
 
 			}
-			foreach (var wallRef in ghostStorey.walls.removeItem)
+			foreach (var wallRef in ghostStorey.walls.removedItems)
 			{
 				wallRef.element.SetIsGhosted(false);
 				wallRef.Destroy();
