@@ -23,7 +23,7 @@ namespace Walkthrough2D
             if (structure.addedRooms.Count > 0) {
                 var addedRooms = structure.addedRooms.ToArray();
                 PopulateUnhandledRooms(addedRooms);
-                GenerateUnhandleRoomContent(unhandledRooms);
+                GenerateUnhandledRoomContent(unhandledRooms);
             }
 
             DisableRoomRenders();
@@ -74,7 +74,7 @@ namespace Walkthrough2D
             return false;
         }
 
-        void GenerateUnhandleRoomContent(List<ArchRoom> rooms)
+        void GenerateUnhandledRoomContent(List<ArchRoom> rooms)
         {
             foreach (ArchRoom room in rooms)
             {
