@@ -35,7 +35,7 @@ namespace Walkthrough2D
         /// <summary>
         /// Shows or hides the coloured floors of the rooms.
         /// </summary>
-        public void SetHighlightVisibiliyOfRoom(bool visible)
+        public void SetHighlightVisibilityOfRoom(bool visible)
         {
             foreach (MeshRenderer floor in roomLayer.GetComponentsInChildren<MeshRenderer>(true))
             {

@@ -95,7 +95,7 @@ namespace Walkthrough2D.Preview
             var storeyStructures = preview.storeyStructures;
             foreach (var stStruct in storeyStructures)
             {
-                stStruct.layers.SetHighlightVisibiliyOfRoom(newState);
+                stStruct.layers.SetHighlightVisibilityOfRoom(newState);
             }
         }
 
