@@ -25,7 +25,7 @@ public class Dimension3D {
         public VectorLine line;
         public LinePosition linePos;
         public float length;
-        private UnitConversionController _mcInstance = UnitConversionController.Instance;
+        private UnitConversionController _unitConverter = UnitConversionController.Instance;
         private static Vector3 DEFAULT_LABEL_SCALE = Vector3.one;
 
         public LineData(Vector3 _startPt, Vector3 _endPt, LinePosition _linePos) {
@@ -91,7 +91,7 @@ public class Dimension3D {
                 go.transform.localScale = DEFAULT_LABEL_SCALE * CameraController.self.w3dScaleFactor;
                 // The stored length stays in world units; it is converted to the current unit and
                 // the unit suffix is added only for display.
-                text.text = ScalarConversion.ShowAsDecimal(_mcInstance.GetConvertedValue(length)) + _mcInstance.GetCurrentUnit();
+                text.text = ScalarConversion.ShowAsDecimal(_unitConverter.GetConvertedValue(length)) + _unitConverter.GetCurrentUnit();
             }
         }
     }
