@@ -72,8 +72,7 @@ public class Dimension3D {
             go = clone;
             go.layer = LayerMask.NameToLayer(layerName);
             go.tag = "Dimension";
-            List<Transform> ltf = new List<Transform>();
-            ltf = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
+            List<Transform> ltf = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
             // Expects a child whose name contains "TMPro" with a TextMeshProUGUI under it. Find
             // returns null if there is none, and the call after it then throws.
             text = ltf.Find(x => x.name.Contains("TMPro")).GetComponentInChildren<TextMeshProUGUI>();
