@@ -72,10 +72,10 @@ public class Dimension3D {
             go = clone;
             go.layer = LayerMask.NameToLayer(layerName);
             go.tag = "Dimension";
-            List<Transform> ltf = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
+            List<Transform> transforms = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
             // Expects a child whose name contains "TMPro" with a TextMeshProUGUI under it. Find
             // returns null if there is none, and the call after it then throws.
-            text = ltf.Find(x => x.name.Contains("TMPro")).GetComponentInChildren<TextMeshProUGUI>();
+            text = transforms.Find(x => x.name.Contains("TMPro")).GetComponentInChildren<TextMeshProUGUI>();
             text.gameObject.SetActive(true);
             Image img = go.GetComponentInChildren<Image>();
             if (img != null)
