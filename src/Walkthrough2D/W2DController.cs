@@ -33,7 +33,7 @@ namespace Walkthrough2D
         /// Shows the view of the target storey, or hides it. Showing a view already shown builds
         /// it again.
         /// </summary>
-        public void Show(Transform target, bool flag)
+        public void Show(Transform target, bool show)
         {
             if (generators == null)
             {
@@ -44,7 +44,7 @@ namespace Walkthrough2D
             {
                 Clean();
             }
-            if (!flag)
+            if (!show)
                 return;
             structure.target = target;
             structure.isActive = true;
