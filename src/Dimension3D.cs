@@ -25,7 +25,7 @@ public class Dimension3D {
         public VectorLine line;
         public LinePosition linePos;
         public float length;
-        private UnitConversionController _mcInstance = UnitConversionController.Instance;
+        private UnitConversionController _unitConverter = UnitConversionController.Instance;
         private static Vector3 DEFAULT_LABEL_SCALE = Vector3.one;
 
         public LineData(Vector3 _startPt, Vector3 _endPt, LinePosition _linePos) {
@@ -72,11 +72,10 @@ public class Dimension3D {
             go = clone;
             go.layer = LayerMask.NameToLayer(layerName);
             go.tag = "Dimension";
-            List<Transform> ltf = new List<Transform>();
-            ltf = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
+            List<Transform> transforms = go.GetComponentsInChildren<Transform>(true).ToList<Transform>();
             // Expects a child whose name contains "TMPro" with a TextMeshProUGUI under it. Find
             // returns null if there is none, and the call after it then throws.
-            text = ltf.Find(x => x.name.Contains("TMPro")).GetComponentInChildren<TextMeshProUGUI>();
+            text = transforms.Find(x => x.name.Contains("TMPro")).GetComponentInChildren<TextMeshProUGUI>();
             text.gameObject.SetActive(true);
             Image img = go.GetComponentInChildren<Image>();
             if (img != null)
@@ -91,7 +90,7 @@ public class Dimension3D {
                 go.transform.localScale = DEFAULT_LABEL_SCALE * CameraController.self.w3dScaleFactor;
                 // The stored length stays in world units; it is converted to the current unit and
                 // the unit suffix is added only for display.
-                text.text = ScalarConversion.ShowAsDecimal(_mcInstance.GetConvertedValue(length)) + _mcInstance.GetCurrentUnit();
+                text.text = ScalarConversion.ShowAsDecimal(_unitConverter.GetConvertedValue(length)) + _unitConverter.GetCurrentUnit();
             }
         }
     }
