@@ -1097,14 +1097,14 @@ public class SketchNote
     {
         get
         {
-            List<string> roomNames = new List<string>();
-            JSONArray roomNodes = _jNode["Notes"].AsArray;
-            for (int i = 0; i < roomNodes.Count; i++)
+            List<string> texts = new List<string>();
+            JSONArray noteNodes = _jNode["Notes"].AsArray;
+            for (int i = 0; i < noteNodes.Count; i++)
             {
-                roomNames.Add(roomNodes[i]);
+                texts.Add(noteNodes[i]);
             }
 
-            return roomNames.ToArray();
+            return texts.ToArray();
         }
     }
 
