@@ -656,10 +656,10 @@ public class LayerPref
         JSONNode AreaNames = layerJSONode["AreaName"];
         for (int i = 0; i < AreaNames.Count; i++)
         {
-            areaNames.Add((string)AreaNames[i]);
+            areaNames.Add(AreaNames[i]);
         }
 
-        layerName = (string)layerJSONode["LayerName"];
+        layerName = layerJSONode["LayerName"];
     }
 }
 
