@@ -171,7 +171,7 @@ public class ScenePhotoReader
 
         Debug.Log("Request Received!");
 
-        bool hasValidMetatdata = false;
+        bool hasValidMetadata = false;
         try
         {
             MemoryStream stream = new MemoryStream(Convert.FromBase64String(sceneWWW.text));
@@ -184,14 +184,14 @@ public class ScenePhotoReader
             Utils.Log("METADATA BYTE SIZE: " + sceneWWW.bytes.Length);
 
             HasMetadata = true;
-            hasValidMetatdata = true;
+            hasValidMetadata = true;
         }
         catch (Exception e)
         {
             Debug.Log(e);
         }
 
-        initializedListener(hasValidMetatdata);
+        initializedListener(hasValidMetadata);
     }
 
     /// <summary>
