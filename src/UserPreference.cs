@@ -565,18 +565,18 @@ public class UserPreference
 
     LogosAndWatermark[] GetLogosAndWatermark()
     {
-        List<LogosAndWatermark> stuffs = new List<LogosAndWatermark>();
+        List<LogosAndWatermark> logos = new List<LogosAndWatermark>();
         if (jNode != null)
         {
             JSONNode data = jNode["ImagesAndWatermarks"];
             int length = data.Count;
             for (int i = 0; i < length; i++)
             {
-                stuffs.Add(new LogosAndWatermark(data[i]));
+                logos.Add(new LogosAndWatermark(data[i]));
             }
         }
 
-        return stuffs.ToArray();
+        return logos.ToArray();
     }
 
     SketchNote[] GetSketchNotes()
