@@ -26,7 +26,7 @@ public class ManageFloorController
 {
 	public GameObject view;
 
-	public void OpenMangeFloorScreen()
+	public void OpenManageFloorScreen()
 	{
 		if (view != null)
 			Object.Destroy(view);
@@ -52,7 +52,7 @@ public class ManageFloorController
 		Toolbar.levelMenu.PopulateLevelsMenu();
 		if (storey == CameraController.self.currentStorey)
 			Toolbar.self.SetFloorName();
-		OpenMangeFloorScreen();
+		OpenManageFloorScreen();
 	}
 
 	/// <summary>
@@ -73,6 +73,6 @@ public class ManageFloorController
 		if (CameraController.self.currentStorey == null)
 			CameraController.self.SetCurrentStorey(Storey.lowest);
 		Toolbar.levelMenu.PopulateLevelsMenu();
-		OpenMangeFloorScreen();
+		OpenManageFloorScreen();
 	}
 }

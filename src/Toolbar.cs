@@ -707,7 +707,7 @@ public class Toolbar : MonoBehaviour {
 
         GameObject manageFloorButton = levelMenu.AddItem("Manage Floor", UITheme.Icons.manage_floors.sprite, new UnityAction(() =>
         {
-            self.controller.manageFloorController.OpenMangeFloorScreen();
+            self.controller.manageFloorController.OpenManageFloorScreen();
         })).gameobject;
 
         APEXButton manageFloorController = manageFloorButton.GetComponent<APEXButton>();
