@@ -653,10 +653,10 @@ public class LayerPref
         }
 
         // assigning basic values !V Important
-        JSONNode AreaNames = layerJSONode["AreaName"];
-        for (int i = 0; i < AreaNames.Count; i++)
+        JSONNode areaNodes = layerJSONode["AreaName"];
+        for (int i = 0; i < areaNodes.Count; i++)
         {
-            areaNames.Add(AreaNames[i]);
+            areaNames.Add(areaNodes[i]);
         }
 
         layerName = layerJSONode["LayerName"];
