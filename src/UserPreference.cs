@@ -565,18 +565,18 @@ public class UserPreference
 
     LogosAndWatermark[] GetLogosAndWatermark()
     {
-        List<LogosAndWatermark> stuffs = new List<LogosAndWatermark>();
+        List<LogosAndWatermark> logos = new List<LogosAndWatermark>();
         if (jNode != null)
         {
             JSONNode data = jNode["ImagesAndWatermarks"];
             int length = data.Count;
             for (int i = 0; i < length; i++)
             {
-                stuffs.Add(new LogosAndWatermark(data[i]));
+                logos.Add(new LogosAndWatermark(data[i]));
             }
         }
 
-        return stuffs.ToArray();
+        return logos.ToArray();
     }
 
     SketchNote[] GetSketchNotes()
@@ -653,13 +653,13 @@ public class LayerPref
         }
 
         // assigning basic values !V Important
-        JSONNode AreaNames = layerJSONode["AreaName"];
-        for (int i = 0; i < AreaNames.Count; i++)
+        JSONNode areaNodes = layerJSONode["AreaName"];
+        for (int i = 0; i < areaNodes.Count; i++)
         {
-            areaNames.Add((string)AreaNames[i]);
+            areaNames.Add(areaNodes[i]);
         }
 
-        layerName = (string)layerJSONode["LayerName"];
+        layerName = layerJSONode["LayerName"];
     }
 }
 
@@ -1097,14 +1097,14 @@ public class SketchNote
     {
         get
         {
-            List<string> roomNames = new List<string>();
-            JSONArray roomNodes = _jNode["Notes"].AsArray;
-            for (int i = 0; i < roomNodes.Count; i++)
+            List<string> texts = new List<string>();
+            JSONArray noteNodes = _jNode["Notes"].AsArray;
+            for (int i = 0; i < noteNodes.Count; i++)
             {
-                roomNames.Add(roomNodes[i]);
+                texts.Add(noteNodes[i]);
             }
 
-            return roomNames.ToArray();
+            return texts.ToArray();
         }
     }
 
