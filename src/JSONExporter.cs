@@ -17,10 +17,10 @@ public static class JSONExporter
 
         var w2dStructure = MainSystem.shared.w2dStructure;
 
-        var if3DPreview = MainSystem.shared.preview.isOnPreviewMode;
+        var isOnPreviewMode = MainSystem.shared.preview.isOnPreviewMode;
         var previewStructure = w2dStructure as PreviewStructure;
 
-        if (if3DPreview == false || previewStructure == null)
+        if (isOnPreviewMode == false || previewStructure == null)
             return;
 
         var areaStoreys = AreasInStoreys.FindFrom(previewStructure.storeyStructures);
