@@ -26,8 +26,8 @@ public static class JSONExporter
         var areaStoreys = AreasInStoreys.FindFrom(previewStructure.storeyStructures);
         
         JSONObject root = new JSONObject();
-        JSONArray Data = new JSONArray();
-        JSONArray dataValue = new JSONArray();
+        JSONArray areaEntries = new JSONArray();
+        JSONArray layerEntries = new JSONArray();
         int layerCount = areaStoreys.showableLayers.Length;
         float totalArea = 0f;
         for (int i = 0; i < layerCount; i++)
@@ -37,13 +37,13 @@ public static class JSONExporter
            
             foreach (var filteredArea in areaStoreys.GetAreasToShow(shownName))
             {
-                JSONObject dataIsDelimit = new JSONObject();
-                dataIsDelimit.Add("AreaName", filteredArea.sourceArea.areaName);
+                JSONObject areaEntry = new JSONObject();
+                areaEntry.Add("AreaName", filteredArea.sourceArea.areaName);
 
                 string roundedString = string.Format("{0:N2}", filteredArea.convertibleTotal.metricValue);
-                dataIsDelimit.Add("AreaValue", roundedString);
+                areaEntry.Add("AreaValue", roundedString);
 
-                Data.Add(dataIsDelimit);
+                areaEntries.Add(areaEntry);
             }
         }
 
@@ -53,24 +53,24 @@ public static class JSONExporter
             float areaTotal = areaStoreys.showableLayers[i].totalArea;
             var filteredAreas = areaStoreys.GetAreasToShow(shownName);
             
-            JSONObject dataIsDelimit = new JSONObject();
-            dataIsDelimit.Add("LayerName", shownName);
+            JSONObject layerEntry = new JSONObject();
+            layerEntry.Add("LayerName", shownName);
 
             string roundedString = string.Format("{0:N2}", areaTotal);
-            dataIsDelimit.Add("LayerValue", roundedString);
+            layerEntry.Add("LayerValue", roundedString);
 
             JSONArray filteredNames = new JSONArray();
             foreach(var filteredArea in filteredAreas)
             {
                 filteredNames.Add("", filteredArea.sourceArea.areaName);
             }
-            dataIsDelimit.Add("AreaNames", filteredNames);
+            layerEntry.Add("AreaNames", filteredNames);
 
-            dataValue.Add(dataIsDelimit);
+            layerEntries.Add(layerEntry);
         }
 
-        root.Add("LayerNameCalculation", dataValue);
-        root.Add("AreaNameCalculation", Data);
+        root.Add("LayerNameCalculation", layerEntries);
+        root.Add("AreaNameCalculation", areaEntries);
 
         string JSONFileWithExtension = string.Format("{0}.json", filename);
         string settingsFilePath = savePath + JSONFileWithExtension;
