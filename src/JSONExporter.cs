@@ -73,7 +73,7 @@ public static class JSONExporter
         root.Add("AreaNameCalculation", areaEntries);
 
         string JSONFileWithExtension = string.Format("{0}.json", filename);
-        string settingsFilePath = savePath + JSONFileWithExtension;
+        string jsonFilePath = savePath + JSONFileWithExtension;
 
         bool isValid = totalArea > 0f;
 
@@ -81,8 +81,8 @@ public static class JSONExporter
         {
             if (isValid)
             {
-                System.IO.File.WriteAllText(settingsFilePath, root.ToString());
-                exportFilePath = settingsFilePath;
+                System.IO.File.WriteAllText(jsonFilePath, root.ToString());
+                exportFilePath = jsonFilePath;
             }
         }
         catch (System.Exception e)
