@@ -53,8 +53,7 @@ public class ScreenshotHandler : MonoBehaviour
     {
         CreateExportDirectory(filename);
 
-        string temp = savePath;
-        savePath = temp + EXPORT_PATH;    
+        savePath = savePath + EXPORT_PATH;    
         savePath = savePath + filename + "/";
         filename = string.Format("{0}Layer{1}", filename, exportIndex);
         string imageFileWithExtension = savePath + filename + ImageFileFormat(imageFormat);
