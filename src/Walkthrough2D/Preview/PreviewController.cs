@@ -199,13 +199,13 @@ namespace Walkthrough2D.Preview
 
                 // Mode codes 1, 5, 0 and 2 are restored; any other code leaves preview closed with
                 // no mode re-entered.
-                if (modeStatus == 1) {
+                if (modeStatus == (int)CModes.twodeeit) {
                     cc.SetSketchActive(true, true, false);
-                } else if (modeStatus == 5) {
+                } else if (modeStatus == (int)CModes.area) {
                     cc.SetAreaActive(true, true, false);
-                } else if (modeStatus == 0) {
+                } else if (modeStatus == (int)CModes.aerial) {
                     cc.AerialMode();
-                } else if (modeStatus == 2) {
+                } else if (modeStatus == (int)CModes.walkthrough) {
                     cc.OnWalkthroughMode();
                 }
 
@@ -232,14 +232,14 @@ namespace Walkthrough2D.Preview
 
             // Mode 4 means preview is already open, so the coroutine skips entering and leaving
             // it.
-            bool ispreview = CameraController.self.modeStatus == 4;
+            bool ispreview = CameraController.self.modeStatus == (int)CModes.preview;
 
             StartCoroutine(CaptureCouroutine(target, flag, animated, ispreview));
         }
 
         void ExportPreview (Transform target, bool flag, bool animated)
         {
-            bool ispreview = CameraController.self.modeStatus == 4;
+            bool ispreview = CameraController.self.modeStatus == (int)CModes.preview;
 
             StartCoroutine(CaptureCouroutine(target, flag, animated, ispreview, true));
         }
