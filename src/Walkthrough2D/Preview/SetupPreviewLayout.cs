@@ -220,21 +220,21 @@ namespace Walkthrough2D.Preview
             // _previewStructure.storeyStructures.
             storeyStructures.Reverse();
 
-            int maxRows = Mathf.Min(storeyStructures.Count, maxColumn);
+            int columnCount = Mathf.Min(storeyStructures.Count, maxColumn);
             // With 5 per row: 3 storeys give 1 row of 3, 5 storeys give 1 row, and 7 give 2 rows.
-            int maxColumns = (storeyStructures.Count + maxColumn - 1) / maxColumn;
+            int rowCount = (storeyStructures.Count + maxColumn - 1) / maxColumn;
 
             // Half the row span, so the grid is roughly centred on the origin; a cell step is
             // twice the extent plus the spacing.
-            float fstart = (maxBounds.x + spaceX) * maxRows / 2;
-            float vstart = (maxBounds.z + spaceY) * maxColumns / 2;
+            float fstart = (maxBounds.x + spaceX) * columnCount / 2;
+            float vstart = (maxBounds.z + spaceY) * rowCount / 2;
 
             int storeyIndex = 0;
-            for (int j = 0; j < maxColumns; j++)
+            for (int j = 0; j < rowCount; j++)
             {
                 //setting z
                 float z = j * ((maxBounds.z + spaceY) * 2) - vstart;
-                for (int i = 0; i < maxRows; i++)
+                for (int i = 0; i < columnCount; i++)
                 {
                     //setting x
                     float x = i * ((maxBounds.x + spaceX) * 2) - fstart;
@@ -372,17 +372,17 @@ namespace Walkthrough2D.Preview
         /// </summary>
         Vector3 GetMaxExtents3D()
         {
-            int maxRows = Mathf.Min(storeyStructures.Count, maxColumn);
-            int maxColumns = (storeyStructures.Count + maxColumn - 1) / maxColumn;
+            int columnCount = Mathf.Min(storeyStructures.Count, maxColumn);
+            int rowCount = (storeyStructures.Count + maxColumn - 1) / maxColumn;
 
-            float spaceWidth = (maxRows - 1) * spaceX;
-            float spaceLength = (maxColumns - 1) * spaceY;
+            float spaceWidth = (columnCount - 1) * spaceX;
+            float spaceLength = (rowCount - 1) * spaceY;
 
             var spaceAdd = 1.5f;
             bool isWidthBigger = maxBounds.x > maxBounds.z;
 
-            float width = (max3DBounds.x + spaceAdd) * maxRows + spaceWidth;
-            float height = max3DBounds.z * maxColumns + spaceLength;
+            float width = (max3DBounds.x + spaceAdd) * columnCount + spaceWidth;
+            float height = max3DBounds.z * rowCount + spaceLength;
 
 
             if (!isWidthBigger)
@@ -405,7 +405,7 @@ namespace Walkthrough2D.Preview
                 height /= desiredHeightRatio;
             }
 
-            height += (spaceAdd * maxRows);
+            height += (spaceAdd * columnCount);
 
             return new Vector3(width, max3DBounds.y, height);
         }
