@@ -226,18 +226,18 @@ namespace Walkthrough2D.Preview
 
             // Half the row span, so the grid is roughly centred on the origin; a cell step is
             // twice the extent plus the spacing.
-            float fstart = (maxBounds.x + spaceX) * columnCount / 2;
-            float vstart = (maxBounds.z + spaceY) * rowCount / 2;
+            float xStart = (maxBounds.x + spaceX) * columnCount / 2;
+            float zStart = (maxBounds.z + spaceY) * rowCount / 2;
 
             int storeyIndex = 0;
             for (int j = 0; j < rowCount; j++)
             {
                 //setting z
-                float z = j * ((maxBounds.z + spaceY) * 2) - vstart;
+                float z = j * ((maxBounds.z + spaceY) * 2) - zStart;
                 for (int i = 0; i < columnCount; i++)
                 {
                     //setting x
-                    float x = i * ((maxBounds.x + spaceX) * 2) - fstart;
+                    float x = i * ((maxBounds.x + spaceX) * 2) - xStart;
 
                     if (storeyIndex < storeyStructures.Count)
                     {
