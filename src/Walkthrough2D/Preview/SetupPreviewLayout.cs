@@ -11,7 +11,7 @@ namespace Walkthrough2D.Preview
     public class SetupPreviewLayout : IGenerateWalkthrough2D, ICleanWalkthrough2D
     {
         /// <summary>
-        /// Despite the name, this is the number of storeys placed per grid row along x.
+        /// The most storeys placed in a grid row along x.
         /// </summary>
         const int maxColumn = 5;
         const float spaceX = 1f;
