@@ -116,11 +116,11 @@ public class AutoScroll : MonoBehaviour
     //automatic scroll movement
     private void UpdateScrollMovement()
     {
-        bool topOverFlow = topPointer.mouseEnter;
-        bool botOverFlow = bottomPointer.mouseEnter;
+        bool isOverTopArrow = topPointer.mouseEnter;
+        bool isOverBottomArrow = bottomPointer.mouseEnter;
 
         //scroll the content upwards
-        if (topOverFlow)
+        if (isOverTopArrow)
         {
             float backStep = 0.1f;
             // increment builds by 0.1 each frame and is used as a target, so the pull grows the
@@ -137,7 +137,7 @@ public class AutoScroll : MonoBehaviour
         }
 
         //scroll the content downwards
-        if (botOverFlow)
+        if (isOverBottomArrow)
         {
             float backStep = -0.1f;
             increment += backStep;
