@@ -42,8 +42,6 @@ public class DraggableInputField
         _draggableButton = draggableTransform.FindObject<FlexibleDraggableObject>("DraggableButton");
         draggableInputFieldRect = _editInputField.transform as RectTransform;
 
-        GameObject newInputFieldGO = _editInputField.gameObject;
-
         instGo.transform.SetParent(CameraController.self.newCanvas.transform);
         instGo.transform.localScale = Vector3.one;
         // First sibling so it draws behind the rest of the canvas.
@@ -73,12 +71,9 @@ public class DraggableInputField
     /// </summary>
     private void UpdateSizeDelta(string valueText)
     {
-        APEXInputField inputField = editInputField;
-        
         RectTransform rect = editInputField.transform as RectTransform;
 
         Text inputFieldTxtCmp = editInputField.inputField.textComponent;
-        string txt = inputFieldTxtCmp.text;
 
         // The generator and settings here do not feed the width calculation.
         TextGenerator textGen = new TextGenerator();
@@ -88,7 +83,7 @@ public class DraggableInputField
         float paddingXHorizontalLayoutGroup = 30;
         float currentPreSizeDeltaHeight = rect.sizeDelta.y;
         float newWidth = Mathf.Max(inputFieldTxtCmp.preferredWidth,
-            CalculateTextWidth(inputFieldTxtCmp, inputField.inputField.text)) + paddingXHorizontalLayoutGroup;
+            CalculateTextWidth(inputFieldTxtCmp, editInputField.inputField.text)) + paddingXHorizontalLayoutGroup;
 
         rect.sizeDelta = new Vector2(newWidth, currentPreSizeDeltaHeight);
     }
