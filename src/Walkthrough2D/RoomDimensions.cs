@@ -57,8 +57,8 @@ namespace Walkthrough2D
             lineWidget.AddSelectableHandleOnStructure(sketcher);
             
             lineWidget.GetSelectable().accordionInfo = Selectable.defaultAccordionInfo;
-            lineWidget.entity.AddSelectable((ISelect) new SelectLineWidget(this, lineWidget));
-            lineWidget.entity.AddSelectable((IMovable) new MoveLineWidget(lineWidget, this.roomReference, this));
+            lineWidget.entity.AddSelectable(new SelectLineWidget(this, lineWidget));
+            lineWidget.entity.AddSelectable(new MoveLineWidget(lineWidget, this.roomReference, this));
 
             sketcher.widgets.Add(lineWidget);
             return lineWidget;
