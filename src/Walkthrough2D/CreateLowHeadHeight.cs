@@ -60,8 +60,8 @@ namespace Walkthrough2D
     {
         ProceduralView CreateView(StateChecker isSourceModified, StateChecker isSourceDestroyed, Material appliedMaterial, LowHeadHeightAreaMesh areaMesh)
         {
-            var castedEntity = BaseEntity.Create();
-            ProceduralView procedural = ProceduralView.AddOrGetProceduralView(castedEntity);
+            var entity = BaseEntity.Create();
+            ProceduralView procedural = ProceduralView.AddOrGetProceduralView(entity);
 
             LowHeadHeightView view = new LowHeadHeightView(areaMesh, appliedMaterial);
             procedural.SetupBuilderFields(view);
