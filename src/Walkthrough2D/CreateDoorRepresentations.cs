@@ -442,14 +442,14 @@ namespace Walkthrough2D
         {
             if (doorRef.line != null)
             {
-                float maxThickness = 1.3f;
+                float minThickness = 1.3f;
                 float swingLineOffset = CreateDoorRepresentations.HIGHLIGHT_OFFSET;
                 
                 Transform parent = doorRef.entity.core.transform;
 
-                // Despite the name, the 1.3 value is a floor on the thickness, not a cap. The
+                // The 1.3 value is a floor on the thickness, not a cap. The
                 // width therefore never drops below 1.3 × scale × 0.1.
-                float actualThickness = Mathf.Max(maxThickness, doorRef.door.doorThickness);
+                float actualThickness = Mathf.Max(minThickness, doorRef.door.doorThickness);
                 
                 VectorLine line = doorRef.line;
 
