@@ -443,7 +443,6 @@ namespace Walkthrough2D
             if (doorRef.line != null)
             {
                 float minThickness = 1.3f;
-                float swingLineOffset = CreateDoorRepresentations.HIGHLIGHT_OFFSET;
                 
                 Transform parent = doorRef.entity.core.transform;
 
@@ -453,7 +452,7 @@ namespace Walkthrough2D
                 
                 VectorLine line = doorRef.line;
 
-                line.SetWidth(actualThickness * CameraController.self.w2dScaleFactor * swingLineOffset);
+                line.SetWidth(actualThickness * CameraController.self.w2dScaleFactor * HIGHLIGHT_OFFSET);
                 line.Draw3D();
 
                 // set parent
