@@ -20,9 +20,6 @@ namespace Walkthrough2D
         }
 
         /// <summary>
-        /// Parents the child where the parent is, at its scale.
-        /// </summary>
-        /// <summary>
         /// Puts the object at its parent's place across the floor, keeping its height.
         /// </summary>
         public static void AlignWithParentXZ(this Transform transform)
@@ -30,6 +27,9 @@ namespace Walkthrough2D
             transform.localPosition = new Vector3(0f, transform.localPosition.y, 0f);
         }
 
+        /// <summary>
+        /// Parents the child where the parent is, at its scale.
+        /// </summary>
         public static void SetParentAndFollow(Transform child, Transform parent)
         {
             child.SetParent(parent, false);
