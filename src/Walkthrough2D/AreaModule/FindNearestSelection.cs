@@ -44,7 +44,7 @@ namespace Walkthrough2D.AreaModule
             }
 
             Wall nearestWall = null;
-            Wall temp = null;
+            Wall wall = null;
             float nearestDist = float.PositiveInfinity;
             Ray ray = structure.camera.unityCamera.ScreenPointToRay(inputState.clickCurrentScreenPosition);
             // Single-slot buffer, so the loop below sees only the nearest hit, and only when that
@@ -89,18 +89,18 @@ namespace Walkthrough2D.AreaModule
             if(!hasRaycast)
             {
                 float radius = ScalarConversion.CentimeterToUnityDistance(areaStructure.camera, 0.5f);
-                while ((temp = CameraController.self.ForEachWall(temp)) != null)
+                while ((wall = CameraController.self.ForEachWall(wall)) != null)
                 {
-                    if (temp.storey != currentStorey)
+                    if (wall.storey != currentStorey)
                         continue;
-                    if (temp.isVoid)
+                    if (wall.isVoid)
                     {
                         continue;
                     }
-                    float dist = temp.GetDistanceFromWall(inputState.clickCurrentWorldPosition);
+                    float dist = wall.GetDistanceFromWall(inputState.clickCurrentWorldPosition);
                     if (dist < nearestDist && dist < radius)
                     {
-                        nearestWall = temp;
+                        nearestWall = wall;
                         nearestDist = dist;
                     }
                 }
