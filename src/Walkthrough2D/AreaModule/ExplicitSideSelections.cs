@@ -49,10 +49,9 @@ namespace Walkthrough2D.AreaModule
                     continue;
                 }
                 AreaGroup[] groups = areaMesh.groups;
-                ArchRoom room = archRoom;
                 // With no room or no room floor mesh, every mesh is skipped and the result stays
                 // empty.
-                if (room == null || room.floorAreaMesh == null)
+                if (archRoom == null || archRoom.floorAreaMesh == null)
                 {
                     continue;
                 }

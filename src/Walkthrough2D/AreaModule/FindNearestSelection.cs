@@ -126,9 +126,8 @@ namespace Walkthrough2D.AreaModule
                     return;
                 }
 
-                AreaMesh meshHit = hitMesh;
-                bool newHighlighStatus = !elements.IsMeshHighlighted(meshHit);
-                elements.OnClickArea(meshHit, newHighlighStatus, selectedGroup, true);
+                bool newHighlighStatus = !elements.IsMeshHighlighted(hitMesh);
+                elements.OnClickArea(hitMesh, newHighlighStatus, selectedGroup, true);
                 return;
             }
 
