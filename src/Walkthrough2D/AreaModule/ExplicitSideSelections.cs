@@ -35,9 +35,9 @@ namespace Walkthrough2D.AreaModule
             {
                 return null;
             }
-            HashSet<AreaGroup> temp = null;
-            explicitElements.TryGetValue(areaMesh, out temp);
-            return temp;
+            HashSet<AreaGroup> groups = null;
+            explicitElements.TryGetValue(areaMesh, out groups);
+            return groups;
         }
 
         private void Find(IEnumerable<AreaMesh> toCheck)

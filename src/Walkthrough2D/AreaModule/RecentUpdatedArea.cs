@@ -43,18 +43,18 @@ namespace Walkthrough2D.AreaModule
             updatedRooms.Clear();
 
             updatedMeshes.RemoveNull();
-            HashSet<AreaMesh> temp = new HashSet<AreaMesh>();
+            HashSet<AreaMesh> result = new HashSet<AreaMesh>();
             foreach (IUpdateMeshSource srcMesh in updatedMeshes)
             {
                 // Sources that are no longer valid are dropped without notice. Both sets are empty
                 // after this call.
                 if (srcMesh.IsValid())
                 {
-                    temp.Add(srcMesh.Get());
+                    result.Add(srcMesh.Get());
                 }
             }
             updatedMeshes.Clear();
-            return temp;
+            return result;
         }
 
         public void AddWall(Wall wall, bool ignoreOpening = false)
