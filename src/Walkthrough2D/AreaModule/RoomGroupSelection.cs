@@ -337,13 +337,13 @@ namespace Walkthrough2D.AreaModule
         }
 
         /// <summary>
-        /// isDominant only matters for DOMINANT, where the inner mesh is added only for large
+        /// isLargeHeight only matters for DOMINANT, where the inner mesh is added only for large
         /// openings.
         /// </summary>
-        private static void AddOpeningSide(HashSet<AreaMesh> set, SideType type, bool isDominant,
+        private static void AddOpeningSide(HashSet<AreaMesh> set, SideType type, bool isLargeHeight,
             AreaMesh inside, AreaMesh outside)
         {
-            if (type == SideType.MIDDLE || type == SideType.OUTSIDE || (type == SideType.DOMINANT && isDominant == true))
+            if (type == SideType.MIDDLE || type == SideType.OUTSIDE || (type == SideType.DOMINANT && isLargeHeight == true))
             {
                 set.Add(inside);
             }
