@@ -84,10 +84,10 @@ namespace Walkthrough2D.AreaModule
         /// </summary>
         private HashSet<WallSide> FindOtherRoomSides()
         {
-            ArchRoom[] totals = new FindRoomsOnArea(targetArea).Search();
+            ArchRoom[] areaRooms = new FindRoomsOnArea(targetArea).Search();
 
             HashSet<WallSide> result = new HashSet<WallSide>();
-            foreach (ArchRoom room in totals)
+            foreach (ArchRoom room in areaRooms)
             {
                 if (room == targetRoom)
                 {
