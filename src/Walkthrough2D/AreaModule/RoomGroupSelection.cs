@@ -297,19 +297,19 @@ namespace Walkthrough2D.AreaModule
                 bool changeByDoor = doorType == SideType.DOMINANT && opening.isDoor;
                 bool changeByWindow = windowType == SideType.DOMINANT && opening.isWindow;
                 
-                AreaMesh inSideMesh, outSideMesh;
+                AreaMesh inSideMesh, excludedMesh;
 
                 // For dominant doors or windows that are large, the plaster mesh is counted as the
                 // inner mesh and the area mesh becomes the excluded one.
                 if (isLargeHeight && (changeByDoor || changeByWindow))
                 {
                     inSideMesh = openingSide.plasterMesh;
-                    outSideMesh = openingSide.areaMesh;
+                    excludedMesh = openingSide.areaMesh;
                 }
                 else
                 {
                     inSideMesh = openingSide.areaMesh;
-                    outSideMesh = openingSide.plasterMesh;
+                    excludedMesh = openingSide.plasterMesh;
                 }
 
                 AreaMesh outSide = opening.GetOpeningSide(outside).areaMesh;
@@ -327,7 +327,7 @@ namespace Walkthrough2D.AreaModule
 
                 // The mesh not chosen as the inner one is always marked excluded, whatever the
                 // door and window rules say.
-                excludedIncludeType.Add(outSideMesh);
+                excludedIncludeType.Add(excludedMesh);
 
                 if (related.Contains(outSide))
                 {
