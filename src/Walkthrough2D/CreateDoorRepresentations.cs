@@ -442,18 +442,17 @@ namespace Walkthrough2D
         {
             if (doorRef.line != null)
             {
-                float maxThickness = 1.3f;
-                float swingLineOffset = CreateDoorRepresentations.HIGHLIGHT_OFFSET;
+                float minThickness = 1.3f;
                 
                 Transform parent = doorRef.entity.core.transform;
 
-                // Despite the name, the 1.3 value is a floor on the thickness, not a cap. The
+                // The 1.3 value is a floor on the thickness, not a cap. The
                 // width therefore never drops below 1.3 × scale × 0.1.
-                float actualThickness = Mathf.Max(maxThickness, doorRef.door.doorThickness);
+                float actualThickness = Mathf.Max(minThickness, doorRef.door.doorThickness);
                 
                 VectorLine line = doorRef.line;
 
-                line.SetWidth(actualThickness * CameraController.self.w2dScaleFactor * swingLineOffset);
+                line.SetWidth(actualThickness * CameraController.self.w2dScaleFactor * HIGHLIGHT_OFFSET);
                 line.Draw3D();
 
                 // set parent
