@@ -17,14 +17,14 @@ namespace Walkthrough2D.Sketch
 		
 		Rotation2DWidget _rotation2DWidget;
 		Selectable _rotatedObjectSelectable;
-		public SelectRotationWidget(W2DStructure structure, Rotation2DWidget rotation2DWidget, Selectable rotatedObjectSeletable)
+		public SelectRotationWidget(W2DStructure structure, Rotation2DWidget rotation2DWidget, Selectable rotatedObjectSelectable)
 		{
 			_isSelected = false;
 			// Only one of these casts is non-null; with neither, only the grab state changes.
 			_sketcher = structure as SketchStructure;
 			_preview = structure as PreviewStructure;
 			_rotation2DWidget = rotation2DWidget;
-			_rotatedObjectSelectable = rotatedObjectSeletable;
+			_rotatedObjectSelectable = rotatedObjectSelectable;
 		}
 
 		public void Hide()
