@@ -41,9 +41,8 @@ namespace Walkthrough2D.Sketch
 			// The rotation target is the grandparent of the 3D stairs object, not the stairs mesh
 			// itself.
 			GameObject staircaseObj = _stairs.stairs3D.gameObject.transform.parent.parent.gameObject;
-			Rotation2DWidget widget = Rotation2DWidget.Create(_sketcher, CameraController.self.rotationWidget, staircaseObj, _stairs.GetSelectable());
+			_rotation2DWidget = Rotation2DWidget.Create(_sketcher, CameraController.self.rotationWidget, staircaseObj, _stairs.GetSelectable());
 			CameraController.self.selected2DObj = CameraController.GetMainObject(_stairs.stairs3D.gameObject);
-			_rotation2DWidget = widget;
 			_rotation2DWidget.Show();
 		}
 
