@@ -55,8 +55,7 @@ public class NoteReferences : BaseComponent
 	   noteMB.w2DStructure = structure;
 	   
 	   // Step 1: Load the parent prefab
-	   GameObject notePrefab = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab1", typeof(GameObject)));
-	   notePrefabObj = notePrefab as GameObject;
+	   notePrefabObj = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab1", typeof(GameObject)));
 	   
 	   // The layer name must exist in the project settings, because NameToLayer returns -1 for an
 	   // unknown name.
@@ -172,8 +171,7 @@ public class NoteReferences : BaseComponent
 	   noteMB.w2DStructure = structure;
 	   
 	   // Step 1: Load the parent prefab
-	   GameObject notePrefab = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab3", typeof(GameObject)));
-	   notePrefabObj = notePrefab as GameObject;
+	   notePrefabObj = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab3", typeof(GameObject)));
 	   
 	   notePrefabObj.layer = LayerMask.NameToLayer("Sketch");
 	   var bgMaterial = notePrefabObj.GetComponent<Renderer>().material;
