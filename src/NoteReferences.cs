@@ -273,8 +273,8 @@ public class NoteReferences : BaseComponent
 	   Toolbar.RoomNoteObjectListener.noteIncrement++;
 	   
 	   GameObject obj = new GameObject(customNoteName);
-	   string noteBackgroundcolor = "#d3d3d3"; // default light gray color 
-	   string noteTextColor = "#000000"; // default black color
+	   string noteTextColor = "#d3d3d3"; // default light gray color 
+	   string noteBackgroundColor = "#000000"; // default black color
 
 	   SetBaseStructure.customNoteCollections.Add(new Toolbar.NoteCollection
 	   {
@@ -289,8 +289,8 @@ public class NoteReferences : BaseComponent
 	   {
 		   isFromPortal = false,
 		   type = null,
-		   bgColor = noteTextColor,
-		   textColour = noteBackgroundcolor,
+		   bgColor = noteBackgroundColor,
+		   textColour = noteTextColor,
 		   content = tmp.text,
 		   xformMeta = new TransformMeta(),
 		   noteObject = newGO,
@@ -301,7 +301,7 @@ public class NoteReferences : BaseComponent
 	   customSketchNotes.xformMeta.scale = 3;
 
 	   allSketchNotesMB = CreateNotes.GenerateNote(newGO, obj, null, customNoteName, true, true, 
-		   noteBackgroundcolor, noteTextColor, customSketchNotes, tmp.text, true, null);
+		   noteTextColor, noteBackgroundColor, customSketchNotes, tmp.text, true, null);
 	   
 	   SetBaseStructure.w2DStructure.customNoteReference.Add(customNoteName, allSketchNotesMB);
 	   allSketchNotesMB.sketchNoteObj = customSketchNotes;
