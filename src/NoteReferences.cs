@@ -262,7 +262,7 @@ public class NoteReferences : BaseComponent
     
     private static void CopyNote(APEXButton aPEXButton, TextMeshPro tmp)
     {
-	   NoteReferences allSketchNotesMB;
+	   NoteReferences noteRef;
 	   String customNoteName = "New Note";
 	   Transform transNewNote = null;
 	   GameObject newGO = null;
@@ -300,24 +300,24 @@ public class NoteReferences : BaseComponent
 	   customSketchNotes.xformMeta.angle = 0;
 	   customSketchNotes.xformMeta.scale = 3;
 
-	   allSketchNotesMB = CreateNotes.GenerateNote(newGO, obj, null, customNoteName, true, true, 
+	   noteRef = CreateNotes.GenerateNote(newGO, obj, null, customNoteName, true, true, 
 		   noteTextColor, noteBackgroundColor, customSketchNotes, tmp.text, true, null);
 	   
-	   SetBaseStructure.w2DStructure.customNoteReference.Add(customNoteName, allSketchNotesMB);
-	   allSketchNotesMB.sketchNoteObj = customSketchNotes;
+	   SetBaseStructure.w2DStructure.customNoteReference.Add(customNoteName, noteRef);
+	   noteRef.sketchNoteObj = customSketchNotes;
 
 	   CameraController.self.sketchNoteObjects.Add(customSketchNotes);
 	   
 	   // The selectable may not be a SelectNote. In that case the cast yields null and noteRef is
 	   // left unset.
-	   SelectNote sn = allSketchNotesMB.GetSelectable().select as SelectNote;
-	   if (sn != null) sn.noteRef = allSketchNotesMB;
+	   SelectNote sn = noteRef.GetSelectable().select as SelectNote;
+	   if (sn != null) sn.noteRef = noteRef;
     }
     
     private static void CopyNotePortal(Transform transNewNote, string portalNotes, string textColour, 
 	    string backgroundColor, string noteType)
     {
-	   NoteReferences allSketchNotesMB;
+	   NoteReferences noteRef;
 	   String customNoteName = "New Note";
 	   GameObject newGO = null;
 	   
@@ -340,20 +340,20 @@ public class NoteReferences : BaseComponent
 	   customSketchNotes.xformMeta.angle = 0;
 	   customSketchNotes.xformMeta.scale = 3;
 
-	   allSketchNotesMB = CreateNotes.GeneratePortalNote(newGO, obj, customNoteName, null, portalNotes, 
+	   noteRef = CreateNotes.GeneratePortalNote(newGO, obj, customNoteName, null, portalNotes, 
 		   noteType, textColour, backgroundColor, customSketchNotes, true, true, true, null);
 
-	   SetBaseStructure.w2DStructure.portalNoteReference.Add(customNoteName, allSketchNotesMB);
+	   SetBaseStructure.w2DStructure.portalNoteReference.Add(customNoteName, noteRef);
 	   SetBaseStructure.portalNoteCollections.Add(new Toolbar.NoteCollection
 	   {
 		   noteName = customNoteName, transNewNote = null, obj = obj
 	   });
 
-	   allSketchNotesMB.sketchNoteObj = customSketchNotes;
+	   noteRef.sketchNoteObj = customSketchNotes;
 	   CameraController.self.sketchNoteObjects.Add(customSketchNotes);
 	   
-	   SelectNote sn = allSketchNotesMB.GetSelectable().select as SelectNote;
-	   if (sn != null) sn.noteRef = allSketchNotesMB;
+	   SelectNote sn = noteRef.GetSelectable().select as SelectNote;
+	   if (sn != null) sn.noteRef = noteRef;
     }
 
     private static void CustomNotesInputField(Canvas noteCanvas, GameObject newGO, SketchNoteObject sketchNoteObject)
