@@ -260,7 +260,7 @@ public class NoteReferences : BaseComponent
 	   GameObject.Destroy(noteGameObject);
      }
     
-    private static void CopyNote(APEXButton aPEXButton, TextMeshPro tmp)
+    private static void CopyNote(APEXButton copyButton, TextMeshPro tmp)
     {
 	   NoteReferences noteRef;
 	   String customNoteName = "New Note";
@@ -283,7 +283,7 @@ public class NoteReferences : BaseComponent
 	   
 	   // The clicked copy button hides itself, so one note yields one copy until the button is
 	   // shown again.
-	   aPEXButton.gameObject.SetActive(false);
+	   copyButton.gameObject.SetActive(false);
 	   
 	   SketchNoteObject customSketchNotes = new SketchNoteObject
 	   {
