@@ -105,11 +105,11 @@ public class CreateNotes : IGenerateWalkthrough2D
 	}
 
 	/// <summary>
-	/// Gets the mesh renderer. This is needed when we need to add selectables to the past and current new notes.
+	/// Sets the mesh renderer. This is needed when we need to add selectables to the past and current new notes.
 	/// </summary>
 	/// <returns>The mesh renderer.</returns>
 	/// <param name="meshRenderer">Mesh renderer.</param>
-	public static MeshRenderer GetMeshRenderer(MeshRenderer meshRenderer)
+	public static MeshRenderer SetMeshRenderer(MeshRenderer meshRenderer)
 	{
 		noteMeshRenderer = meshRenderer;
 

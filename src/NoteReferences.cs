@@ -66,7 +66,7 @@ public class NoteReferences : BaseComponent
 	   bgMaterial.SetColor("_Color", new Color(191, 191, 191, 0));
 	   
 	   var mr = notePrefabObj.GetComponent<MeshRenderer>();
-	   CreateNotes.GetMeshRenderer(mr);
+	   CreateNotes.SetMeshRenderer(mr);
 	   
 	   // Set custom note background and text colors
 	   Transform parentTransform = notePrefabObj.transform.GetChild(0);
@@ -178,7 +178,7 @@ public class NoteReferences : BaseComponent
 	   bgMaterial.SetColor("_Color", new Color32(255, 255, 255, 0));
 	   
 	   var mr = notePrefabObj.GetComponent<MeshRenderer>();
-	   CreateNotes.GetMeshRenderer(mr);
+	   CreateNotes.SetMeshRenderer(mr);
 	   
 	   // Set custom note background and text colors
 	   TextMeshPro tmp = notePrefabObj.transform.GetChild(0).GetComponent<TextMeshPro>();
