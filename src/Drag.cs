@@ -102,8 +102,8 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
     /// <summary>
     /// Lets a caller supply an existing object to be moved instead of the one OnBeginDrag creates.
     /// </summary>
-    public void GetNoteProperties(GameObject noteObjPrefab)
+    public void SetNoteParent(GameObject noteParent)
     {
-        parent = noteObjPrefab;
+        parent = noteParent;
     }
 }

@@ -109,7 +109,7 @@ public class NoteReferences : BaseComponent
 	   notePrefabObj.transform.SetParent(parent.transform);
 	   
 	   // Step 6: Attach drag script to child dragTransform gameobject
-	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().GetNoteProperties(parent);
+	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().SetNoteParent(parent);
 	   
 	   noteMB.gameObject = parent;
 	   deleteGameobject = parent;
@@ -207,7 +207,7 @@ public class NoteReferences : BaseComponent
 	   noteCanvas.worldCamera = structure.camera.unityCamera;
 	   
 	   // Step 6: Attach drag script to child dragTransform gameobject
-	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().GetNoteProperties(parent); 
+	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().SetNoteParent(parent); 
 	   
 	   // Step 4**: Visible Portal 1/2/3 prefab
 	   b.cached.visible = b.AddComponent<VisibleComponent>();

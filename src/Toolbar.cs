@@ -1051,7 +1051,7 @@ public class Toolbar : MonoBehaviour {
                                 Transform newNotesTrans = null;
                                 newNotesTrans = Walkthrough2D.RoomLabelSetting.CreateButtonPortalNotes(noteCollection.noteName, cachedChild, () => DeleteNote(newNotesTrans, null), () => CustomNotesInputField(newNotesTrans, null)).transform;
                                 Drag drag = newNotesTrans.gameObject.AddComponent<Drag>();
-                                drag.GetNoteProperties(noteCollection.obj);
+                                drag.SetNoteParent(noteCollection.obj);
                             }
                         }
                     }
