@@ -27,7 +27,7 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
         Toolbar.RoomNoteObjectListener.noteIncrement++;
         parent = new GameObject(nameOfObj);
             
-        var tempstr = "Enter Note...";
+        var placeholderText = "Enter Note...";
         string noteTextColor = "#d3d3d3";
         string noteBgColor = "#000000";
         SketchNoteObject newNote = new SketchNoteObject()
@@ -36,7 +36,7 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
             type = null,
             bgColor = noteBgColor,
             textColour = noteTextColor,
-            content = tempstr,
+            content = placeholderText,
             xformMeta = new TransformMeta(),
             noteObject = noteText,
             noteParentObj = parent,
@@ -46,7 +46,7 @@ public class Drag : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHand
         // drag.
         newNote.xformMeta.scale = 3;
         
-        _noteRef = CreateNotes.GenerateNote(noteText, parent, null, nameOfObj, false, true, noteTextColor, noteBgColor, newNote, tempstr);
+        _noteRef = CreateNotes.GenerateNote(noteText, parent, null, nameOfObj, false, true, noteTextColor, noteBgColor, newNote, placeholderText);
         SetBaseStructure.w2DStructure.customNoteReference.Add(nameOfObj, _noteRef);
         _noteRef.sketchNoteObj = newNote;
         CameraController.self.sketchNoteObjects.Add(newNote);
