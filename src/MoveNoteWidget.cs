@@ -39,10 +39,10 @@ internal class MoveNoteWidget : IMovable {
 	}
 
 	public void OnStop(Vector3 position, W2DStructure sketcher) {
-		this.noteReferences.SetPosition(this.transform.transform.position);
+		this.noteReferences.SetPosition(this.transform.position);
 		this.noteReferences.UpdateTransform();
 		noteReferences.isMoving = false;
 		// The stored position is the plan's x and z pair, not x and y.
-		noteReferences.sketchNoteObj.xformMeta.ratioPosition = new Vector2(transform.transform.position.x, transform.transform.position.z);
+		noteReferences.sketchNoteObj.xformMeta.ratioPosition = new Vector2(transform.position.x, transform.position.z);
 	}
 }
