@@ -437,8 +437,8 @@ public class Toolbar : MonoBehaviour {
         // not rewrite the rect.
         if (change && !changeSceneNameRect)
         {
-            sceneNameRect.offsetMin = new Vector2((float)leftAnchorOffset, sceneNameRect.offsetMin.y);
-            sceneNameRect.offsetMax = new Vector2(-((float)rightAnchorOffset), sceneNameRect.offsetMax.y);
+            sceneNameRect.offsetMin = new Vector2(leftAnchorOffset, sceneNameRect.offsetMin.y);
+            sceneNameRect.offsetMax = new Vector2(-rightAnchorOffset, sceneNameRect.offsetMax.y);
             changeSceneNameRect = true;
         }
         else if (!change && changeSceneNameRect)
@@ -1161,7 +1161,7 @@ public class Toolbar : MonoBehaviour {
         if (companyBrandPrefab == null)
         {
             companyBrandPrefab = Resources.Load<GameObject>(BRAND_TOOLBAR_NAME);
-            userToolbar = (GameObject)Instantiate(companyBrandPrefab);
+            userToolbar = Instantiate(companyBrandPrefab);
             userToolbar.name = "Brand";
             userToolbar.transform.SetParent(rightAnchor, false);
         }
