@@ -1013,12 +1013,8 @@ public class Toolbar : MonoBehaviour {
                             {
                                 Transform newNotesTrans = null;
                                 newNotesTrans = Walkthrough2D.RoomLabelSetting.CreateButtonPortalNotes(note, cachedChild, () => DeleteNote(newNotesTrans, null), () => CustomNotesInputField(newNotesTrans, null)).transform;
-                                CreateNotes c = new CreateNotes();
-                                // The note is copied into a local before it is handed to the drag
-                                // handler.
-                                string _note = note;
                                 PortalNoteDragHandler handler = newNotesTrans.gameObject.AddComponent<PortalNoteDragHandler>();
-                                handler.note = _note;
+                                handler.note = note;
                                 handler.noteColour = sketchNote.textColour;
                                 handler.noteBackgroundColor = sketchNote.bgColor;
                                 handler.noteType = sketchNote.type;
