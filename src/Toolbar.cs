@@ -360,8 +360,8 @@ public class Toolbar : MonoBehaviour {
         // of all nine sizes.
         for (int i = 0; i < menuSize.Length + 1; ++i)
         {
-            float multipler = collapsedWidth * i;
-            float x = i == 0 ? totalWidth : userFieldWidth + multipler;
+            float collapsedSlotsWidth = collapsedWidth * i;
+            float x = i == 0 ? totalWidth : userFieldWidth + collapsedSlotsWidth;
             float y = 0;
 
             y += x;
