@@ -78,7 +78,7 @@ public class Toolbar : MonoBehaviour {
     private CameraController controller;
     private bool _isInitialized = false;
     private bool _isFloorButtonCreated = false;
-    private GameObject _WButton;
+    private GameObject _windowSizeButton;
 
     /// <summary>
     /// Scene Name Text
@@ -632,14 +632,14 @@ public class Toolbar : MonoBehaviour {
         // step afterwards.
         if (Screen.fullScreen)
         {
-            _WButton = siteMenu.AddItem("Minimise", UITheme.minimise.sprite, new UnityAction(() =>
+            _windowSizeButton = siteMenu.AddItem("Minimise", UITheme.minimise.sprite, new UnityAction(() =>
             {
                 ChangeWindowSize();
             })).gameobject;
         }
         else
         {
-            _WButton = siteMenu.AddItem("Maximise", UITheme.maximise.sprite, new UnityAction(() =>
+            _windowSizeButton = siteMenu.AddItem("Maximise", UITheme.maximise.sprite, new UnityAction(() =>
             {
                 ChangeWindowSize();
             })).gameobject;
@@ -1315,8 +1315,8 @@ public class Toolbar : MonoBehaviour {
     {
         // These paths are tied to the menu item prefab hierarchy. Renaming a child breaks this
         // lookup.
-        Image i = _WButton.transform.Find("HLGMenuItem/LEIcon/ImgIcon").GetComponent<Image>();
-        TextExtension t = _WButton.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>();
+        Image i = _windowSizeButton.transform.Find("HLGMenuItem/LEIcon/ImgIcon").GetComponent<Image>();
+        TextExtension t = _windowSizeButton.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>();
 
         if (Screen.fullScreen)
         {
