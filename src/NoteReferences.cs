@@ -55,8 +55,7 @@ public class NoteReferences : BaseComponent
 	   noteMB.w2DStructure = structure;
 	   
 	   // Step 1: Load the parent prefab
-	   GameObject notePrefab = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab1", typeof(GameObject)));
-	   notePrefabObj = notePrefab as GameObject;
+	   notePrefabObj = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab1", typeof(GameObject)));
 	   
 	   // The layer name must exist in the project settings, because NameToLayer returns -1 for an
 	   // unknown name.
@@ -67,7 +66,7 @@ public class NoteReferences : BaseComponent
 	   bgMaterial.SetColor("_Color", new Color(191, 191, 191, 0));
 	   
 	   var mr = notePrefabObj.GetComponent<MeshRenderer>();
-	   CreateNotes.GetMeshRenderer(mr);
+	   CreateNotes.SetMeshRenderer(mr);
 	   
 	   // Set custom note background and text colors
 	   Transform parentTransform = notePrefabObj.transform.GetChild(0);
@@ -110,7 +109,7 @@ public class NoteReferences : BaseComponent
 	   notePrefabObj.transform.SetParent(parent.transform);
 	   
 	   // Step 6: Attach drag script to child dragTransform gameobject
-	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().GetNoteProperties(parent);
+	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().SetNoteParent(parent);
 	   
 	   noteMB.gameObject = parent;
 	   deleteGameobject = parent;
@@ -172,15 +171,14 @@ public class NoteReferences : BaseComponent
 	   noteMB.w2DStructure = structure;
 	   
 	   // Step 1: Load the parent prefab
-	   GameObject notePrefab = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab3", typeof(GameObject)));
-	   notePrefabObj = notePrefab as GameObject;
+	   notePrefabObj = (GameObject)GameObject.Instantiate(Resources.Load("UI/RoomNotePrefab3", typeof(GameObject)));
 	   
 	   notePrefabObj.layer = LayerMask.NameToLayer("Sketch");
 	   var bgMaterial = notePrefabObj.GetComponent<Renderer>().material;
 	   bgMaterial.SetColor("_Color", new Color32(255, 255, 255, 0));
 	   
 	   var mr = notePrefabObj.GetComponent<MeshRenderer>();
-	   CreateNotes.GetMeshRenderer(mr);
+	   CreateNotes.SetMeshRenderer(mr);
 	   
 	   // Set custom note background and text colors
 	   TextMeshPro tmp = notePrefabObj.transform.GetChild(0).GetComponent<TextMeshPro>();
@@ -209,7 +207,7 @@ public class NoteReferences : BaseComponent
 	   noteCanvas.worldCamera = structure.camera.unityCamera;
 	   
 	   // Step 6: Attach drag script to child dragTransform gameobject
-	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().GetNoteProperties(parent); 
+	   if(dragTransform != null) dragTransform.gameObject.AddComponent<Drag>().SetNoteParent(parent); 
 	   
 	   // Step 4**: Visible Portal 1/2/3 prefab
 	   b.cached.visible = b.AddComponent<VisibleComponent>();
@@ -262,9 +260,9 @@ public class NoteReferences : BaseComponent
 	   GameObject.Destroy(noteGameObject);
      }
     
-    private static void CopyNote(APEXButton aPEXButton, TextMeshPro tmp)
+    private static void CopyNote(APEXButton copyButton, TextMeshPro tmp)
     {
-	   NoteReferences allSketchNotesMB;
+	   NoteReferences noteRef;
 	   String customNoteName = "New Note";
 	   Transform transNewNote = null;
 	   GameObject newGO = null;
@@ -275,8 +273,8 @@ public class NoteReferences : BaseComponent
 	   Toolbar.RoomNoteObjectListener.noteIncrement++;
 	   
 	   GameObject obj = new GameObject(customNoteName);
-	   string noteBackgroundcolor = "#d3d3d3"; // default light gray color 
-	   string noteTextColor = "#000000"; // default black color
+	   string noteTextColor = "#d3d3d3"; // default light gray color 
+	   string noteBackgroundColor = "#000000"; // default black color
 
 	   SetBaseStructure.customNoteCollections.Add(new Toolbar.NoteCollection
 	   {
@@ -285,14 +283,14 @@ public class NoteReferences : BaseComponent
 	   
 	   // The clicked copy button hides itself, so one note yields one copy until the button is
 	   // shown again.
-	   aPEXButton.gameObject.SetActive(false);
+	   copyButton.gameObject.SetActive(false);
 	   
 	   SketchNoteObject customSketchNotes = new SketchNoteObject
 	   {
 		   isFromPortal = false,
 		   type = null,
-		   bgColor = noteTextColor,
-		   textColour = noteBackgroundcolor,
+		   bgColor = noteBackgroundColor,
+		   textColour = noteTextColor,
 		   content = tmp.text,
 		   xformMeta = new TransformMeta(),
 		   noteObject = newGO,
@@ -302,24 +300,24 @@ public class NoteReferences : BaseComponent
 	   customSketchNotes.xformMeta.angle = 0;
 	   customSketchNotes.xformMeta.scale = 3;
 
-	   allSketchNotesMB = CreateNotes.GenerateNote(newGO, obj, null, customNoteName, true, true, 
-		   noteBackgroundcolor, noteTextColor, customSketchNotes, tmp.text, true, null);
+	   noteRef = CreateNotes.GenerateNote(newGO, obj, null, customNoteName, true, true, 
+		   noteTextColor, noteBackgroundColor, customSketchNotes, tmp.text, true, null);
 	   
-	   SetBaseStructure.w2DStructure.customNoteReference.Add(customNoteName, allSketchNotesMB);
-	   allSketchNotesMB.sketchNoteObj = customSketchNotes;
+	   SetBaseStructure.w2DStructure.customNoteReference.Add(customNoteName, noteRef);
+	   noteRef.sketchNoteObj = customSketchNotes;
 
 	   CameraController.self.sketchNoteObjects.Add(customSketchNotes);
 	   
 	   // The selectable may not be a SelectNote. In that case the cast yields null and noteRef is
 	   // left unset.
-	   SelectNote sn = allSketchNotesMB.GetSelectable().select as SelectNote;
-	   if (sn != null) sn.noteRef = allSketchNotesMB;
+	   SelectNote sn = noteRef.GetSelectable().select as SelectNote;
+	   if (sn != null) sn.noteRef = noteRef;
     }
     
     private static void CopyNotePortal(Transform transNewNote, string portalNotes, string textColour, 
 	    string backgroundColor, string noteType)
     {
-	   NoteReferences allSketchNotesMB;
+	   NoteReferences noteRef;
 	   String customNoteName = "New Note";
 	   GameObject newGO = null;
 	   
@@ -342,20 +340,20 @@ public class NoteReferences : BaseComponent
 	   customSketchNotes.xformMeta.angle = 0;
 	   customSketchNotes.xformMeta.scale = 3;
 
-	   allSketchNotesMB = CreateNotes.GeneratePortalNote(newGO, obj, customNoteName, null, portalNotes, 
+	   noteRef = CreateNotes.GeneratePortalNote(newGO, obj, customNoteName, null, portalNotes, 
 		   noteType, textColour, backgroundColor, customSketchNotes, true, true, true, null);
 
-	   SetBaseStructure.w2DStructure.portalNoteReference.Add(customNoteName, allSketchNotesMB);
+	   SetBaseStructure.w2DStructure.portalNoteReference.Add(customNoteName, noteRef);
 	   SetBaseStructure.portalNoteCollections.Add(new Toolbar.NoteCollection
 	   {
 		   noteName = customNoteName, transNewNote = null, obj = obj
 	   });
 
-	   allSketchNotesMB.sketchNoteObj = customSketchNotes;
+	   noteRef.sketchNoteObj = customSketchNotes;
 	   CameraController.self.sketchNoteObjects.Add(customSketchNotes);
 	   
-	   SelectNote sn = allSketchNotesMB.GetSelectable().select as SelectNote;
-	   if (sn != null) sn.noteRef = allSketchNotesMB;
+	   SelectNote sn = noteRef.GetSelectable().select as SelectNote;
+	   if (sn != null) sn.noteRef = noteRef;
     }
 
     private static void CustomNotesInputField(Canvas noteCanvas, GameObject newGO, SketchNoteObject sketchNoteObject)

@@ -78,7 +78,7 @@ public class Toolbar : MonoBehaviour {
     private CameraController controller;
     private bool _isInitialized = false;
     private bool _isFloorButtonCreated = false;
-    private GameObject _WButton;
+    private GameObject _windowSizeButton;
 
     /// <summary>
     /// Scene Name Text
@@ -360,8 +360,8 @@ public class Toolbar : MonoBehaviour {
         // of all nine sizes.
         for (int i = 0; i < menuSize.Length + 1; ++i)
         {
-            float multipler = collapsedWidth * i;
-            float x = i == 0 ? totalWidth : userFieldWidth + multipler;
+            float collapsedSlotsWidth = collapsedWidth * i;
+            float x = i == 0 ? totalWidth : userFieldWidth + collapsedSlotsWidth;
             float y = 0;
 
             y += x;
@@ -437,8 +437,8 @@ public class Toolbar : MonoBehaviour {
         // not rewrite the rect.
         if (change && !changeSceneNameRect)
         {
-            sceneNameRect.offsetMin = new Vector2((float)leftAnchorOffset, sceneNameRect.offsetMin.y);
-            sceneNameRect.offsetMax = new Vector2(-((float)rightAnchorOffset), sceneNameRect.offsetMax.y);
+            sceneNameRect.offsetMin = new Vector2(leftAnchorOffset, sceneNameRect.offsetMin.y);
+            sceneNameRect.offsetMax = new Vector2(-rightAnchorOffset, sceneNameRect.offsetMax.y);
             changeSceneNameRect = true;
         }
         else if (!change && changeSceneNameRect)
@@ -632,14 +632,14 @@ public class Toolbar : MonoBehaviour {
         // step afterwards.
         if (Screen.fullScreen)
         {
-            _WButton = siteMenu.AddItem("Minimise", UITheme.minimise.sprite, new UnityAction(() =>
+            _windowSizeButton = siteMenu.AddItem("Minimise", UITheme.minimise.sprite, new UnityAction(() =>
             {
                 ChangeWindowSize();
             })).gameobject;
         }
         else
         {
-            _WButton = siteMenu.AddItem("Maximise", UITheme.maximise.sprite, new UnityAction(() =>
+            _windowSizeButton = siteMenu.AddItem("Maximise", UITheme.maximise.sprite, new UnityAction(() =>
             {
                 ChangeWindowSize();
             })).gameobject;
@@ -1013,12 +1013,8 @@ public class Toolbar : MonoBehaviour {
                             {
                                 Transform newNotesTrans = null;
                                 newNotesTrans = Walkthrough2D.RoomLabelSetting.CreateButtonPortalNotes(note, cachedChild, () => DeleteNote(newNotesTrans, null), () => CustomNotesInputField(newNotesTrans, null)).transform;
-                                CreateNotes c = new CreateNotes();
-                                // The note is copied into a local before it is handed to the drag
-                                // handler.
-                                string _note = note;
                                 PortalNoteDragHandler handler = newNotesTrans.gameObject.AddComponent<PortalNoteDragHandler>();
-                                handler.note = _note;
+                                handler.note = note;
                                 handler.noteColour = sketchNote.textColour;
                                 handler.noteBackgroundColor = sketchNote.bgColor;
                                 handler.noteType = sketchNote.type;
@@ -1051,7 +1047,7 @@ public class Toolbar : MonoBehaviour {
                                 Transform newNotesTrans = null;
                                 newNotesTrans = Walkthrough2D.RoomLabelSetting.CreateButtonPortalNotes(noteCollection.noteName, cachedChild, () => DeleteNote(newNotesTrans, null), () => CustomNotesInputField(newNotesTrans, null)).transform;
                                 Drag drag = newNotesTrans.gameObject.AddComponent<Drag>();
-                                drag.GetNoteProperties(noteCollection.obj);
+                                drag.SetNoteParent(noteCollection.obj);
                             }
                         }
                     }
@@ -1161,7 +1157,7 @@ public class Toolbar : MonoBehaviour {
         if (companyBrandPrefab == null)
         {
             companyBrandPrefab = Resources.Load<GameObject>(BRAND_TOOLBAR_NAME);
-            userToolbar = (GameObject)Instantiate(companyBrandPrefab);
+            userToolbar = Instantiate(companyBrandPrefab);
             userToolbar.name = "Brand";
             userToolbar.transform.SetParent(rightAnchor, false);
         }
@@ -1319,8 +1315,8 @@ public class Toolbar : MonoBehaviour {
     {
         // These paths are tied to the menu item prefab hierarchy. Renaming a child breaks this
         // lookup.
-        Image i = _WButton.transform.Find("HLGMenuItem/LEIcon/ImgIcon").GetComponent<Image>();
-        TextExtension t = _WButton.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>();
+        Image i = _windowSizeButton.transform.Find("HLGMenuItem/LEIcon/ImgIcon").GetComponent<Image>();
+        TextExtension t = _windowSizeButton.transform.Find("HLGMenuItem/LEName/TxtName").GetComponent<TextExtension>();
 
         if (Screen.fullScreen)
         {
